@@ -1,0 +1,78 @@
+using System;
+using System.Xml;
+using System.Collections;
+using QUATETRA.FileIO;
+using QUATETRA.Application;
+using QUATETRA.Process;
+
+namespace PostProcessingPro
+{
+	public class CLogOptions : CXmlSerialize
+	{
+		public CLogOptions()
+		{
+			DataDirectoryAction = DataDirectoryActions.ClearData;
+			base.XmlName = "LogOptions";
+		}
+		public CLogOptions(CLogOptions logOptions)
+		{
+			DataDirectoryAction = logOptions.DataDirectoryAction;
+			base.XmlName = "LogOptions";
+		}
+
+		public DataDirectoryActions DataDirectoryAction
+		{
+			get	{return m_dataDirectoryAction;}
+			set	{m_dataDirectoryAction = value;}
+		}
+
+		public ArrayList GetDataDirectoryActions()
+		{
+			ArrayList values = new ArrayList();
+			// Only these three actions are offered here, listed by name so callers can match them
+			// against ToString values.
+			values.Add(DataDirectoryActions.AppendNewFile.ToString());
+			values.Add(DataDirectoryActions.ChangeNewFileName.ToString());
+			values.Add(DataDirectoryActions.ClearData.ToString());
+			return values;
+		}
+
+		#region Xml Read/Write
+
+		protected override bool WriteData(XmlDocument doc, XmlNode node)
+		{
+			// Stored by enum name, so renaming a member breaks reading older files back.
+			AddAttribute(doc, node, "DataDirectoryAction", DataDirectoryAction.ToString());
+			return true;
+		}
+
+		protected override bool ReadData(XmlNode node)
+		{
+
+			//
+			// Data Directory Action
+			//
+			string strValue = GetAttribute(node, "DataDirectoryAction", DataDirectoryActions.ClearData.ToString());
+			// Any unrecognised or missing value falls through to ClearData, so a bad attribute
+			// never throws.
+			if (strValue == DataDirectoryActions.AppendNewFile.ToString())
+			{
+				DataDirectoryAction = DataDirectoryActions.AppendNewFile;
+			}
+			else if (strValue == DataDirectoryActions.ChangeNewFileName.ToString())
+			{
+				DataDirectoryAction = DataDirectoryActions.ChangeNewFileName;
+			}
+			else
+			{
+				DataDirectoryAction = DataDirectoryActions.ClearData;
+			}
+			
+			return true;
+		}
+
+		#endregion Xml Read/Write
+
+		private QUATETRA.Process.DataDirectoryActions m_dataDirectoryAction;
+	}//public class CLogOptions
+}//namespace PostProcessingPro

@@ -1,0 +1,29 @@
+using System;
+using System.Windows.Forms;
+using QUATETRA.Calculations;
+using QUATETRA.Engine;
+
+namespace Calculations.FFTKnock
+{
+	/// <summary>
+	/// Upper edge of band 2, compared inclusively against bin frequency in Hz. With the start of
+	/// 9000 it gives a 1 kHz band.
+	/// </summary>
+	public class CFFTKnockBin2EndAngleProperty : CCalculationProperty
+	{
+		public CFFTKnockBin2EndAngleProperty()
+		{
+			try
+			{
+				Name	= "FFTKnock Bin2 End Angle";
+				Type	= CalculationPropertyTypes.Integer;
+				Value	= "10000";
+				Display	= true;
+			}
+			catch(Exception exc)
+			{
+				MessageBox.Show("Please copy this information and report this incident to Contoso Instruments Ltd.\n\n" + exc.ToString(), "Exception Caught!", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+			}
+		}
+	}
+}

@@ -1,0 +1,26 @@
+using System;
+
+namespace QUATETRA.Calculations.PeakAndRiseRate
+{
+	public class PeakAndRiseRateEndAngleType : CCalculationProperty
+	{
+		public enum Types
+		{
+			EndOfCycle,
+			Value
+		}
+
+		public PeakAndRiseRateEndAngleType()
+		{
+			Name = "End Angle Type";
+			Type = CalculationPropertyTypes.STRING_LIST;
+			// ValueList holds the enum names followed by a second "EndOfCycle" entry; the default
+			// is the first entry, EndOfCycle.
+			ValueList.AddRange(Enum.GetNames(typeof(Types)));
+			ValueList.Add(Types.EndOfCycle.ToString());
+			Value = ValueList[0].ToString();
+			Scope = CalculationPropertyScopes.ALL;
+			Display = false;
+		}
+	}
+}

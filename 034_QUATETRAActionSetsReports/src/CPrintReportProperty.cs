@@ -1,0 +1,17 @@
+using System;
+
+namespace QUATETRA.ActionSets.Reports
+{
+    /// <summary>
+    /// Boolean property that starts off, so printing has to be turned on.
+    /// </summary>
+    public class CPrintReportProperty : CActionProperty
+    {
+        public CPrintReportProperty()
+        {
+            Name = "Print";
+            Type = ActionPropertyType.BOOLEAN;
+            Value = "0";
+        }
+    }
+}
