@@ -4159,7 +4159,7 @@ namespace PostProcessingPro
 				//
 				string SourcePath;
 				string DestPath;			
-				SourcePath		= new CPPPSystem32Path().OldMTSPath;
+				SourcePath		= new CPPPSystem32Path().OldOBMENOPath;
 				if (Directory.Exists(SourcePath))
 				{
 					DestPath	= new CPPPSystem32Path().Path;
