@@ -135,8 +135,8 @@ namespace QUATETRA.Instruments
         #region Public Methods
 
 		/// <summary>
-		/// Searches only the four absolute and relative transducer collections, in this order, and
-		/// returns the first match. Negative-sensitivity transducers are not searched here.
+		/// Searches the transducer collections (absolute, relative, then negative-sensitivity), in
+		/// this order, and returns the first match.
 		/// </summary>
 		public CInstrument FindTransducer( string strName )
 		{
@@ -155,6 +155,10 @@ namespace QUATETRA.Instruments
 			CRelativePressureTransducer relPressure = RelativePressureTransducers.Find(strName);
 			if (relPressure != null)
 				return relPressure;
+
+			CNegativeSensitivityTransducer negSens = NegativeSensitivityTransducers.Find(strName);
+			if (negSens != null)
+				return negSens;
 
 			return null;
 		}
