@@ -48,6 +48,7 @@ namespace QUATETRA.Engine
             // The copy does not take the source's cylinder; the new indicator always starts with
             // Cylinder set to null.
             Cylinder = null;
+            XmlName = "FiringIndicator";
          }
          catch (Exception ex)
          {

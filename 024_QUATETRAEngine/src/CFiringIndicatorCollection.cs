@@ -139,5 +139,37 @@ namespace QUATETRA.Engine
             }
         }
         #endregion
+
+        #region Xml Overiddes
+
+        /// <summary>
+        /// read the object out of an xml node
+        /// </summary>
+        /// <param name="node">XmlNode : xml node to read the data from</param>
+        /// <returns>bool : True if success</returns>
+        protected override bool ReadData(System.Xml.XmlNode node)
+        {
+            try
+            {
+                // Children that fail to read, such as ones without a Name, are skipped.
+                for (int ii = 0; ii < node.ChildNodes.Count; ii++)
+                {
+                    CFiringIndicator fi = new CFiringIndicator();
+                    if (fi.Read(node.ChildNodes[ii]))
+                    {
+                        this.Add(fi);
+                    }
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                System.Windows.Forms.MessageBox.Show("Please copy this information and report this incident to Example Instruments Co.\n\n" + ex.ToString(), "Exception Caught!"
+                   , System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+            }
+            return false;
+        }
+
+        #endregion
     }
 }

@@ -64,7 +64,7 @@ namespace QUATETRA.Engine
         /// Copy Constructor
         /// </summary>
         /// <param name="testObject">CGenericTestObject : The CGenericTestObject object to copy</param>
-        public CGenericTestObject(CGenericTestObject testObject)
+        public CGenericTestObject(CGenericTestObject testObject) : base(testObject)
         {
             try
             {
@@ -76,8 +76,7 @@ namespace QUATETRA.Engine
                 ActiveDetectionThreshold = testObject.ActiveDetectionThreshold;
                 InactiveDetectionThreshold = testObject.InactiveDetectionThreshold;
                 InactiveThreshold = testObject.InactiveThreshold;
-                // ThresholdInVolts and the cylinder are reset instead of being copied, and the
-                // base members are not copied, because no base copy constructor is called.
+                // ThresholdInVolts and the cylinder are reset instead of being copied.
                 ThresholdInVolts = true;
                 AssociatedCylinder = null;
 

@@ -41,8 +41,8 @@ namespace QUATETRA.Engine
             {
                 for (int ii = 0; ii < collection.Count; ii++)
                 {
-                    // This is a deep copy, but each copy loses its cylinder and the base members
-                    // (see the copy constructor).
+                    // This is a deep copy, but each copy loses its cylinder (see the copy
+                    // constructor).
                     Add(new CGenericTestObject(collection[ii]));
                 }
                 XmlName = "Generics";

@@ -23,9 +23,8 @@ namespace QUATETRA.Engine
 
 
 		/// <summary>
-		/// Deep copy through the CNeedleLift copy constructor. This constructor sets XmlName to
-		/// "NeedleLifts", while the default constructor sets "NeedleLift", so the element name
-		/// depends on how the collection was made.
+		/// Deep copy through the CNeedleLift copy constructor. The copy keeps the element name
+		/// "NeedleLift" that the default constructor sets and ReadData is matched against.
 		/// </summary>
 		public CNeedleLiftCollection(CNeedleLiftCollection collection)
 		{
@@ -35,7 +34,7 @@ namespace QUATETRA.Engine
 				{
 					this.Add(new CNeedleLift(collection[i]));
 				}
-				this.XmlName = "NeedleLifts";
+				this.XmlName = "NeedleLift";
 			}
 			catch (Exception exc)
 			{

@@ -6,8 +6,7 @@ using QUATETRA.FileIO;
 namespace QUATETRA.Engine
 {
 	/// <summary>
-	/// Flags for peak and rise measurement. The default constructor writes the element
-	/// "PeakRiseAttributes" and the copy constructor writes "PeakAndRiseAttributes".
+	/// Flags for peak and rise measurement, written and read as the element "PeakRiseAttributes".
 	/// </summary>
 	public class CPeakAndRiseAttributes : CXmlSerialize
 	{
@@ -37,7 +36,7 @@ namespace QUATETRA.Engine
 			{
 				EntireCycle = attributes.EntireCycle;
 				StartAtCAIGN = attributes.StartAtCAIGN;
-				XmlName = "PeakAndRiseAttributes";
+				XmlName = "PeakRiseAttributes";
 			
 			}
 			catch (Exception exc)

@@ -54,11 +54,10 @@ namespace QUATETRA.Engine
     }
 
     /// <summary>
-    /// The base constructor receives the source collection, and copies of each crankshaft are then
-    /// added here. Check what the base already copies before changing this, or items may end up
-    /// duplicated.
+    /// Copies of each crankshaft are added here; the base copy constructor is not used, because it
+    /// would add a plain CTestObject copy of every item as well.
     /// </summary>
-    public CCrankshaftCollection(CCrankshaftCollection collection) : base(collection)
+    public CCrankshaftCollection(CCrankshaftCollection collection)
     {
             try
             {
