@@ -534,7 +534,7 @@ namespace QUATETRA.Configuration
                 SOCAngle = GetAttribute(node, "SOCAngle", -20);
                 SOCEndAngle = GetAttribute(node, "SOCEndAngle", 20);
                 SOCSmoothing = GetAttribute(node, "SOCSmoothing", 3);
-                SOCThreshold = GetAttribute(node, "SOCThreshold", 0);
+                SOCThreshold = GetAttribute(node, "SOCThreshold", 0.0f);
                 
                 // Array elements are matched by name, so their order in the file does not matter
                 // and unknown children are ignored.

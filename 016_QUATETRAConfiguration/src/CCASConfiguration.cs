@@ -322,6 +322,7 @@ namespace QUATETRA.Configuration
 				// Read in Calculations
 				if(node.ChildNodes[0].ChildNodes[i].Name == "Calculations")
 				{
+					CalcSetName = GetAttribute(node.ChildNodes[0].ChildNodes[i], "CalcSetName", "");
 					for(int j=0;j<node.ChildNodes[0].ChildNodes[i].ChildNodes.Count;j++)
 					{
 						// Every child of Calculations is passed to CommonSettings.Read.
@@ -380,7 +381,7 @@ namespace QUATETRA.Configuration
 						}
 
 						// Instruments.
-						if(wire.Type == WireTypes.Analog || wire.Type == WireTypes.Filtered)
+						if(wire.Type == WireTypes.Analog || wire.Type == WireTypes.SlowAnalog)
 						{
 							// From transducers.
 							CInstrument instrument = Instruments.FindTransducer(wire.Transducer.Name);
@@ -1150,19 +1151,19 @@ namespace QUATETRA.Configuration
 				builder.Append("   Engine Type             : " + config.Engine.IgnitionType.ToString() + " Ignited\n");
 				// The count includes every cylinder in the collection.
 				builder.Append("   Number of Cylinders     : " + config.Engine.Cylinders.Count.ToString() + "\n");
-				// Any stroke type other than Two is reported as four strokes.
-				builder.Append("   Strokes Per Cycle       : " + ((config.Engine.StrokeType == EngineStrokeTypes.Two) ? "2" : "4") + "\n");
+				// Any stroke type other than TwoStroke is reported as four strokes.
+				builder.Append("   Strokes Per Cycle       : " + ((config.Engine.StrokeType == EngineStrokeTypes.TwoStroke) ? "2" : "4") + "\n");
 				// The cycle always spans 720 degrees from CycleBegin, whatever the stroke type.
 				// For example, -360 prints as "-360 -> +360 degrees".
 				builder.Append("   Engine Cycle Definition : " + string.Format("{0} -> +{1} degrees\n", config.CommonSettings.LoggingSettings.CycleBegin, config.CommonSettings.LoggingSettings.CycleBegin + 720));
-				// Only DirectInjection is reported as direct. Every other ignition type prints
+				// Only Compression (direct injection) is reported as direct. Every other ignition type prints
 				// multi-point.
-				builder.Append("   Injection               : " + ((config.Engine.IgnitionType == EngineIgnitionTypes.DirectInjection) ? "Direct Injection" : "Multi Point Injection") + "\n");
+				builder.Append("   Injection               : " + ((config.Engine.IgnitionType == EngineIgnitionTypes.Compression) ? "Direct Injection" : "Multi Point Injection") + "\n");
 				// Firing indicators are reported as Yes or No from UseFiringIndicators.
 				builder.Append("   Please copy this information and report this incident to Example Instruments, Inc. Firing Indicators : " + ((config.Engine.UseFiringIndicators) ? "Yes" : "No") + "\n");
 
 				// The coil listing appears only for distributor spark ignition with Multifire set.
-				if (config.Engine.IgnitionType == EngineIgnitionTypes.SparkIgnitionDistributor)
+				if (config.Engine.IgnitionType == EngineIgnitionTypes.Spark)
 				{
 					// The distributor line precedes the coil block.
 					builder.Append("   Ignition                : Distributor\n");
@@ -1611,7 +1612,7 @@ namespace QUATETRA.Configuration
 					{
 						string strData = string.Format("   {0,-19}{1,-9:F2}{2,-12:F2}{3,-12}{4,-14:F2}{5}\n", 
 							wire.Alias, wire.Pegging.Angle, wire.Pegging.Window, wire.Pegging.PegSignal, 
-							wire.Pegging.PegAngle, (wire.Pegging.Type == PeggingTypes.None) ? "Cylinder 1" : wire.TestObject.Name);
+							wire.Pegging.PegAngle, (wire.Pegging.Type == PeggingTypes.Cylinder1) ? "Cylinder 1" : wire.TestObject.Name);
 						builder.Append(strData);
 					}
 				}
@@ -2323,8 +2324,8 @@ namespace QUATETRA.Configuration
 				builder.Append("   Serial Number     : " + encoder.SerialNumber + "\n");
 				// The CDM pulse count is printed as an integer.
 				builder.Append("   CDM Pulses        : " + encoder.CDM.ToString() + "\n");
-				// Any PPR type other than OneTDC is reported as one pulse per 720 degrees.
-				if (encoder.PPR == EncoderPPRTypes.OneTDC)
+				// Any PPR type other than OnePer360 is reported as one pulse per 720 degrees.
+				if (encoder.PPR == EncoderPPRTypes.OnePer360)
 				{
 					builder.Append("   PPR               : 1 per 360 degrees\n");
 				}
@@ -2967,7 +2968,7 @@ namespace QUATETRA.Configuration
 
 				// Generate the -10V Reference values.
 				builder.Append("-10V Reference Before First Window:  " + 
-					((config.CommonSettings.DACOutputs.ReferenceType == DACReferenceTypes.NoReference) ? 
+					((config.CommonSettings.DACOutputs.ReferenceType == CDACOutputCollection.ReferenceTypes.NoReference) ? 
 					"No" : "Yes") + "\n");
 				// This value is fixed text.
 				builder.Append("-10V Reference Before Each Window:  No\n");

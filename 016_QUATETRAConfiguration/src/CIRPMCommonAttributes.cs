@@ -56,7 +56,7 @@ namespace QUATETRA.Configuration
                 AveragingWindow = attributes.AveragingWindow;
 
                 // set the xml name
-                XmlName = "IRpmCommonAttributes";
+                XmlName = "IRpmCommonAtributes";
 			}
 			catch(Exception ex)
 			{

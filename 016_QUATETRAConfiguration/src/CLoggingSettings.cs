@@ -421,9 +421,9 @@ namespace QUATETRA.Configuration
 				TriggerMode = (CLoggingSettings.TriggerModes) converter.ConvertFromString(GetAttribute(node, "TriggerMode", converter.ConvertToString(TriggerMode)));
 				// Unlike the enums, missing numeric attributes fall back to fixed values that
 				// match the constructor defaults.
-				ExternalSamplingInterval = GetAttribute(node, "ExternalSamplingInterval", 0);
+				ExternalSamplingInterval = GetAttribute(node, "ExternalSamplingInterval", 0.0);
 				Units = GetAttribute(node, "Units", "Samples");
-				LoggingLength = GetAttribute(node, "LoggingLength", 1);
+				LoggingLength = GetAttribute(node, "LoggingLength", 1.0);
 				PreTriggerPercentage = GetAttribute(node, "PreTriggerPercentage", 0);
 				PreTriggerCycles = GetAttribute(node, "PreTriggerCycles", 0);
 				converter = new LoggingSettingsTestTypeTypeConverter();

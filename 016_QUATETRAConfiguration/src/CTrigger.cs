@@ -144,8 +144,8 @@ namespace QUATETRA.Configuration
 				Type = TriggerTypes.UpperThreshold;
 
 			// Missing thresholds read as 1 and -1, which match the constructor defaults.
-			UpperThreshold = GetAttribute(node, "UpperThreshold", 1);
-			LowerThreshold = GetAttribute(node, "LowerThreshold", -1);
+			UpperThreshold = GetAttribute(node, "UpperThreshold", 1.0);
+			LowerThreshold = GetAttribute(node, "LowerThreshold", -1.0);
 
 			return true;
 		}

@@ -799,7 +799,7 @@ namespace QUATETRA.Calculations
         /// <param name="fCombustionEfficiency"></param>
         /// <returns></returns>
         protected int GetCombustionEfficiency(int iCurrentCycle, MessageDisplayer2 display, int iIndentLevel, 
-            out float fCombustionEfficiency)
+            ref float fCombustionEfficiency)
         {
             int iErrors = 0;
 
@@ -930,9 +930,9 @@ namespace QUATETRA.Calculations
                     strIgnitionSource == "Reference")
                 {
                     // Manifolds take their ignition from the associated cylinder's signal.
-                    if (testObj.Type == TestObjectTypes.INTAKE_MANIFOLD)
+                    if (testObj.Type == TestObjectTypes.IntakeManifold)
                         testObj = ((CIntakeManifold)testObj).AssociatedCylinder;
-                    else if (testObj.Type == TestObjectTypes.EXHAUST_MANIFOLD)
+                    else if (testObj.Type == TestObjectTypes.ExhaustManifold)
                         testObj = ((CExhaustManifold)testObj).AssociatedCylinder;
 
                     iErrors += AddDependency(testObj, "CAIGN", calcList, calculations, globalProperties,
@@ -1460,7 +1460,7 @@ namespace QUATETRA.Calculations
                     file.AngleFile = "tqca." + InputSignals[0].Alias + ".001";
                     file.TimeFile = "trtime." + InputSignals[0].Alias + ".001";
 
-                    if (InputSignals[0].Type == TestObjectTypes.CYLINDER)
+                    if (InputSignals[0].Type == TestObjectTypes.Cylinder)
                     {
                         file.VolumeFile = "vol." + InputSignals[0].Alias + ".001";
                         // The cast is valid only because the type check above confirmed a
@@ -1492,7 +1492,7 @@ namespace QUATETRA.Calculations
         /// <param name="fPolyC"></param>
         /// <returns></returns>
         protected int GetCompressionPolytropic(int iCurrentCycle, CTestObject testObj, MessageDisplayer2 display,
-            int iIndentLevel, out float fPolyC)
+            int iIndentLevel, ref float fPolyC)
         {
             int iErrors = 0;
 
@@ -1584,7 +1584,7 @@ namespace QUATETRA.Calculations
         /// <param name="fPolyE"></param>
         /// <returns></returns>
         protected int GetExpansionPolytropic(int iCurrentCycle, CTestObject testObj, MessageDisplayer2 display,
-            int iIndentLevel, out float fPolyE)
+            int iIndentLevel, ref float fPolyE)
         {
             int iErrors = 0;
 
@@ -1736,10 +1736,10 @@ namespace QUATETRA.Calculations
                     // Manifolds carry no ignition calculation of their own. The lookup uses the
                     // associated cylinder, matching the redirect made when the dependency was
                     // added.
-                    if (testObj.Type == TestObjectTypes.EXHAUST_MANIFOLD)
+                    if (testObj.Type == TestObjectTypes.ExhaustManifold)
                         // Find the associated cylinder from which to extract the CA ignition data
                         testObj = ((CExhaustManifold)testObj).AssociatedCylinder;
-                    else if (testObj.Type == TestObjectTypes.INTAKE_MANIFOLD)
+                    else if (testObj.Type == TestObjectTypes.IntakeManifold)
                         testObj = ((CIntakeManifold)testObj).AssociatedCylinder;
 
                     CCalculation ignition = Parents.Find("CAIGN", testObj);
@@ -1922,7 +1922,7 @@ namespace QUATETRA.Calculations
             {
                 // A two-stroke cycle is 360 degrees and all other stroke types are 720. If the
                 // configuration cannot be read, 0 is returned.
-                if (Configuration.Engine.StrokeType == EngineStrokeTypes.TWO)
+                if (Configuration.Engine.StrokeType == EngineStrokeTypes.TwoStroke)
                     iCA = 360;
                 else
                     iCA = 720;
@@ -2150,7 +2150,7 @@ namespace QUATETRA.Calculations
         protected float FitToCycle(float fCA)
         {
             // Must match GetCAPerCycle: 360 degrees for a two-stroke and 720 for anything else.
-            int iCAPerCycle = Configuration.Engine.StrokeType == EngineStrokeTypes.TWO ? 360 : 720;
+            int iCAPerCycle = Configuration.Engine.StrokeType == EngineStrokeTypes.TwoStroke ? 360 : 720;
             float fStartCA = Configuration.CommonSettings.LoggingSettings.CycleBegin;
 
             // The C# remainder keeps the sign of the dividend, so only angles at or after the

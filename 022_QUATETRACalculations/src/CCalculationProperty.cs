@@ -16,7 +16,7 @@ namespace QUATETRA.Calculations
   /// One setting of a calculation. It can be a plain value, a formula or a table, and only Name,
   /// Value and DisplayUnit are written to XML.
   /// </summary>
-  public class CCalculationProperty : CObject
+  public partial class CCalculationProperty : CObject
   {
     //Class Members
 		private CUnits m_units;
@@ -78,7 +78,7 @@ namespace QUATETRA.Calculations
       Calculation = property.Calculation;
       Scope = property.Scope;
       
-      XmlName = "CalcualtionProperty";
+      XmlName = "CalculationProperty";
     }
 
     //Properties
@@ -201,10 +201,6 @@ namespace QUATETRA.Calculations
       return true;
     }
     protected virtual bool ValidateTable(string strTable) 
-    {
-      return true;
-    }
-    protected virtual bool ValidateValue(string strValue)
     {
       return true;
     }

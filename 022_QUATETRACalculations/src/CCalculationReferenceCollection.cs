@@ -277,28 +277,28 @@ namespace QUATETRA.Calculations
 						case "Encoder":
 							bEnabled = referencesGroup[i].CalculationSettings.EnableEncoder;
 							break;
-						case "Engine":
+						case "EA":
 							bEnabled = referencesGroup[i].CalculationSettings.EnableEngine;
 							break;
-						case "Firing Indicator":
+						case "FiringIndicator":
 							bEnabled = referencesGroup[i].CalculationSettings.EnableFiringIndicator;
 							break;
-						case "Intake Manifold":
+						case "IntakeManifold":
 							bEnabled = referencesGroup[i].CalculationSettings.EnableIntakeManifold;
 							break;
-						case "Exhaust Manifold":
+						case "ExhaustManifold":
 							bEnabled = referencesGroup[i].CalculationSettings.EnableExhaustManifold;
 							break;
 						case "Generic":
 							bEnabled = referencesGroup[i].CalculationSettings.EnableGenericTestObject;
 							break;
-						case "Ignition":
+						case "IgnitionCoil":
 							bEnabled = referencesGroup[i].CalculationSettings.EnableIgnition;
 							break;
-						case "Injection":
+						case "Injector":
 							bEnabled = referencesGroup[i].CalculationSettings.EnableInjection;
 							break;
-						case "Slow Analog":
+						case "SlowInput":
 							bEnabled = referencesGroup[i].CalculationSettings.EnableSlowAnalog;
 							break;
 						// An unrecognised signal name leaves bEnabled false, so that filter

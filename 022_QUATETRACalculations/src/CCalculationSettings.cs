@@ -176,7 +176,7 @@ namespace QUATETRA.Calculations
         public bool EnableNeedleLift
         {
             get { return m_bEnableNeedleLift; }
-            set { m_bEnableNeedleLift = false; }
+            set { m_bEnableNeedleLift = value; }
         }
 
         public bool EnableSlowAnalog

@@ -215,7 +215,7 @@ namespace QUATETRA.Calculations
 				ArrayList aryCyliders = new ArrayList();
 				for(int i=0; i < config.CommonSettings.LogList.Count; i++)
 				{
-					if(config.CommonSettings.LogList[i].Type ==  Configuration.LogTypes.angular)
+					if(config.CommonSettings.LogList[i].Type ==  Configuration.LogTypes.Trace)
 					{
 						if(config.CommonSettings.LogList[i].Name == "PresTrace" )
 						{
@@ -548,7 +548,7 @@ namespace QUATETRA.Calculations
 
 					Wiring.CWire wire = config.Wiring.Wires[0];
 
-					if(wire.Pegging.Type == Wiring.PeggingTypes.pressure)
+					if(wire.Pegging.Type == Wiring.PeggingTypes.Value)
 					{
 						string strParameter = wire.DisplayUnit;
 						if(strParameter == "")
@@ -557,12 +557,12 @@ namespace QUATETRA.Calculations
 						sbReport.Append(String.Format("{0,0:F2} {1}", 
 							units.ConvertSystemToUser(wire.Pegging.Value, strParameter), strParameter));
 					}
-					else if(wire.Pegging.Type == Wiring.PeggingTypes.signal ||
-							wire.Pegging.Type == Wiring.PeggingTypes.none )
+					else if(wire.Pegging.Type == Wiring.PeggingTypes.Signal ||
+							wire.Pegging.Type == Wiring.PeggingTypes.Unknown )
 					{
 						sbReport.Append("Reference Signal");
 					}
-					else if(wire.Pegging.Type == Wiring.PeggingTypes.chargeamplifier)
+					else if(wire.Pegging.Type == Wiring.PeggingTypes.Poly)
 					{
 						sbReport.Append("PolyC");
 					}
@@ -574,15 +574,15 @@ namespace QUATETRA.Calculations
 				// === There Are Two Places To Look ===
 				// Start Of Burn Reference - Pegging, Signal or PolyC
 				sbReport.Append("   Start of Burn Reference Value : ");
-				if(config.CommonSettings.CommonAttributes.BurnCommonAttributes.BurnType == QUATETRA.Configuration.BurnTypes.pegged)
+				if(config.CommonSettings.CommonAttributes.BurnCommonAttributes.BurnType == QUATETRA.Configuration.BurnTypes.Value)
 				{
 					sbReport.Append(String.Format("{0,0:F2} Degrees", config.CommonSettings.CommonAttributes.BurnCommonAttributes.CAIGNRefValue));
 				}
-				else if(config.CommonSettings.CommonAttributes.BurnCommonAttributes.BurnType == QUATETRA.Configuration.BurnTypes.signal)
+				else if(config.CommonSettings.CommonAttributes.BurnCommonAttributes.BurnType == QUATETRA.Configuration.BurnTypes.Reference)
 				{
 					sbReport.Append("Reference Signal");
 				}
-				else if(config.CommonSettings.CommonAttributes.BurnCommonAttributes.BurnType == QUATETRA.Configuration.BurnTypes.highres)
+				else if(config.CommonSettings.CommonAttributes.BurnCommonAttributes.BurnType == QUATETRA.Configuration.BurnTypes.Cyl1Reference)
 				{
 					sbReport.Append("Cylinder 1 Reference Signal");
 				}

@@ -20,7 +20,7 @@ namespace QUATETRA.Calculations
 			try
 			{
 				Name = "Include ";
-				Type = CalculationPropertyTypes.Bool;
+				Type = CalculationPropertyTypes.Boolean;
 				Value = "1";
 				Scope = CalculationPropertyScopes.Global;
 				// this is an internal property--not displayed

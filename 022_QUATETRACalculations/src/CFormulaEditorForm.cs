@@ -820,7 +820,7 @@ namespace QUATETRA.Calculations
 				sprSheet.Col = 2;
 				switch (oProperty.Type)
 				{
-					case CalculationPropertyTypes.Bool:
+					case CalculationPropertyTypes.Boolean:
 						sprSheet.CellType = FPSpread.CellTypeConstants.CellTypeCheckBox;
 						sprSheet.TypeCheckCenter = true;
 						// The value is stored as text, compared without case, so "True" gives a

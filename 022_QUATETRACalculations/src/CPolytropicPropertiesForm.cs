@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using FarPoint.Win.Spread;
 using FarPoint.Win.Spread.CellType;
+using QUATETRA.Configuration;
 
 namespace QUATETRA.Calculations
 {

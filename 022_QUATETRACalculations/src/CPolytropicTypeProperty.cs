@@ -1,4 +1,5 @@
 using System;
+using QUATETRA.Configuration;
 using System.Collections.Generic;
 using System.Windows.Forms;
 

@@ -7,7 +7,7 @@ namespace QUATETRA.Calculations {
 	/// </summary>
 	public enum CalculationPropertyTypes {
 		/// <summary> Indicates the value is a boolean. </summary>
-		Bool		= 0x00,
+		Boolean		= 0x00,
 		/// <summary> Indicates the value is a string choice. </summary>
 		Choice		= 0x01,
 		/// <summary> Indicates the value is a float. </summary>

@@ -1,0 +1,297 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Windows.Forms;
+using QUATETRA.Calculations;
+using QUATETRA.Configuration;
+using QUATETRA.Engine;
+using QUATETRA.Reports;
+using QUATETRA.Units;
+using Xunit;
+
+namespace Calculations.Tests
+{
+	#region Test-only calculations (picked up as plug-ins from this assembly)
+	/// <summary> Raw data of three cycles, one sample each: 1, 2, 3. </summary>
+	public class TestRaw : CCalculation
+	{
+		public TestRaw() { Name = "RAW"; Settings.Type = CalculationTypes.Trace; Settings.Group = "Test"; Settings.EnableCylinder = true; }
+
+		public override int AddDependencies(CTestObject testObj, CCalculationCollection calcList, CCalculations calculations,
+			CCalculationPropertyCollection globalProperties, MessageDisplayer2 display, int iIndentLevel)
+		{
+			return 0;
+		}
+
+		protected override int PreCalculate(CTestObject testObj, MessageDisplayer2 display, int iIndentLevel)
+		{
+			Data = new float[3][];
+			return 0;
+		}
+
+		protected override int Calculate(int iCurrentCycle, CTestObject testObject, MessageDisplayer2 display, int iIndentLevel)
+		{
+			Data[iCurrentCycle] = new float[] { iCurrentCycle + 1 };
+			return 0;
+		}
+	}
+
+	/// <summary> Twice the RAW value of each cycle; keeps its result before PostCalculate releases it. </summary>
+	public class TestDouble : CCalculation
+	{
+		public float[][] Result;
+
+		public TestDouble()
+		{
+			Name = "Double";
+			Settings.Group = "Test";
+			Settings.EnableCylinder = true;
+			SpecificProperties.Add(new CPolytropicTypeProperty());
+		}
+
+		protected override int PreCalculate(CTestObject testObj, MessageDisplayer2 display, int iIndentLevel)
+		{
+			SetDataSize(Parents[0]);
+			return 0;
+		}
+
+		protected override int Calculate(int iCurrentCycle, CTestObject testObject, MessageDisplayer2 display, int iIndentLevel)
+		{
+			Data[iCurrentCycle][0] = 2 * Parents[0].Data[iCurrentCycle][0];
+			return 0;
+		}
+
+		protected override int PostCalculate(CTestObject testObj, MessageDisplayer2 display, int iIndentLevel)
+		{
+			Result = Data;
+			return 0;
+		}
+	}
+	#endregion
+
+	public class CalculationsTests
+	{
+		#region Helpers
+		private static string ShippedFile
+		{
+			get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "QUATETRA.Calculations.xml"); }
+		}
+
+		private static string TempDir()
+		{
+			string strDir = Path.Combine(Path.GetTempPath(), "Calculations.Tests." + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(strDir);
+			return strDir;
+		}
+
+		/// <summary>
+		/// Runs the action while closing every modal dialog it opens (the plug-ins missing beside the
+		/// test host are each reported in a message box), and returns how many were closed.
+		/// </summary>
+		private static int DismissingDialogs(MethodInvoker action)
+		{
+			int iClosed = 0;
+			Timer timer = new Timer();
+			timer.Interval = 50;
+			timer.Tick += delegate
+			{
+				foreach (Form form in new ArrayList(Application.OpenForms))
+					if (form.Modal)
+					{
+						form.Close();
+						iClosed++;
+					}
+			};
+			timer.Start();
+			try { action(); }
+			finally { timer.Dispose(); }
+			return iClosed;
+		}
+
+		/// <summary>
+		/// Loads the shipped file, adds this assembly as a plug-in library, saves and loads again.
+		/// </summary>
+		private static CCalculations LoadWithTestPlugIn(string strFile)
+		{
+			CCalculations calculations = new CCalculations();
+			DismissingDialogs(delegate
+			{
+				Assert.True(calculations.Load(ShippedFile));
+				calculations.References.Assemblies.Add(new CCalculationAssembly(typeof(TestRaw).Assembly.Location, true, true));
+				Assert.True(calculations.Save(strFile));
+				calculations = new CCalculations();
+				Assert.True(calculations.Load(strFile));
+			});
+			return calculations;
+		}
+
+		private static CCalculation.MessageDisplayer2 Display(ArrayList messages)
+		{
+			return delegate(string strMessage, int iIndentLevel) { messages.Add(strMessage); };
+		}
+		#endregion
+
+		[Fact]
+		public void LoadFindsEveryCalculationOfThePlugInsAndSkipsMissingOnes()
+		{
+			CCalculations calculations = LoadWithTestPlugIn(TempDir() + "\\QUATETRA.Calculations.xml");
+
+			Assert.Equal(new ArrayList { "All Types", "Envelope", "Parameter", "Trace" }, calculations.GetCalculationTypes());
+			Assert.True(calculations.GetCalculationGroups().Contains("Test"));
+			Assert.Equal(new ArrayList { "Double" }, calculations.GetCalculations("Parameter", "Test", "Cylinder", false));
+			Assert.Equal(new ArrayList { "Double", "RAW" }, calculations.GetCalculations("All Types", "Test", "Cylinder", false));
+			Assert.NotNull(calculations.Create("Double").SpecificProperties.Find("Polytropic Type"));
+			// The standard plug-ins are not beside the test host: each is unchecked, none throws.
+			CCalculationAssemblyCollection assemblies = calculations.References.Assemblies;
+			for (int i = 0; i < assemblies.Count; i++)
+				Assert.Equal(File.Exists(assemblies[i].Name), assemblies[i].Checked);
+		}
+
+		[Fact]
+		public void AliasFormRenamesACalculationAndTheAliasIsReadBack()
+		{
+			string strFile = TempDir() + "\\QUATETRA.Calculations.xml";
+			CCalculations calculations = LoadWithTestPlugIn(strFile);
+
+			using (CCalculationAliasForm form = new CCalculationAliasForm())
+			{
+				form.Calculations = calculations;
+				form.Show();
+				DataGridView grid = (DataGridView)((Control)form.Controls.Find("fpAlias", true)[0]).Controls[0];
+				Assert.Equal(1, grid.RowCount);
+				Assert.Equal("Double", grid[0, 0].Value);
+
+				grid.CurrentCell = grid[1, 0];
+				grid.BeginEdit(true);
+				grid.EditingControl.Text = "Twice";
+				grid.EndEdit();
+				form.Close();
+			}
+			Assert.True(calculations.Save(strFile));
+
+			CCalculations reloaded = new CCalculations();
+			DismissingDialogs(delegate { reloaded.Load(strFile); });
+			Assert.Equal("Twice", reloaded.Alias.GetAlias("Double"));
+			Assert.Equal("Twice", reloaded.Create("Double").Alias);
+		}
+
+		[Fact]
+		public void RunResolvesTheDependencyAndCalculatesEveryCycle()
+		{
+			CCalculations calculations = LoadWithTestPlugIn(TempDir() + "\\QUATETRA.Calculations.xml");
+			CCylinder cylinder = new CCylinder();
+			cylinder.Name = "Cylinder1";
+			cylinder.Alias = "Cyl1";
+			CCalculationCollection calcList = new CCalculationCollection();
+			TestDouble dbl = (TestDouble)calculations.Create("Double");
+			dbl.InputSignals.Add(cylinder);
+			calcList.Add(dbl);
+			ArrayList messages = new ArrayList();
+
+			Assert.Equal(0, dbl.AddDependencies(cylinder, calcList, calculations, calcList.GlobalProperties, Display(messages), 0));
+			CCalculation raw = calcList.FindAlias("RAW", cylinder);
+			Assert.Same(raw, dbl.Parents[0]);
+			Assert.Same(dbl, raw.Children[0]);
+
+			Assert.Equal(0, raw.Process(calcList, Display(messages), 0) + dbl.Process(calcList, Display(messages), 0));
+			Assert.Equal(new float[][] { new float[] { 2 }, new float[] { 4 }, new float[] { 6 } }, dbl.Result);
+			Assert.Equal(CalculationStatus.Done, raw.Status);
+			// Both are done, so both left the list and released their data.
+			Assert.Equal(0, calcList.Count);
+			Assert.Null(raw.Data);
+		}
+
+		[Fact]
+		public void DependencyIsSharedBySignalAndAnUnknownOneIsAnError()
+		{
+			CCalculations calculations = LoadWithTestPlugIn(TempDir() + "\\QUATETRA.Calculations.xml");
+			CCylinder cylinder = new CCylinder();
+			cylinder.Name = "Cylinder1";
+			CCalculationCollection calcList = new CCalculationCollection();
+			CCalculation first = calculations.Create("Double");
+			CCalculation second = calculations.Create("Double");
+			second.Alias = "Double2";
+			ArrayList messages = new ArrayList();
+
+			first.AddDependencies(cylinder, calcList, calculations, calcList.GlobalProperties, Display(messages), 0);
+			second.AddDependencies(cylinder, calcList, calculations, calcList.GlobalProperties, Display(messages), 0);
+			Assert.Equal(1, calcList.Count);
+			Assert.Equal(2, calcList[0].Children.Count);
+
+			Assert.Equal(1, first.AddDependencies(cylinder, new CCalculationCollection(), new CCalculations(), calcList.GlobalProperties, Display(messages), 0));
+			Assert.True(messages.Contains("*** ERROR ***: Unable to create dependency - RAW"));
+		}
+
+		[Fact]
+		public void ValueOutsideTheChoicesIsRejected()
+		{
+			CCalculationProperty property = new CCalculationProperty();
+			property.Type = CalculationPropertyTypes.Choice;
+			property.ValueList.Add("Fixed");
+			property.ValueList.Add("Calculated");
+			property.Value = "Fixed";
+
+			Assert.False(property.SetValue("Cycle"));
+			Assert.False(property.Validate("Cycle"));
+			Assert.Equal("Fixed", property.Value);
+			Assert.True(property.SetValue("Calculated"));
+			Assert.Equal("Calculated", property.Value);
+		}
+
+		[Fact]
+		public void StatisticsOverKnownNumbers()
+		{
+			double dMean, dMax, dMin, dStd, dCOV, dLNV, dMNV, dLast;
+			Statistics.GetStatistics(new float[][] { new float[] { 2, 4 }, new float[] { 6 } },
+				out dMean, out dMax, out dMin, out dStd, out dCOV, out dLNV, out dMNV, out dLast);
+
+			Assert.Equal(4, dMean);
+			Assert.Equal(Math.Sqrt(8.0 / 3), dStd, 9);
+			Assert.Equal(50, dLNV);
+			Assert.Equal(150, dMNV);
+			Assert.Equal(6, dLast);
+			// Items that do not parse are skipped.
+			Assert.Equal(1, Statistics.CalculateStandardDeviation(new ArrayList { "2", "x", "4" }));
+		}
+
+		[Fact]
+		public void DataSummaryReportOfTheLoggedResultsOpensInAReportForm()
+		{
+			string strDir = TempDir();
+			CCalculations calculations = LoadWithTestPlugIn(strDir + "\\QUATETRA.Calculations.xml");
+			CCylinder cylinder = new CCylinder();
+			cylinder.Name = "Cylinder1";
+			cylinder.Alias = "Cyl1";
+			CCalculationCollection calcList = new CCalculationCollection();
+			CCalculation dbl = calculations.Create("Double");
+			dbl.InputSignals.Add(cylinder);
+			dbl.Log = true;
+			dbl.Units = new CUnits();
+			dbl.Destination = strDir;
+			ArrayList messages = new ArrayList();
+			dbl.AddDependencies(cylinder, calcList, calculations, calcList.GlobalProperties, Display(messages), 0);
+			calcList.FindAlias("RAW", cylinder).Process(calcList, Display(messages), 0);
+			dbl.Process(calcList, Display(messages), 0);
+
+			CDataSummaryReport summary = new CDataSummaryReport();
+			CCalculationStatistics stats = summary.LoadStats(strDir, false).Find("Double.Cyl1.001");
+			Assert.Equal(4, stats.Mean);
+			Assert.Equal(6, stats.Maximum);
+
+			string strReport = null;
+			Assert.Equal(0, DismissingDialogs(delegate
+			{
+				strReport = summary.CreateDataSummaryReport(new CCASConfiguration(), strDir, false, false, calculations, new CUnits());
+			}));
+			Assert.Contains("Double.Cyl1.001", strReport);
+			summary.ViewReport("Data Summary", strReport, false);
+			CReportForm report = null;
+			foreach (Form form in Application.OpenForms)
+				if (form is CReportForm)
+					report = (CReportForm)form;
+			Assert.NotNull(report);
+			Assert.Equal(strReport, report.Report);
+			report.Close();
+		}
+	}
+}
