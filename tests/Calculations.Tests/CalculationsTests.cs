@@ -8,6 +8,7 @@ using QUATETRA.Engine;
 using QUATETRA.Reports;
 using QUATETRA.Units;
 using Xunit;
+using static Tests.Shared.CalculationTestSupport;
 
 namespace Calculations.Tests
 {
@@ -72,62 +73,9 @@ namespace Calculations.Tests
 	public class CalculationsTests
 	{
 		#region Helpers
-		private static string ShippedFile
-		{
-			get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "QUATETRA.Calculations.xml"); }
-		}
-
-		private static string TempDir()
-		{
-			string strDir = Path.Combine(Path.GetTempPath(), "Calculations.Tests." + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(strDir);
-			return strDir;
-		}
-
-		/// <summary>
-		/// Runs the action while closing every modal dialog it opens (the plug-ins missing beside the
-		/// test host are each reported in a message box), and returns how many were closed.
-		/// </summary>
-		private static int DismissingDialogs(MethodInvoker action)
-		{
-			int iClosed = 0;
-			Timer timer = new Timer();
-			timer.Interval = 50;
-			timer.Tick += delegate
-			{
-				foreach (Form form in new ArrayList(Application.OpenForms))
-					if (form.Modal)
-					{
-						form.Close();
-						iClosed++;
-					}
-			};
-			timer.Start();
-			try { action(); }
-			finally { timer.Dispose(); }
-			return iClosed;
-		}
-
-		/// <summary>
-		/// Loads the shipped file, adds this assembly as a plug-in library, saves and loads again.
-		/// </summary>
 		private static CCalculations LoadWithTestPlugIn(string strFile)
 		{
-			CCalculations calculations = new CCalculations();
-			DismissingDialogs(delegate
-			{
-				Assert.True(calculations.Load(ShippedFile));
-				calculations.References.Assemblies.Add(new CCalculationAssembly(typeof(TestRaw).Assembly.Location, true, true));
-				Assert.True(calculations.Save(strFile));
-				calculations = new CCalculations();
-				Assert.True(calculations.Load(strFile));
-			});
-			return calculations;
-		}
-
-		private static CCalculation.MessageDisplayer2 Display(ArrayList messages)
-		{
-			return delegate(string strMessage, int iIndentLevel) { messages.Add(strMessage); };
+			return LoadWith(strFile, typeof(TestRaw).Assembly.Location);
 		}
 		#endregion
 
