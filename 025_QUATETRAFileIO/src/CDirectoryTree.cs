@@ -190,10 +190,10 @@ namespace QUATETRA.FileIO
 				bInitialize = true;
 				TreeNode node = new TreeNode( strDrives[i] );
 
-				// GetDriveType is declared to return long, but only its low bits are used: the
-				// cast to DriveTypes keeps values 0 to 6 meaningful, and any other value falls to
-				// the default case and the drive is skipped.
-				type = (DriveTypes) GetDriveType( strDrives[i] );
+				// DriveInfo.DriveType gives the Win32 GetDriveType codes 0 to 6 that DriveTypes
+				// follows, on every platform; any other value falls to the default case and the
+				// drive is skipped.
+				type = (DriveTypes) new DriveInfo( strDrives[i] ).DriveType;
 				// Remote drives are skipped before the switch unless ShowRemoteDrives is set, so
 				// the Remote case below is reached only when the flag is on.
 				if( type != DriveTypes.Remote || ShowRemoteDrives )
@@ -248,8 +248,8 @@ namespace QUATETRA.FileIO
 				// the list and adds no duplicates.
 				node.Nodes.Clear();
 				// FullPath joins node texts with the tree's PathSeparator; drive texts already end
-				// in a backslash, so a path like "C:\\Data" relies on the default separator.
-				DirectoryInfo dir = new DirectoryInfo( node.FullPath );
+				// in a separator ("C:\", "/"), so the separator doubled after the drive is dropped.
+				DirectoryInfo dir = new DirectoryInfo( node.FullPath.Replace( Path.DirectorySeparatorChar + PathSeparator, Path.DirectorySeparatorChar.ToString() ) );
 				DirectoryInfo[] dirs = dir.GetDirectories();
 				ArrayList	al = new ArrayList();
 				
