@@ -74,13 +74,13 @@ namespace MACAddressControlLib
             // These repeat what the designer set, so the control starts in hexadecimal even if the
             // designer values change. The backing field is set directly because the NumericBase
             // setter skips its work when the value is unchanged.
-            m_NumericBase = NumericBases.Hexadecimal;
-            Byte6.NumericBase = NumericBases.Hexadecimal;
-            Byte5.NumericBase = NumericBases.Hexadecimal;
-            Byte4.NumericBase = NumericBases.Hexadecimal;
-            Byte3.NumericBase = NumericBases.Hexadecimal;
-            Byte2.NumericBase = NumericBases.Hexadecimal;
-            Byte1.NumericBase = NumericBases.Hexadecimal;
+            m_NumericBase = NumericBases.HEXADECIMAL_BASE;
+            Byte6.NumericBase = NumericBases.HEXADECIMAL_BASE;
+            Byte5.NumericBase = NumericBases.HEXADECIMAL_BASE;
+            Byte4.NumericBase = NumericBases.HEXADECIMAL_BASE;
+            Byte3.NumericBase = NumericBases.HEXADECIMAL_BASE;
+            Byte2.NumericBase = NumericBases.HEXADECIMAL_BASE;
+            Byte1.NumericBase = NumericBases.HEXADECIMAL_BASE;
             this.Byte6.MaxLength = 0x02;
             this.Byte5.MaxLength = 0x02;
             this.Byte4.MaxLength = 0x02;
@@ -102,7 +102,7 @@ namespace MACAddressControlLib
         /// </summary>
         /// <value>The numeric base.</value>
         [Category("Behavior"),
-        DefaultValue(NumericBases.Hexadecimal),
+        DefaultValue(NumericBases.HEXADECIMAL_BASE),
         Browsable(true)]
         public NumericBases NumericBase
         {
@@ -115,7 +115,7 @@ namespace MACAddressControlLib
                 if (m_NumericBase != value)
                 {
                     m_NumericBase = value;
-                    if (m_NumericBase == NumericBases.Hexadecimal)
+                    if (m_NumericBase == NumericBases.HEXADECIMAL_BASE)
                     {
                         this.Byte6.MaxLength = 0x02;
                         this.Byte5.MaxLength = 0x02;
@@ -302,7 +302,7 @@ namespace MACAddressControlLib
                 // Bytes 1 to 3 of the display form the OUI half, returned in display order.
                 byte[] outbyte = new byte[3];
                 short[] outb = new short[3];
-                if (m_NumericBase == NumericBases.Hexadecimal)
+                if (m_NumericBase == NumericBases.HEXADECIMAL_BASE)
                 {
                     // The fields are parsed with the current display base, so the text must match
                     // m_NumericBase. For example, "10" reads as 16 in hexadecimal and as 10 in
@@ -340,7 +340,7 @@ namespace MACAddressControlLib
                         by[index++] = b;
                 }
                 string pat;
-                if (m_NumericBase == NumericBases.Hexadecimal)
+                if (m_NumericBase == NumericBases.HEXADECIMAL_BASE)
                     pat = "{0:X2}";
                 else
                     pat = "{0:D}";
@@ -367,7 +367,7 @@ namespace MACAddressControlLib
                 // order.
                 byte[] outbyte = new byte[3];
                 short[] outb = new short[3];
-                if (m_NumericBase == NumericBases.Hexadecimal)
+                if (m_NumericBase == NumericBases.HEXADECIMAL_BASE)
                 {
                     outb[0] = Convert.ToInt16(Byte4.Text, 16);
                     outb[1] = Convert.ToInt16(Byte5.Text, 16);
@@ -400,7 +400,7 @@ namespace MACAddressControlLib
                         by[index++] = b;
                 }
                 string pat;
-                if (m_NumericBase == NumericBases.Hexadecimal)
+                if (m_NumericBase == NumericBases.HEXADECIMAL_BASE)
                     pat = "{0:X2}";
                 else
                     pat = "{0:D}";
@@ -423,7 +423,7 @@ namespace MACAddressControlLib
             {
                 byte[] outbyte = new byte[6];
                 short[] outb = new short[6];
-                if (m_NumericBase == NumericBases.Hexadecimal)
+                if (m_NumericBase == NumericBases.HEXADECIMAL_BASE)
                 {
                     outb[0] = Convert.ToInt16(Byte1.Text, 16);
                     outb[1] = Convert.ToInt16(Byte2.Text, 16);
@@ -464,7 +464,7 @@ namespace MACAddressControlLib
                         by[index++] = b;
                 }
                 string format;
-                if (m_NumericBase == NumericBases.Hexadecimal)
+                if (m_NumericBase == NumericBases.HEXADECIMAL_BASE)
                     format = "{0:X2}";
                 else
                     format = "{0:D}";
@@ -491,7 +491,7 @@ namespace MACAddressControlLib
                 // The arguments are strings, so the "X" format specifier has no effect and the
                 // field text is joined as typed. For example, "a" and "5" give "a-5-..." with no
                 // padding and no change of case.
-                if (m_NumericBase == NumericBases.Hexadecimal)
+                if (m_NumericBase == NumericBases.HEXADECIMAL_BASE)
                     return string.Format("{0:X}-{1:X}-{2:X}-{3:X}-{4:X}-{5:X}", 
                         Byte1.Text, Byte2.Text, Byte3.Text, Byte4.Text, Byte5.Text, Byte6.Text);
                 return string.Format("{0}-{1}-{2}-{3}-{4}-{5}",

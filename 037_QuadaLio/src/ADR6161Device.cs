@@ -35,7 +35,7 @@ namespace QuadaLio
             // accepted.
             if (!strResponse.Contains("ADVANTEST,R6161"))
             {
-                UpdateProgress(string.Format("The {0} voltage source is unreachable, verify the unit is turned on?", Name), "Failed", e_OUTPUT_HIGHLIGHT_LEVEL.OUTPUT_HIGHLIGHT_ON);
+                UpdateProgress(string.Format("The {0} voltage source is unreachable, verify the unit is turned on?", Name), "Failed", e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                 return false;
             }
 

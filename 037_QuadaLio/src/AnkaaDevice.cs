@@ -62,7 +62,7 @@ namespace QuadaLio
             }
             catch (System.Exception Error)
             {
-                UpdateProgress("Rexec failed: " + Error.Message, ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.HIGH);
+                UpdateProgress("Rexec failed: " + Error.Message, ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                 bRetVal = false;
             }
             return bRetVal;
@@ -88,7 +88,7 @@ namespace QuadaLio
             }
             catch (System.Exception Error)
             {
-                UpdateProgress("Connect failed: " + Error.Message, ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.HIGH);
+                UpdateProgress("Connect failed: " + Error.Message, ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
             }
             return s;
         }
@@ -122,7 +122,7 @@ namespace QuadaLio
             }
             catch (System.Exception Error)
             {
-                UpdateProgress("Socket Close failed: " + Error.Message, ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.HIGH);
+                UpdateProgress("Socket Close failed: " + Error.Message, ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
             }
 
         }
@@ -203,7 +203,7 @@ namespace QuadaLio
             }
             catch (System.Exception Error)
             {
-                UpdateProgress("Socket ReceiveFrom failed: " + Error.Message, ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.HIGH);
+                UpdateProgress("Socket ReceiveFrom failed: " + Error.Message, ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
             }
         }
 
@@ -237,7 +237,7 @@ namespace QuadaLio
             catch (System.Exception Error)
             {
                 if (bAnnoy == true)
-                    UpdateProgress("Socket ReceiveFrom failed: " + Error.Message, ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.HIGH);
+                    UpdateProgress("Socket ReceiveFrom failed: " + Error.Message, ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
             }
 
             return RcvReply;
@@ -269,7 +269,7 @@ namespace QuadaLio
             }
             catch (System.Exception Error)
             {
-                UpdateProgress("Socket SendTo failed: " + Error.Message, ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.HIGH);
+                UpdateProgress("Socket SendTo failed: " + Error.Message, ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                 return false;
             }
             return true;
@@ -290,17 +290,17 @@ namespace QuadaLio
 
         public bool CalInit()
         {
-            return SendCommandAndWaitForReply((UInt32)ANKAA_API.XMIT_MSG.CAL_INIT);
+            return SendCommandAndWaitForReply((UInt32)eANKAA_COMMANDS.ANKAA_CMD_HW_CAL_INIT);
         }
 
         public bool CalOutputPlusFull()
         {
-            return SendCommandAndWaitForReply((UInt32)ANKAA_API.XMIT_MSG.CAL_OUTPUT_PLUS_FULL);
+            return SendCommandAndWaitForReply((UInt32)eANKAA_COMMANDS.ANKAA_CMD_OUTPUT_PLUS_FULL);
         }
 
         public bool CalOutputMinusFull()
         {
-            return SendCommandAndWaitForReply((UInt32)ANKAA_API.XMIT_MSG.CAL_OUTPUT_MINUS_FULL);
+            return SendCommandAndWaitForReply((UInt32)eANKAA_COMMANDS.ANKAA_CMD_OUTPUT_MINUS_FULL);
         }
 
         public bool CalSetRangeData(double Upper, double Lower)
@@ -309,7 +309,7 @@ namespace QuadaLio
             byte[] Data = new byte[DataLen];
             Array.Copy(BitConverter.GetBytes(Upper), 0, Data, 0, sizeof(double));
             Array.Copy(BitConverter.GetBytes(Lower), 0, Data, sizeof(double), sizeof(double));
-            return SendCommandAndWaitForReply((UInt32)ANKAA_API.XMIT_MSG.CAL_SET_RANGE_DATA, Data, DataLen);
+            return SendCommandAndWaitForReply((UInt32)eANKAA_COMMANDS.ANKAA_CMD_SET_RANGE_DATA, Data, DataLen);
         }
 
         public bool CalSetMeasureData(double[] PlusData, double[] MinusData)
@@ -339,22 +339,22 @@ namespace QuadaLio
 	        }
 
 
-	        return SendCommandAndWaitForReply((UInt32)ANKAA_API.XMIT_MSG.CAL_SET_MEASURE_DATA, Data, DataLen);
+	        return SendCommandAndWaitForReply((UInt32)eANKAA_COMMANDS.ANKAA_CMD_SET_MEASURE_DATA, Data, DataLen);
         }
 
         public bool CalCalc()
         {  
-            return SendCommandAndWaitForReply((UInt32)ANKAA_API.XMIT_MSG.CAL_CALC);
+            return SendCommandAndWaitForReply((UInt32)eANKAA_COMMANDS.ANKAA_CMD_CALC_CAL);
         }
 
         public bool CalSetCalData()
         {
-            return SendCommandAndWaitForReply((UInt32)ANKAA_API.XMIT_MSG.CAL_SET_CAL_DATA);
+            return SendCommandAndWaitForReply((UInt32)eANKAA_COMMANDS.ANKAA_CMD_SET_CAL_DATA);
         }
 
         public bool CalBurnE2P()
         {
-            return SendCommandAndWaitForReply((UInt32)ANKAA_API.XMIT_MSG.CAL_BURN_E2P);
+            return SendCommandAndWaitForReply((UInt32)eANKAA_COMMANDS.ANKAA_CMD_CAL_BURN_E2P);
         }
 
     }

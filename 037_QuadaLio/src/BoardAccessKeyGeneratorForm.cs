@@ -58,7 +58,7 @@ namespace QuadaLio
                                                       , SerialNumber.Value.ToString()
                                                       , DateTime.Now.ToLongDateString()
                                                       , DateTime.Now.ToLongTimeString())
-                                                      , e_OUTPUT_HIGHLIGHT_LEVEL.BLACK);
+                                                      , e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 
             if (SaveKeyToCheckBox.Checked)
             {
@@ -75,7 +75,7 @@ namespace QuadaLio
                                                               , AccessKeyFileName.Text.ToString()
                                                               , DateTime.Now.ToLongDateString()
                                                               , DateTime.Now.ToLongTimeString())
-                                                              , e_OUTPUT_HIGHLIGHT_LEVEL.BLACK);
+                                                              , e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                 }
                 catch (Exception ex)
                 {
@@ -88,7 +88,7 @@ namespace QuadaLio
                                                               , AccessKeyFileName.Text.ToString()
                                                               , DateTime.Now.ToLongDateString()
                                                               , DateTime.Now.ToLongTimeString())
-                                                              , e_OUTPUT_HIGHLIGHT_LEVEL.RED);
+                                                              , e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                     }
             }
         }

@@ -32,7 +32,7 @@ namespace QuadaLio
 
         private void UpdateProgress(object OptArgs)
         {
-            MyParent.ReportProgressItem(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, -1, e_OUTPUT_HIGHLIGHT_LEVEL.BLACK, OptArgs);
+            MyParent.ReportProgressItem(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, -1, e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL, OptArgs);
         }
 
         public BOARD_TEST_RUN_RESULTS Run(System.ComponentModel.BackgroundWorker Worker, BACK_GROUND_BOARD_TESTS_RUN_ARG Args)
@@ -88,7 +88,7 @@ namespace QuadaLio
                                                               , MyParent.BoardTestInterface.LastParseErrorCode
                                                               , MyParent.BoardTestInterface.LastParseErrorMessage)
                                                               , "Failed"
-                                                              , e_OUTPUT_HIGHLIGHT_LEVEL.RED);
+                                                              , e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                 }
                 else
                 {
@@ -116,7 +116,7 @@ namespace QuadaLio
                                         , DateTime.Now.ToLongDateString()
                                         , DateTime.Now.ToLongTimeString())
                                         , "Running"
-                                        , e_OUTPUT_HIGHLIGHT_LEVEL.BLACK);
+                                        , e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 
             if (MyParent.BoardTestInterface.RunDDR2MemoryTest(Args.WhichTest, Args.StartAddress, Args.Length))
             {
@@ -127,7 +127,7 @@ namespace QuadaLio
                                         , DateTime.Now.ToLongDateString()
                                         , DateTime.Now.ToLongTimeString())
                                         , "Ready"
-                                        , e_OUTPUT_HIGHLIGHT_LEVEL.BLACK);
+                                        , e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                 bMemTestFailed = false;
             }
             else
@@ -141,7 +141,7 @@ namespace QuadaLio
                                         , MyParent.BoardTestInterface.LastParseErrorCode
                                         , MyParent.BoardTestInterface.LastParseErrorMessage)
                                         , "Failed"
-                                        , e_OUTPUT_HIGHLIGHT_LEVEL.RED);
+                                        , e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                 bMemTestFailed = true;
             }
 
@@ -157,7 +157,7 @@ namespace QuadaLio
                                         , DateTime.Now.ToLongDateString()
                                         , DateTime.Now.ToLongTimeString())
                                         , "Running"
-                                        , e_OUTPUT_HIGHLIGHT_LEVEL.BLACK);
+                                        , e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 
             if (MyParent.FlashFileInterface.FlashMainHexFile(Args))
             {
@@ -167,7 +167,7 @@ namespace QuadaLio
                                             , DateTime.Now.ToLongTimeString())
                                             , "Ready"
                                             , -1
-                                            , e_OUTPUT_HIGHLIGHT_LEVEL.BLACK);
+                                            , e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                 bFlashMainFailed = false;
             }
             else
@@ -178,7 +178,7 @@ namespace QuadaLio
                                             , DateTime.Now.ToLongTimeString())
                                             , "Failed"
                                             , -1
-                                            , e_OUTPUT_HIGHLIGHT_LEVEL.RED);
+                                            , e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                 bFlashMainFailed = true;
             }
 
@@ -194,7 +194,7 @@ namespace QuadaLio
                                         , DateTime.Now.ToLongDateString()
                                         , DateTime.Now.ToLongTimeString())
                                         , "Running"
-                                        , e_OUTPUT_HIGHLIGHT_LEVEL.BLACK);
+                                        , e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 
             if (MyParent.FlashFileInterface.FlashEncoderHexFile(Args))
             {
@@ -204,7 +204,7 @@ namespace QuadaLio
                                             , DateTime.Now.ToLongTimeString())
                                             , "Ready"
                                             , -1
-                                            , e_OUTPUT_HIGHLIGHT_LEVEL.BLACK);
+                                            , e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                 bFlashEncoderFailed = false;
             }
             else
@@ -215,7 +215,7 @@ namespace QuadaLio
                                             , DateTime.Now.ToLongTimeString())
                                             , "Failed"
                                             , -1
-                                            , e_OUTPUT_HIGHLIGHT_LEVEL.RED);
+                                            , e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                 bFlashEncoderFailed = true;
             }
 
@@ -231,7 +231,7 @@ namespace QuadaLio
                                         , DateTime.Now.ToLongDateString()
                                         , DateTime.Now.ToLongTimeString())
                                         , "Running"
-                                        , e_OUTPUT_HIGHLIGHT_LEVEL.BLACK);
+                                        , e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 
             if (MyParent.FlashFileInterface.FlashFpgaLcaFile(Args))
             {
@@ -241,7 +241,7 @@ namespace QuadaLio
                                             , DateTime.Now.ToLongTimeString())
                                             , "Ready"
                                             , -1
-                                            , e_OUTPUT_HIGHLIGHT_LEVEL.BLACK);
+                                            , e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                 bFlashFpgaFailed = false;
             }
             else
@@ -252,7 +252,7 @@ namespace QuadaLio
                                             , DateTime.Now.ToLongTimeString())
                                             , "Failed"
                                             , -1
-                                            , e_OUTPUT_HIGHLIGHT_LEVEL.RED);
+                                            , e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                 bFlashFpgaFailed = true;
             }
 

@@ -124,12 +124,12 @@ namespace QuadaLio
         /// </remarks>
         private void UpdateDiagnostic(string strDiagnostic)
         {
-            MyParent.ReportProgressItem(string.Empty, string.Empty, strDiagnostic, string.Empty, string.Empty, -1, ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+            MyParent.ReportProgressItem(string.Empty, string.Empty, strDiagnostic, string.Empty, string.Empty, -1, ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
         }
 
         private void UpdateLinearization(string strLinearization)
         {
-            MyParent.ReportProgressItem(string.Empty, string.Empty, string.Empty, string.Empty, strLinearization, -1, ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+            MyParent.ReportProgressItem(string.Empty, string.Empty, string.Empty, string.Empty, strLinearization, -1, ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
         }
 
 
@@ -785,7 +785,7 @@ namespace QuadaLio
                         , FullScaleVoltages[rangeIndex]
                         , fGain
                         , fOffset),
-                        ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                        ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                     }
                     else
                     {
@@ -794,7 +794,7 @@ namespace QuadaLio
                             FullScaleVoltages[rangeIndex],
                             MyParent.CalibrationInterface.LastParseErrorCode,
                             MyParent.CalibrationInterface.LastParseErrorMessage),
-                            "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL);
+                            "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                         // The first read failure stops the whole read. Entries filled before it
                         // stay in the array.
                         return false;
@@ -858,7 +858,7 @@ namespace QuadaLio
                                     string.Format("The number of ADC samples exceed the maximum number of channels {0}",
                                         ADCSamples.Length)
                                   , "Warning"
-                                  , ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.WARNING_LEVEL);
+                                  , ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.WARNING);
                             }
                             error = false;
                             break;
@@ -872,7 +872,7 @@ namespace QuadaLio
                             , MyParent.CalibrationInterface.LastParseErrorCode
                             , MyParent.CalibrationInterface.LastParseErrorMessage)
                           , "Failed"
-                          , ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL);
+                          , ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                         return false;
                     }
                 }
@@ -1083,7 +1083,7 @@ namespace QuadaLio
                 FullScaleVoltages[range],
                 fUpdatedGain,
                 fUpdatedOffset),
-                ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 
             // Apply the new Gain and Offset
             if (!MyParent.CalibrationInterface.WriteCalibrationCoefficients(channel, FullScaleVoltages[range], fUpdatedGain, fUpdatedOffset))
@@ -1093,7 +1093,7 @@ namespace QuadaLio
                     FullScaleVoltages[range],
                     MyParent.CalibrationInterface.LastParseErrorCode,
                     MyParent.CalibrationInterface.LastParseErrorMessage),
-                    "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL);
+                    "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                 StandbyHardware();
                 return false;
             }
@@ -1136,13 +1136,13 @@ namespace QuadaLio
                     FullScaleVoltages[range],
                     MyParent.CalibrationInterface.LastParseErrorCode,
                     MyParent.CalibrationInterface.LastParseErrorMessage),
-                    "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL);
+                    "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
 
                 StandbyHardware();
                 return false;
             }
 
-            UpdateProgress("Verifying coefficients...", "Verifying", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+            UpdateProgress("Verifying coefficients...", "Verifying", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
             UpdateDiagnostic("--------------------------------------------------------------------------------------------------------------");
             UpdateDiagnostic("Diagnostic data for verification of new coefficents");
             UpdateDiagnostic("range,channel,Vcalibrator,Vaverage,Vsamples...");
@@ -1167,7 +1167,7 @@ namespace QuadaLio
                     string.Format("Reading {0} samples Vcalibrator = {1} volts",
                         NUMBER_OF_SAMPLES_TO_AVERAGE,
                         calPoint),
-                    ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                    ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                 MyParent.VoltageSourceInterface.SetDCVoltage(calPoint, 1000);
 
                 // Read samples
@@ -1205,7 +1205,7 @@ namespace QuadaLio
                             Statistics.GetMaxValue(adcSamples),
                             Statistics.GetMinValue(adcSamples),
                             Statistics.GetStdDev(adcSamples)),
-                        ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                        ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                 }
                 else
                 {
@@ -1219,7 +1219,7 @@ namespace QuadaLio
                             Statistics.GetMinValue(adcSamples),
                             Statistics.GetStdDev(adcSamples),
                             outliers),
-                        ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.WARNING_LEVEL);
+                        ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.WARNING);
                     if (Args.bStopOnWarning)
                     {
                         StandbyHardware();
@@ -1265,7 +1265,7 @@ namespace QuadaLio
                         calPoint,
                         calSamples[pointSet, channel],
                         toleranceMath / FullScaleVoltages[range]),
-                        ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                        ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                 }
                 else if (!bVerifyError)
                 {
@@ -1277,7 +1277,7 @@ namespace QuadaLio
                         calPoint,
                         calSamples[pointSet, channel],
                         toleranceMath / FullScaleVoltages[range]),
-                        ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                        ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                     calibrationWasSuccessful = false;
                 }
                 else
@@ -1290,7 +1290,7 @@ namespace QuadaLio
                         calPoint,
                         calSamples[pointSet, channel],
                         toleranceMath / FullScaleVoltages[range]),
-                        ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL);
+                        ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                     calibrationWasSuccessful = false;
 
                     if (Args.bStopOnError)
@@ -1323,13 +1323,13 @@ namespace QuadaLio
                     FullScaleVoltages[range],
                     MyParent.CalibrationInterface.LastParseErrorCode,
                     MyParent.CalibrationInterface.LastParseErrorMessage),
-                    "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL);
+                    "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
 
                 StandbyHardware();
                 return false;
             }
 
-            UpdateProgress("Checking linearization...", "Checking", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+            UpdateProgress("Checking linearization...", "Checking", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
             UpdateLinearization("--------------------------------------------------------------------------------------------------------------");
             UpdateLinearization("Diagnostic data for linearity check");
             UpdateLinearization("range,channel,Vcalibrator,Vaverage");
@@ -1356,7 +1356,7 @@ namespace QuadaLio
                 UpdateProgress(string.Format("Reading {0} samples Vcalibrator = {1} volts",
                     NUMBER_OF_SAMPLES_TO_AVERAGE,
                     calPoint),
-                    ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                    ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                 MyParent.VoltageSourceInterface.SetDCVoltage(calPoint, 1000);
 
                 // Read samples
@@ -1387,7 +1387,7 @@ namespace QuadaLio
                             Statistics.GetMaxValue(adcSamples),
                             Statistics.GetMinValue(adcSamples),
                             Statistics.GetStdDev(adcSamples)),
-                            ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                            ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                 }
                 else
                 {
@@ -1401,7 +1401,7 @@ namespace QuadaLio
                             Statistics.GetMinValue(adcSamples),
                             Statistics.GetStdDev(adcSamples),
                             outliers),
-                        ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.WARNING_LEVEL);
+                        ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.WARNING);
                     if (Args.bStopOnWarning)
                     {
                         StandbyHardware();
@@ -1445,7 +1445,7 @@ namespace QuadaLio
                 }
 
                 string m_strCalStatus = string.Format("Last Calibrated {0}/{1}/{2}", calibrationInfoData.CalibrationDate.Month, calibrationInfoData.CalibrationDate.Day, calibrationInfoData.CalibrationDate.Year);
-                UpdateProgress(m_strCalStatus, ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                UpdateProgress(m_strCalStatus, ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 
                 // Overwriting an existing calibration needs confirmation. A default unit must be
                 // run with component tolerance verification.
@@ -1456,7 +1456,7 @@ namespace QuadaLio
                         MessageBoxButtons.YesNo,
                         MessageBoxIcon.Question) == DialogResult.No)
                     {
-                        UpdateProgress("Existing calibration would be overwritten", "Aborted", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                        UpdateProgress("Existing calibration would be overwritten", "Aborted", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                     }
                     else
                     {
@@ -1469,7 +1469,7 @@ namespace QuadaLio
                         "Verify Component Tolerances",
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Hand);
-                    UpdateProgress("New phoenix module should verify component tolerances", "Aborted", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                    UpdateProgress("New phoenix module should verify component tolerances", "Aborted", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                     bContinue = false;
                 }
                 else
@@ -1526,17 +1526,17 @@ namespace QuadaLio
                 // PrepareForCalibration, then read again if that call loaded defaults, so the fit
                 // starts from the coefficients the unit will actually use.
                 UpdateProgress(string.Format("Preparing to calibrate on {0} at {1}", System.DateTime.Now.ToLongDateString(),
-                    System.DateTime.Now.ToLongTimeString()), "Preparing", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                    System.DateTime.Now.ToLongTimeString()), "Preparing", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 
                 // Set the outputs from the external converter to be enabled
                 if (!MyParent.VoltageSourceInterface.SetCalibratorOperational())
                 {
-                    UpdateProgress("Failed to set the voltage source operational", "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL);
+                    UpdateProgress("Failed to set the voltage source operational", "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                     StandbyHardware();
                     return false;
                 }
 
-                UpdateProgress("Reading coefficients...", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                UpdateProgress("Reading coefficients...", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 
                 // Read in the current calibration coefficients
                 if (!ReadCalibrationCoefficients(Args, fCalibrationCoefficients))
@@ -1549,7 +1549,7 @@ namespace QuadaLio
                 if (!MyParent.CalibrationInterface.PrepareForCalibration(Args.bVerifyComponentTolerance))
                 {
                     UpdateProgress("Failed to prepare Phoenix for calibration!"
-                         , "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL);
+                         , "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                     StandbyHardware();
                     return false;
                 }
@@ -1557,7 +1557,7 @@ namespace QuadaLio
                 // Reread into the arrays if we downloaded new default coefficients
                 if (Args.bVerifyComponentTolerance)
                 {
-                    UpdateProgress("Reading default coefficients...", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                    UpdateProgress("Reading default coefficients...", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 
                     if (!ReadCalibrationCoefficients(Args, fCalibrationCoefficients))
                     {
@@ -1571,7 +1571,7 @@ namespace QuadaLio
                 // Set the outputs from the external converter to be enabled
                 if (!MyParent.VoltageSourceInterface.SetCalibratorOperational())
                 {
-                    UpdateProgress("Failed to set the voltage source operational", "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL);
+                    UpdateProgress("Failed to set the voltage source operational", "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                     StandbyHardware();
                     return false;
                 }
@@ -1580,12 +1580,12 @@ namespace QuadaLio
                 if (!MyParent.CalibrationInterface.PrepareForCalibration(false))
                 {
                     UpdateProgress("Failed to prepare Phoenix for calibration!"
-                        , "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL);
+                        , "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                     StandbyHardware();
                     return false;
                 }
 
-                UpdateProgress("Reading coefficients...", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                UpdateProgress("Reading coefficients...", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 
                 // Read in the current calibration coefficients
                 if (!ReadCalibrationCoefficients(
@@ -1642,7 +1642,7 @@ namespace QuadaLio
                                 FullScaleVoltages[rangeArray],
                                 MyParent.CalibrationInterface.LastParseErrorCode,
                                 MyParent.CalibrationInterface.LastParseErrorMessage),
-                                "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL);
+                                "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
 
                             StandbyHardware();
                             return false;
@@ -1651,7 +1651,7 @@ namespace QuadaLio
                         // Start with the calibration coefficients and calculate new ones
                         if (!Args.bVerifyOnly)
                         {
-                            UpdateProgress("Calculating new calibration coefficients...", "Calculating", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                            UpdateProgress("Calculating new calibration coefficients...", "Calculating", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 
                             for (sampleIndex = 0; sampleIndex < NUMBER_OF_POINTS_TO_SAMPLE; sampleIndex++)
                             {
@@ -1667,7 +1667,7 @@ namespace QuadaLio
                                 if (!MyParent.VoltageSourceInterface.SetDCVoltage(calPoint, 1000))
                                 {
                                     UpdateProgress(string.Format("Failed to set voltage source to {0} volts", calPoint),
-                                        "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL);
+                                        "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                                 }
 
                                 // Read samples
@@ -1715,7 +1715,7 @@ namespace QuadaLio
                                         dVolts,
                                         calSamples[sampleIndex, channelArray],
                                         toleranceMath / FullScaleVoltages[rangeArray]),
-                                        ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                                        ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                                 }
                                 else
                                 {
@@ -1727,7 +1727,7 @@ namespace QuadaLio
                                         dVolts,
                                         calSamples[sampleIndex, channelArray],
                                         toleranceMath / FullScaleVoltages[rangeArray]),
-                                        ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL);
+                                        ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                                     StandbyHardware();
                                     return false;
                                 }
@@ -1745,7 +1745,7 @@ namespace QuadaLio
                                             Statistics.GetMaxValue(calVAverage),
                                             Statistics.GetMinValue(calVAverage),
                                             Statistics.GetStdDev(calVAverage)),
-                                        ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                                        ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                                 }
                                 else
                                 {
@@ -1759,7 +1759,7 @@ namespace QuadaLio
                                             Statistics.GetMinValue(calVAverage),
                                             Statistics.GetStdDev(calVAverage),
                                             outliers),
-                                        ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.WARNING_LEVEL);
+                                        ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.WARNING);
                                     if (Args.bStopOnWarning)
                                     {
                                         StandbyHardware();
@@ -1806,7 +1806,7 @@ namespace QuadaLio
                                     , results.ActualVolts
                                     , fCalibrationCoefficients[channelArray, rangeArray, 0]
                                     , fCalibrationCoefficients[channelArray, rangeArray, 1])
-                                , ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                                , ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                                 break;
                             }
                             else if (!Args.bVerifyOnly)
@@ -1818,11 +1818,11 @@ namespace QuadaLio
                                     UpdateProgress(string.Format("Output voltage verification of Channel {0} Range {1} out of range... maximum iterations exceeded. Calibration has failed!!!",
                                         channelArray + 1,
                                         FullScaleVoltages[rangeArray]),
-                                        ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL);
+                                        ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                                     return false;
                                 }
                                 UpdateProgress(string.Format("Output voltage verification out of range... trying another iteration"),
-                                    ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                                    ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                                 continue;
                             }
                             else
@@ -1836,7 +1836,7 @@ namespace QuadaLio
                                     , results.ActualVolts
                                     , fCalibrationCoefficients[channelArray, rangeArray, 0]
                                     , fCalibrationCoefficients[channelArray, rangeArray, 1])
-                                , ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                                , ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 
                                 if (Args.bStopOnError)
                                 {
@@ -1878,7 +1878,7 @@ namespace QuadaLio
                               , System.DateTime.Now.ToLongTimeString()
                               , TimeDifference.Hours
                               , TimeDifference.Minutes
-                              , TimeDifference.Seconds), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                              , TimeDifference.Seconds), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 
                 DialogResult dialogResult;
 
@@ -1891,7 +1891,7 @@ namespace QuadaLio
                 }
                 else
                 {
-                    UpdateProgress("Committing calibration coefficients NOT allowed on", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.WARNING_LEVEL);
+                    UpdateProgress("Committing calibration coefficients NOT allowed on", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.WARNING);
                     // When commit is not allowed, the run follows the revert path without asking.
                     dialogResult = DialogResult.No;
                 }
@@ -1904,7 +1904,7 @@ namespace QuadaLio
                                     System.DateTime.Now.ToLongDateString()
                                     , System.DateTime.Now.ToLongTimeString()),
                                     "Applying",
-                                    ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                                    ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                 }
                 else
                 {
@@ -1912,7 +1912,7 @@ namespace QuadaLio
                                     System.DateTime.Now.ToLongDateString(),
                                     System.DateTime.Now.ToLongTimeString()),
                                     "Reverting",
-                                    ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.WARNING_LEVEL);
+                                    ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.WARNING);
                 }
 
                 if (ApplyCoefficients(bRevert, Args))
@@ -1934,7 +1934,7 @@ namespace QuadaLio
                                     , verifiedForm.CalibrationLongDateString
                                     , verifiedForm.CalibratorInitials)
                                   , "Signoff"
-                                  , ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                                  , ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 
                                 // Args.bReboot is passed to the unit when the changes are
                                 // committed.
@@ -1944,7 +1944,7 @@ namespace QuadaLio
                                         System.DateTime.Now.ToLongDateString()
                                         , System.DateTime.Now.ToLongTimeString())
                                     , "Ready"
-                                    , ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                                    , ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                                 }
                                 else
                                 {
@@ -1953,7 +1953,7 @@ namespace QuadaLio
                                         , System.DateTime.Now.ToLongTimeString()
                                         , MyParent.CalibrationInterface.LastParseErrorCode
                                         , MyParent.CalibrationInterface.LastParseErrorMessage),
-                                    "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL);
+                                    "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                                 }
                             }
                             else
@@ -1964,7 +1964,7 @@ namespace QuadaLio
                                 , MyParent.CalibrationInterface.LastParseErrorCode
                                 , MyParent.CalibrationInterface.LastParseErrorMessage),
                                 "Failed"
-                                , ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL);
+                                , ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                                 return false;
                             }
                         }
@@ -1991,7 +1991,7 @@ namespace QuadaLio
                             , MyParent.CalibrationInterface.LastParseErrorMessage);
                     }
 
-                    UpdateProgress(sErrorMessage, "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL);
+                    UpdateProgress(sErrorMessage, "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                     bSuccessful = false;
                 }
             }
@@ -2002,7 +2002,7 @@ namespace QuadaLio
                               , System.DateTime.Now.ToLongTimeString()
                               , TimeDifference.Hours
                               , TimeDifference.Minutes
-                              , TimeDifference.Seconds), "Verification Passed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                              , TimeDifference.Seconds), "Verification Passed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                 MessageBox.Show("Verification of the calibration coefficients passed.", "Verification Passed", MessageBoxButtons.OK);
             }
             else
@@ -2013,7 +2013,7 @@ namespace QuadaLio
                     System.DateTime.Now.ToLongDateString()
                     , System.DateTime.Now.ToLongTimeString()),
                     "Verification Failed",
-                    ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL);
+                    ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
 
                 bSuccessful = false;
             }
@@ -2056,17 +2056,17 @@ namespace QuadaLio
             else if (!Args.bVerifyOnly)
             {
                 UpdateProgress(string.Format("Preparing to calibrate on {0} at {1}", System.DateTime.Now.ToLongDateString(),
-                    System.DateTime.Now.ToLongTimeString()), "Preparing", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                    System.DateTime.Now.ToLongTimeString()), "Preparing", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 
                 // Set the outputs from the external converter to be enabled
                 if (!MyParent.VoltageSourceInterface.SetCalibratorOperational())
                 {
-                    UpdateProgress("Failed to set the voltage source operational", "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL);
+                    UpdateProgress("Failed to set the voltage source operational", "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                     StandbyHardware();
                     return false;
                 }
 
-                UpdateProgress("Reading coefficients...", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                UpdateProgress("Reading coefficients...", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 
                 // Read in the current calibration coefficients
                 if (!ReadCalibrationCoefficients(
@@ -2085,12 +2085,12 @@ namespace QuadaLio
                     if (MyParent.CalibrationInterface.LastParseErrorCode == 0xCA)
                     {
                         UpdateProgress("FAILED!  Please set C3-VI Identity before continuing"
-                            , "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL);
+                            , "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                     }
                     else
                     {
                         UpdateProgress("Failed to prepare Phoenix for calibration!"
-                            , "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL);
+                            , "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                     }
 
                     StandbyHardware();
@@ -2100,7 +2100,7 @@ namespace QuadaLio
                 // Reread into the arrays if we downloaded new default coefficients
                 if (Args.bVerifyComponentTolerance)
                 {
-                    UpdateProgress("Reading default coefficients...", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                    UpdateProgress("Reading default coefficients...", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 
                     if (!ReadCalibrationCoefficients(
                         Args,
@@ -2116,7 +2116,7 @@ namespace QuadaLio
                 // Set the outputs from the external converter to be enabled
                 if (!MyParent.VoltageSourceInterface.SetCalibratorOperational())
                 {
-                    UpdateProgress("Failed to set the voltage source operational", "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL);
+                    UpdateProgress("Failed to set the voltage source operational", "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                     StandbyHardware();
                     return false;
                 }
@@ -2125,12 +2125,12 @@ namespace QuadaLio
                 if (!MyParent.CalibrationInterface.PrepareForCalibration(false))
                 {
                     UpdateProgress("Failed to prepare Phoenix for calibration!"
-                        , "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL);
+                        , "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                     StandbyHardware();
                     return false;
                 }
 
-                UpdateProgress("Reading coefficients...", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                UpdateProgress("Reading coefficients...", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 
                 // Read in the current calibration coefficients
                 if (!ReadCalibrationCoefficients(
@@ -2185,7 +2185,7 @@ namespace QuadaLio
                                 FullScaleVoltages[rangeArray],
                                 MyParent.CalibrationInterface.LastParseErrorCode,
                                 MyParent.CalibrationInterface.LastParseErrorMessage),
-                                "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL);
+                                "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
 
                             StandbyHardware();
                             return false;
@@ -2194,7 +2194,7 @@ namespace QuadaLio
                         // Start with the calibration coefficients and calculate new ones
                         if (!Args.bVerifyOnly)
                         {
-                            UpdateProgress("Calculating new calibration coefficients...", "Calculating", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                            UpdateProgress("Calculating new calibration coefficients...", "Calculating", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 
                             for (sampleIndex = 0; sampleIndex < NUMBER_OF_POINTS_TO_SAMPLE; sampleIndex++)
                             {
@@ -2219,7 +2219,7 @@ namespace QuadaLio
                                 if (!MyParent.VoltageSourceInterface.SetDCVoltage(calPoint, 1000))
                                 {
                                     UpdateProgress(string.Format("Failed to set voltage source to {0} volts", calPoint),
-                                        "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL);
+                                        "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                                 }
 
                                 // Read samples
@@ -2264,7 +2264,7 @@ namespace QuadaLio
                                         dVolts,
                                         calSamples[sampleIndex, channelArray],
                                         toleranceMath / FullScaleVoltages[rangeArray]),
-                                        ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                                        ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                                 }
                                 else
                                 {
@@ -2276,7 +2276,7 @@ namespace QuadaLio
                                         dVolts,
                                         calSamples[sampleIndex, channelArray],
                                         toleranceMath / FullScaleVoltages[rangeArray]),
-                                        ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL);
+                                        ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                                     StandbyHardware();
                                     return false;
                                 }
@@ -2294,7 +2294,7 @@ namespace QuadaLio
                                             Statistics.GetMaxValue(calVAverage),
                                             Statistics.GetMinValue(calVAverage),
                                             Statistics.GetStdDev(calVAverage)),
-                                        ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                                        ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                                 }
                                 else
                                 {
@@ -2308,7 +2308,7 @@ namespace QuadaLio
                                             Statistics.GetMinValue(calVAverage),
                                             Statistics.GetStdDev(calVAverage),
                                             outliers),
-                                        ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.WARNING_LEVEL);
+                                        ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.WARNING);
                                     if (Args.bStopOnWarning)
                                     {
                                         StandbyHardware();
@@ -2362,7 +2362,7 @@ namespace QuadaLio
                                     , results.ActualVolts
                                     , fCalibrationCoefficients[channelArray, rangeArray, 0]
                                     , fCalibrationCoefficients[channelArray, rangeArray, 1])
-                                , ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                                , ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                         }
                         else
                         {
@@ -2377,7 +2377,7 @@ namespace QuadaLio
                                     , results.ActualVolts
                                     , fCalibrationCoefficients[channelArray, rangeArray, 0]
                                     , fCalibrationCoefficients[channelArray, rangeArray, 1])
-                                , ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                                , ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 
                             if (Args.bStopOnError)
                             {
@@ -2417,7 +2417,7 @@ namespace QuadaLio
                               , System.DateTime.Now.ToLongTimeString()
                               , TimeDifference.Hours
                               , TimeDifference.Minutes
-                              , TimeDifference.Seconds), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                              , TimeDifference.Seconds), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 
                 DialogResult dialogResult;
 
@@ -2430,7 +2430,7 @@ namespace QuadaLio
                 }
                 else
                 {
-                    UpdateProgress("Committing calibration coefficients NOT allowed on", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.WARNING_LEVEL);
+                    UpdateProgress("Committing calibration coefficients NOT allowed on", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.WARNING);
                     dialogResult = DialogResult.No;
                 }
 
@@ -2442,7 +2442,7 @@ namespace QuadaLio
                                     System.DateTime.Now.ToLongDateString()
                                     , System.DateTime.Now.ToLongTimeString()),
                                     "Applying",
-                                    ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                                    ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                 }
                 else
                 {
@@ -2450,7 +2450,7 @@ namespace QuadaLio
                                     System.DateTime.Now.ToLongDateString(),
                                     System.DateTime.Now.ToLongTimeString()),
                                     "Reverting",
-                                    ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.WARNING_LEVEL);
+                                    ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.WARNING);
                 }
 
                 if (ApplyCoefficients(bRevert, Args))
@@ -2468,14 +2468,14 @@ namespace QuadaLio
                                     , verifiedForm.CalibrationLongDateString
                                     , verifiedForm.CalibratorInitials)
                                   , "Signoff"
-                                  , ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                                  , ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                                 if (MyParent.CalibrationInterface.UpdateCalibrationChanges(Args.bReboot))
                                 {
                                     UpdateProgress(string.Format("Updated calibration changes on {0} at {1}", 
                                         System.DateTime.Now.ToLongDateString()
                                         , System.DateTime.Now.ToLongTimeString())
                                     , "Ready"
-                                    , ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                                    , ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                                 }
                                 else
                                 {
@@ -2485,7 +2485,7 @@ namespace QuadaLio
                                         , MyParent.CalibrationInterface.LastParseErrorCode
                                         , MyParent.CalibrationInterface.LastParseErrorMessage),
                                     "Failed"
-                                    , ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL);
+                                    , ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                                 }
                             }
                             else
@@ -2496,7 +2496,7 @@ namespace QuadaLio
                                 , MyParent.CalibrationInterface.LastParseErrorCode
                                 , MyParent.CalibrationInterface.LastParseErrorMessage),
                                 "Failed"
-                                , ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL);
+                                , ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                                 return false;
                             }
                         }
@@ -2511,7 +2511,7 @@ namespace QuadaLio
                                 System.DateTime.Now.ToLongDateString()
                                 , System.DateTime.Now.ToLongTimeString())
                             , "Ready"
-                            , ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                            , ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                         }
                     }
                 }
@@ -2536,7 +2536,7 @@ namespace QuadaLio
                             , MyParent.CalibrationInterface.LastParseErrorMessage);
                     }
 
-                    UpdateProgress(sErrorMessage, "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL);
+                    UpdateProgress(sErrorMessage, "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                     bSuccessful = false;
                 }
             }
@@ -2547,7 +2547,7 @@ namespace QuadaLio
                               , System.DateTime.Now.ToLongTimeString()
                               , TimeDifference.Hours
                               , TimeDifference.Minutes
-                              , TimeDifference.Seconds), "Verification Passed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFO_LEVEL);
+                              , TimeDifference.Seconds), "Verification Passed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                 MessageBox.Show("Verification of the calibration coefficients passed.", "Verification Passed", MessageBoxButtons.OK);
             }
             else
@@ -2558,7 +2558,7 @@ namespace QuadaLio
                     System.DateTime.Now.ToLongDateString()
                     , System.DateTime.Now.ToLongTimeString()),
                     "Verification Failed",
-                    ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL);
+                    ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
 
                 bSuccessful = false;
             }

@@ -115,7 +115,7 @@ namespace QuadaLio
         private void CoefficientForm_Load(object sender, EventArgs e)
         {
             ProductionTestControlsLib.eGridType type = MyGridType;
-            if ((type == ProductionTestControlsLib.eGridType.Digital_Component) || (type == ProductionTestControlsLib.eGridType.ExtendedDigital_Component))
+            if ((type == ProductionTestControlsLib.eGridType.PHOENIX_DICAL) || (type == ProductionTestControlsLib.eGridType.FALCON_DICAL))
                 LoadDigitalComp();
             else
                 LoadAnalogCoeff();

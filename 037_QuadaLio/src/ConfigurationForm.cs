@@ -208,7 +208,7 @@ namespace QuadaLio
 														" on {0} at {1}",
 														DateTime.Now.ToLongDateString(),
 														DateTime.Now.ToLongTimeString()),
-										e_OUTPUT_HIGHLIGHT_LEVEL.NORMAL_OUTPUT);
+										e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 		}
 		/// <summary>
 		/// This handler is shared by the BoardId, VoltageSourceAddress and DacMuxAddress text
@@ -397,7 +397,7 @@ namespace QuadaLio
 													" on {0} at {1}",
 													DateTime.Now.ToLongDateString(),
 													DateTime.Now.ToLongTimeString()),
-										e_OUTPUT_HIGHLIGHT_LEVEL.NORMAL_OUTPUT);
+										e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 		}
 		private	void	LogFileName_TextChanged(	object		sender,
 													EventArgs	e)
@@ -451,7 +451,7 @@ namespace QuadaLio
 				MyParent.AddProgressString(	string.Format("Error submitting FlushARPCache on {0} at {1}",
 														DateTime.Now.ToLongDateString(),
 														DateTime.Now.ToLongTimeString()),
-										e_OUTPUT_HIGHLIGHT_LEVEL.NORMAL_OUTPUT);
+										e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 
 			this.Cursor = Cursors.Default;
 		}
@@ -466,7 +466,7 @@ namespace QuadaLio
 				MyParent.AddProgressString(	string.Format("Error submitting PingPhoenixDevice on {0} at {1}",
 														DateTime.Now.ToLongDateString(),
 														DateTime.Now.ToLongTimeString()),
-										e_OUTPUT_HIGHLIGHT_LEVEL.NORMAL_OUTPUT);
+										e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 
 			this.Cursor = Cursors.Default;
 		}

@@ -307,7 +307,7 @@ namespace QuadaLio
 
         private bool SetVoltageLimits(double MaxLimit, double MinLimit)
         {
-            UpdateProgress(string.Format("Setting the Fluke 5440B/AF voltage limits to {0} : {1} volts", MaxLimit, MinLimit), string.Empty, e_OUTPUT_HIGHLIGHT_LEVEL.OUTPUT_HIGHLIGHT_LOW);
+            UpdateProgress(string.Format("Setting the Fluke 5440B/AF voltage limits to {0} : {1} volts", MaxLimit, MinLimit), string.Empty, e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 
             // Both limits go in one command string; the limits are checked afterwards through GVLM
             // rather than trusted from this write.
@@ -408,7 +408,7 @@ namespace QuadaLio
 
             if (dRetVal < ExpectedVersionNumber)
             {
-                UpdateProgress(string.Format("The {0} voltage source is unreachable, verify the unit is turned on?", Name), "Failed", e_OUTPUT_HIGHLIGHT_LEVEL.OUTPUT_HIGHLIGHT_ON);
+                UpdateProgress(string.Format("The {0} voltage source is unreachable, verify the unit is turned on?", Name), "Failed", e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                 return false;
             }
 
@@ -435,7 +435,7 @@ namespace QuadaLio
 
             if (Report.Mode != eMode.VOLTAGE_MODE)
             {
-                UpdateProgress("Failed to set the Fluke 5440B/AF voltage source into voltage mode", "Failed", e_OUTPUT_HIGHLIGHT_LEVEL.OUTPUT_HIGHLIGHT_ON);
+                UpdateProgress("Failed to set the Fluke 5440B/AF voltage source into voltage mode", "Failed", e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                 return false;
             }
 
@@ -457,7 +457,7 @@ namespace QuadaLio
             }
             if (!bVoltageLimitsInPlace)
             {
-                UpdateProgress("Failed to set the Fluke 5440B/AF voltage source voltage limits", "Failed", e_OUTPUT_HIGHLIGHT_LEVEL.OUTPUT_HIGHLIGHT_ON);
+                UpdateProgress("Failed to set the Fluke 5440B/AF voltage source voltage limits", "Failed", e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                 return false;
             }
 
@@ -517,7 +517,7 @@ namespace QuadaLio
             }
             else
             {
-                UpdateProgress(string.Format("Failed to set the requested DC voltage because the {0} voltage source voltage limits are not in place", Name), "Failed", e_OUTPUT_HIGHLIGHT_LEVEL.OUTPUT_HIGHLIGHT_ON);
+                UpdateProgress(string.Format("Failed to set the requested DC voltage because the {0} voltage source voltage limits are not in place", Name), "Failed", e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                 return false;
             }
 
@@ -539,7 +539,7 @@ namespace QuadaLio
                 // A command counts as successful only if the error register clears within 500 ms.
                 if ((iRet = WaitForNoError(500)) != 0)
                 {
-                    UpdateProgress(string.Format("The {0} wait for No error failed : error {1} after command {2}", Name, iRet, strCommand), "Failed", e_OUTPUT_HIGHLIGHT_LEVEL.OUTPUT_HIGHLIGHT_ON);
+                    UpdateProgress(string.Format("The {0} wait for No error failed : error {1} after command {2}", Name, iRet, strCommand), "Failed", e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                     bRet = false;
                 }
             }

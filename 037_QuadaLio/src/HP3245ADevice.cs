@@ -33,7 +33,7 @@ namespace QuadaLio
             // as unreachable.
             if (strResponse != "HP3245")
             {
-                UpdateProgress(string.Format("The {0} voltage source is unreachable, verify the unit is turned on?", Name), "Failed", e_OUTPUT_HIGHLIGHT_LEVEL.OUTPUT_HIGHLIGHT_ON);
+                UpdateProgress(string.Format("The {0} voltage source is unreachable, verify the unit is turned on?", Name), "Failed", e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                 return false;
             }
 

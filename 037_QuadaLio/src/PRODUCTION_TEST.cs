@@ -151,6 +151,15 @@ namespace QuadaLio
         FIFTY_VOLT
     };
 
+    /// <summary>
+    /// State of the tristate buffer that connects one ADC channel to its front end.
+    /// </summary>
+    public enum eTRISTATE_STATE
+    {
+        OUTPUT_DISABLED = 0,
+        OUTPUT_ENABLED
+    };
+
     public enum eVOLTAGE_SOURCE_MODEL
     {
         HP3245A = 0,

@@ -89,7 +89,7 @@ namespace QuadaLio
             }
             catch (Exception e)
             {
-                UpdateProgress("Socket Close failed: " + e.Message, e_OUTPUT_HIGHLIGHT_LEVEL.WARNING_HIGHLIGHT);
+                UpdateProgress("Socket Close failed: " + e.Message, e_OUTPUT_HIGHLIGHT_LEVEL.WARNING);
             }
         }
 
@@ -112,7 +112,7 @@ namespace QuadaLio
             // are allowed through. This keeps shell operators out of the command line.
             if (IpAddress == null || !Regex.IsMatch(IpAddress, @"^[A-Za-z0-9.:\-]+$"))
             {
-                UpdateProgress("Ping refused: invalid address", e_OUTPUT_HIGHLIGHT_LEVEL.WARNING_HIGHLIGHT);
+                UpdateProgress("Ping refused: invalid address", e_OUTPUT_HIGHLIGHT_LEVEL.WARNING);
                 return false;
             }
 
@@ -145,14 +145,14 @@ namespace QuadaLio
 
                 if (update)
                 {
-                    UpdateProgress(string.Format("Execute command {0} on {1} at {2}", command.ToString(), DateTime.Now.ToLongDateString(), DateTime.Now.ToLongTimeString()), e_OUTPUT_HIGHLIGHT_LEVEL.NEUTRAL);
+                    UpdateProgress(string.Format("Execute command {0} on {1} at {2}", command.ToString(), DateTime.Now.ToLongDateString(), DateTime.Now.ToLongTimeString()), e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                     string[] strReplyLines = result.Split(new char[] { '\r', '\n' });
                     {
                         foreach (string line in strReplyLines)
                         {
                             if (line.Length > 0)
                             {
-                                UpdateProgress(line, e_OUTPUT_HIGHLIGHT_LEVEL.NEUTRAL);
+                                UpdateProgress(line, e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                             }
                         }
                     }
@@ -162,7 +162,7 @@ namespace QuadaLio
             }
             catch (Exception ex)
             {
-                UpdateProgress(string.Format("Execute command {0} returned exception {1} on {2} at {3}", command.ToString(), ex.ToString(), DateTime.Now.ToLongDateString(), DateTime.Now.ToLongTimeString()), e_OUTPUT_HIGHLIGHT_LEVEL.WARNING_HIGHLIGHT);
+                UpdateProgress(string.Format("Execute command {0} returned exception {1} on {2} at {3}", command.ToString(), ex.ToString(), DateTime.Now.ToLongDateString(), DateTime.Now.ToLongTimeString()), e_OUTPUT_HIGHLIGHT_LEVEL.WARNING);
                 return false;
             }
         }
@@ -274,7 +274,7 @@ namespace QuadaLio
             {
                 if (!Quiet)
                 {
-                    UpdateProgress("Socket RecieveFrom failed: " + e.Message, e_OUTPUT_HIGHLIGHT_LEVEL.WARNING_HIGHLIGHT);
+                    UpdateProgress("Socket RecieveFrom failed: " + e.Message, e_OUTPUT_HIGHLIGHT_LEVEL.WARNING);
                 }
             }
         }
@@ -324,7 +324,7 @@ namespace QuadaLio
             {
                 if (bAnnoy && !Quiet)
                 {
-                    UpdateProgress("Socket RecieveFrom failed: " + e.Message, e_OUTPUT_HIGHLIGHT_LEVEL.WARNING_HIGHLIGHT);
+                    UpdateProgress("Socket RecieveFrom failed: " + e.Message, e_OUTPUT_HIGHLIGHT_LEVEL.WARNING);
                 }
             }
 
@@ -387,7 +387,7 @@ namespace QuadaLio
             }
             catch (Exception e)
             {
-                UpdateProgress("Socket Send failed: " + e.Message, e_OUTPUT_HIGHLIGHT_LEVEL.WARNING_HIGHLIGHT);
+                UpdateProgress("Socket Send failed: " + e.Message, e_OUTPUT_HIGHLIGHT_LEVEL.WARNING);
                 return false;
             }
 

@@ -374,7 +374,7 @@ namespace QuadaLio
                                 // Progress is sent as a float percentage, placed just after the
                                 // response code.
                                 fProgress = BitConverter.ToSingle(ResponseBuffer, Index + 4);
-                                UpdateProgress("Running DDR2 memory test", (int)(fProgress), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.NORMAL);
+                                UpdateProgress("Running DDR2 memory test", (int)(fProgress), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                             }
 
                         }
@@ -1697,25 +1697,25 @@ namespace QuadaLio
                     {
                         UpdateProgress(string.Format("Preparing buffer for file download succeeded on {0} at {1}",
                             DateTime.Now.ToLongDateString(), 
-                            DateTime.Now.ToLongTimeString()), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.NORMAL);
+                            DateTime.Now.ToLongTimeString()), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 
                         if(DownloadCode(Target, ref CodeArray))
                         {
                             UpdateProgress(string.Format("Downloading code succeeded on {0} at {1}",
                                 DateTime.Now.ToLongDateString(),
-                                DateTime.Now.ToLongTimeString()), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.NORMAL);
+                                DateTime.Now.ToLongTimeString()), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 
                             if (CheckSumValidateDownloadedCode(Target))
                             {
                                 UpdateProgress(string.Format("Checksum of downloaded code verified on {0} at {1}",
                                     DateTime.Now.ToLongDateString(),
-                                    DateTime.Now.ToLongTimeString()), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.NORMAL);
+                                    DateTime.Now.ToLongTimeString()), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 
                                 if (WriteCodeToFlashMemory(Target, Args.bReboot))
                                 {
                                     UpdateProgress(string.Format("Writing code to flash memory succeeded on {0} at {1}",
                                         DateTime.Now.ToLongDateString(),
-                                        DateTime.Now.ToLongTimeString()), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.NORMAL);
+                                        DateTime.Now.ToLongTimeString()), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                                     Ret = true;
                                 }
                                 else
@@ -1753,7 +1753,7 @@ namespace QuadaLio
         private bool ReadHexFile(string FileName, out byte[] FileArray)
         {
             UpdateProgress(string.Format("Reading code file {0} on {1} at {2}",
-                FileName, DateTime.Now.ToLongDateString(), DateTime.Now.ToLongTimeString()), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.NORMAL);
+                FileName, DateTime.Now.ToLongDateString(), DateTime.Now.ToLongTimeString()), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 
             bool Ret;
             try
@@ -1783,7 +1783,7 @@ namespace QuadaLio
                 // file shorter than 6 bytes makes the index throw.
                 CheckArray = new[] { '$', 'A', 'b' };
                 UpdateProgress(string.Format("Validating file as an main dsp code file on {0} at {1}",
-                    DateTime.Now.ToLongDateString(), DateTime.Now.ToLongTimeString()), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.NORMAL);
+                    DateTime.Now.ToLongDateString(), DateTime.Now.ToLongTimeString()), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 
                 Ret = true;
                 for (Index = 0; Index < CheckArray.Length; Index++)
@@ -1805,7 +1805,7 @@ namespace QuadaLio
             {
                 CheckArray = new[] { '$', 'A', '3' };
                 UpdateProgress(string.Format("Validating file as an encoder dsp code file on {0} at {1}",
-                    DateTime.Now.ToLongDateString(), DateTime.Now.ToLongTimeString()), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.NORMAL);
+                    DateTime.Now.ToLongDateString(), DateTime.Now.ToLongTimeString()), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                 Ret = true;
                 for (Index = 0; Index < CheckArray.Length; Index++)
                 {
@@ -1825,7 +1825,7 @@ namespace QuadaLio
             else if(Target == eUPDATE_TARGET.FPGA_CODE)
             {
                 UpdateProgress(string.Format("Validating file as an fpga code file on {0} at {1}",
-                    DateTime.Now.ToLongDateString(), DateTime.Now.ToLongTimeString()), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.NORMAL);
+                    DateTime.Now.ToLongDateString(), DateTime.Now.ToLongTimeString()), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                 // The FPGA image must be exactly 2097152 bytes (2 MiB). No content is checked.
                 if(FileArray.Length == 2097152)
                 {
@@ -1986,7 +1986,7 @@ namespace QuadaLio
                 Index += Size;
                 Next -=  Size;
                 double dProgress = (Index/(double)Code.Length)*100.0;
-                UpdateProgress("Downloading code", (int)(dProgress), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.NORMAL);
+                UpdateProgress("Downloading code", (int)(dProgress), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
             } while (!l_Error && Next > 0);
 
             if (!l_Error)
@@ -2032,7 +2032,7 @@ namespace QuadaLio
                         iElapsed += iMaxWaitForResponse;
                         double dProgress = iElapsed / (double)(WRITE_CODE_MAX_DELAY_MS) * 100.0;
                         UpdateProgress("Writing code to flash memory", (int)dProgress, 
-                            ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.NORMAL);
+                            ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                     }
                 } while (iElapsed < CHECK_SUM_MAX_DELAY_MS);
             }
@@ -2084,7 +2084,7 @@ namespace QuadaLio
                         iElapsed += iMaxWaitForResponse;
                         double dProgress = iElapsed / (double)(WRITE_CODE_MAX_DELAY_MS) * 100.0;
                         UpdateProgress("Writing code to flash memory", (int)dProgress, 
-                            ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.NORMAL);
+                            ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                     }
                 } while (iElapsed < WRITE_CODE_MAX_DELAY_MS);
             }

@@ -299,11 +299,11 @@ namespace QuadaLio
             return;
          }
 
-         WriteToCalibrationLogFile("**************************************************************************************************************", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.SOFT_NOTIFY_LEVEL);
-         WriteToCalibrationLogFile(string.Format("Board MAC Address {0} Serial Number {1:0000000000} Production Date {2}", MACAddress.MACAddressFormated, uiTestSerialNumber, ProductionDate.Value.ToString()), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.SOFT_NOTIFY_LEVEL);
+         WriteToCalibrationLogFile("**************************************************************************************************************", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
+         WriteToCalibrationLogFile(string.Format("Board MAC Address {0} Serial Number {1:0000000000} Production Date {2}", MACAddress.MACAddressFormated, uiTestSerialNumber, ProductionDate.Value.ToString()), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
          string strVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
-         WriteToCalibrationLogFile(string.Format("Phoenix Production Test Version {0}", strVersion), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.SOFT_NOTIFY_LEVEL);
-         WriteToCalibrationLogFile("**************************************************************************************************************", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.SOFT_NOTIFY_LEVEL);
+         WriteToCalibrationLogFile(string.Format("Phoenix Production Test Version {0}", strVersion), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
+         WriteToCalibrationLogFile("**************************************************************************************************************", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
       }
 
       public void CloseCalibrationLogFile()
@@ -323,8 +323,8 @@ namespace QuadaLio
          if (CalibrationLogFile != null)
          {
             string newEntry = null;
-            if (Level == ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL) newEntry =  string.Format("[-] {0}", strEntry);
-            else if (Level == ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.WARN_LEVEL)newEntry =  string.Format("[~] {0}", strEntry);
+            if (Level == ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR) newEntry =  string.Format("[-] {0}", strEntry);
+            else if (Level == ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.WARNING)newEntry =  string.Format("[~] {0}", strEntry);
             else  newEntry =  string.Format("[*] {0}", strEntry);
 
             CalibrationLogFile.WriteLine(newEntry);
@@ -423,7 +423,7 @@ namespace QuadaLio
 		   // Unknown error codes are ignored silently rather than printing an empty line.
 		   if (extended_error_txt.Length > 0)
 		   {
-            AddProgressString(extended_error_txt, ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL);
+            AddProgressString(extended_error_txt, ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
 		   }
 	   }
 
@@ -431,7 +431,7 @@ namespace QuadaLio
       /// Every progress string goes both to the on-screen list and the progress log file, in that
       /// order.
       /// </summary>
-      public void AddProgressString(string strProgress, ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL Level)
+      public void AddProgressString(string strProgress, ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL Level = ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL)
       {
          OutputListBoxControl.AddItem(strProgress, Level);
          WriteToProgressLogFile(strProgress);   
@@ -530,14 +530,14 @@ namespace QuadaLio
                   string.Empty,
                   string.Empty,
                   -1,
-                  ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.SOFT_NOTIFY_LEVEL);
+                  ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                ReportProgressItem(string.Format("Please wait for Phoenix to reboot before proceeding..."), 
                   "Ready",
                   string.Empty, 
                   string.Empty, 
                   string.Empty,
                   -1, 
-                  ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.WARN_LEVEL);
+                  ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.WARNING);
 
                // Disconnect from Phoenix
 	            DisconnectPhoenix(true);
@@ -553,7 +553,7 @@ namespace QuadaLio
                   string.Empty,
                   string.Empty,
                   -1, 
-                  ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR_LEVEL);
+                  ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
             }
          }
       }
@@ -586,8 +586,8 @@ namespace QuadaLio
               MACAddress2.Enabled = false;
 	          lblCalTarget.Visible = false;
               cboCalTarget.Visible = false;
-              CalibrationChannels.CalTarget = ProductionTestControlsLib.eCalTarget.NONE;
-              CalibrationRanges.CalTarget = ProductionTestControlsLib.eCalTarget.NONE;
+              CalibrationChannels.CalTarget = ProductionTestControlsLib.eCalTarget.PHOENIX_AM;
+              CalibrationRanges.CalTarget = ProductionTestControlsLib.eCalTarget.PHOENIX_AM;
 
 		      // see if this device is Phoenix+
 		      bRC = TheProductionTest.IsConnected(); 
@@ -617,14 +617,14 @@ namespace QuadaLio
                                 if (cboCalTarget.SelectedIndex == 0)
                                 {
                                     ProductionTest.number_of_channels = 2;
-                                    CalibrationChannels.CalTarget = ProductionTestControlsLib.eCalTarget.TWO_CHANNEL;
-                                    CalibrationRanges.CalTarget = ProductionTestControlsLib.eCalTarget.TWO_CHANNEL;
+                                    CalibrationChannels.CalTarget = ProductionTestControlsLib.eCalTarget.PHOENIX_C3_MAIN;
+                                    CalibrationRanges.CalTarget = ProductionTestControlsLib.eCalTarget.PHOENIX_C3_MAIN;
                                 }
                                 else
                                 {
                                     ProductionTest.number_of_channels = 4;
-                                    CalibrationChannels.CalTarget = ProductionTestControlsLib.eCalTarget.FOUR_CHANNEL;
-                                    CalibrationRanges.CalTarget = ProductionTestControlsLib.eCalTarget.FOUR_CHANNEL;
+                                    CalibrationChannels.CalTarget = ProductionTestControlsLib.eCalTarget.PHOENIX_C3_LEIA;
+                                    CalibrationRanges.CalTarget = ProductionTestControlsLib.eCalTarget.PHOENIX_C3_LEIA;
                                 }
 
                                 // Falcon options are sent with the same index, so the combo order
@@ -785,17 +785,17 @@ namespace QuadaLio
           {
               if (CalibrationTabControl.SelectedTab == DigitalCalTabPage)
               {
-                  TheCoefficientForm = new CoefficientForm(DigitalCalInterface, TheConfigurationSettings, ProductionTestControlsLib.eGridType.FALCON_DIGITAL, target);
+                  TheCoefficientForm = new CoefficientForm(DigitalCalInterface, TheConfigurationSettings, ProductionTestControlsLib.eGridType.FALCON_DICAL, target);
               }
               else
               {
                   if (cboCalTarget.SelectedIndex == 0)
                   {
-                      TheCoefficientForm = new CoefficientForm(CalibrationInterface, TheConfigurationSettings, ProductionTestControlsLib.eGridType.TWO_CHANNELS, target);
+                      TheCoefficientForm = new CoefficientForm(CalibrationInterface, TheConfigurationSettings, ProductionTestControlsLib.eGridType.FALCON_MAIN, target);
                   }
                   else
                   {
-                      TheCoefficientForm = new CoefficientForm(CalibrationInterface, TheConfigurationSettings, ProductionTestControlsLib.eGridType.FOUR_CHANNELS, target);
+                      TheCoefficientForm = new CoefficientForm(CalibrationInterface, TheConfigurationSettings, ProductionTestControlsLib.eGridType.FALCON_LEIA, target);
                   }
               }
           }
@@ -803,11 +803,11 @@ namespace QuadaLio
           {
               if (CalibrationTabControl.SelectedTab == DigitalCalTabPage)
               {
-                  TheCoefficientForm = new CoefficientForm(DigitalCalInterface, TheConfigurationSettings, ProductionTestControlsLib.eGridType.PHOENIX_DIGITAL, 0);
+                  TheCoefficientForm = new CoefficientForm(DigitalCalInterface, TheConfigurationSettings, ProductionTestControlsLib.eGridType.PHOENIX_DICAL, 0);
               }
               else
               {
-                  TheCoefficientForm = new CoefficientForm(CalibrationInterface, TheConfigurationSettings, ProductionTestControlsLib.eGridType.PHOENIX, 0);
+                  TheCoefficientForm = new CoefficientForm(CalibrationInterface, TheConfigurationSettings, ProductionTestControlsLib.eGridType.PHOENIX_AM, 0);
               }
           }
 
@@ -985,14 +985,14 @@ namespace QuadaLio
                string.Empty,
                string.Empty,
                -1,
-               ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.SOFT_NOTIFY_LEVEL);
+               ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
             ReportProgressItem(string.Format("Please wait for Phoenix to reboot before proceeding..."), 
                "Ready",
                string.Empty, 
                string.Empty, 
                string.Empty,
                -1, 
-               ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.WARN_LEVEL);
+               ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.WARNING);
 
             // Disconnect from Phoenix
 	        DisconnectPhoenix(true);

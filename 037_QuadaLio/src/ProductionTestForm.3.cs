@@ -133,14 +133,14 @@ namespace QuadaLio
 				// The main target has 2 channels and the expansion has 4. This static value is
 				// shared through ProductionTest.
 				ProductionTest.number_of_channels = 2;
-				this.CalibrationChannels.CalTarget = ProductionTestControlsLib.eCalTarget.MAIN;
-				this.CalibrationRanges.CalTarget =  ProductionTestControlsLib.eCalTarget.MAIN;
+				this.CalibrationChannels.CalTarget = ProductionTestControlsLib.eCalTarget.PHOENIX_C3_MAIN;
+				this.CalibrationRanges.CalTarget =  ProductionTestControlsLib.eCalTarget.PHOENIX_C3_MAIN;
 			}
 			else
 			{
 				ProductionTest.number_of_channels = 4;
-				this.CalibrationChannels.CalTarget = ProductionTestControlsLib.eCalTarget.EXPANSION;
-				this.CalibrationRanges.CalTarget =  ProductionTestControlsLib.eCalTarget.EXPANSION;
+				this.CalibrationChannels.CalTarget = ProductionTestControlsLib.eCalTarget.PHOENIX_C3_LEIA;
+				this.CalibrationRanges.CalTarget =  ProductionTestControlsLib.eCalTarget.PHOENIX_C3_LEIA;
 			}
 
 			// This must run before InitializeCalibrationTabPage, because that method reads
@@ -532,7 +532,7 @@ namespace QuadaLio
 					}
 					strWork += " ]";
 
-					ReportProgressItem(strWork, "Reading", e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATION);
+					ReportProgressItem(strWork, "Reading", e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 				}
 			}
 			else
@@ -552,7 +552,7 @@ namespace QuadaLio
 
 			if(DigitalCalInterface.DigCalRegister(ThisCommand,0.0f, ref uiResponseCount, ref pintDICRResponse) > 0)
 			{
-				ReportProgressItem("DICR: Zero", "Zero", e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATION);
+				ReportProgressItem("DICR: Zero", "Zero", e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 			}
 			else
 			{
@@ -653,7 +653,7 @@ namespace QuadaLio
 						DateTime.Now.ToLongDateString(),
 						DateTime.Now.ToLongTimeString()),
 						"Ready", string.Empty, string.Empty, string.Empty, -1,
-						e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATION, null);
+						e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL, null);
 					ReportProgressItem(String.Format("Please wait for Phoenix to reboot before proceeding..."),
 						"Ready", string.Empty, string.Empty, string.Empty, -1,
 						e_OUTPUT_HIGHLIGHT_LEVEL.WARNING, null);
@@ -687,8 +687,8 @@ namespace QuadaLio
 		}
 
 		public void ReportProgressItem(string strProgress,
-										string strStatus,
-										e_OUTPUT_HIGHLIGHT_LEVEL Level)
+										string strStatus = "",
+										e_OUTPUT_HIGHLIGHT_LEVEL Level = e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL)
 		{
 			ReportProgressItem(	strProgress, strStatus, string.Empty, string.Empty, string.Empty, -1, Level, null);
 		}
@@ -704,7 +704,7 @@ namespace QuadaLio
 								   string			strLinearization,
 								   int				PercentProgress,
 								   e_OUTPUT_HIGHLIGHT_LEVEL Level,
-								   object			OptArgs)
+								   object			OptArgs = null)
 		{
 			//
 			// Is the caller the background process? If so, send a message to routine... otherwise, 
@@ -809,7 +809,7 @@ namespace QuadaLio
 						DateTime.Now.ToLongDateString(),
 						DateTime.Now.ToLongTimeString()),
 						"Ready", string.Empty, string.Empty, string.Empty, -1,
-						e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATION, null);
+						e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL, null);
 					ReportProgressItem(String.Format("Please wait for Phoenix to reboot before proceeding..."),
 						"Ready", string.Empty, string.Empty, string.Empty, -1,
 						e_OUTPUT_HIGHLIGHT_LEVEL.WARNING, null);
@@ -883,7 +883,7 @@ namespace QuadaLio
 			{
 				AddProgressString(string.Format("Failed to get board identity data on {0} at {1}",
 						          DateTime.Now.ToLongDateString(),
-						          DateTime.Now.ToLongTimeString()), e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATION);
+						          DateTime.Now.ToLongTimeString()), e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 			}
 			//
 			// Turn off buttons

@@ -154,11 +154,11 @@ namespace QuadaLio
                     InitializeBoardIdentityTabPage();
 
                     AddProgressString(string.Format("Successfully saved board identity data to flash on {0} at {1} : MACAddress {2} Serial Number {3} Production Date {4} Board Access Level {5} ECO {6} PMN {7}",
-                        DateTime.Now.ToLongDateString(), DateTime.Now.ToLongTimeString(), MACAddress.MACAddressFormated, SerialNumber.Value, ProductionDate.Value, sCurrentBoardID.eBoardAccessLevel.ToString(), EngineeringChangeOrder.Value, ProductModificationNumber.Value), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.DATA);
+                        DateTime.Now.ToLongDateString(), DateTime.Now.ToLongTimeString(), MACAddress.MACAddressFormated, SerialNumber.Value, ProductionDate.Value, sCurrentBoardID.eBoardAccessLevel.ToString(), EngineeringChangeOrder.Value, ProductModificationNumber.Value), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                 }
                 else
                 {
-                    AddProgressString(string.Format("Failed to save board identity data to flash on {0} at {1}", DateTime.Now.ToLongDateString(), DateTime.Now.ToLongTimeString()), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.DATA);
+                    AddProgressString(string.Format("Failed to save board identity data to flash on {0} at {1}", DateTime.Now.ToLongDateString(), DateTime.Now.ToLongTimeString()), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                 }
             }
             else
@@ -235,14 +235,14 @@ namespace QuadaLio
 
                     SerialNumber.Value = 0;
 
-                    AddProgressString(string.Format("Board identity data found to be invalid on {0} at {1}", DateTime.Now.ToLongDateString(), DateTime.Now.ToLongTimeString()), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.DATA);
+                    AddProgressString(string.Format("Board identity data found to be invalid on {0} at {1}", DateTime.Now.ToLongDateString(), DateTime.Now.ToLongTimeString()), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 
                     bRetVal = false;
                 }
 			}
 			else
 			{
-				AddProgressString(string.Format("Error returned from GetBoardIdentity : Error code: {0} Error Data: {1}", TheProductionTest.LastParseErrorCode, TheProductionTest.LastParseErrorMessage), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.DATA);
+				AddProgressString(string.Format("Error returned from GetBoardIdentity : Error code: {0} Error Data: {1}", TheProductionTest.LastParseErrorCode, TheProductionTest.LastParseErrorMessage), ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
                 bRetVal = false;
 			}
             return bRetVal;
@@ -549,7 +549,7 @@ namespace QuadaLio
                 ReportProgressItem(string.Format("FPGA register read {0} : 0x{1:X} successfully on {2} at {3}",
                     ProductionTest.FPGARegisterList[FPGARegistersListBox.SelectedIndex], ulValue,
                     DateTime.Now.ToLongDateString(), DateTime.Now.ToLongTimeString()), "Ready",
-                    ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.DATA);
+                    ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
             }
             else
             {
@@ -575,7 +575,7 @@ namespace QuadaLio
 
                 ReportProgressItem(string.Format("Board SPI chain read PCB Rev {0} : Assembly Rev {1} : DIPSwicth3 {2} successfully on {3} at {4}",
                     PCBRevision.Text, AssemblyRevision.Text, DIPSwitchS3.Text, DateTime.Now.ToLongDateString(), DateTime.Now.ToLongTimeString()), "Ready",
-                    ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.DATA);
+                    ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
             }
             else
             {
@@ -682,7 +682,7 @@ namespace QuadaLio
             {
                 ReportProgressItem(string.Format("Front panel SPI chain write succeded on {0} at {1}",
                     DateTime.Now.ToLongDateString(), DateTime.Now.ToLongTimeString()), "Ready",
-                    ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.DATA);
+                    ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 
             }
             else

@@ -14,16 +14,6 @@ namespace QuadaLio
 	public partial class ProductionTestForm : System.Windows.Forms.Form
 	{
 		#region member access functions
-		/// <summary>
-		/// Provide an ICalibration reference using the methods in our support dll
-		/// </summary>
-		public ICalibration CalibrationInterface { get { return TheProductionTest; } }
-
-		/// <summary>
-		/// Provide an IBoardTest reference using the methods in our support dll
-		/// </summary>
-		public IBoardTest BoardTestInterface { get { return TheProductionTest; } }
-
 		#region BoardADCTest Tab Control functions - AdjustTabPage and DeselectTabPage
 
 		/// <summary>
@@ -94,7 +84,7 @@ namespace QuadaLio
 				ReportProgressItem(string.Format("Channel {0} read of DAC value failed on {1} at {2} error code: {3} error data: {4}",
 					ChannelSelected + 1, DateTime.Now.ToLongDateString(), DateTime.Now.ToLongTimeString(),
 					BoardTestInterface.LastParseErrorCode, BoardTestInterface.LastParseErrorMessage),
-					"Failed", e_OUTPUT_HIGHLIGHT_LEVEL.HIGHLIGHT_ERROR_CONDITION);
+					"Failed", e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
 			}
 		}
 
@@ -118,7 +108,7 @@ namespace QuadaLio
 				ReportProgressItem(string.Format("Channel {0} write of DAC value failed on {1} at {2} error code: {3} error data: {4}",
 					ChannelSelected + 1, DateTime.Now.ToLongDateString(), DateTime.Now.ToLongTimeString(),
 					BoardTestInterface.LastParseErrorCode, BoardTestInterface.LastParseErrorMessage),
-					"Failed", e_OUTPUT_HIGHLIGHT_LEVEL.HIGHLIGHT_ERROR_CONDITION);
+					"Failed", e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
 			}
 		}
 
@@ -206,7 +196,7 @@ namespace QuadaLio
 				ReportProgressItem(string.Format("Channel {0} Range {1} read of ADC coefficients failed on {2} at {3} error code: {4} error data: {5}",
 					ChannelSelected + 1, FullScaleVoltage, DateTime.Now.ToLongDateString(), DateTime.Now.ToLongTimeString(),
 					CalibrationInterface.LastParseErrorCode, CalibrationInterface.LastParseErrorMessage),
-					"Failed", e_OUTPUT_HIGHLIGHT_LEVEL.HIGHLIGHT_ERROR_CONDITION);
+					"Failed", e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
 			}
 		}
 
@@ -236,7 +226,7 @@ namespace QuadaLio
 				ReportProgressItem(string.Format("Channel {0} Range {1} write of ADC coefficients failed on {2} at {3} error code: {4} error data: {5}",
 					ChannelSelected + 1, FullScaleVoltage, DateTime.Now.ToLongDateString(), DateTime.Now.ToLongTimeString(),
 					CalibrationInterface.LastParseErrorCode, CalibrationInterface.LastParseErrorMessage), "Failed",
-					e_OUTPUT_HIGHLIGHT_LEVEL.HIGHLIGHT_ERROR_CONDITION);
+					e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
 			}
 		}
 		#endregion
@@ -264,7 +254,7 @@ namespace QuadaLio
 				ReportProgressItem(string.Format("Read of Channel {0} ADC value failed on {1} at {2} error code: {3} error data: {4}",
 					ChannelSelected + 1, DateTime.Now.ToLongDateString(), DateTime.Now.ToLongTimeString(),
 					BoardTestInterface.LastParseErrorCode, BoardTestInterface.LastParseErrorMessage), "Failed",
-					e_OUTPUT_HIGHLIGHT_LEVEL.HIGHLIGHT_ERROR_CONDITION);
+					e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
 			}
 		}
 		#endregion
@@ -427,7 +417,7 @@ namespace QuadaLio
 				OutputMessage = string.Format("Write ADC configuration values failed on {0} at {1} error code: {2} error data: {3}",
 					DateTime.Now.ToLongDateString(), DateTime.Now.ToLongTimeString(), BoardTestInterface.LastParseErrorCode,
 					BoardTestInterface.LastParseErrorMessage);
-				ReportProgressItem(OutputMessage, "Failed", e_OUTPUT_HIGHLIGHT_LEVEL.HIGHLIGHT_ERROR_CONDITION);
+				ReportProgressItem(OutputMessage, "Failed", e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
 			}
 
 			// The status box shows either the configuration summary or the failure text, as

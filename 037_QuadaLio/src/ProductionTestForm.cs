@@ -302,7 +302,7 @@ namespace QuadaLio
         /// Starts as None until a connection is made; public so other code can read and set it
         /// directly.
         /// </summary>
-        public eConnectionType m_eConnectionType = eConnectionType.None;
+        public eConnectionType m_eConnectionType = eConnectionType.CONNECTED_NONE;
 
         private string m_strVerificationFile;
         /// <summary>

@@ -71,22 +71,22 @@ namespace QuadaLio
                                 // becomes "x"; a text that itself starts with a bracket or dash
                                 // loses it.
                                 strLineText = strLine.TrimStart('[', '-', ']', ' ');
-                                level = e_OUTPUT_HIGHLIGHT_LEVEL.OUTPUT_HIGHLIGHT_ON;
+                                level = e_OUTPUT_HIGHLIGHT_LEVEL.ERROR;
                             }
                             else if (strLine.StartsWith("[~] "))
                             {
                                 strLineText = strLine.TrimStart('[', '~', ']', ' ');
-                                level = e_OUTPUT_HIGHLIGHT_LEVEL.OUTPUT_HIGHLIGHT_MEDIUM;
+                                level = e_OUTPUT_HIGHLIGHT_LEVEL.WARNING;
                             }
                             else if (strLine.StartsWith("[*] "))
                             {
                                 strLineText = strLine.TrimStart('[', '*', ']', ' ');
-                                level = e_OUTPUT_HIGHLIGHT_LEVEL.OUTPUT_HIGHLIGHT_LOW;
+                                level = e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL;
                             }
                             else
                             {
                                 strLineText = strLine;
-                                level = e_OUTPUT_HIGHLIGHT_LEVEL.OUTPUT_HIGHLIGHT_LOW;
+                                level = e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL;
                             }
 
                             OutputListBoxControl.AddItem(strLineText, level);
@@ -99,7 +99,7 @@ namespace QuadaLio
                 {
                     // Lines already added before a read failure stay in the list above this
                     // message.
-                    OutputListBoxControl.AddItem(string.Format("Execption the file could not be read: {0}", Ex.Message), e_OUTPUT_HIGHLIGHT_LEVEL.OUTPUT_HIGHLIGHT_ON);
+                    OutputListBoxControl.AddItem(string.Format("Execption the file could not be read: {0}", Ex.Message), e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
                 }
             }
             else

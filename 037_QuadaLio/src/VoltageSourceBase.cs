@@ -77,7 +77,7 @@ namespace QuadaLio
             IsDeviceOpened = TheGPIBDriver.Open(BoardId, PrimaryAddress);
             if (!IsDeviceOpened)
             {
-                UpdateProgress(string.Format("The {0} voltage source cannot be opened, verify the NI 4882 Driver is installed!", Name), "Failed", e_OUTPUT_HIGHLIGHT_LEVEL.OUTPUT_HIGHLIGHT_ON);
+                UpdateProgress(string.Format("The {0} voltage source cannot be opened, verify the NI 4882 Driver is installed!", Name), "Failed", e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
             }
             return IsDeviceOpened;
         }
