@@ -26,7 +26,7 @@ namespace Calculations.DualZoneHR
         public CDZHRNu()
         {
             base.Name = "Nu";
-            base.Settings.Type = CalculationTypes.EXHAUST_SYSTEM;
+            base.Settings.Type = CalculationTypes.Trace;
             base.Settings.Group = "Dual Zone Heat Release";
             base.Settings.UnitType = "MOLE";
             base.Settings.EnableCylinder = true;
@@ -235,7 +235,7 @@ namespace Calculations.DualZoneHR
         public CDZHRNuAr()
         {
             base.Name = "Nu_Ar";
-            base.Settings.Type = CalculationTypes.EXHAUST_SYSTEM;
+            base.Settings.Type = CalculationTypes.Trace;
             base.Settings.Group = "Dual Zone Heat Release";
 
             base.Settings.UnitType = "MOLE";

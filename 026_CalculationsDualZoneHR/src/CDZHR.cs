@@ -16,7 +16,7 @@ namespace Calculations.DualZoneHR
         public CDZHR()
         {
             Name = "DZHR";
-            Settings.Type = QUATETRA.Calculations.CalculationTypes.Cycle;
+            Settings.Type = QUATETRA.Calculations.CalculationTypes.Trace;
             Settings.Group = "Dual Zone Heat Release";
             Settings.UnitType = "ENERGY";
             Settings.EnableCylinder = true;

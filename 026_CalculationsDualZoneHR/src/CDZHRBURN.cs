@@ -18,7 +18,7 @@ namespace Calculations.DualZoneHR
         public CDZHRBURN()
         {
             Name = "DZBURN";
-            Settings.Type = QUATETRA.Calculations.CalculationTypes.Global;
+            Settings.Type = QUATETRA.Calculations.CalculationTypes.Parameter;
             Settings.Group = "Dual Zone Heat Release";
             Settings.UnitType = "ANGLE";
             Settings.EnableCylinder = true;

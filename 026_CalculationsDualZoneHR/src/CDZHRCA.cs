@@ -17,7 +17,7 @@ namespace Calculations.DualZoneHR
 		public CDZHRCA()
 		{
 			this.Name = "DZCA";
-			this.Settings.Type = CalculationTypes.CycleLevel;
+			this.Settings.Type = CalculationTypes.Parameter;
 			this.Settings.Group = "Dual Zone Heat Release";
 			this.Settings.UnitType = "ANGLE";
 			this.Settings.EnableCylinder = true;

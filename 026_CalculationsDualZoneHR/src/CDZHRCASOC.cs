@@ -16,7 +16,7 @@ namespace Calculations.DualZoneHR
 		public CDZHRCASOC()
 		{
 			this.Name = "DZHRCASOC";
-			this.Settings.Type = CalculationTypes.CycleLevel;
+			this.Settings.Type = CalculationTypes.Parameter;
 			this.Settings.Group = "Dual Zone Heat Release";
 			this.Settings.UnitType = "ANGLE";
 			this.Settings.EnableCylinder = true;

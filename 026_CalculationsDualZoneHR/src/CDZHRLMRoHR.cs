@@ -20,7 +20,7 @@ namespace Calculations.DualZoneHR
             // The group and property set match MRoDZHR, so both results are configured from the
             // same dual-zone inputs.
             this.Name = "LMRoDZHR";
-            this.Settings.Type = CalculationTypes.Calculation;
+            this.Settings.Type = CalculationTypes.Parameter;
             this.Settings.Group = "Dual Zone Heat Release";
             // The result is a crank-angle location, not a rate. Its companion MRoDZHR reports
             // ENERGYPERANGLE from the same DZDQ source.

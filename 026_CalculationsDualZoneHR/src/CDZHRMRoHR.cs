@@ -20,7 +20,7 @@ namespace Calculations.DualZoneHR
             // This property set and group mirror LMRoDZHR, so both are driven by the same
             // dual-zone configuration.
             this.Name = "MRoDZHR";
-            this.Settings.Type = CalculationTypes.Calculation;
+            this.Settings.Type = CalculationTypes.Parameter;
             this.Settings.Group = "Dual Zone Heat Release";
             // The unit differs from LMRoDZHR (ANGLE). This one is a magnitude, not a location.
             this.Settings.UnitType = "ENERGYPERANGLE";

@@ -20,7 +20,7 @@ namespace Calculations.DualZoneHR
         public CDZHRNb()
         {
             Name = "Nb";
-            Settings.Type = CalculationTypes.CYCLE;
+            Settings.Type = CalculationTypes.Trace;
             Settings.Group = "Dual Zone Heat Release";
             Settings.UnitType = "MOLE";
             Settings.EnableCylinder = true;

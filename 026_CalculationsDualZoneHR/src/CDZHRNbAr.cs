@@ -19,7 +19,7 @@ namespace Calculations.DualZoneHR
         public CDZHRNbAr()
         {
             Name = "Nb_Ar";
-            Settings.Type = CalculationTypes.CYCLE;
+            Settings.Type = CalculationTypes.Trace;
             Settings.Group = "Dual Zone Heat Release";
             Settings.UnitType = "MOLE";
             Settings.EnableCylinder = true;

@@ -33,7 +33,7 @@ namespace Calculations.DualZoneHR
 			this.Name = "Nb_CH4";
 			// CYCLE type means one value is stored per engine cycle, which is why Calculate writes
 			// a single slot of Data at iCurrentCycle.
-			this.Settings.Type = CalculationTypes.CYCLE;
+			this.Settings.Type = CalculationTypes.Trace;
 			this.Settings.Group = "Dual Zone Heat Release";
 			this.Settings.UnitType = "MOLE";
 			// Enabled per cylinder, so each cylinder gets its own instance, and the DZDQ parent is

@@ -19,7 +19,7 @@ namespace Calculations.DualZoneHR
             //Standard Set up
 
             Name = "Nb_CO2";
-			Settings.Type = CalculationTypes.Analog;
+			Settings.Type = CalculationTypes.Trace;
             Settings.Group = "Dual Zone Heat Release";
             Settings.UnitType = "MOLE";
             Settings.EnableCylinder = true;

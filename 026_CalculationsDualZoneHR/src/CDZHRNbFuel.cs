@@ -20,7 +20,7 @@ namespace Calculations.DualZoneHR
             //Standard Set up
 
             Name = "Nb_Fuel";
-			Settings.Type = CalculationTypes.Analog;
+			Settings.Type = CalculationTypes.Trace;
             Settings.Group = "Dual Zone Heat Release";
             Settings.UnitType = "MOLE";
             Settings.EnableCylinder = true;

@@ -26,7 +26,7 @@ namespace Calculations.DualZoneHR
             Name = "Nb_H2";
 
             // Set the type of calculation
-            Settings.Type = CalculationTypes.CYCLIC;
+            Settings.Type = CalculationTypes.Trace;
 
             // Set the calculation group name
             Settings.Group = "Dual Zone Heat Release";

@@ -30,7 +30,7 @@ namespace Calculations.DualZoneHR
             this.Name = "Nb_O2";
 
             //Set up the displayed and stored properties.
-            this.Settings.Type			= CalculationTypes.CYCLE;
+            this.Settings.Type			= CalculationTypes.Trace;
             this.Settings.Group			= "Dual Zone Heat Release";
             this.Settings.UnitType		= "MOLE";
             // Evaluated separately for each cylinder, so the DZDQ found through testObj belongs to

@@ -18,8 +18,8 @@ namespace Calculations.DualZoneHR
             //Perform Essential Initializations
             this.Name = "Nu_CH4";
 
-            CSettings settings = this.Settings;
-            settings.Type = CalculationTypes.Derivative;
+            CCalculationSettings settings = this.Settings;
+            settings.Type = CalculationTypes.Trace;
             settings.Group = "Dual Zone Heat Release";
             settings.UnitType = "MOLE";
             settings.EnableCylinder = true;

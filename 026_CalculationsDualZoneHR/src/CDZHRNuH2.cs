@@ -23,7 +23,7 @@ namespace Calculations.DualZoneHR
         public CDZHRNuH2()
         {
             Name = "Nu_H2";
-            Settings.Type = CalculationTypes.CALCULATION_TYPE_CYCLE;
+            Settings.Type = CalculationTypes.Trace;
             Settings.Group = "Dual Zone Heat Release";
             Settings.UnitType = "MOLE";
 

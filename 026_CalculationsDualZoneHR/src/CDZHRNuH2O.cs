@@ -24,7 +24,7 @@ namespace Calculations.DualZoneHR
         public CDZHRNuH2O()
         {
             Name = "Nu_H2O";
-            Settings.Type = CalculationTypes.CALCULATION_TYPE_CYCLE;
+            Settings.Type = CalculationTypes.Trace;
             Settings.Group = "Dual Zone Heat Release";
             Settings.UnitType = "MOLE";
 

@@ -25,7 +25,7 @@ namespace Calculations.DualZoneHR
 
             // A data-type calculation holding one value per cycle, enabled per cylinder and
             // reported in moles.
-            this.Settings.Type = CalculationTypes.DATATYPECALC;
+            this.Settings.Type = CalculationTypes.Trace;
             this.Settings.Group = "Dual Zone Heat Release";
             this.Settings.UnitType = "MOLE";
 

@@ -32,7 +32,7 @@ namespace Calculations.DualZoneHR
             // The name is how other calculations and users look this result up, so renaming it
             // breaks any lookups that use the old name.
             this.Name = "RoDZHR";
-            this.Settings.Type = CalculationTypes.Combustion;
+            this.Settings.Type = CalculationTypes.Trace;
             this.Settings.Group = "Dual Zone Heat Release";
             this.Settings.UnitType = "ENERGYPERANGLE";
 

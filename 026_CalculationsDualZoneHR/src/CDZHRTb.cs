@@ -31,7 +31,7 @@ namespace Calculations.DualZoneHR
             // The name is the lookup key for this result, so changing it breaks references to
             // "Tb".
             this.Name = "Tb";
-            this.Settings.Type = CalculationTypes.Combustion;
+            this.Settings.Type = CalculationTypes.Trace;
             this.Settings.Group = "Dual Zone Heat Release";
             this.Settings.UnitType = "TEMPERATURE";
 

@@ -5,7 +5,6 @@ using QUATETRA.Configuration;
 using QUATETRA.Calculations;
 
 using System.Drawing.Design;
-using QUATETRA.Calculations.UITypeEditors;
 
 namespace Calculations.DualZoneHR
 {
@@ -23,7 +22,7 @@ namespace Calculations.DualZoneHR
         {
             this.Name = "Tu";
             // NoElements type with cylinder output only. No engine-average form is enabled.
-            this.Settings.Type = CalculationTypes.NoElements;
+            this.Settings.Type = CalculationTypes.Trace;
             this.Settings.Group = "Dual Zone Heat Release";
             this.Settings.UnitType = "TEMPERATURE";
             this.Settings.EnableCylinder = true;

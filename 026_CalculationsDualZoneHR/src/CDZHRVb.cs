@@ -24,7 +24,7 @@ namespace Calculations.DualZoneHR
 		public CDZHRVb() : base()
 		{
 			this.Name = "Vb";
-			this.Settings.Type = CalculationTypes.ONLINE_CYCLE;
+			this.Settings.Type = CalculationTypes.Trace;
 			this.Settings.Group = "Dual Zone Heat Release";
 			this.Settings.UnitType = "VOLUME";
 			this.Settings.EnableCylinder = true;

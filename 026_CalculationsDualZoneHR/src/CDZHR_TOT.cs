@@ -5,7 +5,6 @@ using QUATETRA.Configuration;
 using QUATETRA.Calculations;
 using System.Drawing.Design;
 
-using QUATETRA.Calculations.UITypeEditors;
 
 
 namespace Calculations.DualZoneHR
@@ -33,7 +32,7 @@ namespace Calculations.DualZoneHR
             this.Name = "DZHRTOT";
             // Cylinder type, with engine output enabled as well, so the same class also serves the
             // "EA" engine-average object.
-            this.Settings.Type = CalculationTypes.Cylinder;
+            this.Settings.Type = CalculationTypes.Parameter;
             this.Settings.Group = "Dual Zone Heat Release";
             this.Settings.UnitType = "ENERGY";
             this.Settings.EnableCylinder = true;

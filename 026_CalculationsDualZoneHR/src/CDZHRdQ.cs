@@ -32,6 +32,8 @@ namespace Calculations.DualZoneHR
         private float m_LMRoHR;
         private float m_HRTOT;
         private float m_CASOC;
+        // The four values above, kept for each cycle for the scalar getters.
+        private float[] m_aCASOC, m_aLMRoHR, m_aMRoHR, m_aHRTOT;
 
         private float[] m_dV, m_JANAF_N2_T1, m_JANAF_O2_T1, m_JANAF_Ar_T1, m_JANAF_CO2_T1, m_JANAF_H2O_T1, m_JANAF_H2_T1;
         private float[] m_JANAF_CO_T1, m_JANAF_CH4_T1, m_JANAF_Fuel_T1, m_JANAF_N2_T2, m_JANAF_O2_T2, m_JANAF_Ar_T2;
@@ -78,7 +80,7 @@ namespace Calculations.DualZoneHR
             // Set the Name
             Name = m_strDQName;
             // This define the type of calculation
-            Settings.Type = CalculationTypes.SINGLE_VALUE_AA;
+            Settings.Type = CalculationTypes.Trace;
             // This defines how this calculation groups in the user interface
             Settings.Group = "Dual Zone Heat Release";
             // This tells the UI how to format this value
@@ -117,13 +119,12 @@ namespace Calculations.DualZoneHR
         /// </summary>
         public float[] GetHR(int iCycNum) { return m_HR[iCycNum]; }
         /// <summary>
-        /// The scalar getters ignore the cycle number and return the value from the last cycle
-        /// calculated.
+        /// The scalar getters return the value calculated for that cycle.
         /// </summary>
-        public float getCASOC(int iCycNum) { return m_CASOC; }
-        public float getLMRoHR(int iCycNum) { return m_LMRoHR; }
-        public float getMRoHR(int iCycNum) { return m_MRoHR; }
-        public float getHRTOT(int iCycNum) { return m_HRTOT; }
+        public float getCASOC(int iCycNum) { return m_aCASOC[iCycNum]; }
+        public float getLMRoHR(int iCycNum) { return m_aLMRoHR[iCycNum]; }
+        public float getMRoHR(int iCycNum) { return m_aMRoHR[iCycNum]; }
+        public float getHRTOT(int iCycNum) { return m_aHRTOT[iCycNum]; }
         public float[] GetVu(int iCycNum) { return m_Vu[iCycNum]; }
         public float[] GetVb(int iCycNum) { return m_Vb[iCycNum]; }
         public float[] GetTu(int iCycNum) { return m_Tu[iCycNum]; }
@@ -618,6 +619,10 @@ namespace Calculations.DualZoneHR
                 m_dQ = new float[iNumCycs][];
                 m_HR = new float[iNumCycs][];
                 m_RoHR = new float[iNumCycs][];
+                m_aCASOC = new float[iNumCycs];
+                m_aLMRoHR = new float[iNumCycs];
+                m_aMRoHR = new float[iNumCycs];
+                m_aHRTOT = new float[iNumCycs];
 
                 for (int cycleNum = 0; cycleNum < iNumCycs; cycleNum++)
                 {
@@ -2105,6 +2110,10 @@ namespace Calculations.DualZoneHR
                         m_CASOC = m_tqca.Data[0][ii] * (float)(Math.PI / 180.0);
                     }
                 }
+                m_aCASOC[iCurrentCycle] = m_CASOC;
+                m_aLMRoHR[iCurrentCycle] = m_LMRoHR;
+                m_aMRoHR[iCurrentCycle] = m_MRoHR;
+                m_aHRTOT[iCurrentCycle] = m_HRTOT;
 
                 for (int ii = 0; ii < N_Trace; ii++)
                 {

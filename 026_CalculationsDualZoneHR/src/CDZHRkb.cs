@@ -5,7 +5,6 @@ using QUATETRA.Common;
 using QUATETRA.Engine;
 using QUATETRA.Configuration;
 using QUATETRA.Calculations;
-using QUATETRA.Calculations.Signal.Fitting;
 
 namespace Calculations.DualZoneHR
 {
@@ -24,7 +23,7 @@ namespace Calculations.DualZoneHR
         public CDZHRkb()
         {
             Name = "kb";
-            Settings.Type = CalculationTypes.e_General;
+            Settings.Type = CalculationTypes.Trace;
             Settings.Group = "Dual Zone Heat Release";
             Settings.EnableCylinder = true;
 

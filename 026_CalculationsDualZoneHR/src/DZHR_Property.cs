@@ -167,7 +167,7 @@ namespace Calculations.DualZoneHR
             // This Name uses the "Type" suffix, so it is the list property that selects how the
             // intake temperature is obtained, not the temperature value itself.
             this.Name = DZHR_PropertyNames.DZHRIntakeTemperatureType;
-            this.Type = CalculationPropertyTypes.List;
+            this.Type = CalculationPropertyTypes.Choice;
             this.Value = "Fixed Value";
             // The list entries line up in order with DZHRPropertyTypes: FixedValue, AverageRange
             // and AverageFullCycle. Reordering either one breaks that match.
@@ -538,7 +538,7 @@ namespace Calculations.DualZoneHR
         {
             // Like the intake temperature type, this list follows the order of DZHRPropertyTypes.
             this.Name = DZHR_PropertyNames.DZHRRelativeHumidityType;
-            this.Type = CalculationPropertyTypes.List;
+            this.Type = CalculationPropertyTypes.Choice;
             this.Value = "Fixed Value";
             this.ValueList.Add("Fixed Value");
             this.ValueList.Add("Average Over Range");
@@ -699,7 +699,7 @@ namespace Calculations.DualZoneHR
             // reads it must use this exact string.
             this.Name = "SW_InjType";
             this.Value = "Port Injection";
-            this.Type = CalculationPropertyTypes.List;
+            this.Type = CalculationPropertyTypes.Choice;
             this.ValueList.Add("Port Injection");
             this.ValueList.Add("Direct Injection");
 
@@ -713,7 +713,7 @@ namespace Calculations.DualZoneHR
             this.Name = "SW_k_Fuel";
             // "Ignore" is the default and the first of the three options.
             this.Value = "Ignore";
-            this.Type = CalculationPropertyTypes.List; ;
+            this.Type = CalculationPropertyTypes.Choice; ;
             this.ValueList.Add("Ignore");
             this.ValueList.Add("Fixed Value");
             this.ValueList.Add("Iso-octane");

@@ -18,7 +18,7 @@ namespace Calculations.DualZoneHR
         public DZHR_AirFuelRatioProperty()
         {
             Name = DZHR_PropertyNames.DZHRAFRType;
-            Type = CalculationPropertyTypes.ptBoundedText;
+            Type = CalculationPropertyTypes.Choice;
             // The default must match one of the ValueList entries exactly, including case and
             // spacing, or the default would fail its own list check.
             Value = "Fixed Value";
@@ -65,7 +65,7 @@ namespace Calculations.DualZoneHR
         public DZHR_AirFuelRatioSignalProperty()
         {
             Name = DZHR_PropertyNames.DZHRAFRSignal;
-            Type = CalculationPropertyTypes.ptSignal;
+            Type = CalculationPropertyTypes.String;
             Value = "";
             DisplayUnit = "";
             Display = true;
@@ -103,7 +103,7 @@ namespace Calculations.DualZoneHR
         public DZHR_AirFuelRatioValueProperty()
         {
             Name = DZHR_PropertyNames.DZHRAFRValue;
-            Type = CalculationPropertyTypes.ptNumeric;
+            Type = CalculationPropertyTypes.Float;
             // The default 14.7 is given as a plain mass ratio, so no display unit is set.
             Value = "14.7";
             Display = true;
@@ -140,7 +140,7 @@ namespace Calculations.DualZoneHR
         public DZHR_AirFuelRatioRangeStartProperty()
         {
             Name = DZHR_PropertyNames.DZHRAFRRangeStart;
-            Type = CalculationPropertyTypes.ptNumeric;
+            Type = CalculationPropertyTypes.Float;
             // With the end default of 0.0, the default window runs from -180 to 0 degrees, a span
             // of 180 degrees. No check here requires the start to be below the end.
             Value = "-180.0";
@@ -179,7 +179,7 @@ namespace Calculations.DualZoneHR
         public DZHR_AirFuelRatioRangeEndProperty()
         {
             Name = DZHR_PropertyNames.DZHRAFRRangeEnd;
-            Type = CalculationPropertyTypes.ptNumeric;
+            Type = CalculationPropertyTypes.Float;
             Value = "0.0";
             DisplayUnit = "degrees";
             Display = true;
@@ -216,7 +216,7 @@ namespace Calculations.DualZoneHR
             // The name is a literal, not a DZHR_PropertyNames constant. The warning text repeats
             // the same literal, so a rename must change both places.
             Name = "Air Temp";
-            Type = CalculationPropertyTypes.ptNumeric;
+            Type = CalculationPropertyTypes.Float;
             Value = "298.15"; // 77F
             Display = true;
         }
@@ -254,7 +254,7 @@ namespace Calculations.DualZoneHR
         public DZHR_EGRRateProperty()
         {
             Name = DZHR_PropertyNames.DZHREGRType;
-            Type = CalculationPropertyTypes.ptBoundedText;
+            Type = CalculationPropertyTypes.Choice;
             Value = "Fixed Value";
             ValueList.Add("Fixed Value");
             ValueList.Add("Average Over Range");
@@ -289,7 +289,7 @@ namespace Calculations.DualZoneHR
         public DZHR_EGRRateValueProperty()
         {
             Name = DZHR_PropertyNames.DZHREGRValue;
-            Type = CalculationPropertyTypes.ptNumeric;
+            Type = CalculationPropertyTypes.Float;
             Value = "10.0";
             DisplayUnit = "%";
             Display = true;
@@ -322,7 +322,7 @@ namespace Calculations.DualZoneHR
         public DZHR_EGRRateSignalProperty()
         {
             Name = DZHR_PropertyNames.DZHREGRSignal;
-            Type = CalculationPropertyTypes.ptSignal;
+            Type = CalculationPropertyTypes.String;
             Value = "";
             DisplayUnit = "";
             Display = true;
@@ -354,7 +354,7 @@ namespace Calculations.DualZoneHR
         public DZHR_EGRRateRangeStartProperty()
         {
             Name = DZHR_PropertyNames.DZHREGRRangeStart;
-            Type = CalculationPropertyTypes.ptNumeric;
+            Type = CalculationPropertyTypes.Float;
             Value = "-180.0";
             DisplayUnit = "degrees";
             Display = true;
@@ -385,7 +385,7 @@ namespace Calculations.DualZoneHR
         public DZHR_EGRRateRangeEndProperty()
         {
             Name = DZHR_PropertyNames.DZHREGRRangeEnd;
-            Type = CalculationPropertyTypes.ptNumeric;
+            Type = CalculationPropertyTypes.Float;
             Value = "0.0";
             DisplayUnit = "degrees";
             Display = true;
@@ -424,7 +424,7 @@ namespace Calculations.DualZoneHR
         public DZHR_ExhaustPressureProperty()
         {
             Name = DZHR_PropertyNames.DZHRExhaustPressureType;
-            Type = CalculationPropertyTypes.ptBoundedText;
+            Type = CalculationPropertyTypes.Choice;
             Value = "Fixed Value";
             ValueList.Add("Fixed Value");
             ValueList.Add("Average Over Range");
@@ -458,7 +458,7 @@ namespace Calculations.DualZoneHR
         public DZHR_ExhaustPressureValueProperty()
         {
             Name = DZHR_PropertyNames.DZHRExhaustPressureValue;
-            Type = CalculationPropertyTypes.ptNumeric;
+            Type = CalculationPropertyTypes.Float;
             // 101325 Pa is one standard atmosphere, about 101.3 kPa.
             Value = "101325";
             DisplayUnit = "Pa";
@@ -494,7 +494,7 @@ namespace Calculations.DualZoneHR
         public DZHR_ExhaustPressureSignalProperty()
         {
             Name = DZHR_PropertyNames.DZHRExhaustPressureSignal;
-            Type = CalculationPropertyTypes.ptSignal;
+            Type = CalculationPropertyTypes.String;
             Value = "";
             DisplayUnit = "";
             Display = true;
@@ -526,7 +526,7 @@ namespace Calculations.DualZoneHR
         public DZHR_ExhaustPressureRangeStartProperty()
         {
             Name = DZHR_PropertyNames.DZHRExhaustPressureRangeStart;
-            Type = CalculationPropertyTypes.ptNumeric;
+            Type = CalculationPropertyTypes.Float;
             Value = "-180.0";
             DisplayUnit = "degrees";
             Display = true;
@@ -557,7 +557,7 @@ namespace Calculations.DualZoneHR
         public DZHR_ExhaustPressureRangeEndProperty()
         {
             Name = DZHR_PropertyNames.DZHRExhaustPressureRangeEnd;
-            Type = CalculationPropertyTypes.ptNumeric;
+            Type = CalculationPropertyTypes.Float;
             Value = "0.0";
             DisplayUnit = "degrees";
             Display = true;
@@ -596,7 +596,7 @@ namespace Calculations.DualZoneHR
         public DZHR_ExhaustTemperatureProperty()
         {
             Name = DZHR_PropertyNames.DZHRExhaustTemperatureType;
-            Type = CalculationPropertyTypes.ptBoundedText;
+            Type = CalculationPropertyTypes.Choice;
             Value = "Fixed Value";
             ValueList.Add("Fixed Value");
             ValueList.Add("Average Over Range");
@@ -629,7 +629,7 @@ namespace Calculations.DualZoneHR
         public DZHR_ExhaustTemperatureSignalProperty()
         {
             Name = DZHR_PropertyNames.DZHRExhaustTemperatureSignal;
-            Type = CalculationPropertyTypes.ptSignal;
+            Type = CalculationPropertyTypes.String;
             Value = "";
             DisplayUnit = "";
             Display = true;
@@ -661,7 +661,7 @@ namespace Calculations.DualZoneHR
         public DZHR_ExhaustTemperatureValueProperty()
         {
             Name = DZHR_PropertyNames.DZHRExhaustTemperatureValue;
-            Type = CalculationPropertyTypes.ptNumeric;
+            Type = CalculationPropertyTypes.Float;
             // 800 K is about 527 degrees Celsius.
             Value = "800.0";
             DisplayUnit = "K";
@@ -695,7 +695,7 @@ namespace Calculations.DualZoneHR
         public DZHR_ExhaustTemperatureRangeStartProperty()
         {
             Name = DZHR_PropertyNames.DZHRExhaustTemperatureRangeStart;
-            Type = CalculationPropertyTypes.ptNumeric;
+            Type = CalculationPropertyTypes.Float;
             Value = "-180.0";
             DisplayUnit = "degrees";
             Display = true;
@@ -726,7 +726,7 @@ namespace Calculations.DualZoneHR
         public DZHR_ExhaustTemperatureRangeEndProperty()
         {
             Name = DZHR_PropertyNames.DZHRExhaustTemperatureRangeEnd;
-            Type = CalculationPropertyTypes.ptNumeric;
+            Type = CalculationPropertyTypes.Float;
             Value = "0.0";
             DisplayUnit = "degrees";
             Display = true;
@@ -767,7 +767,7 @@ namespace Calculations.DualZoneHR
         {
             // The name is a literal. The warning text repeats it, so both must change together.
             Name = "Fuel Mass Flow Rate";
-            Type = CalculationPropertyTypes.ptNumeric;
+            Type = CalculationPropertyTypes.Float;
             // 0.001 kg/s is 1 g/s, which is 3.6 kg per hour.
             Value = "0.001";
             DisplayUnit = "kg/s";
@@ -805,7 +805,7 @@ namespace Calculations.DualZoneHR
         {
             // The name is a literal that is repeated in the warning text below.
             Name = "Heat Capacity cp of Fuel";
-            Type = CalculationPropertyTypes.ptNumeric;
+            Type = CalculationPropertyTypes.Float;
             Value = "0.0";
             DisplayUnit = "J/Kmol";
             Display = true;
@@ -842,7 +842,7 @@ namespace Calculations.DualZoneHR
         public DZHR_IntakeFlowRateProperty()
         {
             Name = DZHR_PropertyNames.DZHRIntakeFlowRateType;
-            Type = CalculationPropertyTypes.ptBoundedText; 
+            Type = CalculationPropertyTypes.Choice; 
             Value = "Fixed Value";
             ValueList.Add("Fixed Value");
             ValueList.Add("Average Over Range");
@@ -877,7 +877,7 @@ namespace Calculations.DualZoneHR
         public DZHR_IntakeFlowRateSignalProperty()
         {
             Name = DZHR_PropertyNames.DZHRIntakeFlowRateSignal;
-            Type = CalculationPropertyTypes.ptSignal;
+            Type = CalculationPropertyTypes.String;
             Value = "";
             DisplayUnit = "";
             Display = true;
@@ -909,7 +909,7 @@ namespace Calculations.DualZoneHR
         public DZHR_IntakeFlowRateValueProperty()
         {
             Name = DZHR_PropertyNames.DZHRIntakeFlowRateValue;
-            Type = CalculationPropertyTypes.ptNumeric;
+            Type = CalculationPropertyTypes.Float;
             // 0.008 m3/s is 8 litres per second, which is 480 litres per minute.
             Value = "0.008";
             DisplayUnit = "m3/s";
@@ -943,7 +943,7 @@ namespace Calculations.DualZoneHR
         public DZHR_IntakeFlowRateRangeStartProperty()
         {
             Name = DZHR_PropertyNames.DZHRIntakeFlowRateRangeStart;
-            Type = CalculationPropertyTypes.ptNumeric;
+            Type = CalculationPropertyTypes.Float;
             Value = "-180.0";
             DisplayUnit = "degrees";
         }
@@ -977,7 +977,7 @@ namespace Calculations.DualZoneHR
         public DZHR_IntakeFlowRateRangeEndProperty()
         {
             Name = DZHR_PropertyNames.DZHRIntakeFlowRateRangeEnd;
-            Type = CalculationPropertyTypes.ptNumeric;
+            Type = CalculationPropertyTypes.Float;
             Value = "0.0";
             DisplayUnit = "degrees";
             Display = true;
@@ -1015,7 +1015,7 @@ namespace Calculations.DualZoneHR
         public DZHR_IntakePressureProperty()
         {
             Name = DZHR_PropertyNames.DZHRIntakePressureType;
-            Type = CalculationPropertyTypes.ptBoundedText;
+            Type = CalculationPropertyTypes.Choice;
             Value = "Fixed Value";
             ValueList.Add("Fixed Value");
             ValueList.Add("Average Over Range");
