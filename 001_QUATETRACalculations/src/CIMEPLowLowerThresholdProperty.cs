@@ -14,7 +14,7 @@ namespace QUATETRA.Calculations
 	        // Default of zero counts as the bottom of the low band used by IMEPPctLow.
 	        Value		= "0";
 	        UnitType	= "PRESSURE";
-	        Scope		= CalculationPropertyScopes.Globally;
+	        Scope		= CalculationPropertyScopes.Global;
 	    }
 
         protected override bool ValidateValue(string strValue)

@@ -15,7 +15,7 @@ namespace QUATETRA.Calculations
 	        // reading this property.
 	        Value		= "50000";
 	        UnitType	= "PRESSURE";
-	        Scope		= CalculationPropertyScopes.Globally;
+	        Scope		= CalculationPropertyScopes.Global;
 	    }
 
         protected override bool ValidateValue(string strValue)

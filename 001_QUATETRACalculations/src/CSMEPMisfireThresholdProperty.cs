@@ -15,7 +15,7 @@ namespace QUATETRA.Calculations
 	        // the same value.
 	        Value		= "0";
 	        UnitType	= "PRESSURE";
-	        Scope		= CalculationPropertyScopes.Globally;
+	        Scope		= CalculationPropertyScopes.Global;
 	    }
 
         protected override bool ValidateValue(string strValue)

@@ -11,7 +11,7 @@ namespace QUATETRA.Calculations.Errors
 		public CEncErrors() : base()
 		{
 			base.Name = "EncErrors";
-			base.Settings.Type = CalculationTypes.PerEmit;
+			base.Settings.Type = CalculationTypes.Parameter;
 			base.Settings.Group = "Errors";
 			base.Settings.EnableEngine = true;
 		}
@@ -57,7 +57,7 @@ namespace QUATETRA.Calculations.Errors
 
 				// Reached only when every row was copied; on an exception Status is left
 				// unchanged.
-				base.Status = CalculationStatus.NO_ERROR;
+				base.Status = CalculationStatus.Done;
 			}
 			catch(Exception e)
 			{

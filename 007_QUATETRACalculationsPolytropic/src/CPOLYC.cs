@@ -33,7 +33,7 @@ namespace QUATETRA.Calculations.Polytropic
 		public CPOLYC()
 		{
 			this.Name = "POLYC";
-			this.Settings.Type = CalculationTypes.Cylinder;
+			this.Settings.Type = CalculationTypes.Parameter;
 			this.Settings.Group = "Polytropic";
 			this.Settings.EnableCylinder = true;
 

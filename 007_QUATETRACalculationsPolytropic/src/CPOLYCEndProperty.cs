@@ -15,7 +15,7 @@ namespace QUATETRA.Calculations.Polytropic
 			this.Name = "End";
 			this.Value = "-60";
 			this.DisplayUnit = "degrees";
-			this.Type = CalculationPropertyTypes.Cad;
+			this.Type = CalculationPropertyTypes.Float;
 		}
 		#endregion
 

@@ -31,7 +31,7 @@ namespace QUATETRA.Calculations.Polytropic
 		public CPOLYE()
 		{
 			this.Name = "POLYE";
-			this.Settings.Type = CalculationTypes.Cylinder;
+			this.Settings.Type = CalculationTypes.Parameter;
 			this.Settings.Group = "Polytropic";
 			this.Settings.EnableCylinder = true;
 

@@ -25,7 +25,7 @@ namespace QUATETRA.Calculations.Polytropic
 		public CPolexp()
 		{
 			this.Name = "Polexp";
-			this.Settings.Type = CalculationTypes.CylinderPer;
+			this.Settings.Type = CalculationTypes.Trace;
 			this.Settings.Group = "Polytropic";
 			this.Settings.EnableCylinder = true;
 		}

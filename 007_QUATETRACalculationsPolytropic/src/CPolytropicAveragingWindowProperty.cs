@@ -18,8 +18,8 @@ namespace QUATETRA.Calculations.Polytropic
 			this.Value = "0";
 			this.DisplayUnit = "degrees";
 			this.DisplayColor = Color.FromArgb(255, 230, 255);
-			this.Scope = CalculationPropertyScopes.EngineCalcGroup;
-			this.Type = CalculationPropertyTypes.Cad;
+			this.Scope = CalculationPropertyScopes.Global;
+			this.Type = CalculationPropertyTypes.Float;
 		}
 		#endregion
 

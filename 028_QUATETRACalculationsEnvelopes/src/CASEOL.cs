@@ -33,7 +33,7 @@ namespace QUATETRA.Calculations.Envelopes
             // "USE-OL".
             Name = "ASE-OL";
 
-            Settings.Type = CalculationTypes.NORMAL;
+            Settings.Type = CalculationTypes.Envelope;
             Settings.Group = "Envelope";
             Settings.UnitType = "PRESSURE";
 
@@ -71,7 +71,7 @@ namespace QUATETRA.Calculations.Envelopes
 
                 // Only an intake manifold needs "vol", and PreCalculate looks it up under the same
                 // test, so the two checks must stay in step.
-                if (testObj.Type == TestObjectTypes.INTAKE_MANIFOLD)
+                if (testObj.Type == TestObjectTypes.IntakeManifold)
                 {
                     iErrorCount += AddDependency(testObj, "vol", calcList, calculations, globalProperties, display, iIndentLevel);
                 }
@@ -136,7 +136,7 @@ namespace QUATETRA.Calculations.Envelopes
 
                 // For other test object types m_vol stays null, which the Log block below checks
                 // before use.
-                if (testObj.Type == TestObjectTypes.INTAKE_MANIFOLD)
+                if (testObj.Type == TestObjectTypes.IntakeManifold)
                 {
                     m_vol = Parents.Find("vol", testObj);
                     if (m_vol == null)

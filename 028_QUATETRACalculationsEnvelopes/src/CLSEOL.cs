@@ -32,7 +32,7 @@ namespace QUATETRA.Calculations.Envelopes
             // same setup.
             Name = "LSE-OL";
 
-            Settings.Type = CalculationTypes.NORMAL;
+            Settings.Type = CalculationTypes.Envelope;
             Settings.Group = "Envelope";
             Settings.UnitType = "PRESSURE";
 
@@ -68,7 +68,7 @@ namespace QUATETRA.Calculations.Envelopes
 
                 // The volume dependency is added only for intake manifolds, in step with the
                 // lookup in PreCalculate.
-                if (testObj.Type == TestObjectTypes.INTAKE_MANIFOLD)
+                if (testObj.Type == TestObjectTypes.IntakeManifold)
                 {
                     iErrorCount += AddDependency(testObj, "vol", calcList, calculations, globalProperties, display, iIndentLevel);
                 }
@@ -131,7 +131,7 @@ namespace QUATETRA.Calculations.Envelopes
 
                 // For other test object types m_vol stays null, and the Log block below checks for
                 // that.
-                if (testObj.Type == TestObjectTypes.INTAKE_MANIFOLD)
+                if (testObj.Type == TestObjectTypes.IntakeManifold)
                 {
                     m_vol = Parents.Find("vol", testObj);
                     if (m_vol == null)

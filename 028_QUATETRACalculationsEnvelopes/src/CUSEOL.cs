@@ -32,7 +32,7 @@ namespace QUATETRA.Calculations.Envelopes
             // same way as the lower and average ones.
             Name = "USE-OL";
 
-            Settings.Type = CalculationTypes.NORMAL;
+            Settings.Type = CalculationTypes.Envelope;
             Settings.Group = "Envelope";
             Settings.UnitType = "PRESSURE";
 
@@ -68,7 +68,7 @@ namespace QUATETRA.Calculations.Envelopes
 
                 // "vol" is required only for intake manifolds, and PreCalculate checks the same
                 // condition.
-                if (testObj.Type == TestObjectTypes.INTAKE_MANIFOLD)
+                if (testObj.Type == TestObjectTypes.IntakeManifold)
                 {
                     iErrorCount += AddDependency(testObj, "vol", calcList, calculations, globalProperties, display, iIndentLevel);
                 }
@@ -131,7 +131,7 @@ namespace QUATETRA.Calculations.Envelopes
 
                 // For other test object types m_vol stays null, and the Log block below checks for
                 // that.
-                if (testObj.Type == TestObjectTypes.INTAKE_MANIFOLD)
+                if (testObj.Type == TestObjectTypes.IntakeManifold)
                 {
                     m_vol = Parents.Find("vol", testObj);
                     if (m_vol == null)

@@ -47,7 +47,7 @@ namespace QUATETRA.Calculations.HeatRelease
         public CHR()
         {
             Name = "HR";
-            Settings.Type = CalculationTypes.Cylinder;
+            Settings.Type = CalculationTypes.Trace;
             Settings.Group = "Heat Release";
             Settings.UnitType = "ENERGY";
             Settings.EnableCylinder = true;

@@ -19,7 +19,7 @@ namespace QUATETRA.Calculations.HeatRelease
         public CHRBURN()
         {
             Name = "HRBURN";
-            Settings.Type = CalculationTypes.Point;
+            Settings.Type = CalculationTypes.Parameter;
             Settings.Group = "Heat Release";
             Settings.UnitType = "ANGLE";
             Settings.EnableCylinder = true;

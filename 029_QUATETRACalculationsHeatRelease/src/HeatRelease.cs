@@ -20,7 +20,7 @@ namespace QUATETRA.Calculations.HeatRelease
 		public CMBF()
 		{
 			Name = "MBF";
-			Settings.Type = CalculationTypes.Post;
+			Settings.Type = CalculationTypes.Trace;
 			Settings.Group = "Heat Release";
 			Settings.EnableCylinder = true;
 
@@ -148,7 +148,7 @@ namespace QUATETRA.Calculations.HeatRelease
 				iErrors += GetCombustionEfficiency(iCurrentCycle,
 													display,
 													iIndentLevel,
-													out fBurnEfficiency);
+													ref fBurnEfficiency);
 				
 				// find the maximum
 				float fMax = fHR[0];
@@ -212,7 +212,7 @@ namespace QUATETRA.Calculations.HeatRelease
 		public CMRoHR()
 		{
 			Name = "MRoHR";
-			Settings.Type = CalculationTypes.Cycle;
+			Settings.Type = CalculationTypes.Parameter;
 			Settings.Group = "Heat Release";
 			Settings.UnitType = "ENERGYPERANGLE";
 			Settings.EnableCylinder = true;
@@ -374,7 +374,7 @@ namespace QUATETRA.Calculations.HeatRelease
 		public CRoHR()
 		{
 			Name = "RoHR";
-			Settings.Type = CalculationTypes.Post;
+			Settings.Type = CalculationTypes.Trace;
 			Settings.Group = "Heat Release";
 			Settings.UnitType = "ENERGYPERANGLE";
 			Settings.EnableCylinder = true;
@@ -570,7 +570,7 @@ namespace QUATETRA.Calculations.HeatRelease
 		public CVolHR()
 		{
 			Name = "VolHR";
-			Settings.Type = CalculationTypes.Post;
+			Settings.Type = CalculationTypes.Trace;
 			Settings.Group = "Heat Release";
 			Settings.UnitType = "ENERGYPERVOLUME";
 			Settings.EnableCylinder = true;
@@ -739,7 +739,7 @@ namespace QUATETRA.Calculations.HeatRelease
 		public CVolRoHR()
 		{
 			Name = "VolRoHR";
-			Settings.Type = CalculationTypes.Post;
+			Settings.Type = CalculationTypes.Trace;
 			Settings.Group = "Heat Release";
 			Settings.UnitType = "ENERGYPERANGLEPERVOLUME";
 			Settings.EnableCylinder = true;
@@ -901,7 +901,7 @@ namespace QUATETRA.Calculations.HeatRelease
 		public HRCalculationMethodProperty()
 		{
 			Name = "Calculation Method";
-			Type = CalculationPropertyTypes.Constant;
+			Type = CalculationPropertyTypes.Choice;
 			ValueList.Add("Method1");
 			ValueList.Add("Method2");
 			// This defaults to the first listed method, Method1.
@@ -921,7 +921,7 @@ namespace QUATETRA.Calculations.HeatRelease
 		public HREndAngleProperty()
 		{
 			Name = "End Angle";
-			Type = CalculationPropertyTypes.Constant;
+			Type = CalculationPropertyTypes.Choice;
 			// The default is set before the list is filled. The list follows enum declaration
 			// order, so Calculated is always first.
 			Value = EndAngles.Calculated.ToString();
@@ -940,7 +940,7 @@ namespace QUATETRA.Calculations.HeatRelease
 		public HRFixedEndAngleProperty()
 		{
 			Name = "Fixed End Angle";
-			Type = CalculationPropertyTypes.Var;
+			Type = CalculationPropertyTypes.Float;
 			Value = "180";
 
 			Display = false;
@@ -952,7 +952,7 @@ namespace QUATETRA.Calculations.HeatRelease
 		public HRFixedStartAngleProperty()
 		{
 			Name = "Fixed Start Angle";
-			Type = CalculationPropertyTypes.Var;
+			Type = CalculationPropertyTypes.Float;
 			Value = "-20";
 
 			Display = false;
@@ -964,7 +964,7 @@ namespace QUATETRA.Calculations.HeatRelease
 		public HRFixedZeroOffsetAngleProperty()
 		{
 			Name = "Fixed Zero Offset Angle";
-			Type = CalculationPropertyTypes.Var;
+			Type = CalculationPropertyTypes.Float;
 			Value = "-20";
 
 			Display = false;

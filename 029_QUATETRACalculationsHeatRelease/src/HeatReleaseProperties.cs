@@ -5,7 +5,7 @@ namespace QUATETRA.Calculations.HeatRelease
         public HRStartAngleProperty()
         {
             Name = "Start Angle";
-            Type = CalculationPropertyTypes.INTERNAL;
+            Type = CalculationPropertyTypes.Choice;
             // Value stores the enum member's name, so it matches one of the ValueList entries;
             // renaming a member changes the stored text.
             Value = StartAngles.Fixed.ToString();
@@ -28,7 +28,7 @@ namespace QUATETRA.Calculations.HeatRelease
         public HRZeroOffsetAngleProperty()
         {
             Name = "Zero Offset Angle";
-            Type = CalculationPropertyTypes.INTERNAL;
+            Type = CalculationPropertyTypes.Choice;
             Value = ZeroOffsetAngles.None.ToString();
 
             // Same pattern as the start angle: every member becomes a selectable name.

@@ -18,7 +18,7 @@ namespace QUATETRA.Calculations.Burn
         public CBCOG()
         {
             this.Name = "BCOG";
-            this.Settings.Type = CalculationTypes.SMARTCALC;
+            this.Settings.Type = CalculationTypes.Parameter;
             this.Settings.Group = "Burn";
             this.Settings.UnitType = "ANGLE";
             this.Settings.EnableCylinder = true;
@@ -210,10 +210,9 @@ namespace QUATETRA.Calculations.Burn
                             tqcaProduct += tqca[j] * (rasWi[j] - rasWi[j - 1]);
                         }
 
-                        // The sum includes the increment into sample i, but the divisor starts at
-                        // rasWi[i], so the weights do not add up to the divisor. With the example
-                        // above, 4.4/(0.5-0.3)=22.
-                        fCOG = (float)(tqcaProduct / (rasWi[end] - rasWi[i]));
+                        // The divisor is the sum of the weights, from rasWi[i - 1] up to
+                        // rasWi[end]. With the example above, 4.4/(0.5-0.1)=11.
+                        fCOG = (float)(tqcaProduct / (rasWi[end] - rasWi[i - 1]));
                     }
                 }
 

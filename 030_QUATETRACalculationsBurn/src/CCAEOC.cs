@@ -34,7 +34,7 @@ namespace QUATETRA.Calculations.Burn
             this.Name = "CAEOC";
 
             // Set Calculator Settings
-            this.Settings.Type = CalculationTypes.SINGLE_VALUE_CYLINDER;
+            this.Settings.Type = CalculationTypes.Parameter;
             this.Settings.Group = "Burn";
             this.Settings.UnitType = "ANGLE";
             this.Settings.EnableCylinder = true;

@@ -22,7 +22,7 @@ namespace QUATETRA.Calculations.Burn
             this.Name = "CAIGN";
 
             // Set Calculator Settings
-            this.Settings.Type = CalculationTypes.SINGLE_VALUE_CYLINDER;
+            this.Settings.Type = CalculationTypes.Parameter;
             this.Settings.Group = "Burn";
             this.Settings.UnitType = "ANGLE";
 
@@ -135,7 +135,7 @@ namespace QUATETRA.Calculations.Burn
                 }
 
                 // Set Threshold Values
-                if (m_coil.FiringEdge == IgnitionCoilFiringEdges.AT_HIGH_TO_LOW_TRANSITION)
+                if (m_coil.FiringEdge == IgnitionCoilFiringEdges.Negative)
                 {
                     m_dThresholdS = m_coil.HighToLowTransition; // Starting Threshold
                     m_dThresholdE = m_coil.LowToHighTransition; // Ending Threshold
@@ -202,7 +202,7 @@ namespace QUATETRA.Calculations.Burn
                 {
                     if (fCas[h] >= fCAPEnd) // Reach end of CA Timing Window
                         break;
-                    if (m_coil.FiringEdge == IgnitionCoilFiringEdges.AT_HIGH_TO_LOW_TRANSITION)
+                    if (m_coil.FiringEdge == IgnitionCoilFiringEdges.Negative)
                     {
                         // Check Falling edge first
                         if (fIgnTrace[h] < m_dThresholdS)
@@ -239,7 +239,7 @@ namespace QUATETRA.Calculations.Burn
                         fIgnTrace = m_ignTrace.Data[iCurrentCycle + 1];
 
                         // get steps per rev. Not using configuration steps per rev because it could have changed via test procedures.
-                        int iStepsPerRev = (Configuration.Engine.StrokeType == EngineStrokeTypes.FOUR_STROKE) ? 720 : 360;
+                        int iStepsPerRev = (Configuration.Engine.StrokeType == EngineStrokeTypes.FourStroke) ? 720 : 360;
 
                         h = 0;
                         while (h < fCas.Length)
@@ -253,7 +253,7 @@ namespace QUATETRA.Calculations.Burn
                                 continue;
                             }
 
-                            if (m_coil.FiringEdge == IgnitionCoilFiringEdges.AT_HIGH_TO_LOW_TRANSITION)
+                            if (m_coil.FiringEdge == IgnitionCoilFiringEdges.Negative)
                             {
                                 // Check Falling edge first
                                 if (fIgnTrace[h] < m_dThresholdS)

@@ -9,6 +9,18 @@ namespace QUATETRA.Calculations.Burn
     {
         #region Variables
 
+        /// <summary>
+        /// The burn shares offered as presets; each preset's number is its percentage, so the
+        /// default location "10" parses to BIN10.
+        /// </summary>
+        private enum BurnLocations { NONE = 0, BIN10 = 10, BIN50 = 50, BIN90 = 90, CUSTOM = -1 }
+
+        /// <summary>
+        /// The burn share in percent, starting at the Location property's default.
+        /// </summary>
+        private string m_strBurnLocation = new CCALocationProperty().Value;
+        private BurnLocations m_eBurnLocation = BurnLocations.NONE;
+
         #endregion
 
         #region Properties

@@ -35,7 +35,7 @@ namespace QUATETRA.Calculations.Burn
 		{
 			this.Name = "CASOC";
 
-			this.Settings.Type = CalculationTypes.Derived;
+			this.Settings.Type = CalculationTypes.Parameter;
 
 			// The calculation group
 			this.Settings.Group = "Burn";
@@ -107,10 +107,10 @@ namespace QUATETRA.Calculations.Burn
 					// The start type decides whose CAIGN is needed: this object's, Cylinder1's, or
 					// none for a fixed value.
 					string strType = prop.Calculate();
-					if (strType == "Reference")
+					if (strType == "CAIGN")
 						iErrors += this.AddDependency(testObj, "CAIGN", calcList, calculations, 
 							globalProperties, display, iIndentLevel);
-					else if (strType == "Cyl1Reference")
+					else if (strType == "Cylinder1 CAIGN")
 					{
 						// Cylinder1's CAIGN serves as the reference for every cylinder when this
 						// type is chosen.
@@ -204,7 +204,7 @@ namespace QUATETRA.Calculations.Burn
 					// cycle without looking up the property again.
 					m_strStartType = prop.Calculate();
 
-					if (m_strStartType == "Reference")
+					if (m_strStartType == "CAIGN")
 					{
 						m_caign = this.Parents.Find("CAIGN", testObj);
 						if (m_caign == null)
@@ -216,7 +216,7 @@ namespace QUATETRA.Calculations.Burn
 							return iErrors;
 						}
 					}
-					else if (m_strStartType == "Cyl1Reference")
+					else if (m_strStartType == "Cylinder1 CAIGN")
 					{
 						CCylinder cyl1 = this.Configuration.Engine.Cylinders.Find("Cylinder1");
 						if (cyl1 == null)
@@ -499,12 +499,12 @@ namespace QUATETRA.Calculations.Burn
 			float fStart = -360;
 			switch (m_strStartType)
 			{
-				case "Reference":
+				case "CAIGN":
 					// CAIGN data is held in radians and is turned into degrees here to be compared
 					// with the crank angle axis.
 					fStart = (float)(m_caign.Data[iCycle][0] * 180f / Math.PI);
 					break;
-				case "Cyl1Reference":
+				case "Cylinder1 CAIGN":
 					fStart = (float)(m_caign.Data[iCycle][0] * 180f / Math.PI);
 					break;
 				case "Value":
@@ -599,7 +599,7 @@ namespace QUATETRA.Calculations.Burn
 			// "Value" is the default, so a fixed start angle of -20 degrees is used until another
 			// option is chosen.
 			this.Value = "Value";
-			this.Type = CalculationPropertyTypes.List;
+			this.Type = CalculationPropertyTypes.Choice;
 
 			this.ValueList.Add("Value");
 			this.ValueList.Add("CAIGN");

@@ -21,7 +21,7 @@ namespace QUATETRA.Calculations.Burn
             try
             {
                 this.Name = "Burn";
-                this.Settings.Type = CalculationTypes.SMARTCALC;
+                this.Settings.Type = CalculationTypes.Parameter;
                 this.Settings.Group = "Burn";
                 this.Settings.UnitType = "ANGLE";
                 this.Settings.EnableCylinder = true;

@@ -32,7 +32,7 @@ namespace QUATETRA.Calculations.Burn
 
 			this.Settings.EnableCylinder = true;
 			this.Settings.Group = "Burn";
-			this.Settings.Type = CalculationTypes.Derived;
+			this.Settings.Type = CalculationTypes.Parameter;
 			this.Settings.UnitType = "UNITLESS";
 
 			this.SpecificProperties.Add(new CDilParRelativeAngle1Property());

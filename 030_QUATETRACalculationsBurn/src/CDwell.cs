@@ -52,7 +52,7 @@ namespace QUATETRA.Calculations.Burn
 		public CDwell()
 		{
 			Name					=	"DWELL";
-			Settings.Type			=	CalculationTypes.Data;
+			Settings.Type			=	CalculationTypes.Parameter;
 			Settings.Group			=	"Burn";
 			Settings.UnitType		=	"ANGLE";
 			Settings.EnableCylinder	=	true;
@@ -203,7 +203,7 @@ namespace QUATETRA.Calculations.Burn
 				m_fStart -= Single.Parse(prop.Calculate());
 
 				//-- Save whether we're searching the edge that is active high.
-				m_bActiveHigh = ((CCylinder)testObj).IgnitionCoil.FiringEdge == IgnitionCoilFiringEdges.ltoh;
+				m_bActiveHigh = ((CCylinder)testObj).IgnitionCoil.FiringEdge == IgnitionCoilFiringEdges.Positive;
 
 				//-- Save the high to low transition.
 				m_fHighToLowThreshold = ((CCylinder)testObj).IgnitionCoil.HighToLowTransition;

@@ -14,7 +14,7 @@ namespace QUATETRA.Calculations.Burn
 		{
 			//-- Set our properties.
 			Name = "Additional search window";
-			Type = CalculationPropertyTypes.integer;
+			Type = CalculationPropertyTypes.Integer;
 			DisplayUnit = "degrees";
 			Value = "60";
 		} // end method.

@@ -22,7 +22,7 @@ namespace QUATETRA.Calculations.Burn
 		public CIGPPDelay()
 		{
 			Name						=	"IGPP Delay";
-			Settings.Type				=	CalculationTypes.Data;
+			Settings.Type				=	CalculationTypes.Parameter;
 			Settings.Group				=	"Burn";
 			Settings.UnitType			=	"ANGLE";
 			Settings.EnableCylinder		=	true;

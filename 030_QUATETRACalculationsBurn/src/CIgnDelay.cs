@@ -25,7 +25,7 @@ namespace QUATETRA.Calculations.Burn
 			try
 			{
 				Name					=	"IgnDelay";
-				Settings.Type			=	CalculationTypes.Data;
+				Settings.Type			=	CalculationTypes.Parameter;
 				Settings.Group			=	"Burn";
 				Settings.UnitType		=	"ANGLE";
 				Settings.EnableCylinder	=	true;

@@ -12,9 +12,9 @@ namespace QUATETRA.Calculations.Burn
 			try
 			{
 				Name						=	"Injection Start Type";
-				Type						=	CalculationPropertyTypes.list;
-				ValueList.Add("SSCPilot");
-				ValueList.Add("SSCPre");
+				Type						=	CalculationPropertyTypes.Choice;
+				ValueList.Add("SSCPilot1");
+				ValueList.Add("SSCPilot2");
 				ValueList.Add("SSCMain");
 				ValueList.Add("SSCPost1");
 				ValueList.Add("SSCPost2");

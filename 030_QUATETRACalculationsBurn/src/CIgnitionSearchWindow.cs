@@ -15,10 +15,10 @@ namespace QUATETRA.Calculations.Burn
 		{
 			//-- Set our properties.
 			Name = "Search Window";
-			Type = CalculationPropertyTypes.integer;
+			Type = CalculationPropertyTypes.Integer;
 			DisplayUnit = "degrees";
 			Value = "120";
-			Scope = CalculationPropertyScopes.testwide;
+			Scope = CalculationPropertyScopes.Global;
 		} // end method.
 
 		#endregion

@@ -16,9 +16,9 @@ namespace QUATETRA.Calculations.Burn
 			//-- Set our properties.
 			Name = "Search Start Angle";
 			DisplayUnit = "degrees";
-			Type = CalculationPropertyTypes.integer;
+			Type = CalculationPropertyTypes.Integer;
 			Value = "-60";
-			Scope = CalculationPropertyScopes.testwide;
+			Scope = CalculationPropertyScopes.Global;
 		} // end method.
 
 

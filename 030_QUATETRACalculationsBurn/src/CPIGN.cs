@@ -24,7 +24,7 @@ namespace QUATETRA.Calculations.Burn
 		public CPIGN()
 		{
 			Name						=	"PIGN";
-			Settings.Type				=	CalculationTypes.Data;
+			Settings.Type				=	CalculationTypes.Parameter;
 			Settings.Group				=	"Burn";
 			Settings.UnitType			=	"PRESSURE";
 			Settings.EnableCylinder		=	true;

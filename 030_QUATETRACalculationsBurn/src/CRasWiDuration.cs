@@ -26,7 +26,7 @@ namespace QUATETRA.Calculations.Burn
 		public CRasWiDuration()
 		{	
 			Name							= "RasWiDuration";
-			Settings.Type					= CalculationTypes.System;
+			Settings.Type					= CalculationTypes.Parameter;
 			Settings.Group					= "Burn";
 			Settings.UnitType				= "ANGLE";
 			Settings.EnableCylinder			= true;

@@ -26,7 +26,7 @@ namespace QUATETRA.Calculations.Knock
         public CKnock()
         {
             Name = "Knock";
-            Settings.Type = CalculationTypes.Array;
+            Settings.Type = CalculationTypes.Trace;
             Settings.Group = "Knock";
             Settings.UnitType = "PRESSURE";
             Settings.EnableCylinder = true;
@@ -204,7 +204,7 @@ namespace QUATETRA.Calculations.Knock
                 {
                     display("Invalid Angle Index", iIndentLevel + 1);
                     iErrors++;
-                    Status = CalculationStatus.NoData;
+                    Status = CalculationStatus.Done;
                     return iErrors;
                 }
 
@@ -276,7 +276,7 @@ namespace QUATETRA.Calculations.Knock
 
                     // Near the start of the trace the sample leaving the window is the repeated
                     // pressure[0] padding.
-                    if (i - iFilterWindow < 2)
+                    if (i - iFilterWindow / 2 < 0)
                     {
                         fSum -= pressure[0];
                     }

@@ -21,7 +21,7 @@ namespace QUATETRA.Calculations.Knock
         public CKnockAmplitude()
         {
             Name = "Knock Amplitude";
-            Settings.Type = CalculationTypes.Scalar;
+            Settings.Type = CalculationTypes.Parameter;
             Settings.Group = "Knock";
             Settings.UnitType = "PRESSURE";
             Settings.EnableCylinder = true;

@@ -13,11 +13,11 @@ namespace QUATETRA.Calculations.Knock
         {
             Name = "Knock Filter Type";
             Value = "Adaptive";
-            Type = CalculationPropertyTypes.ValueList;
+            Type = CalculationPropertyTypes.Choice;
             ValueList.Add("Adaptive");
             ValueList.Add("Fixed");
             DisplayColor = System.Drawing.Color.FromArgb(230, 255, 255);
-            Scope = CalculationPropertyScopes.Common;
+            Scope = CalculationPropertyScopes.Global;
         }
 
         /// <summary>

@@ -16,7 +16,7 @@ namespace QUATETRA.Calculations.Knock
             DisplayUnit		= "Samples";
             Type			= CalculationPropertyTypes.Integer;
             DisplayColor	= System.Drawing.Color.FromArgb(230, 255, 255);
-            Scope			= CalculationPropertyScopes.Common;
+            Scope			= CalculationPropertyScopes.Global;
         }
 
         /// <summary>

@@ -31,7 +31,7 @@ namespace QUATETRA.Calculations.Knock
         public CKnockFrequency()
         {
             Name = "Knock Frequency";
-            Settings.Type = CalculationTypes.Scalar;
+            Settings.Type = CalculationTypes.Parameter;
             Settings.Group = "Knock";
             Settings.EnableCylinder = true;
             Settings.EnableEngine = true;

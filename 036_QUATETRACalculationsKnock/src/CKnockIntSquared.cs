@@ -17,7 +17,7 @@ namespace QUATETRA.Calculations.Knock
 		public CKnockIntSquared()
 		{
 			Name				= "Knock Int-Squared";
-			Settings.Type		= CalculationTypes.Average;
+			Settings.Type		= CalculationTypes.Parameter;
 			Settings.Group		= "Knock";
 			Settings.UnitType	= "PRESSURESQUARED";
 			Settings.EnableCylinder		= true;

@@ -20,7 +20,7 @@ namespace QUATETRA.Calculations.Knock
         public CKnockIntensity()
         {
             Name			= "Knock Intensity";
-            Settings.Type	= CalculationTypes.Scalar;
+            Settings.Type	= CalculationTypes.Parameter;
             Settings.Group	= "Knock";
             Settings.UnitType = "PRESSURE";
             Settings.EnableCylinder = true;

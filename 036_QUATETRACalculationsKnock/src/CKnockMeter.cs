@@ -64,7 +64,7 @@ namespace QUATETRA.Calculations.Knock
 			try
 			{
 				this.Name				= "Knock Meter";
-				this.Settings.Type		= CalculationTypes.Average;
+				this.Settings.Type		= CalculationTypes.Parameter;
 				Settings.Group			= "Knock";
 				this.Settings.EnableCylinder = true;
 				this.Settings.EnableEngine	 = true;

@@ -16,7 +16,7 @@ namespace QUATETRA.Calculations.Knock
 		{
 			Name			=	"Weighting Factor";
 			Value			=	"0";
-			Type			=	CalculationPropertyTypes.Double;
+			Type			=	CalculationPropertyTypes.Float;
 			Display			=	false;
 		}
 	}

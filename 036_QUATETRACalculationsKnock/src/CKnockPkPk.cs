@@ -21,7 +21,7 @@ namespace QUATETRA.Calculations.Knock
 			Name								=	"Knock Pk-Pk";
 			// For the engine average object "EA", values come from the engine average dependencies
 			// instead of a knock trace.
-			Settings.Type						=	CalculationTypes.Compound;
+			Settings.Type						=	CalculationTypes.Parameter;
 			Settings.Group						=	"Knock";
 			Settings.UnitType					=	"PRESSURE";
 			Settings.EnableCylinder				=	true;

@@ -17,7 +17,7 @@ namespace QUATETRA.Calculations.Knock
         {
             Name = "Use Most Positive Peak";
             Value = "0";
-            Type = CalculationPropertyTypes.YesNo;
+            Type = CalculationPropertyTypes.Boolean;
         }
     }
 }

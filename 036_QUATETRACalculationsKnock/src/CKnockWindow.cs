@@ -22,7 +22,7 @@ namespace QUATETRA.Calculations.Knock
 		{
 			// Settings
 			Name								=	"Knock Window";
-			Settings.Type						=	CalculationTypes.Compound;
+			Settings.Type						=	CalculationTypes.Parameter;
 			Settings.Group						=	"Knock";
 			Settings.UnitType					=	"Samples";
 			Settings.EnableCylinder				=	true;

@@ -47,7 +47,7 @@ namespace Tests.Shared
 		/// <summary>
 		/// Loads the shipped calculations file, adds the given plug-in assemblies (by file name in the
 		/// build folder, or by full path), saves it into strFile and loads it again from there, as the
-		/// program does with its system file.
+		/// program does with its system file, with the plug-ins in the list.
 		/// </summary>
 		public static CCalculations LoadWith(string strFile, params string[] plugIns)
 		{
@@ -60,6 +60,15 @@ namespace Tests.Shared
 				calculations.Save(strFile);
 				calculations = new CCalculations();
 				calculations.Load(strFile);
+				// The file keeps no QUATETRA plug-in: LoadDefaults adds them from the program's
+				// folder, the SDK's under the test host. Those are added from the build folder again.
+				foreach (string strPlugIn in plugIns)
+				{
+					string strPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, strPlugIn);
+					if (calculations.References.Assemblies.Find(strPath) == null)
+						calculations.References.Assemblies.Add(new CCalculationAssembly(strPath, true, true));
+				}
+				calculations.Refresh();
 			});
 			return calculations;
 		}

@@ -20,7 +20,7 @@ namespace QUATETRA.Calculations.MEP
 		public CDVol()
 		{
 			Name						= "dVol";
-			Settings.Type		    	= CalculationTypes.Raw;
+			Settings.Type		    	= CalculationTypes.Trace;
 			Settings.Group	        	= "Raw";
 			Settings.EnableCylinder		= true;
 			Settings.EnableFilter		= false;

@@ -28,7 +28,7 @@ namespace QUATETRA.Calculations.MEP
 		public CESMode()
 		{
 			Name						= "ESMode";
-			Settings.Type		    	= CalculationTypes.Power;
+			Settings.Type		    	= CalculationTypes.Parameter;
 			Settings.Group	        	= "MEP";
 			Settings.EnableCylinder		= true;
 

@@ -24,7 +24,7 @@ namespace QUATETRA.Calculations.MEP
 	    public CIMEP()
 	    {
 	        Name						= "IMEP";
-	        Settings.Type		    	= CalculationTypes.Power;
+	        Settings.Type		    	= CalculationTypes.Parameter;
 	        Settings.Group	        	= "MEP";
 	        Settings.UnitType	        = "PRESSURE";
 			Settings.EnableCylinder		= true;
@@ -170,7 +170,7 @@ namespace QUATETRA.Calculations.MEP
                 // The offset flag is set only for the first two cycles and only for exhaust tests.
                 bool bTQCAOffset = (iCurrentCycle < 2 &&
                     // Only do tqca offsetting for exhaust data.
-                    CLoggingSettings.TestTypes.Exhaust == Configuration.CommonSettings.LoggingSettings.TestType);
+                    CLoggingSettings.TestTypes.Normal == Configuration.CommonSettings.LoggingSettings.TestType);
 
 				// Determine crank angle start.
 				float startCA = tqca[0];

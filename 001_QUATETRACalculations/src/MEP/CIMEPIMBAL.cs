@@ -20,7 +20,7 @@ namespace QUATETRA.Calculations.MEP
 	    public CIMEPIMBAL()
 	    {
 	        Name						= "IMEPIMBAL";
-	        Settings.Type		    	= CalculationTypes.Power;
+	        Settings.Type		    	= CalculationTypes.Parameter;
 	        Settings.Group	        	= "MEP";
 	        Settings.UnitType	        = "PERCENTAGE";
 			Settings.EnableEngine 		= true;

@@ -29,7 +29,7 @@ namespace QUATETRA.Calculations.MEP
 		public CIMEPPctLow()
 		{
 			Name						= "IMEPPctLow";
-			Settings.Type		    	= CalculationTypes.Power;
+			Settings.Type		    	= CalculationTypes.Parameter;
 			Settings.Group	        	= "MEP";
 			Settings.UnitType	        = "PERCENTAGE";
 

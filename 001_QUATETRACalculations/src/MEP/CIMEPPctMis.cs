@@ -28,7 +28,7 @@ namespace QUATETRA.Calculations.MEP
 		public CIMEPPctMis()
 		{
 			Name						= "IMEPPctMis";
-			Settings.Type		    	= CalculationTypes.Power;
+			Settings.Type		    	= CalculationTypes.Parameter;
 			Settings.Group	        	= "MEP";
 			Settings.UnitType	        = "PERCENTAGE";
 

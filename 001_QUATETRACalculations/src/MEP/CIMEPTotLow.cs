@@ -22,7 +22,7 @@ namespace QUATETRA.Calculations.MEP
         public CIMEPTotLow()
         {
             Name = "IMEPTotLow";
-            Settings.Type = CalculationTypes.Single;
+            Settings.Type = CalculationTypes.Parameter;
             Settings.Group = "MEP";
             Settings.EnableCylinder = true;
 
@@ -52,7 +52,7 @@ namespace QUATETRA.Calculations.MEP
             try
             {
                 // Get the parent
-                m_imep = Parents.Find("IMEP", (Common.CAliasedObject)testObj);
+                m_imep = Parents.Find("IMEP", testObj);
 
                 // sanity check
                 if (m_imep == null)

@@ -20,7 +20,7 @@ namespace QUATETRA.Calculations.MEP
         public CIMEPTotMis()
         {
             Name = "IMEPTotMis";
-            Settings.Type = CalculationTypes.Single;
+            Settings.Type = CalculationTypes.Parameter;
             Settings.Group = "MEP";
             Settings.EnableCylinder = true;
 
@@ -49,7 +49,7 @@ namespace QUATETRA.Calculations.MEP
             try
             {
                 // Get the parent
-                m_imep = Parents.Find("IMEP", (Common.CAliasedObject)testObj);
+                m_imep = Parents.Find("IMEP", testObj);
 
                 // sanity check
                 if (m_imep == null)

@@ -17,7 +17,7 @@ namespace QUATETRA.Calculations.MEP
 		public CIMEP_PL()
 		{
 			Name = "IMEP_PL";
-			Settings.Type = CalculationTypes.Single;
+			Settings.Type = CalculationTypes.Parameter;
 			Settings.Group = "MEP";
 			Settings.UnitType = "PRESSURE";
 			Settings.EnableCylinder = true;
@@ -148,7 +148,7 @@ namespace QUATETRA.Calculations.MEP
 
 				// Only the first two cycles of a performance test are checked for a flat, partial
 				// trace.
-				bool bCheckPartialCycle = ((iCurrentCycle < 2) && (QUATETRA.Configuration.CLoggingSettings.TestTypes.PerformanceTest == Configuration.CommonSettings.LoggingSettings.TestType)) ? true : false;
+				bool bCheckPartialCycle = ((iCurrentCycle < 2) && (QUATETRA.Configuration.CLoggingSettings.TestTypes.Normal == Configuration.CommonSettings.LoggingSettings.TestType)) ? true : false;
 				float[] fNPit = new float[pres.Length];
 				for (int j = 0; j < fNPit.Length; j++)
 				{

@@ -17,7 +17,7 @@ namespace QUATETRA.Calculations.MEP
 		public CLLMEP()
 		{
 			Name = "LLMEP";
-			Settings.Type = CalculationTypes.Single;
+			Settings.Type = CalculationTypes.Parameter;
 			Settings.Group = "MEP";
 			Settings.UnitType = "PRESSURE";
 			Settings.EnableCylinder = true;
@@ -119,7 +119,7 @@ namespace QUATETRA.Calculations.MEP
 				float[] tqc = m_tqca.Data[0];
 				float[] dVol = m_dVol.Data[0];
 
-				bool bCheckPartialCycle = ((iCurrentCycle < 2) && (QUATETRA.Configuration.CLoggingSettings.TestTypes.PerformanceTest == Configuration.CommonSettings.LoggingSettings.TestType)) ? true : false;
+				bool bCheckPartialCycle = ((iCurrentCycle < 2) && (QUATETRA.Configuration.CLoggingSettings.TestTypes.Normal == Configuration.CommonSettings.LoggingSettings.TestType)) ? true : false;
 				// Returns an angle in roughly -180 to -60; its +360 partner lies on the other
 				// revolution.
 				float fCrossPoint = CMEP.GetCrossPoint(pres, tqc);

@@ -17,7 +17,7 @@ namespace QUATETRA.Calculations.MEP
         public CNMEP()
         {
             Name = "NMEP";
-            Settings.Type = CalculationTypes.Single;
+            Settings.Type = CalculationTypes.Parameter;
             Settings.Group = "MEP";
             Settings.UnitType = "PRESSURE";
             Settings.EnableCylinder = true;
@@ -120,7 +120,7 @@ namespace QUATETRA.Calculations.MEP
                 float[] pres = m_presTrace.Data[iCurrentCycle];
                 float[] dVol = m_dVol.Data[0];
 
-                bool bCheckPartialCycle = ((iCurrentCycle < 2) && (QUATETRA.Configuration.CLoggingSettings.TestTypes.PerformanceTest == Configuration.CommonSettings.LoggingSettings.TestType)) ? true : false;
+                bool bCheckPartialCycle = ((iCurrentCycle < 2) && (QUATETRA.Configuration.CLoggingSettings.TestTypes.Normal == Configuration.CommonSettings.LoggingSettings.TestType)) ? true : false;
                 // The +1 on the end angle includes the last sample, because the end bound is
                 // exclusive.
                 Data[iCurrentCycle][0] = CMEP.Calculate(tqc[0], tqc[tqc.Length - 1] + 1, tqc, pres, dVol, bCheckPartialCycle);

@@ -17,7 +17,7 @@ namespace QUATETRA.Calculations.MEP
         public CPMEP()
         {
             Name = "PMEP";
-            Settings.Type = CalculationTypes.Single;
+            Settings.Type = CalculationTypes.Parameter;
             Settings.Group = "MEP";
             Settings.UnitType = "PRESSURE";
             Settings.EnableCylinder = true;
@@ -120,7 +120,7 @@ namespace QUATETRA.Calculations.MEP
                 float[] dVol = m_dVol.Data[0];
 
                 float pressure = 0.0f;
-                bool bCheckPartialCycle = ((iCurrentCycle < 2) && (QUATETRA.Configuration.CLoggingSettings.TestTypes.PerformanceTest == Configuration.CommonSettings.LoggingSettings.TestType)) ? true : false;
+                bool bCheckPartialCycle = ((iCurrentCycle < 2) && (QUATETRA.Configuration.CLoggingSettings.TestTypes.Normal == Configuration.CommonSettings.LoggingSettings.TestType)) ? true : false;
                 // The layout of the angle row decides the window: a start at -180 means a 180 to
                 // 540 window, otherwise two windows, -360 to -180 and 180 to 360, are added.
                 if (tqc[0] == -180)

@@ -16,7 +16,7 @@ namespace QUATETRA.Calculations.MEP
 		public CSMEP() : base()
 		{
 			this.Name = "SMEP";
-			this.Settings.Type = CalculationTypes.Calculation;
+			this.Settings.Type = CalculationTypes.Parameter;
 			this.Settings.Group = "MEP";
 			this.Settings.UnitType = "PRESSURE";
 			this.Settings.EnableCylinder = true;
@@ -139,7 +139,7 @@ namespace QUATETRA.Calculations.MEP
 						float[] pressTrace  = m_presTrace.Data[iCurrentCycle];
 						float[] dVol		= m_dVol.Data[0];
 					
-						bool bGenData = (iCurrentCycle < 2 && CLoggingSettings.TestTypes.ConfiguredCrank == Configuration.CommonSettings.LoggingSettings.TestType);
+						bool bGenData = (iCurrentCycle < 2 && CLoggingSettings.TestTypes.StartUp == Configuration.CommonSettings.LoggingSettings.TestType);
 					
 						float fZeroAdjustedTqca = tqcaData[0];
 						if (Configuration.CommonSettings.LoggingSettings.CycleBegin == -360)

@@ -16,7 +16,7 @@ namespace QUATETRA.Calculations.MEP
 		public CSMEP1() : base()
 		{
 			this.Name = "SMEP1";
-			this.Settings.Type = CalculationTypes.Calculation;
+			this.Settings.Type = CalculationTypes.Parameter;
 			this.Settings.Group = "MEP";
 			this.Settings.UnitType = "PRESSURE";
 			this.Settings.EnableCylinder = true;
@@ -50,7 +50,7 @@ namespace QUATETRA.Calculations.MEP
 							return iError;
 						}
 
-						iError += this.AddDependency(indObj, "Trace", calcList, calculations, globalProperties, display, iIndentLevel);
+						iError += this.AddDependency(indObj, "RAW", calcList, calculations, globalProperties, display, iIndentLevel);
 					}
 				}
 				else
@@ -118,10 +118,10 @@ namespace QUATETRA.Calculations.MEP
 							return iError;
 						}
 						
-						m_indTrace = Parents.Find("Trace", indObj);
+						m_indTrace = Parents.Find("RAW", indObj);
 						if (m_indTrace == null)
 						{
-							display("*** ERROR *** Unable to find calculation " + indObj.Alias + "Trace", iIndentLevel + 1);
+							display("*** ERROR *** Unable to find calculation " + indObj.Alias + "RAW", iIndentLevel + 1);
 							iError += 1;
 							
 							CancelProcessing(display, iIndentLevel);
@@ -171,7 +171,7 @@ namespace QUATETRA.Calculations.MEP
 				
 				bool bInd = m_indTrace.Data[iCurrentCycle][0] > 2.5;
 				bool bPrevInd = m_indTrace.Data[iCurrentCycle-1][0] > 2.5;
-				bool bGenData = (iCurrentCycle < 2 && CLoggingSettings.TestTypes.ConfiguredCrank == Configuration.CommonSettings.LoggingSettings.TestType);
+				bool bGenData = (iCurrentCycle < 2 && CLoggingSettings.TestTypes.StartUp == Configuration.CommonSettings.LoggingSettings.TestType);
 				
 				float fVal = 0;
 				if (!bInd && bPrevInd)

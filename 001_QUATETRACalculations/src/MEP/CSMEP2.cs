@@ -11,7 +11,7 @@ namespace QUATETRA.Calculations.MEP
 		public CSMEP2() : base()
 		{
 			base.Name				= "SMEP2";
-			base.Settings.Type			= CalculationTypes.Calculation;
+			base.Settings.Type			= CalculationTypes.Parameter;
 			base.Settings.Group			= "MEP";
 			base.Settings.UnitType		= "PRESSURE";
 			base.Settings.EnableCylinder	= true;
@@ -49,7 +49,7 @@ namespace QUATETRA.Calculations.MEP
 							return iError;
 						}
 						
-						iError += this.AddDependency(indObj, "Trace", calcList, calculations, globalProperties, display, iIndentLevel);
+						iError += this.AddDependency(indObj, "RAW", calcList, calculations, globalProperties, display, iIndentLevel);
 					}
 				}
 				else
@@ -116,10 +116,10 @@ namespace QUATETRA.Calculations.MEP
 							return iError;
 						}
 						
-						m_indTrace = Parents.Find("Trace", indObj);
+						m_indTrace = Parents.Find("RAW", indObj);
 						if (m_indTrace == null)
 						{
-							display("*** ERROR *** Unable to find calculation " + indObj.Alias + "Trace", iIndentLevel + 1);
+							display("*** ERROR *** Unable to find calculation " + indObj.Alias + "RAW", iIndentLevel + 1);
 							iError += 1;
 							
 							CancelProcessing(display, iIndentLevel);
@@ -170,7 +170,7 @@ namespace QUATETRA.Calculations.MEP
 				bool curInd = m_indTrace.Data[iCurrentCycle][0] > 2.5;
 				bool prevInd = m_indTrace.Data[iCurrentCycle-1][0] > 2.5;
 				bool prevPrevInd = m_indTrace.Data[iCurrentCycle-2][0] > 2.5;
-				bool bGenData = (iCurrentCycle < 2 && CLoggingSettings.TestTypes.ConfiguredCrank == Configuration.CommonSettings.LoggingSettings.TestType);
+				bool bGenData = (iCurrentCycle < 2 && CLoggingSettings.TestTypes.StartUp == Configuration.CommonSettings.LoggingSettings.TestType);
 				
 				float fVal = 0;
 				if (!curInd && !prevInd && prevPrevInd)

@@ -10,7 +10,7 @@ namespace QUATETRA.Calculations.MEP
 		public CSMEPPctMis() : base()
 		{
 			base.Name              = "SMEPPctMis";
-			base.Settings.Type          = CalculationTypes.Calculation;
+			base.Settings.Type          = CalculationTypes.Parameter;
 			base.Settings.Group         = "MEP";
 			base.Settings.UnitType      = "PERCENTAGE";
 			base.Settings.EnableCylinder	= true;

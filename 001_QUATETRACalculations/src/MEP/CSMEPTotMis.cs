@@ -10,7 +10,7 @@ namespace QUATETRA.Calculations.MEP
 		public CSMEPTotMis() : base()
 		{
 			base.Name              = "SMEPTotMis";
-			base.Settings.Type          = CalculationTypes.Calculation;
+			base.Settings.Type          = CalculationTypes.Parameter;
 			base.Settings.Group         = "MEP";
 			base.Settings.EnableCylinder= true;
 			

@@ -17,7 +17,7 @@ public class CULMEP : QUATETRA.Calculations.CCalculation
     public CULMEP()
     {
         this.Name = "ULMEP";
-        this.Settings.Type = QUATETRA.Calculations.CalculationTypes.Standard;
+        this.Settings.Type = QUATETRA.Calculations.CalculationTypes.Parameter;
         this.Settings.Group = "MEP";
         this.Settings.UnitType = "PRESSURE";
         this.Settings.EnableCylinder = true;
@@ -140,7 +140,7 @@ public class CULMEP : QUATETRA.Calculations.CCalculation
             float[] fDVol = m_dVol.Data[0];
 
             // The flag is set only for the first two cycles (0 and 1) of a PT test type.
-            bool pmmFlag = (iCurrentCycle < 2 && base.Configuration.CommonSettings.LoggingSettings.TestType == CLoggingSettings.TestTypes.PT) ? true : false;
+            bool pmmFlag = (iCurrentCycle < 2 && base.Configuration.CommonSettings.LoggingSettings.TestType == CLoggingSettings.TestTypes.Normal) ? true : false;
 
             float crossPoint = CMEP.GetCrossPoint(fPressTrace, fTqca);
             // Integration covers one full 360-degree window that starts at the crossing point; for
