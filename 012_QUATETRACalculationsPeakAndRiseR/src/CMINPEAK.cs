@@ -13,7 +13,7 @@ namespace QUATETRA.Calculations.PeakAndRiseRate
             : base()
         {
             Name = "MINPEAK";
-            Settings.Type = CalculationTypes.WaveformCalculation;
+            Settings.Type = CalculationTypes.Parameter;
             Settings.Group = "Peak and Rise Rate";
             Settings.UnitType = "PRESSURE";
 

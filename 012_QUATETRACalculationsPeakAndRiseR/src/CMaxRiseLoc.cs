@@ -18,7 +18,7 @@ namespace QUATETRA.Calculations.PeakAndRiseRate
             : base()
         {
             Name = "Max Rise Loc";
-            Settings.Type = CalculationTypes.WaveformCalculation;
+            Settings.Type = CalculationTypes.Parameter;
             Settings.Group = "Peak and Rise Rate";
             Settings.UnitType = "ANGLE";
 

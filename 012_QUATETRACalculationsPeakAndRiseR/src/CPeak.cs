@@ -23,7 +23,7 @@ namespace QUATETRA.Calculations.PeakAndRiseRate
         public CPeak()
         {
             Name                            = "Peak";
-            Settings.Type                   = CalculationTypes.Normal;
+            Settings.Type                   = CalculationTypes.Parameter;
             Settings.Group                  = "Peak and Rise Rate";
             Settings.UnitType               = "PRESSURE";
             Settings.EnableCylinder         = true;

@@ -15,8 +15,8 @@ namespace QUATETRA.Calculations.PeakAndRiseRate
 			try 
 			{
 				Name = "Peak And Rise Rate Settings";
-				Type = CalculationPropertyTypes.FORM;
-				Scope = CalculationPropertyScopes.ALL;
+				Type = CalculationPropertyTypes.Form;
+				Scope = CalculationPropertyScopes.Global;
 				Value = "Edit...";
 			}
 			catch( Exception ex ) 

@@ -12,7 +12,7 @@ namespace QUATETRA.Calculations.PeakAndRiseRate
 			Value = "Limited ( -90 to 90 )";
 			ValueList.Add("Limited ( -90 to 90 )");
 			ValueList.Add("Entire Engine Cycle");
-			Scope = CalculationPropertyScopes.ALL;
+			Scope = CalculationPropertyScopes.Global;
 			Display = false;
 		}		
 	}

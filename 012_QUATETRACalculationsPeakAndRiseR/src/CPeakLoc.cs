@@ -21,7 +21,7 @@ namespace QUATETRA.Calculations.PeakAndRiseRate
 		{
 			Name = "Peak Loc";
 
-			Settings.Type = CalculationTypes.ENGINE_TEST_CALCULATION;
+			Settings.Type = CalculationTypes.Parameter;
 			Settings.Group = "Peak and Rise Rate";
 			Settings.UnitType = "ANGLE";
 			Settings.EnableCylinder = true;

@@ -8,11 +8,11 @@ namespace QUATETRA.Calculations.PeakAndRiseRate
 		public PeakAndRiseRateEndAngle()
 		{
 			Name = "EndAngle";
-			Type = CalculationPropertyTypes.INTEGER;
+			Type = CalculationPropertyTypes.Integer;
 			// A default of 90 pairs with the -90 start to keep the Limited search region.
 			Value = "90";
 			Display = false;
-			Scope = CalculationPropertyScopes.ALL;
+			Scope = CalculationPropertyScopes.Global;
 
 		}
 	}

@@ -13,13 +13,13 @@ namespace QUATETRA.Calculations.PeakAndRiseRate
 		public PeakAndRiseRateEndAngleType()
 		{
 			Name = "End Angle Type";
-			Type = CalculationPropertyTypes.STRING_LIST;
+			Type = CalculationPropertyTypes.Choice;
 			// ValueList holds the enum names followed by a second "EndOfCycle" entry; the default
 			// is the first entry, EndOfCycle.
 			ValueList.AddRange(Enum.GetNames(typeof(Types)));
 			ValueList.Add(Types.EndOfCycle.ToString());
 			Value = ValueList[0].ToString();
-			Scope = CalculationPropertyScopes.ALL;
+			Scope = CalculationPropertyScopes.Global;
 			Display = false;
 		}
 	}

@@ -5,7 +5,7 @@ namespace QUATETRA.Calculations.PeakAndRiseRate
 	/// <summary>
 	/// A settable calculation property holding the user specified start angle.
 	/// </summary>
-	public class PeakAndRiseRateStartAngle : Engine.CCalculationProperty
+	public class PeakAndRiseRateStartAngle : CCalculationProperty
 	{
 		/// <summary>
 		/// Defaults to "-90", the same fallback value the dialog shows.
@@ -13,11 +13,11 @@ namespace QUATETRA.Calculations.PeakAndRiseRate
 		public PeakAndRiseRateStartAngle() : base()
 		{
 			this.Name = "StartAngle";
-			this.Type = CalculationPropertyTypes.Value;
+			this.Type = CalculationPropertyTypes.Float;
 			this.Value = "-90";
 			// Hidden from display; set through the dialog only.
 			this.Display = false;
-			this.Scope = CalculationPropertyScopes.Signal;
+			this.Scope = CalculationPropertyScopes.Local;
 		}
 	}
 }

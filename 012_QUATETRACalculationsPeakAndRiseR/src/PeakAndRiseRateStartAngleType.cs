@@ -7,7 +7,7 @@ namespace QUATETRA.Calculations.PeakAndRiseRate
 	/// This defines whether to use the start of cycle, the user specified angle
 	/// or the ignition angle as the start angle.
 	/// </summary>
-	public class PeakAndRiseRateStartAngleType : Engine.CCalculationProperty
+	public class PeakAndRiseRateStartAngleType : CCalculationProperty
 	{
 		/// <summary>
 		/// The names are used as the property's list values, so renaming a member changes the
@@ -23,11 +23,11 @@ namespace QUATETRA.Calculations.PeakAndRiseRate
 		public PeakAndRiseRateStartAngleType()
 		{
 			this.Name = CalculationPropertyNames.StartAngleType;
-			this.Type = CalculationPropertyTypes.List;
+			this.Type = CalculationPropertyTypes.Choice;
 			// The list holds "StartOfCycle", "Value" and "Ignition" in declaration order.
 			this.ValueList.AddRange(Enum.GetNames(typeof(Types)));
 			this.Value = Types.StartOfCycle.ToString();
-			this.Scope = CalculationPropertyScopes.Signal;
+			this.Scope = CalculationPropertyScopes.Local;
 			this.Display = false;
 		}
 	}

@@ -40,7 +40,7 @@ namespace QUATETRA.Calculations.UnitInjection
 			{
 				this.Name = "BOI";
 
-				this.Settings.Type = CalculationTypes.Standard;
+				this.Settings.Type = CalculationTypes.Parameter;
 				this.Settings.Group = "Unit Injection";
 				this.Settings.EnableInjection = true;
 				this.Settings.UnitType = "ANGLE";
@@ -250,6 +250,8 @@ namespace QUATETRA.Calculations.UnitInjection
 					}
 					m_fSoundVelocity = float.Parse(prop.Calculate());
 				}
+
+				SetDataSize(m_raw);
 			}
 			catch (Exception exception)
 			{
@@ -285,7 +287,7 @@ namespace QUATETRA.Calculations.UnitInjection
 				if (m_bUseNeedleLift)
 				{
 					float[] needleLift = m_needleRaw.Data[iCurrentCycle];
-					float[] needleQca = m_needleTqca.Data[iCurrentCycle];
+					float[] needleQca = m_needleTqca.Data[0];
 
 					if (m_bUseTangent)
 					{
@@ -362,7 +364,7 @@ namespace QUATETRA.Calculations.UnitInjection
 						
 						// Angle where the steepest tangent falls back to the minimum lift. Samples
 						// up to that angle are averaged into the seating level.
-						float fTangentIntersection = needleLift[iSlope] - (needleLift[iSlope] - needleLift[iMinLift]) / fSlope;
+						float fTangentIntersection = needleQca[iSlope] - (needleLift[iSlope] - needleLift[iMinLift]) / fSlope;
 						float fValveSeatingPressure = fMinLift;
 						int iValveSeatingPressureCount = 0;
 						for (int i = iMinLift; i < iSlope; i++)
@@ -384,7 +386,7 @@ namespace QUATETRA.Calculations.UnitInjection
 							fValveSeatingPressure /= iValveSeatingPressureCount;
 						}
 
-						fBoi = needleLift[iSlope] - (needleLift[iSlope] - fValveSeatingPressure) / fSlope;
+						fBoi = needleQca[iSlope] - (needleLift[iSlope] - fValveSeatingPressure) / fSlope;
 					}
 					else
 					{

@@ -39,7 +39,7 @@ namespace QUATETRA.Calculations.UnitInjection
 			{
 				this.Name = "BOI2";
 
-				this.Settings.Type = CalculationTypes.Standard;
+				this.Settings.Type = CalculationTypes.Parameter;
 				this.Settings.Group = "Unit Injection";
 				this.Settings.EnableInjection = true;
 				this.Settings.UnitType = "ANGLE";
@@ -244,6 +244,8 @@ namespace QUATETRA.Calculations.UnitInjection
 					}
 					m_fSoundVelocity = float.Parse(prop.Calculate());
 				}
+
+				SetDataSize(m_raw);
 			}
 			catch (Exception exception)
 			{
@@ -274,7 +276,7 @@ namespace QUATETRA.Calculations.UnitInjection
 				if (m_bUseNeedleLift)
 				{
 					float[] needleLift = m_needleRaw.Data[iCurrentCycle];
-					float[] needleQca = m_needleTqca.Data[iCurrentCycle];
+					float[] needleQca = m_needleTqca.Data[0];
 
 					if (m_bUseTangent)
 					{
@@ -334,7 +336,7 @@ namespace QUATETRA.Calculations.UnitInjection
 							}
 						}
 
-						float fTangentIntersection = needleLift[iSlope] - (needleLift[iSlope] - needleLift[iMinLift]) / fSlope;
+						float fTangentIntersection = needleQca[iSlope] - (needleLift[iSlope] - needleLift[iMinLift]) / fSlope;
 						float fValveSeatingPressure = fMinLift;
 						int iValveSeatingPressureCount = 0;
 						// Starts after iMinLift, so the sum is the minimum plus the following
@@ -356,7 +358,7 @@ namespace QUATETRA.Calculations.UnitInjection
 							fValveSeatingPressure /= iValveSeatingPressureCount;
 						}
 
-						fBoi = needleLift[iSlope] - (needleLift[iSlope] - fValveSeatingPressure) / fSlope;
+						fBoi = needleQca[iSlope] - (needleLift[iSlope] - fValveSeatingPressure) / fSlope;
 					}
 					else
 					{

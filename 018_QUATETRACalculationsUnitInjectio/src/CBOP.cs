@@ -35,7 +35,7 @@ namespace QUATETRA.Calculations.UnitInjection
 			{
 				this.Name = "BOP";
 
-				this.Settings.Type = CalculationTypes.Standard;
+				this.Settings.Type = CalculationTypes.Parameter;
 				this.Settings.Group = "Unit Injection";
 				this.Settings.EnableInjection = true;
 				this.Settings.UnitType = "ANGLE";
@@ -62,6 +62,47 @@ namespace QUATETRA.Calculations.UnitInjection
 			{
 				iErrors += AddDependency(testObj, "RAW", calcList, calculations, globalProperties, display, iIndentLevel);
 				iErrors += AddDependency(testObj, "tqca", calcList, calculations, globalProperties, display, iIndentLevel);
+			}
+			catch(Exception exception)
+			{
+				display("***Exception Caught!***", iIndentLevel + 1);
+				display(exception.ToString(), iIndentLevel + 2);
+				iErrors++;
+				CancelProcessing(display, iIndentLevel + 1);
+			}
+
+			return iErrors;
+		}
+
+		/// <summary>
+		/// Finds the injector's RAW and tqca, reads the window and offset settings, takes the BDC
+		/// offset of the associated cylinder (none without one) and sizes the result.
+		/// </summary>
+		protected override int PreCalculate(CTestObject testObj, MessageDisplayer2 display, int iIndentLevel)
+		{
+			int iErrors = 0;
+
+			try
+			{
+				m_raw = Parents.Find("RAW", testObj);
+				m_tqca = Parents.Find("tqca", testObj);
+				if (m_raw == null || m_tqca == null)
+				{
+					display("*** ERROR *** Unable to find calculation: " + testObj.Alias + (m_raw == null ? "RAW." : "tqca."), iIndentLevel + 1);
+					iErrors++;
+					CancelProcessing(display, iIndentLevel + 1);
+					return iErrors;
+				}
+
+				m_fStartAngle = float.Parse(SpecificProperties.Find(new CBOPStartAngleProperty().Name).Calculate());
+				m_fWindowSize = float.Parse(SpecificProperties.Find(new CBOPWindowSizeProperty().Name).Calculate());
+				m_fOffsetPressure = float.Parse(SpecificProperties.Find(new CBOPOffsetPressureProperty().Name).Calculate());
+				m_fEndAngle = m_fStartAngle + m_fWindowSize;
+
+				CCylinder cylinder = ((CInjector)testObj).AssociatedCylinder;
+				m_fBDCOffset = (cylinder == null) ? 0 : cylinder.BDCOffset;
+
+				SetDataSize(m_raw);
 			}
 			catch(Exception exception)
 			{

@@ -19,7 +19,7 @@ namespace QUATETRA.Calculations.UnitInjection
 			try
 			{
 				this.Name = "Offset Pressure";
-				this.Type = CalculationPropertyTypes.EditTextProperty;
+				this.Type = CalculationPropertyTypes.Float;
 				this.Value = "1";
 				this.UnitType = "PRESSURE";
 			}

@@ -18,7 +18,7 @@ namespace QUATETRA.Calculations.UnitInjection
 			try
 			{
 				this.Name = "Start Angle";
-				this.Type = CalculationPropertyTypes.EditTextProperty;
+				this.Type = CalculationPropertyTypes.Float;
 				this.Value = "-60";
 				this.DisplayUnit = "degrees";
 			}

@@ -18,7 +18,7 @@ namespace QUATETRA.Calculations.UnitInjection
 			try
 			{
 				Name = "Window Size";
-				Type = CalculationPropertyTypes.numerical;
+				Type = CalculationPropertyTypes.Float;
 				Value = "120";
 				DisplayUnit = "degrees";
 			}

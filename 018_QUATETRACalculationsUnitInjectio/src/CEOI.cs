@@ -37,7 +37,7 @@ namespace QUATETRA.Calculations.UnitInjection
 			{
 				Name = "EOI";
 				//MEL-660 || Set the type and type category;
-				Settings.Type = CalculationSettings.CalculationTypes.Class;
+				Settings.Type = CalculationTypes.Parameter;
 				Settings.Group = "Unit Injection";
 				Settings.EnableInjection = true;
 				Settings.UnitType = "ANGLE";
@@ -258,6 +258,8 @@ namespace QUATETRA.Calculations.UnitInjection
 					}
 					m_fSoundVelocity = float.Parse(prop.Calculate());
 				}
+
+				SetDataSize(m_raw);
 			}
 			catch (Exception x)
 			{
@@ -285,8 +287,7 @@ namespace QUATETRA.Calculations.UnitInjection
 			try
 			{
 				float[] raw = m_raw.Data[iCurrentCycle];
-				// Pressure angles always come from cycle 0 of tqca, whereas needle angles below
-				// are taken per cycle.
+				// Pressure and needle angles both come from row 0 of tqca for every cycle.
 				float[] angle = m_tqca.Data[0];
 				// If no crossing is found, the result falls back to the first angle of the trace.
 				float fAngle = angle[0];
@@ -294,7 +295,7 @@ namespace QUATETRA.Calculations.UnitInjection
 				if (m_bUseNeedleLift)
 				{
 					float[] needleRaw = m_needleRaw.Data[iCurrentCycle];
-					float[] needleAngle = m_needleTqca.Data[iCurrentCycle];
+					float[] needleAngle = m_needleTqca.Data[0];
 
 					if (m_bUseTangent)
 					{

@@ -18,12 +18,12 @@ namespace QUATETRA.Calculations.UnitInjection
 			try
 			{
 				Name = "Fuel Density";
-				Type = CalculationPropertyTypes.numerical;
+				Type = CalculationPropertyTypes.Float;
 				// This class is not added by AddUnitInjectionSettingsProperties, so it is
 				// registered elsewhere if used at all.
 				Value = "830";
 				Display = false;
-				Scope = CalculationPropertyScopes.None;
+				Scope = CalculationPropertyScopes.Unknown;
 			}
 			catch (Exception ex)
 			{

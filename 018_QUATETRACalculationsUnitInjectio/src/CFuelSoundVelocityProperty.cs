@@ -16,12 +16,12 @@ namespace QUATETRA.Calculations.UnitInjection
 			try
 			{
 				Name = "Fuel Sound Velocity";
-				Type = CalculationPropertyTypes.numerical;
+				Type = CalculationPropertyTypes.Float;
 				// With the default of 0, EOI's pressure method finds no crossing and reports the
 				// first tqca angle.
 				Value = "0";
 				Display = false;
-				Scope = CalculationPropertyScopes.None;
+				Scope = CalculationPropertyScopes.Unknown;
 			}
 			catch (Exception ex)
 			{

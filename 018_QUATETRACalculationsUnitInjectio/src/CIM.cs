@@ -19,7 +19,7 @@ namespace QUATETRA.Calculations.UnitInjection
 				// shared properties are registered here.
 				Name = "IM";
 				//MEL-660 || Set the type and type category;
-				Settings.Type = CalculationSettings.CalculationTypes.Class;
+				Settings.Type = CalculationTypes.Parameter;
 				Settings.Group = "Unit Injection";
 				Settings.EnableInjection = true;
 				Settings.UnitType = "ANGLE";

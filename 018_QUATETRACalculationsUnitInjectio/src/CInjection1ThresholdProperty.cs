@@ -16,12 +16,12 @@ namespace QUATETRA.Calculations.UnitInjection
 			try
 			{
 				Name = "Injection 1 Threshold";
-				Type = CalculationPropertyTypes.numerical;
+				Type = CalculationPropertyTypes.Float;
 				// EOI reads this as a percentage of maximum needle lift when the tangent method is
 				// off.
 				Value = "50";
 				Display = false;
-				Scope = CalculationPropertyScopes.None;
+				Scope = CalculationPropertyScopes.Unknown;
 			}
 			catch (Exception ex)
 			{

@@ -16,11 +16,11 @@ namespace QUATETRA.Calculations.UnitInjection
 			try
 			{
 				Name = "Injection 2 Threshold";
-				Type = CalculationPropertyTypes.numerical;
+				Type = CalculationPropertyTypes.Float;
 				// This is registered alongside injection 1; EOI does not read it.
 				Value = "60";
 				Display = false;
-				Scope = CalculationPropertyScopes.None;
+				Scope = CalculationPropertyScopes.Unknown;
 			}
 			catch (Exception ex)
 			{

@@ -19,7 +19,7 @@ namespace QUATETRA.Calculations.UnitInjection
 				Name = "Unit Injection Settings";
 				Type = CalculationPropertyTypes.Form;
 				Value = "Edit...";
-				Scope = CalculationPropertyScopes.All;
+				Scope = CalculationPropertyScopes.Global;
 			}
 			catch(Exception exc)
 			{

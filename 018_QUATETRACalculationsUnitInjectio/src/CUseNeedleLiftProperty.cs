@@ -22,7 +22,7 @@ namespace QUATETRA.Calculations.UnitInjection
 				// sound velocity field.
 				Value = Boolean.FalseString;
 				Display = false;
-				Scope = CalculationPropertyScopes.All;
+				Scope = CalculationPropertyScopes.Global;
 			}
 			catch(Exception exc)
 			{

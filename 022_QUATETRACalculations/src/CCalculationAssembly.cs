@@ -339,6 +339,7 @@ namespace QUATETRA.Calculations
 				LoadDefault(strPath + "\\QUATETRA.Calculations.RPM.dll");
 				LoadDefault(strPath + "\\QUATETRA.Calculations.Standard.dll");
 				LoadDefault(strPath + "\\QUATETRA.Calculations.StartAndDuration.dll");
+				LoadDefault(strPath + "\\QUATETRA.Calculations.UnitInjection.dll");
                 LoadDefault(strPath + "\\Calculations.FFTKnock.dll");
 			}
 			catch(Exception ex)
