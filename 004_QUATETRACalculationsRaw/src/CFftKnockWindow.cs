@@ -30,7 +30,7 @@ namespace QUATETRA.Calculations.Raw
 		public CFftKnockWindow() : base()
 		{
 			Name = "FFTKnockWindow";
-			Settings.Type = CalculationTypes.Testpoint;
+			Settings.Type = CalculationTypes.Trace;
 			Settings.Group = "Raw";
 			Settings.EnableCylinder = true;
 			Settings.EnableFilter = false;
@@ -63,7 +63,7 @@ namespace QUATETRA.Calculations.Raw
 
 				strFile = "Trace";
 				// TESTPOINT OPTION BEGIN
-				if (testObj.Type == TestObjectTypes.Testpoint)
+				if (testObj.Type == TestObjectTypes.Cylinder)
 				{
 					strFile = "KnockWnd";
 				}
@@ -141,7 +141,7 @@ namespace QUATETRA.Calculations.Raw
 				// Only the first input signal decides the file name and signal.
 				TestObjectTypes type = InputSignals[0].Type;
 				// TESTPOINT OPTION BEGIN
-				if (type == TestObjectTypes.Testpoint)
+				if (type == TestObjectTypes.Cylinder)
 				{
 					strFileName = "KnockWnd.K" + strFileName;
 				    file.Signal = "K" + InputSignals[0].Alias + "KnockWnd";

@@ -92,7 +92,7 @@ namespace QUATETRA.Calculations.Raw
 
 				Name				= "RAW";
 
-				Settings.Type		= CalculationTypes.Default;
+				Settings.Type		= CalculationTypes.Trace;
 				Settings.Group		= "Raw";
 				Settings.UnitType	= "PRESSURE";
 
@@ -194,7 +194,7 @@ namespace QUATETRA.Calculations.Raw
 				m_bFFTKnockMode = false;
 				// Knock tests also need the FFT knock window of each cylinder. The flag is reset
 				// on every call, so it always reflects the current test type.
-				if(Configuration.CommonSettings.LoggingSettings.TestType == CLoggingSettings.TestTypes.Knock)
+				if(Configuration.CommonSettings.LoggingSettings.TestType == CLoggingSettings.TestTypes.FFTKnockAnalysis)
 				{
 					m_bFFTKnockMode = true;
 				}
@@ -213,14 +213,14 @@ namespace QUATETRA.Calculations.Raw
 
 				// Encoder and non-pegged generic objects only need angle and time. They never get
 				// wiring, rescale or repeg checks.
-				if((testObj.Type == TestObjectTypes.Encoder) || (testObj.Type == TestObjectTypes.GenericNonPegged))
+				if((testObj.Type == TestObjectTypes.Crankshaft) || (testObj.Type == TestObjectTypes.FiringIndicator))
 					return iErrors;
 
 				iErrors += SetWiring(testObj, display, iIndentLevel);
 
 				// A calculation already marked Ok skips change detection, so its flags keep
 				// whatever values they had before.
-				if(Status == CalculationStatus.Ok)
+				if(Status == CalculationStatus.Done)
 					return iErrors;
 
 				// we are going to check to see if this signal needs to be repegged
@@ -236,7 +236,7 @@ namespace QUATETRA.Calculations.Raw
 				{
 					// Both signal-based pegging types read another object's RAW and tqca results,
 					// so those must be registered as dependencies before this calculation runs.
-					if((m_newWire.Pegging.Type == PeggingTypes.ZeroAtMaximumInWindow) || (m_newWire.Pegging.Type == PeggingTypes.PegToSignal))
+					if((m_newWire.Pegging.Type == PeggingTypes.Cylinder1) || (m_newWire.Pegging.Type == PeggingTypes.Signal))
 					{
 						string strPegSignal = m_newWire.Pegging.PegSignal;
 						m_pegSignal = Configuration.Engine.FindTestObjectAlias(strPegSignal);
@@ -494,7 +494,7 @@ namespace QUATETRA.Calculations.Raw
 
 			try
 			{
-				if(testObj == null || testObj.Type == TestObjectTypes.GenericNonPegged)
+				if(testObj == null || testObj.Type == TestObjectTypes.FiringIndicator)
 				{
 					return iErrors;
 				}
@@ -515,16 +515,16 @@ namespace QUATETRA.Calculations.Raw
 
 				switch(m_newWire.Pegging.Type)
 				{
-					case PeggingTypes.PegToSignal:
+					case PeggingTypes.Signal:
 						iErrors += DetermineRepegToSignal(display, iIndentLevel);
 						break;
-					case PeggingTypes.ZeroToPolytropicValue:
+					case PeggingTypes.Poly:
 						iErrors += DetermineRepegToPoly(testObj, calcList, display, iIndentLevel);
 						break;
-					case PeggingTypes.ZeroAtMaximumInWindow:
+					case PeggingTypes.Cylinder1:
 						iErrors += DetermineRepegToSignal(display, iIndentLevel);
 						break;
-					case PeggingTypes.ZeroToAValue:
+					case PeggingTypes.Value:
 						iErrors += DetermineRepegToValue(display, iIndentLevel);
 						break;
 					default:
@@ -722,7 +722,7 @@ namespace QUATETRA.Calculations.Raw
 				{
 					switch(newTrans.Type)
 					{
-						case InstrumentTypes.AbsoluteGeneric:
+						case InstrumentTypes.AbsoluteGenericTransducer:
 						{
 							CAbsoluteGenericTransducer origTran = (CAbsoluteGenericTransducer)originalTrans;
 							CAbsoluteGenericTransducer newTran = (CAbsoluteGenericTransducer)newTrans;
@@ -738,7 +738,7 @@ namespace QUATETRA.Calculations.Raw
 							}
 						}
 							break;
-						case InstrumentTypes.AbsolutePressure:
+						case InstrumentTypes.AbsolutePressureTransducer:
 						{
 							CAbsolutePressureTransducer origTran = (CAbsolutePressureTransducer)originalTrans;
 							CAbsolutePressureTransducer newTran = (CAbsolutePressureTransducer)newTrans;
@@ -756,7 +756,7 @@ namespace QUATETRA.Calculations.Raw
 							break;
 						// Encoder and thermocouple transducers cannot be compared here, so the
 						// calculation is cancelled.
-						case InstrumentTypes.NegativeSensitivity:
+						case InstrumentTypes.NegativeSensitivityTransducer:
 						{
 							CNegativeSensitivityTransducer origTran = (CNegativeSensitivityTransducer)originalTrans;
 							CNegativeSensitivityTransducer newTran = (CNegativeSensitivityTransducer)newTrans;
@@ -772,7 +772,7 @@ namespace QUATETRA.Calculations.Raw
 							}
 						}
 							break;
-						case InstrumentTypes.RelativeGeneric:
+						case InstrumentTypes.RelativeGenericTransducer:
 						{
 							CRelativeGenericTransducer origTran = (CRelativeGenericTransducer)originalTrans;
 							CRelativeGenericTransducer newTran = (CRelativeGenericTransducer)newTrans;
@@ -780,7 +780,7 @@ namespace QUATETRA.Calculations.Raw
 							m_bRescale = (origTran.Sensitivity != newTran.Sensitivity);
 						}
 							break;
-						case InstrumentTypes.RelativePressure:
+						case InstrumentTypes.RelativePressureTransducer:
 						{
 							CRelativePressureTransducer origTran = (CRelativePressureTransducer)originalTrans;
 							CRelativePressureTransducer newTran = (CRelativePressureTransducer)newTrans;
@@ -789,7 +789,7 @@ namespace QUATETRA.Calculations.Raw
 						}
 							break;
 						case InstrumentTypes.Encoder:
-						case InstrumentTypes.Thermocouple:
+						case InstrumentTypes.Unknown:
 						default:
 							display.Invoke("*** ERROR *** Unknown transducer type: " + newTrans.Type, iIndentLevel + 1);
 							++iErrors;
@@ -929,7 +929,7 @@ namespace QUATETRA.Calculations.Raw
 					}
 				}
 
-				Status = CalculationStatus.Ok;
+				Status = CalculationStatus.Done;
 
 				file = null;
 			}
@@ -1305,16 +1305,16 @@ namespace QUATETRA.Calculations.Raw
 
 				switch(m_newWire.Pegging.Type)
 				{
-					case PeggingTypes.PegToSignal:
+					case PeggingTypes.Signal:
 						RepegToSignal(testObj, display, iIndentLevel);
 						break;
-					case PeggingTypes.ZeroToPolytropicValue:
+					case PeggingTypes.Poly:
 						RepegToPoly(testObj, display, iIndentLevel);
 						break;
-					case PeggingTypes.ZeroAtMaximumInWindow:
+					case PeggingTypes.Cylinder1:
 						RepegToSignal(testObj, display, iIndentLevel);
 						break;
-					case PeggingTypes.ZeroToAValue:
+					case PeggingTypes.Value:
 						RepegToValue(display, iIndentLevel);
 						break;
 					default:
@@ -1402,7 +1402,7 @@ namespace QUATETRA.Calculations.Raw
 					}
 
 					double dOffset = 0;
-					if(m_newWire.Pegging.Type == PeggingTypes.ZeroAtMaximumInWindow)
+					if(m_newWire.Pegging.Type == PeggingTypes.Cylinder1)
 					{
 						// For ZeroAtMaximumInWindow, the peg angle is moved by the difference
 						// between this cylinder's BDC offset and the peg signal's. For
@@ -1759,41 +1759,41 @@ namespace QUATETRA.Calculations.Raw
 			{
 				switch(transducer.Type)
 				{
-					case InstrumentTypes.AbsoluteGeneric:
+					case InstrumentTypes.AbsoluteGenericTransducer:
 					{
 						CAbsoluteGenericTransducer trans = (CAbsoluteGenericTransducer)transducer;
 						dScale = trans.Sensitivity;
 						dOffset = trans.Offset;
 					}
 						break;
-					case InstrumentTypes.AbsolutePressure:
+					case InstrumentTypes.AbsolutePressureTransducer:
 					{
 						CAbsolutePressureTransducer trans = (CAbsolutePressureTransducer)transducer;
 						dScale = trans.Sensitivity;
 						dOffset = trans.Offset;
 					}
 						break;
-					case InstrumentTypes.NegativeSensitivity:
+					case InstrumentTypes.NegativeSensitivityTransducer:
 					{
 						CNegativeSensitivityTransducer trans = (CNegativeSensitivityTransducer)transducer;
 						dScale = trans.Sensitivity;
 						dOffset = trans.Offset;
 					}
 						break;
-					case InstrumentTypes.RelativeGeneric:
+					case InstrumentTypes.RelativeGenericTransducer:
 					{
 						CRelativeGenericTransducer trans = (CRelativeGenericTransducer)transducer;
 						dScale = trans.Sensitivity;
 					}
 						break;
-					case InstrumentTypes.RelativePressure:
+					case InstrumentTypes.RelativePressureTransducer:
 					{
 						CRelativePressureTransducer trans = (CRelativePressureTransducer)transducer;
 						dScale = trans.Sensitivity;
 					}
 						break;
 					case InstrumentTypes.Encoder:
-					case InstrumentTypes.Thermocouple:
+					case InstrumentTypes.Unknown:
 					default:
 						display.Invoke("***ERROR*** Unknown transducer type: " + transducer.Type, iIndentLevel + 1);
 						++iErrors;

@@ -13,7 +13,7 @@ namespace QUATETRA.Calculations.Raw {
 		/// </summary>
 		public CTqca() {
 			Name = "tqca";
-			Settings.Type = CalculationTypes.stTrace;
+			Settings.Type = CalculationTypes.Trace;
 			Settings.Group = "Raw";
 			Settings.EnableCylinder = true;
 			Settings.EnableFilter = false;
@@ -41,10 +41,10 @@ namespace QUATETRA.Calculations.Raw {
 				Int32 i;
 
 				switch (testObj.Type) {
-					case TestObjectTypes.toPressure:
+					case TestObjectTypes.Cylinder:
 						strFile += "PresTrace";
 						break;
-					case TestObjectTypes.toMAP:
+					case TestObjectTypes.IntakeManifold:
 						strFile += "MAP";
 						break;
 					default:
@@ -70,7 +70,7 @@ namespace QUATETRA.Calculations.Raw {
 				}
 				// OPC objects skip the angle-file check, so strFile still names the trace file and
 				// the data is read from it.
-				if (testObj.Type != TestObjectTypes.toOPC) {
+				if (testObj.Type != TestObjectTypes.FiringIndicator) {
 					//Load absolute crank angle file
 					if (testFile.ValidAngleFile == false) {
 						display("*** ERROR *** Invalid angle index.", iIndentLevel + 1);
@@ -93,7 +93,7 @@ namespace QUATETRA.Calculations.Raw {
 				bAdjustCyl1Offset2 = false;
 				// Only indicated objects whose BDC offset differs from the file's Cyl1Offset2 get
 				// row 2 shifted.
-				if (testObj.Type == TestObjectTypes.toIndicated) {
+				if (testObj.Type == TestObjectTypes.Generic) {
 					genTestObj = ((CGenericTestObject)testObj);
 					dBDCOffset = genTestObj.AssociatedCylinder.BDCOffset;
 					if (dOffset2 != dBDCOffset) {
@@ -135,10 +135,10 @@ namespace QUATETRA.Calculations.Raw {
 					Decimal temp = (Decimal)Data[1][i] - dValue;
 					Data[1][i] = (float)temp;
 				}
-				Status = CCalculation.CalculationStatus.csNone;
+				Status = CalculationStatus.Done;
 				// Log is turned on if any child that is not a comparison logs.
 				for (i = 0; i < Children.Count; i++) {
-					if ((Children[i].Log == true) && (Children[i].Settings.Type != CalculationTypes.stCmp)) {
+					if ((Children[i].Log == true) && (Children[i].Settings.Type != CalculationTypes.Parameter)) {
 						Log = true;
 					}
 				}

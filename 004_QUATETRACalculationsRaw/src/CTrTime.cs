@@ -13,7 +13,7 @@ namespace QUATETRA.Calculations.Raw {
 		/// </summary>
 		public CTrTime() {
 			base.Name = "trtime";
-			this.Settings.Type = CalculationTypes.stRaw;
+			this.Settings.Type = CalculationTypes.Trace;
 			this.Settings.Group = "Raw";
 			this.Settings.EnableCylinder = true;
 			this.Settings.EnableFilter = false;
@@ -35,10 +35,10 @@ namespace QUATETRA.Calculations.Raw {
 				CCASDataFile tempFile;
 
 				switch (testObj.Type) {
-					case TestObjectTypes.toPressure:
+					case TestObjectTypes.Cylinder:
 						strFile += "PresTrace";
 						break;
-					case TestObjectTypes.toMAP:
+					case TestObjectTypes.IntakeManifold:
 						strFile += "MAP";
 						break;
 					default:
@@ -57,7 +57,7 @@ namespace QUATETRA.Calculations.Raw {
 				testFile = new CCASDataFile();
 				testFile.LoadHeader(strFile);
 				// OPC objects skip the time-index lookup and read the trace file itself.
-				if (testObj.Type != TestObjectTypes.toOPC) {
+				if (testObj.Type != TestObjectTypes.FiringIndicator) {
 					//Load time index file
 					if (testFile.ValidTimeFile == false) {
 						display("*** ERROR *** Invalid time index.", iIndentLevel + 1);
@@ -83,10 +83,10 @@ namespace QUATETRA.Calculations.Raw {
 				// Data refers to the loaded file's DataBin arrays; no copy is made.
 				Data = tempFile.DataBin;
 
-				Status = CCalculation.CalculationStatus.csNone;
+				Status = CalculationStatus.Done;
 				// Logging is enabled when any non-comparison child logs.
 				for (Int32 i = 0; i < Children.Count; i++) {
-					if ((Children[i].Log == true) && (Children[i].Settings.Type != CalculationTypes.stCmp))
+					if ((Children[i].Log == true) && (Children[i].Settings.Type != CalculationTypes.Parameter))
 						Log = true;
 				}
 			}

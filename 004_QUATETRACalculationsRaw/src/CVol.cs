@@ -12,7 +12,7 @@ namespace QUATETRA.Calculations.Raw {
 		/// </summary>
 		public CVol() {
 			Name = "vol";
-			Settings.Type = CalculationTypes.stRaw;
+			Settings.Type = CalculationTypes.Trace;
 			Settings.Group = "Raw";
 			Settings.EnableCylinder = true;
 			Settings.EnableFilter = false;
@@ -79,9 +79,9 @@ namespace QUATETRA.Calculations.Raw {
 					// The clearance volume is added, so the minimum equals the clearance volume.
 					Data[0][i] = (float)(tempCyl.GetClearanceVolume(bUsingSliderCrank) + volInc);
 				}
-				Status = CCalculation.CalculationStatus.csNone;
+				Status = CalculationStatus.Done;
 				for (Int32 i = 0; i < Children.Count; i++) {
-					if ((Children[i].Log == true) && (Children[i].Settings.Type != CalculationTypes.stCmp))
+					if ((Children[i].Log == true) && (Children[i].Settings.Type != CalculationTypes.Parameter))
 						Log = true;
 				}
 			}

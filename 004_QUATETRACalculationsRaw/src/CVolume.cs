@@ -9,7 +9,7 @@ namespace QUATETRA.Calculations.Raw {
 	public class CVolume: CCalculation {
 		public CVolume() {
 			Name = "Volume";
-			Settings.Type = CalculationTypes.stTrace;
+			Settings.Type = CalculationTypes.Trace;
 			Settings.Group = "Raw";
 			Settings.UnitType = "VOLUME";
 			Settings.EnableCylinder = true;
@@ -79,7 +79,7 @@ namespace QUATETRA.Calculations.Raw {
 				for (Int32 i = 0; i < Data.Length; i++) {
 					m_vol.Data[0].CopyTo(Data[i], 0);
 				}
-				Status = CCalculation.CalculationStatus.csNone;
+				Status = CalculationStatus.Done;
 			}
 			catch (Exception x) {
 				display("*** ERROR *** Exception Caught!\n\nPlease copy this information and report this incident to Example Instruments Co.\n\n" + x.ToString() + "\n", iIndentLevel);

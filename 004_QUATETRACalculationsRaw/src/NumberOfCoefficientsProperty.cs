@@ -8,7 +8,7 @@ namespace QUATETRA.Calculations.Raw {
 			Name = "Number Of Coefficients";
 			// The default is 100 harmonics, stored as text.
 			Value = "100";
-			Type = CalculationPropertyTypes.PropertyFile;
+			Type = CalculationPropertyTypes.Integer;
 			Display = false;
 		}
 	}

@@ -17,7 +17,7 @@ namespace QUATETRA.Calculations.Raw {
 			// "Cylinder1 Smoothing / Filtering Method".
 			this.Name = "Smoothing / Filtering Method";
 
-			this.Type = CalculationPropertyTypes.List;
+			this.Type = CalculationPropertyTypes.Choice;
 
 			this.Value = "None";
 

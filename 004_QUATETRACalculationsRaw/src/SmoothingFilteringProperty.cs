@@ -20,9 +20,9 @@ namespace QUATETRA.Calculations.Raw {
 		public SmoothingFilteringProperty() {
 			this.Name = "Smoothing / Filtering";
 
-			this.Scope = CalculationPropertyScopes.ThisCalculationOnly;
+			this.Scope = CalculationPropertyScopes.Local;
 
-			this.Type = CalculationPropertyTypes.Command;
+			this.Type = CalculationPropertyTypes.Form;
 
 			this.Value = "Edit...";
 		}

@@ -16,7 +16,7 @@ namespace QUATETRA.Calculations.Raw {
 			// A list property whose value must be one of the three entries below.
 			this.Name = "Statistic";
 
-			this.Type = CalculationPropertyTypes.List;
+			this.Type = CalculationPropertyTypes.Choice;
 
 			this.Value = "Average";
 

@@ -16,7 +16,7 @@ namespace Calculations.FFTKnock
 			try
 			{
 				Name	= "FFTKnock Bin2 Enabled";
-				Type	= CalculationPropertyTypes.Checkbox;
+				Type	= CalculationPropertyTypes.Boolean;
 				Value	= "1";
 				Display	= true;
 			}

@@ -44,7 +44,7 @@ namespace Calculations.FFTKnock
 		public CFFTKnockEnergy()
 		{
 			Name						= "KnockEnergy";
-			Settings.Type				= CalculationTypes.Global; 
+			Settings.Type				= CalculationTypes.Parameter; 
 			Settings.Group				= "FFTKnock";
 			Settings.UnitType			= "PRESSURE";
 			Settings.EnableCylinder		= true;

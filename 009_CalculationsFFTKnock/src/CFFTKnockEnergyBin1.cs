@@ -18,7 +18,7 @@ namespace Calculations.FFTKnock
 		public CFFTKnockEnergyBin1()
 		{
 			Name=						"KnockEnergyBin1";
-			Settings.Type=				CalculationTypes.Global; 
+			Settings.Type=				CalculationTypes.Parameter; 
 			Settings.Group=				"FFTKnock";
 			Settings.UnitType=			"PRESSURE";
 			Settings.EnableCylinder=	true;

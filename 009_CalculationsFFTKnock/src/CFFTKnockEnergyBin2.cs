@@ -9,7 +9,7 @@ namespace Calculations.FFTKnock
 	/// Publishes band 2's share of KnockEnergy. It does no transform of its own and only copies the
 	/// sum already computed for the cycle.
 	/// </summary>
-	public class CFFTKnockEnergyBin2 : CCalculation
+	public partial class CFFTKnockEnergyBin2 : CCalculation
 	{
 		private CCalculation					m_knkwindowTrace;
 		private CFFTKnockEnergy					m_calcFftKnockEnergy;
@@ -17,7 +17,7 @@ namespace Calculations.FFTKnock
 		public CFFTKnockEnergyBin2()
 		{
 			Name=						"KnockEnergyBin2";
-			Settings.Type=				CalculationTypes.Global; 
+			Settings.Type=				CalculationTypes.Parameter; 
 			Settings.Group=				"FFTKnock";
 			Settings.UnitType=			"PRESSURE";
 			Settings.EnableCylinder=	true;

@@ -14,7 +14,7 @@ namespace Calculations.FFTKnock
         public CFFTKnockEnergyBin3()
         {
             Name = "KnockEnergyBin3";
-            Settings.Type = CalculationTypes.TRACE;
+            Settings.Type = CalculationTypes.Parameter;
             Settings.Group = "FFTKnock";
             Settings.UnitType = "PRESSURE";
             Settings.EnableCylinder = true;

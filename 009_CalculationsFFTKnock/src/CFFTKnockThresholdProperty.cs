@@ -16,7 +16,7 @@ namespace Calculations.FFTKnock
             {
                 // FFTKnock Threshold
                 Name = "FFTKnock Threshold";
-                Type = CalculationPropertyTypes.DOUBLE;
+                Type = CalculationPropertyTypes.Float;
                 Value = "0";
                 Display = true;
             }

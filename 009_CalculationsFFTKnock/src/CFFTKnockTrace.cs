@@ -19,7 +19,7 @@ namespace Calculations.FFTKnock
 			Name = "FFTKnockEnergy";
 			// The result is declared as an ARRAY because each cycle stores a whole spectrum rather
 			// than one value.
-			Settings.Type = CalculationTypes.ARRAY;
+			Settings.Type = CalculationTypes.Trace;
 			Settings.Group = "FFTKnock";
 			Settings.EnableCylinder = true;
 		}

@@ -16,7 +16,7 @@ namespace Calculations.FFTKnock
 			{
 				if (KnockWindowData[j] != nlastdata)
 				{
-					nOrd = j;
+					nOrd = j + 1;
 					break;
 				}
 			}

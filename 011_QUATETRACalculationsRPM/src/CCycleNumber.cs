@@ -16,7 +16,7 @@ namespace QUATETRA.Calculations.RPM
         {
             Name = "CycleNumber"; 
 
-            Settings.Type = CalculationTypes.TYPE_FINAL;
+            Settings.Type = CalculationTypes.Parameter;
 
             Settings.Group = "RPM";
             Settings.EnableCrankshaft = true;

@@ -11,7 +11,7 @@ namespace QUATETRA.Calculations.RPM
         public CIRPMAveragingWindowProperty()
         {
             Name = "Instantaneous RPM Averaging Window";
-            Type = CCalculationProperty.CalculationPropertyTypes.Integer;
+            Type = CalculationPropertyTypes.Integer;
             Value = "20";
         } // End CIRPMAveragingWindow
 

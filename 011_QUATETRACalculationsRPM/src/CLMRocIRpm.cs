@@ -30,7 +30,7 @@ namespace QUATETRA.Calculations.RPM
         {
             Name = "LMRocIRpm";
 
-            Settings.Type = CalculationTypes.TYPE_FINAL;
+            Settings.Type = CalculationTypes.Parameter;
             Settings.Group = "RPM";
             Settings.UnitType = "ANGLE";
             Settings.EnableCrankshaft = true;

@@ -31,7 +31,7 @@ namespace QUATETRA.Calculations.RPM
         {
             Name = "MRocIRpm";
 
-            Settings.Type = CalculationTypes.TYPE_FINAL;
+            Settings.Type = CalculationTypes.Parameter;
             Settings.Group = "RPM";
             Settings.UnitType = "PERANGLE";
             Settings.EnableCrankshaft = true;

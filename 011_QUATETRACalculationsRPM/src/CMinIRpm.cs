@@ -32,7 +32,7 @@ namespace QUATETRA.Calculations.RPM
             {
                 Name = "MinIRpm";
 
-                Settings.Type = CalculationTypes.TYPE_FINAL;
+                Settings.Type = CalculationTypes.Parameter;
                 Settings.Group = "RPM";
                 Settings.UnitType = "RPM";
                 Settings.EnableCrankshaft = true;

@@ -1,6 +1,7 @@
 using System;
 using QUATETRA.Calculations;
 using QUATETRA.Instruments;
+using QUATETRA.Configuration;
 
 using QUATETRA.Engine;
 using QUATETRA.FileIO;
@@ -28,7 +29,7 @@ namespace QUATETRA.Calculations.RPM
             {
                 Name = "RPM";
 
-                Settings.Type = CalculationTypes.TYPE_FINAL;
+                Settings.Type = CalculationTypes.Parameter;
                 Settings.Group = "RPM";
                 Settings.EnableCrankshaft = true;
             }
@@ -187,7 +188,7 @@ namespace QUATETRA.Calculations.RPM
             try
             {
                 // this is used for "cold start" testing
-                if (CLoggingSettings.TestTypes.ColdStart == Configuration.CommonSettings.LoggingSettings.TestType)
+                if (CLoggingSettings.TestTypes.StartUp == Configuration.CommonSettings.LoggingSettings.TestType)
                 {
                     return CalculateColdStart(iCurrentCycle, testObject, display, iIndentLevel);
                 }

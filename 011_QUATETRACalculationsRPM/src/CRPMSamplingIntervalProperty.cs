@@ -14,7 +14,7 @@ namespace QUATETRA.Calculations.RPM
         public CRPMSamplingIntervalProperty()
         {
             Name = "Number of degrees to average over";
-            Type = CCalculationProperty.CalculationPropertyTypes.Integer;
+            Type = CalculationPropertyTypes.Integer;
             Value = "1";
         } // End CRPMTraceSamplingIntervalProperty
 

@@ -20,7 +20,7 @@ namespace QUATETRA.Calculations.RPM
         public CRPMTrace()
         {
             Name = "RPMTrace";
-            Settings.Type = CalculationTypes.Raw;
+            Settings.Type = CalculationTypes.Trace;
             Settings.Group = "RPM";
             Settings.EnableCrankshaft = true;
 

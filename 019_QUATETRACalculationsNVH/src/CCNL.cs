@@ -24,7 +24,7 @@ namespace QUATETRA.Calculations.NVH
 			try
 			{
 				base.Name = "CNL";
-				base.Settings.Type = CalculationTypes.Trace;
+				base.Settings.Type = CalculationTypes.Parameter;
 				base.Settings.Group = "NVH";
 				base.Settings.EnableCylinder = true;
 				base.Settings.UnitType = "DECIBEL";

@@ -15,7 +15,7 @@ namespace QUATETRA.Calculations.NVH
 			try
 			{
 				base.Name = "CNL Attenuation Function Type";
-				base.Type = CalculationPropertyTypes.List;
+				base.Type = CalculationPropertyTypes.Choice;
 				base.Scope = CalculationPropertyScopes.Global;
 
 				base.ValueList.Add("Standard");

@@ -52,7 +52,7 @@ namespace QUATETRA.Calculations.NVH
 			try
 			{
 				base.Name = "CNLTrace";
-				base.Settings.Type = CalculationTypes.RealArray;
+				base.Settings.Type = CalculationTypes.Trace;
 				base.Settings.Group = "NVH";
 				base.Settings.EnableCylinder = true;
 				base.Settings.UnitType = "PRESSURE";
@@ -474,7 +474,7 @@ namespace QUATETRA.Calculations.NVH
 				display.Invoke("*** ERROR *** Exception Caught!\n\n" +
 					"Please copy this information and report this incident to Northwind Instruments, Inc.\n\n" +
 					e.ToString() + "\n", iIndentLevel);
-				base.Status = CalculationStatus.Stopped;
+				base.Status = CalculationStatus.Done;
 				++iRetValue;
 			} // catch
 
@@ -570,7 +570,7 @@ namespace QUATETRA.Calculations.NVH
 				display.Invoke("*** ERROR *** Exception Caught!\n\n" +
 					"Please copy this information and report this incident to Northwind Instruments, Inc.\n\n" +
 					e.ToString() + "\n", iIndentLevel);
-				base.Status = CalculationStatus.Stopped;
+				base.Status = CalculationStatus.Done;
 				++iRetValue;
 			} // catch
 
@@ -586,7 +586,7 @@ namespace QUATETRA.Calculations.NVH
 				// nothing new. It rechecks the window flags and step sizes.
 				if(ComputeDecimationOffsets(display, iIndentLevel) != 0)
 				{
-					base.Status = CalculationStatus.Stopped;
+					base.Status = CalculationStatus.Done;
 					return 1;
 				} // if
 
@@ -645,7 +645,7 @@ namespace QUATETRA.Calculations.NVH
 					"Exception Caught!",
 					System.Windows.Forms.MessageBoxButtons.OK,
 					System.Windows.Forms.MessageBoxIcon.Hand);
-				base.Status = CalculationStatus.Stopped;
+				base.Status = CalculationStatus.Done;
 				++iRetValue;
 			} // catch
 
@@ -692,7 +692,7 @@ namespace QUATETRA.Calculations.NVH
 				{
 					display.Invoke("ERROR: Invalid time index", iIndentLevel + 1);
 					++iRetValue;
-					base.Status = CalculationStatus.Stopped;
+					base.Status = CalculationStatus.Done;
 					return iRetValue;
 				} // if
 
@@ -708,7 +708,7 @@ namespace QUATETRA.Calculations.NVH
 					"Exception Caught!",
 					System.Windows.Forms.MessageBoxButtons.OK,
 					System.Windows.Forms.MessageBoxIcon.Hand);
-				base.Status = CalculationStatus.Stopped;
+				base.Status = CalculationStatus.Done;
 				++iRetValue;
 			} // catch
 
@@ -784,7 +784,7 @@ namespace QUATETRA.Calculations.NVH
 				display.Invoke("*** ERROR *** Exception Caught!\n\n" +
 					"Please copy this information and report this incident to Northwind Instruments, Inc.\n\n" +
 					e.ToString() + "\n", iIndentLevel);
-				base.Status = CalculationStatus.Stopped;
+				base.Status = CalculationStatus.Done;
 				++iRetValue;
 			}
 

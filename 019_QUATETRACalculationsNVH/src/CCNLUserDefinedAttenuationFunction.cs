@@ -16,8 +16,8 @@ namespace QUATETRA.Calculations.NVH
             try
             {
                 base.Name = "User Defined Attenuation Function";
-                base.Type = CalculationPropertyTypes.FilePath;
-                base.Scope = CalculationPropertyScopes.Public;
+                base.Type = CalculationPropertyTypes.Form;
+                base.Scope = CalculationPropertyScopes.Global;
                 // Placeholder shown until a file is picked; Value keeps it if the user never
                 // confirms a file.
                 base.Value = "Browse...";

@@ -21,7 +21,7 @@ namespace QUATETRA.Calculations.Measure
         public CAEAP()
         {
             Name = "AEAP";
-            Settings.Type = CalculationTypes.MODULE;
+            Settings.Type = CalculationTypes.Parameter;
             Settings.Group = "Measure";
             Settings.UnitType = "PRESSURE";
             Settings.EnableCylinder = true;

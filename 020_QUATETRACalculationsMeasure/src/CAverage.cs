@@ -17,7 +17,7 @@ namespace QUATETRA.Calculations.Measure
         public CAverage()
         {
             Name = "Average";
-            Settings.Type = CalculationTypes.MODULE;
+            Settings.Type = CalculationTypes.Parameter;
             Settings.Group = "Measure";
             Settings.UnitType = "PRESSURE";
             Settings.EnableCylinder = true;

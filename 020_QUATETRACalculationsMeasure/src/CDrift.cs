@@ -24,7 +24,7 @@ namespace QUATETRA.Calculations.Measure
         public CDrift()
         {
             Name = "Drift";
-            Settings.Type = CalculationTypes.MODULE;
+            Settings.Type = CalculationTypes.Parameter;
             Settings.Group = "Measure";
             Settings.UnitType = "PRESSURE";
             Settings.EnableCylinder = true;
@@ -57,8 +57,8 @@ namespace QUATETRA.Calculations.Measure
 
                 // Only BOTH and SINGLE pegging need the peg signal's raw trace and its angle
                 // table. Other pegging types add no extra dependencies.
-                if (wire.Pegging.Type == PeggingTypes.BOTH ||
-                    wire.Pegging.Type == PeggingTypes.SINGLE)
+                if (wire.Pegging.Type == PeggingTypes.Signal ||
+                    wire.Pegging.Type == PeggingTypes.Cylinder1)
                 {
                     CTestObject peg = this.Configuration.Engine.FindTestObjectAlias(wire.Pegging.PegSignal);
                     if (peg == null)
@@ -122,8 +122,8 @@ namespace QUATETRA.Calculations.Measure
                     return iErrorCount;
                 }
 
-                if (m_wire.Pegging.Type == PeggingTypes.BOTH ||
-                    m_wire.Pegging.Type == PeggingTypes.SINGLE)
+                if (m_wire.Pegging.Type == PeggingTypes.Signal ||
+                    m_wire.Pegging.Type == PeggingTypes.Cylinder1)
                 {
                     CTestObject peg = this.Configuration.Engine.FindTestObjectAlias(m_wire.Pegging.PegSignal);
                     if (peg == null)
@@ -221,7 +221,7 @@ namespace QUATETRA.Calculations.Measure
                     }
 
                     bool bPhaseWithPegForwardPulse = false;
-                    if (m_wire.Pegging.Type == PeggingTypes.SINGLE)
+                    if (m_wire.Pegging.Type == PeggingTypes.Cylinder1)
                     {
                         // For SINGLE pegging both angles are shifted by the cylinder's BDCOffset.
                         // This cast requires the test object to be a CCylinder, which this module

@@ -22,7 +22,7 @@ namespace QUATETRA.Calculations.Measure
         public CMSR()
         {
             Name = "MSR";
-            Settings.Type = CalculationTypes.MODULE;
+            Settings.Type = CalculationTypes.Parameter;
             Settings.Group = "Measure";
             Settings.UnitType = "PRESSURE";
             Settings.EnableCylinder = true;
@@ -268,7 +268,7 @@ namespace QUATETRA.Calculations.Measure
             Value = "20";
             DisplayUnit = "degress";
             DisplayColor = Color.FromArgb(230, 255, 230);
-            Scope = CalculationPropertyScopes.GLOBAL;
+            Scope = CalculationPropertyScopes.Global;
         }
 
         protected override bool ValidateValue(string strValue)
@@ -306,7 +306,7 @@ namespace QUATETRA.Calculations.Measure
             Name = "Relative Angle";
             Value = "0";
             DisplayUnit = "degrees";
-            Type = CalculationPropertyTypes.SLIDER;
+            Type = CalculationPropertyTypes.Float;
         }
 
         /// <summary>

@@ -20,7 +20,7 @@ namespace QUATETRA.Calculations.Standard
         public CEnergy()
         {
             this.Name = "Energy";
-            this.Settings.Type = CalculationTypes.Graph;
+            this.Settings.Type = CalculationTypes.Trace;
             this.Settings.Group = "Standard";
             this.Settings.UnitType = "ENERGY";
             this.Settings.EnableCylinder = true;

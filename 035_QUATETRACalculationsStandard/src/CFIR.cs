@@ -674,8 +674,8 @@ namespace QUATETRA.Calculations.Standard
 				if (alt == 1 && extra == 1)
 				{
 					if (Math.Abs(E[foundExt[k - 1]]) < Math.Abs(E[foundExt[0]]))
-						up = foundExt[k - 1];
-					else up = foundExt[0];
+						up = k - 1;
+					else up = 0;
 				}
 				else up = l;
 

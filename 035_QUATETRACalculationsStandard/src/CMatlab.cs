@@ -67,7 +67,7 @@ namespace QUATETRA.Calculations.Standard
 		{
 			Name = "Matlab";
 			// Set calculation type
-			Settings.Type = CalculationTypes.Matlab;
+			Settings.Type = CalculationTypes.Parameter;
 			Settings.Group = "Matlab";
 			Settings.EnableCylinder = true;
 			Settings.EnableExhaustManifold = true;
@@ -220,15 +220,15 @@ namespace QUATETRA.Calculations.Standard
 					// Get the required inputs
 					switch ( m_properties.Inputs[i] )
 					{
-						case CMatlabCommonAttributes.InputTypes.RAW_TQ :
+						case CMatlabCommonAttributes.InputTypes.Angle :
 							iError += base.AddDependency(testObj, "tqca", calcList, calculations, globalProperties, display, iIndentLevel);
 							break;
 
-						case CMatlabCommonAttributes.InputTypes.IGNITION :
+						case CMatlabCommonAttributes.InputTypes.Ignition :
 							iError += base.AddIgnitionDependencies(testObj, calcList, calculations, globalProperties, display, iIndentLevel);
 							break;
 						
-						case CMatlabCommonAttributes.InputTypes.RAW_PRESSURE :
+						case CMatlabCommonAttributes.InputTypes.Raw :
 							iError += base.AddDependency(testObj, "RAW", calcList, calculations, globalProperties, display, iIndentLevel);
 							break;
 
@@ -236,15 +236,15 @@ namespace QUATETRA.Calculations.Standard
 							iError += base.AddDependency(testObj, "trtime", calcList, calculations, globalProperties, display, iIndentLevel);
 							break;
 
-						case CMatlabCommonAttributes.InputTypes.VOLUME:
+						case CMatlabCommonAttributes.InputTypes.Volume:
 							iError += base.AddDependency(testObj, "vol", calcList, calculations, globalProperties, display, iIndentLevel);
 							break;
 
-						case CMatlabCommonAttributes.InputTypes.INJECTION:
+						case CMatlabCommonAttributes.InputTypes.Injector:
 						{
 							// A cylinder's injection signal is the RAW trace of its injector, so
 							// the dependency is added on the injector rather than the cylinder.
-							if ( testObj.Type == TestObjectTypes.CYLINDER )
+							if ( testObj.Type == TestObjectTypes.Cylinder )
 							{
 								CCylinder cyl;
 								CInjector inject;
@@ -261,7 +261,7 @@ namespace QUATETRA.Calculations.Standard
 
 								iError += base.AddDependency(inject, "RAW", calcList, calculations, globalProperties, display, iIndentLevel);
 							}
-							else if ( testObj.Type == TestObjectTypes.INJECTOR)
+							else if ( testObj.Type == TestObjectTypes.Injector)
 							{
 								iError += base.AddDependency(testObj, "RAW", calcList, calculations, globalProperties, display, iIndentLevel);							
 							}
@@ -276,15 +276,15 @@ namespace QUATETRA.Calculations.Standard
 							break;
 						}
 						
-						case CMatlabCommonAttributes.InputTypes.HEATRELEASE:
+						case CMatlabCommonAttributes.InputTypes.HeatRelease:
 						{
-							if ( testObj.Type == TestObjectTypes.CYLINDER )
+							if ( testObj.Type == TestObjectTypes.Cylinder )
 							{
 								// Heat release belongs to the cylinder; an injector uses the HR
 								// trace of its associated cylinder.
 								iError += base.AddDependency(testObj, "HR", calcList, calculations, globalProperties, display, iIndentLevel);
 							}
-							else if ( testObj.Type == TestObjectTypes.INJECTOR)
+							else if ( testObj.Type == TestObjectTypes.Injector)
 							{
 								CInjector inject;
 								inject = (CInjector) testObj;
@@ -467,7 +467,7 @@ namespace QUATETRA.Calculations.Standard
 					// Get the required inputs
 					switch ( m_properties.Inputs[i] )
 					{
-						case CMatlabCommonAttributes.InputTypes.RAW_TQ :
+						case CMatlabCommonAttributes.InputTypes.Angle :
 							this.m_tqca = this.Parents.Find("tqca", testObj);
 				
 							if ( this.m_tqca == null )
@@ -484,7 +484,7 @@ namespace QUATETRA.Calculations.Standard
 
 							break;
 
-						case CMatlabCommonAttributes.InputTypes.RAW_PRESSURE :
+						case CMatlabCommonAttributes.InputTypes.Raw :
 							this.m_raw = this.Parents.Find("RAW", testObj);
 				
 							if ( this.m_raw == null )
@@ -514,7 +514,7 @@ namespace QUATETRA.Calculations.Standard
 							deltas[i] = 1;
 							break;
 
-						case CMatlabCommonAttributes.InputTypes.VOLUME:
+						case CMatlabCommonAttributes.InputTypes.Volume:
 							this.m_vol = this.Parents.Find("vol", testObj);
 				
 							if ( this.m_vol == null )
@@ -528,9 +528,9 @@ namespace QUATETRA.Calculations.Standard
 							deltas[i] = this.m_vol.Data[0].Length;
 							break;
 
-						case CMatlabCommonAttributes.InputTypes.INJECTION:
+						case CMatlabCommonAttributes.InputTypes.Injector:
 						{
-							if ( testObj.Type == TestObjectTypes.CYLINDER )
+							if ( testObj.Type == TestObjectTypes.Cylinder )
 							{
 								cyl = (CCylinder) testObj;
 								inject = cyl.Injector;
@@ -553,7 +553,7 @@ namespace QUATETRA.Calculations.Standard
 									return(iError);
 								}
 							}
-							else if ( testObj.Type == TestObjectTypes.INJECTOR )
+							else if ( testObj.Type == TestObjectTypes.Injector )
 							{
 								this.m_inj = this.Parents.Find("RAW", testObj);
 				
@@ -577,9 +577,9 @@ namespace QUATETRA.Calculations.Standard
 							break;
 						}
 						
-						case CMatlabCommonAttributes.InputTypes.HEATRELEASE:
+						case CMatlabCommonAttributes.InputTypes.HeatRelease:
 						{
-							if ( testObj.Type == TestObjectTypes.CYLINDER )
+							if ( testObj.Type == TestObjectTypes.Cylinder )
 							{
 								this.m_hr = this.Parents.Find("HR", testObj);
 				
@@ -591,7 +591,7 @@ namespace QUATETRA.Calculations.Standard
 									return(iError);
 								}
 							}
-							else if ( testObj.Type == TestObjectTypes.INJECTOR)
+							else if ( testObj.Type == TestObjectTypes.Injector)
 							{
 								inject = (CInjector) testObj;
 								cyl = inject.AssociatedCylinder;
@@ -664,7 +664,7 @@ namespace QUATETRA.Calculations.Standard
 					// Get the required inputs
 					switch ( m_properties.Inputs[i] )
 					{
-						case CMatlabCommonAttributes.InputTypes.RAW_TQ :
+						case CMatlabCommonAttributes.InputTypes.Angle :
 							// Raw torque sends row 0 on every cycle instead of the row for the
 							// current cycle.
 							if ( SetMatlabInput(i, m_tqca.Data[0].Length, m_tqca.Data[0]) != 0 )
@@ -677,7 +677,7 @@ namespace QUATETRA.Calculations.Standard
 
 							break;
 
-						case CMatlabCommonAttributes.InputTypes.RAW_PRESSURE :
+						case CMatlabCommonAttributes.InputTypes.Raw :
 							if ( SetMatlabInput(i, m_raw.Data[iCurrentCycle].Length, m_raw.Data[iCurrentCycle]) != 0 )
 							{
 								display("*** ERROR *** " + Marshal.PtrToStringAnsi(GetMatlabError()), iIndentLevel + 1);
@@ -706,8 +706,8 @@ namespace QUATETRA.Calculations.Standard
 							break;
 						}
 
-						case CMatlabCommonAttributes.InputTypes.VOLUME:
-							if ( SetMatlabInput(i, m_vol.Data[iCurrentCycle].Length, m_vol.Data[iCurrentCycle]) != 0 )
+						case CMatlabCommonAttributes.InputTypes.Volume:
+							if ( SetMatlabInput(i, m_vol.Data[0].Length, m_vol.Data[0]) != 0 )
 							{
 								display("*** ERROR *** " + Marshal.PtrToStringAnsi(GetMatlabError()), iIndentLevel + 1);
 								iError++;
@@ -717,7 +717,7 @@ namespace QUATETRA.Calculations.Standard
 
 							break;
 
-						case CMatlabCommonAttributes.InputTypes.INJECTION:
+						case CMatlabCommonAttributes.InputTypes.Injector:
 							if ( SetMatlabInput(i, m_inj.Data[iCurrentCycle].Length, m_inj.Data[iCurrentCycle]) != 0 )
 							{
 								display("*** ERROR *** " + Marshal.PtrToStringAnsi(GetMatlabError()), iIndentLevel + 1);
@@ -728,7 +728,7 @@ namespace QUATETRA.Calculations.Standard
 
 							break;
 
-						case CMatlabCommonAttributes.InputTypes.HEATRELEASE:
+						case CMatlabCommonAttributes.InputTypes.HeatRelease:
 							if ( SetMatlabInput(i, m_hr.Data[iCurrentCycle].Length, m_hr.Data[iCurrentCycle]) != 0 )
 							{
 								display("*** ERROR *** " + Marshal.PtrToStringAnsi(GetMatlabError()), iIndentLevel + 1);

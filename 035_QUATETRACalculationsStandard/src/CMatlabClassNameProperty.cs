@@ -16,7 +16,7 @@ namespace QUATETRA.Calculations.Standard
 			// This default class name is passed to SetupMatlab unchanged unless someone edits it
 			// in the properties form.
 			base.Value = "Matlab.MatlabClass.1_0";
-			base.Type = CalculationPropertyTypes.TEXT;
+			base.Type = CalculationPropertyTypes.String;
 			base.Display = false;
 		}
 	}

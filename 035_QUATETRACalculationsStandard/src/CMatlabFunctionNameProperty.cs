@@ -13,7 +13,7 @@ namespace QUATETRA.Calculations.Standard
 		public CMatlabFunctionNameProperty()
 		{
 			base.Name = "Function Name";
-			base.Type = CalculationPropertyTypes.TEXT;
+			base.Type = CalculationPropertyTypes.String;
 			// The default routine name; it is hidden from the grid and edited through the
 			// properties form.
 			base.Value = "Matlab";

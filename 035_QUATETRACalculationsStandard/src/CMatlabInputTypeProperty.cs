@@ -15,7 +15,7 @@ namespace QUATETRA.Calculations.Standard
 		public CMatlabInputTypeProperty()
 		{
 			base.Name = "Input Type";
-			base.Type = CalculationPropertyTypes.LIST;
+			base.Type = CalculationPropertyTypes.Choice;
 			// The default input type; the properties form selects the real type from a list.
 			base.Value = "Raw Data";
 			base.Display = false;

@@ -13,7 +13,7 @@ namespace QUATETRA.Calculations.Standard
 		public CMatlabNumberOfInputsProperty()
 		{
 			base.Name = "Number Of Inputs";
-			base.Type = CalculationPropertyTypes.NUMBER;
+			base.Type = CalculationPropertyTypes.Float;
 			// The default is one input; PreCalculate loops over this many entries of the
 			// configured input types.
 			base.Value = 1.ToString();

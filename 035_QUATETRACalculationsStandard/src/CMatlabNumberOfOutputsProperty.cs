@@ -13,7 +13,7 @@ namespace QUATETRA.Calculations.Standard
 		public CMatlabNumberOfOutputsProperty()
 		{
 			base.Name = "Number Of Outputs";
-			base.Type = CalculationPropertyTypes.NUMBER;
+			base.Type = CalculationPropertyTypes.Float;
 			// With the default of zero outputs, every calculation number fails its output check
 			// until outputs are configured.
 			base.Value =  0.ToString();

@@ -15,7 +15,7 @@ namespace QUATETRA.Calculations.Standard
 		public CMatlabProperties()
 		{
 			base.Name = "Matlab Properties";
-			base.Type = CalculationPropertyTypes.FORM;
+			base.Type = CalculationPropertyTypes.Form;
 			base.Value = "Edit...";
 		}
 

@@ -22,7 +22,7 @@ namespace QUATETRA.Calculations.Standard
 		public CWork()
 		{
 			this.Name = "Work";
-			this.Settings.Type = CalculationTypes.Intermediate;
+			this.Settings.Type = CalculationTypes.Trace;
 			this.Settings.Group = "Standard";
 			this.Settings.UnitType = "ENERGY";
 			this.Settings.EnableCylinder = true;

@@ -37,13 +37,13 @@ namespace QUATETRA.Calculations.Standard
 		private string m_strUnitType = "PRESSURE";
 
 		/// <summary>
-		/// Every input slot starts as Cyclic, and one input is enabled by default.
+		/// Every input slot starts as Raw, and one input is enabled by default.
 		/// </summary>
 		public MatlabProperties()
 		{
 			for (int ii = 0; ii < MaximumNumberOfInputs; ii++)
 			{
-				this.Inputs[ii] = CMatlabCommonAttributes.InputTypes.Cyclic;
+				this.Inputs[ii] = CMatlabCommonAttributes.InputTypes.Raw;
 			}
 		}
 

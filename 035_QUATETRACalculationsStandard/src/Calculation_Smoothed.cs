@@ -32,7 +32,7 @@ namespace QUATETRA.Calculations.Standard
 		public CSmoothed()
 		{
 			this.Name = "Smooth";
-			this.Settings.Type = CalculationTypes.Intermediate;
+			this.Settings.Type = CalculationTypes.Trace;
 			this.Settings.Group = "Standard";
 			this.Settings.UnitType = "PRESSURE";
 			this.Settings.EnableCylinder = true;
@@ -294,7 +294,7 @@ namespace QUATETRA.Calculations.Standard
 			ValueList.Add("Fixed");
 			ValueList.Add("FIR");
 
-			this.Type = CalculationPropertyTypes.List;
+			this.Type = CalculationPropertyTypes.Choice;
 		}
 	}
 }

@@ -131,7 +131,7 @@ namespace QUATETRA.Calculations.Standard
 		{
 			Name = "RPM";
 			Value = "2000";
-			Type = CalculationPropertyTypes.DoubleValue;
+			Type = CalculationPropertyTypes.Float;
 			// Not displayed directly; it is set through the FIR Filter Settings form.
 			Display = false;
 		}
@@ -143,7 +143,7 @@ namespace QUATETRA.Calculations.Standard
 		{
 			Name = "UseLoggedRPM";
 			Value = "0";
-			Type = CalculationPropertyTypes.CheckBox;
+			Type = CalculationPropertyTypes.Boolean;
 			Display = false;
 		}
 	}
@@ -154,7 +154,7 @@ namespace QUATETRA.Calculations.Standard
 		{
 			Name = "Rejection Frequency 2";
 			Value = "4000";
-			Type = CalculationPropertyTypes.DoubleValue;
+			Type = CalculationPropertyTypes.Float;
 			Display = false;
 		}
 	}
@@ -165,7 +165,7 @@ namespace QUATETRA.Calculations.Standard
 		{
 			Name = "Rejection Frequency";
 			Value = "2000";
-			Type = CalculationPropertyTypes.DoubleValue;
+			Type = CalculationPropertyTypes.Float;
 			Display = false;
 		}
 	}
@@ -182,7 +182,7 @@ namespace QUATETRA.Calculations.Standard
 			ValueList.Add("High Pass");
 			ValueList.Add("Low Pass");
 			ValueList.Add("Notch");
-			Type = CalculationPropertyTypes.Combo;
+			Type = CalculationPropertyTypes.Choice;
 			Display = false;
 		}
 	}
@@ -194,7 +194,7 @@ namespace QUATETRA.Calculations.Standard
 		{
 			Name = "Fixed Window Size";
 			Value = "21";
-			Type = CalculationPropertyTypes.DoubleValue;
+			Type = CalculationPropertyTypes.Float;
 		}
 
 		/// <summary>

@@ -32,7 +32,7 @@ namespace QUATETRA.Calculations.Standard
         public CFiltered()
         {
             Name = "Filtered";
-            this.Settings.Type = CalculationTypes.Graph;
+            this.Settings.Type = CalculationTypes.Trace;
             Settings.Group = "Standard";
             Settings.UnitType = "PRESSURE";
             Settings.EnableCylinder = true;
@@ -109,7 +109,7 @@ namespace QUATETRA.Calculations.Standard
 
             //set the default values
             m_iWindowSize = 9;
-            m_iType = FilterTypes.FILTER_TYPE_UNKNOWN;
+            m_iType = FilterTypes.Unknown;
             m_iCDM = 360;
             m_iRPM = 2000;
             m_iAttenuation = 40;
@@ -128,15 +128,15 @@ namespace QUATETRA.Calculations.Standard
                 // Exact, case-sensitive comparison; any other text leaves the type as unknown.
                 if (a_prop.Value == "Fixed")
                 {
-                    m_iType = FilterTypes.FILTER_TYPE_FIXED;
+                    m_iType = FilterTypes.Fixed;
                 }
                 else if (a_prop.Value == "Adaptive")
                 {
-                    m_iType = FilterTypes.FILTER_TYPE_ADAPTIVE;
+                    m_iType = FilterTypes.Adaptive;
                 }
                 else if (a_prop.Value == "FIR")
                 {
-                    m_iType = FilterTypes.FILTER_TYPE_FIR;
+                    m_iType = FilterTypes.FIR;
                 }
             }
 
@@ -230,7 +230,7 @@ namespace QUATETRA.Calculations.Standard
             }
 
             //if the filter type is set to FIR, but the filter properties are missing, send a notification
-            if (FilterTypes.FILTER_TYPE_FIR == m_iType)
+            if (FilterTypes.FIR == m_iType)
             {
                 if ( !m_bFIRFilterConfigured )
                 {
@@ -240,12 +240,12 @@ namespace QUATETRA.Calculations.Standard
                 }
             }
             else
-            if ( m_iType == FilterTypes.FILTER_TYPE_ADAPTIVE )
+            if ( m_iType == FilterTypes.Adaptive )
             {
                 display("Adaptive filter not supported - no filter applied...", iIndentLevel);
             }
             else
-            if ( FilterTypes.FILTER_TYPE_UNKNOWN == m_iType )
+            if ( FilterTypes.Unknown == m_iType )
             {
                 display("Unknown filter type - no filter applied...", iIndentLevel);
             }
@@ -274,11 +274,11 @@ namespace QUATETRA.Calculations.Standard
                 float[] raw = m_raw.Data[iCurrentCycle];
 
                 //if this is a fixed window type filter
-                if ( FilterTypes.FILTER_TYPE_FIXED == m_iType )
+                if ( FilterTypes.Fixed == m_iType )
                 {
                     this.Data[iCurrentCycle] = CalculateFixedWindowFilter(raw, m_iWindowSize);
                 }
-                else if ( FilterTypes.FILTER_TYPE_FIR == m_iType )
+                else if ( FilterTypes.FIR == m_iType )
                 {
                     //if the filter properties are set, continue
                     if ( m_bFIRFilterConfigured )
@@ -292,7 +292,7 @@ namespace QUATETRA.Calculations.Standard
                         this.Data[iCurrentCycle] = raw;
                     }
                 }
-                else if ( FilterTypes.FILTER_TYPE_ADAPTIVE == m_iType )
+                else if ( FilterTypes.Adaptive == m_iType )
                 {
                     this.Data[iCurrentCycle] = raw;
                 }
@@ -370,7 +370,7 @@ namespace QUATETRA.Calculations.Standard
             ValueList.Add("Adaptive");
             ValueList.Add("Fixed");
             ValueList.Add("FIR");
-            Type = CalculationPropertyTypes.VALUE_LIST;
+            Type = CalculationPropertyTypes.Choice;
         }
     }
 
@@ -385,7 +385,7 @@ namespace QUATETRA.Calculations.Standard
             {
                 this.ValueList.Add(x.ToString());
             }
-            Type = CalculationPropertyTypes.VALUE_LIST;
+            Type = CalculationPropertyTypes.Choice;
             Display = false;
         }
     }
@@ -396,7 +396,7 @@ namespace QUATETRA.Calculations.Standard
         {
             Name = "CDM";
             this.Value = "360";
-            this.Type = CalculationPropertyTypes.INTEGER;
+            this.Type = CalculationPropertyTypes.Integer;
             this.Display = false;
         }
     }
@@ -407,7 +407,7 @@ namespace QUATETRA.Calculations.Standard
         {
             Name = "Cutoff Frequency 2";
             Value = "3000";
-            Type = CalculationPropertyTypes.INTEGER;
+            Type = CalculationPropertyTypes.Integer;
             Display = false;
         }
     }
@@ -418,7 +418,7 @@ namespace QUATETRA.Calculations.Standard
         {
             Name = "Cutoff Frequency";
             Value = "1000";
-            Type = CalculationPropertyTypes.INTEGER;
+            Type = CalculationPropertyTypes.Integer;
             Display = false;
         }
     }

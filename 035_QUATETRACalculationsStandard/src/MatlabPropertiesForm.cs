@@ -667,7 +667,7 @@ namespace QUATETRA.Calculations.Standard
             Name = "Units";
             // The default unit type is "PRESSURE", and the property is hidden from display.
             Value = "PRESSURE";
-            Type = CalculationPropertyTypes.ValuesList;
+            Type = CalculationPropertyTypes.Choice;
             Display = false;
         }
     }
@@ -707,7 +707,7 @@ namespace QUATETRA.Calculations.Standard
         public CPresDeriv()
         {
             Name = "Pres Deriv";
-            Settings.Type = CalculationTypes.DoubleArray;
+            Settings.Type = CalculationTypes.Trace;
             Settings.Group = "Standard";
             Settings.UnitType = "PRESSPERANGLE";
 

@@ -199,7 +199,7 @@ namespace QUATETRA.Calculations.Standard
         public CFFT()
         {
             this.Name = "FFT";
-            this.Settings.Type = CalculationTypes.Graph;
+            this.Settings.Type = CalculationTypes.Trace;
             this.Settings.Group = "Standard";
             this.Settings.UnitType = "PRESSURE";
             this.Settings.EnableCylinder = true;
