@@ -361,6 +361,18 @@ namespace FarPoint.Win.Spread
 			{
 				DataGridViewCell old = GridCell;
 				DataGridViewCell cell = value.CreateCell();
+				// A button given a new caption keeps its grid cell: Mono's grid goes on pointing at a
+				// replaced cell it is hovering, and throws at the next mouse move.
+				if (value is ButtonCellType && old is DataGridViewButtonCell)
+				{
+					old.Tag = value;
+					m_sheet.Grid.InvalidateCell(old);
+					return;
+				}
+				// Mono's grid keeps the replaced cell as its current cell: the current cell is let go first.
+				bool bCurrent = m_sheet.Grid.CurrentCell == old;
+				if (bCurrent)
+					m_sheet.Grid.CurrentCell = null;
 				cell.Tag = value;
 				cell.Value = old.Value;
 				DataGridViewCellCollection cells = m_sheet.Grid.Rows[m_iRow].Cells;
@@ -370,6 +382,8 @@ namespace FarPoint.Win.Spread
 					cells.RemoveAt(m_iColumn + 1);
 				TextCellType text = value as TextCellType;
 				cell.ReadOnly = old.ReadOnly || (text != null && text.ReadOnly);
+				if (bCurrent)
+					m_sheet.Grid.CurrentCell = cell;
 			}
 		}
 	}
