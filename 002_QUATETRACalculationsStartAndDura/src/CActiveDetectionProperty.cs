@@ -14,7 +14,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             try
             {
                 Name = "Active Detection";
-                Scope = CalculationPropertyScopes.LOCAL;
+                Scope = CalculationPropertyScopes.Local;
                 Value = "80";
                 Display = false;
             }

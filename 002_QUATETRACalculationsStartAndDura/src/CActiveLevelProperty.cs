@@ -14,7 +14,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             try
             {
                 Name = "Active Level";
-                Scope = CalculationPropertyScopes.LOCAL;
+                Scope = CalculationPropertyScopes.Local;
                 ValueList.Add("High");
                 ValueList.Add("Low");
                 Value = ValueList[0].ToString();

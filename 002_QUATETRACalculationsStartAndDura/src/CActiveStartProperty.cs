@@ -14,7 +14,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             try
             {
                 Name = "Active Start";
-                Scope = CalculationPropertyScopes.LOCAL;
+                Scope = CalculationPropertyScopes.Local;
                 Value = "5";
                 Display = false;
             }

@@ -27,7 +27,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             try
             {
                 Name = "EDC";
-                Settings.Type = CalculationTypes.DATA;
+                Settings.Type = CalculationTypes.Parameter;
                 Settings.Group = "Start And Duration";
                 Settings.EnableInjection = true;
                 Settings.EnableGenericTestObject = true;
@@ -118,11 +118,11 @@ namespace QUATETRA.Calculations.StartAndDuration
                 string ThresholdUnitType, WireUnitType;
                 // Any test object type outside these three leaves Property null and is reported as
                 // a missing threshold unit type.
-                if (testObj.Type == TestObjectTypes.INJECTION)
+                if (testObj.Type == TestObjectTypes.Injector)
                     Property = GlobalProperties.Find("Injection Threshold Unit Type");
-                else if (testObj.Type == TestObjectTypes.IGNITION)
+                else if (testObj.Type == TestObjectTypes.IgnitionCoil)
                     Property = GlobalProperties.Find("Ignition Threshold Unit Type");
-                else if (testObj.Type == TestObjectTypes.OTHER)
+                else if (testObj.Type == TestObjectTypes.Generic)
                     Property = GlobalProperties.Find("Generic Threshold Unit Type");
                 if (Property == null)
                 {
@@ -134,7 +134,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                 ThresholdUnitType = Property.Calculate();
                 // The comparison ignores case; in percentage mode the thresholds are relative to
                 // the cycle's own signal, so no wire or unit check is needed.
-                m_bUsePercentage = String.Compare(ThresholdUnitType, ThresholdMethods.PERCENTAGE.ToString(), true) == 0;
+                m_bUsePercentage = String.Compare(ThresholdUnitType, ThresholdMethods.Percentage.ToString(), true) == 0;
                 if (!m_bUsePercentage)
                 {
                     CWire Wire = Configuration.Wiring.Wires.Find(testObj.Name);
@@ -155,7 +155,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                     }
                     // Voltage wires are compared as "VOLTAGE"; other wires use the transducer
                     // unit. This comparison is case-sensitive, unlike the percentage test above.
-                    WireUnitType = WireTypes.VOLTAGE == Wire.Type ? "VOLTAGE" : Transducer.UnitType;
+                    WireUnitType = WireTypes.Analog == Wire.Type ? "VOLTAGE" : Transducer.UnitType;
                     if (WireUnitType != ThresholdUnitType)
                     {
                         display("*** ERROR *** Incompatible unit types", iIndentLevel + 1);
@@ -193,11 +193,11 @@ namespace QUATETRA.Calculations.StartAndDuration
                 // Only "high" in any case counts as active high; every other value selects active
                 // low.
                 m_bActiveHigh = (Property.Calculate().ToLower() == "high");
-                if (testObj.Type == TestObjectTypes.INJECTION)
+                if (testObj.Type == TestObjectTypes.Injector)
                     Property = GlobalProperties.Find("Injection Threshold Units");
-                else if (testObj.Type == TestObjectTypes.IGNITION)
+                else if (testObj.Type == TestObjectTypes.IgnitionCoil)
                     Property = GlobalProperties.Find("Ignition Threshold Units");
-                else if (testObj.Type == TestObjectTypes.OTHER)
+                else if (testObj.Type == TestObjectTypes.Generic)
                     Property = GlobalProperties.Find("Generic Threshold Units");
                 if (Property == null)
                 {
@@ -209,7 +209,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                 string ThresholdUnits = Property.Calculate();
                 // Ignition objects have no polarity setting and are always handled with the
                 // two-threshold unipolar method.
-                if (testObj.Type == TestObjectTypes.INJECTION || testObj.Type == TestObjectTypes.OTHER)
+                if (testObj.Type == TestObjectTypes.Injector || testObj.Type == TestObjectTypes.Generic)
                 {
                     Property = GlobalProperties.Find(string.Format("{0} Polarity", testObj.Name));
                     if (Property == null)
@@ -221,7 +221,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                     }
                     m_bUnipolar = (Property.Calculate().ToLower() == "unipolar");
                 }
-                else // testObj.Type == TestObjectTypes.IGNITION
+                else // testObj.Type == TestObjectTypes.IgnitionCoil
                     m_bUnipolar = true;
                 if (m_bUnipolar)
                 {

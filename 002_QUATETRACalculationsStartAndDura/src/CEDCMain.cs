@@ -49,7 +49,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             try
             {
                 this.Name = "EDCMain";
-                this.Settings.Type = CalculationTypes.ANALYSIS;
+                this.Settings.Type = CalculationTypes.Parameter;
                 this.Settings.Group = "Start And Duration";
                 this.Settings.EnableInjection = true;
                 this.Settings.EnableGenericTestObject = true;
@@ -113,11 +113,11 @@ namespace QUATETRA.Calculations.StartAndDuration
 
                 // Any test object type not listed here leaves prop null and is reported as an
                 // error.
-                if (testObj.Type == TestObjectTypes.INJECTION)
+                if (testObj.Type == TestObjectTypes.Injector)
                     prop = GlobalProperties.Find("Injection Threshold Unit Type");
-                else if (testObj.Type == TestObjectTypes.IGNITION)
+                else if (testObj.Type == TestObjectTypes.IgnitionCoil)
                     prop = GlobalProperties.Find("Ignition Threshold Unit Type");
-                else if (testObj.Type == TestObjectTypes.GENERIC)
+                else if (testObj.Type == TestObjectTypes.Generic)
                     prop = GlobalProperties.Find("Generic Threshold Unit Type");
 
                 if (prop == null)
@@ -131,7 +131,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 
                 // The comparison ignores case, so "percentage" in any casing turns on relative
                 // thresholds.
-                m_bUsePercentage = (String.Compare(strExpectedUnitType, ThresholdMethods.PERCENTAGE.ToString(), true) == 0);
+                m_bUsePercentage = (String.Compare(strExpectedUnitType, ThresholdMethods.Percentage.ToString(), true) == 0);
                 // Absolute thresholds only make sense when the wire measures in the same unit as
                 // the thresholds. A VOLTAGE wire counts as "VOLTAGE" whatever its transducer says.
                 if (!m_bUsePercentage)
@@ -154,7 +154,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                         CancelProcessing(display, iIndentLevel + 1);
                         return num5;
                     }
-                    strUnitType = (QUATETRA.Wiring.WireTypes.VOLTAGE == myWire.Type ? "VOLTAGE" : myTransducer.UnitType);
+                    strUnitType = (QUATETRA.Wiring.WireTypes.Analog == myWire.Type ? "VOLTAGE" : myTransducer.UnitType);
 
                     // proceed
                     if (strUnitType != strExpectedUnitType)
@@ -205,11 +205,11 @@ namespace QUATETRA.Calculations.StartAndDuration
                 // This is the user unit used to convert absolute thresholds below. It reuses
                 // strExpectedUnitType, so the earlier unit type value is no longer available after
                 // this point.
-                if (testObj.Type == TestObjectTypes.INJECTION)
+                if (testObj.Type == TestObjectTypes.Injector)
                     prop = GlobalProperties.Find("Injection Threshold Units");
-                else if (testObj.Type == TestObjectTypes.IGNITION)
+                else if (testObj.Type == TestObjectTypes.IgnitionCoil)
                     prop = GlobalProperties.Find("Ignition Threshold Units");
-                else if (testObj.Type == TestObjectTypes.GENERIC)
+                else if (testObj.Type == TestObjectTypes.Generic)
                     prop = GlobalProperties.Find("Generic Threshold Units");
 
                 if (prop == null)
@@ -223,7 +223,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 
                 // Ignition objects have no polarity property and are treated as unipolar. The
                 // detection method step below still rejects them.
-                if (testObj.Type == TestObjectTypes.INJECTION || testObj.Type == TestObjectTypes.GENERIC)
+                if (testObj.Type == TestObjectTypes.Injector || testObj.Type == TestObjectTypes.Generic)
                 {
                     prop = GlobalProperties.Find(String.Format("{0} Polarity", testObj.Name));
                     if (prop == null)
@@ -279,7 +279,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                 }
 
                 // detection method
-                if (testObj.Type == TestObjectTypes.INJECTION || testObj.Type == TestObjectTypes.GENERIC)
+                if (testObj.Type == TestObjectTypes.Injector || testObj.Type == TestObjectTypes.Generic)
                 {
                     prop = SpecificProperties.Find((new CInjectionMainDetectionMethodProperty()).Name);
                     if (prop == null)

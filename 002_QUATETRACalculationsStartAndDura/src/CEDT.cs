@@ -46,7 +46,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             try
             {
                 this.Name = "EDT";
-                this.Settings.Type = CalculationTypes.ANALYSIS;
+                this.Settings.Type = CalculationTypes.Parameter;
                 this.Settings.Group = "Start And Duration";
                 this.Settings.EnableInjection = true;
                 this.Settings.EnableGenericTestObject = true;
@@ -162,11 +162,11 @@ namespace QUATETRA.Calculations.StartAndDuration
                 String strExpectedUnitType;
                 CCalculationProperty prop = null;
 
-                if (testObj.Type == TestObjectTypes.INJECTION)
+                if (testObj.Type == TestObjectTypes.Injector)
                     prop = GlobalProperties.Find("Injection Threshold Unit Type");
-                else if (testObj.Type == TestObjectTypes.IGNITION)
+                else if (testObj.Type == TestObjectTypes.IgnitionCoil)
                     prop = GlobalProperties.Find("Ignition Threshold Unit Type");
-                else if (testObj.Type == TestObjectTypes.GENERIC)
+                else if (testObj.Type == TestObjectTypes.Generic)
                     prop = GlobalProperties.Find("Generic Threshold Unit Type");
 
                 if (prop == null)
@@ -178,7 +178,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                 }
                 strExpectedUnitType = prop.Calculate();
 
-                m_bUsePercentage = (String.Compare(strExpectedUnitType, ThresholdMethods.PERCENTAGE.ToString(), true) == 0);
+                m_bUsePercentage = (String.Compare(strExpectedUnitType, ThresholdMethods.Percentage.ToString(), true) == 0);
                 // This check runs only for absolute thresholds. Percentage thresholds are
                 // independent of the wire's unit.
                 if (!m_bUsePercentage)
@@ -201,7 +201,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                         CancelProcessing(display, iIndentLevel + 1);
                         return num5;
                     }
-                    strUnitType = (QUATETRA.Wiring.WireTypes.VOLTAGE == myWire.Type ? "VOLTAGE" : myTransducer.UnitType);
+                    strUnitType = (QUATETRA.Wiring.WireTypes.Analog == myWire.Type ? "VOLTAGE" : myTransducer.UnitType);
 
                     // proceed
                     if (strUnitType != strExpectedUnitType)
@@ -260,11 +260,11 @@ namespace QUATETRA.Calculations.StartAndDuration
                 m_bActiveHigh = prop.Calculate().ToLower() == "high" ? true : false;
 
                 // This unit type is the one the threshold values below are converted from.
-                if (testObj.Type == TestObjectTypes.INJECTION)
+                if (testObj.Type == TestObjectTypes.Injector)
                     prop = GlobalProperties.Find("Injection Threshold Units");
-                else if (testObj.Type == TestObjectTypes.IGNITION)
+                else if (testObj.Type == TestObjectTypes.IgnitionCoil)
                     prop = GlobalProperties.Find("Ignition Threshold Units");
-                else if (testObj.Type == TestObjectTypes.GENERIC)
+                else if (testObj.Type == TestObjectTypes.Generic)
                     prop = GlobalProperties.Find("Generic Threshold Units");
 
                 if (prop == null)
@@ -276,7 +276,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                 }
                 strExpectedUnitType = prop.Calculate();
 
-                if (testObj.Type == TestObjectTypes.INJECTION || testObj.Type == TestObjectTypes.GENERIC)
+                if (testObj.Type == TestObjectTypes.Injector || testObj.Type == TestObjectTypes.Generic)
                 {
                     prop = GlobalProperties.Find(String.Format("{0} Polarity", testObj.Name));
                     if (prop == null)

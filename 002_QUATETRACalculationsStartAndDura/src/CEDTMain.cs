@@ -29,7 +29,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             try
             {
                 base.Name = "EDTMain";
-                base.Settings.Type = CalculationTypes.SpreadSheet;
+                base.Settings.Type = CalculationTypes.Parameter;
                 base.Settings.Group = "Start And Duration";
                 base.Settings.EnableInjection = true;
                 base.Settings.EnableGenericTestObject = true;
@@ -86,9 +86,9 @@ namespace QUATETRA.Calculations.StartAndDuration
                 string sExpectedUnitType;
                 string sReceivedUnitType;
                 CCalculationProperty testObjProp = null;
-                if (testObj.Type == TestObjectTypes.INJECTION) testObjProp = this.GlobalProperties.Find("Injection Threshold Unit Type");
-                else if (testObj.Type == TestObjectTypes.IGNITION) testObjProp = this.GlobalProperties.Find("Ignition Threshold Unit Type");
-                else if (testObj.Type == TestObjectTypes.GENERIC) testObjProp = this.GlobalProperties.Find("Generic Threshold Unit Type");
+                if (testObj.Type == TestObjectTypes.Injector) testObjProp = this.GlobalProperties.Find("Injection Threshold Unit Type");
+                else if (testObj.Type == TestObjectTypes.IgnitionCoil) testObjProp = this.GlobalProperties.Find("Ignition Threshold Unit Type");
+                else if (testObj.Type == TestObjectTypes.Generic) testObjProp = this.GlobalProperties.Find("Generic Threshold Unit Type");
 
                 if (testObjProp == null)
                 {
@@ -125,9 +125,9 @@ namespace QUATETRA.Calculations.StartAndDuration
                         return iResult;
                     }
 
-                    // A direct wire always reports VOLTAGE, so on a direct wire the configured
+                    // An analog wire always reports VOLTAGE, so on an analog wire the configured
                     // unit type must be exactly "VOLTAGE".
-                    sReceivedUnitType = (wire.Type == WireTypes.DIRECT) ? "VOLTAGE" : trans.UnitType;
+                    sReceivedUnitType = (wire.Type == WireTypes.Analog) ? "VOLTAGE" : trans.UnitType;
 
                     if (sReceivedUnitType != sExpectedUnitType)
                     {
@@ -185,9 +185,9 @@ namespace QUATETRA.Calculations.StartAndDuration
 
                 // The same local is reused for the threshold units property; sExpectedUnitType now
                 // holds the unit for converting thresholds, not the unit type checked above.
-                if (testObj.Type == TestObjectTypes.INJECTION) testObjProp = this.GlobalProperties.Find("Injection Threshold Units");
-                else if (testObj.Type == TestObjectTypes.IGNITION) testObjProp = this.GlobalProperties.Find("Ignition Threshold Units");
-                else if (testObj.Type == TestObjectTypes.GENERIC) testObjProp = this.GlobalProperties.Find("Generic Threshold Units");
+                if (testObj.Type == TestObjectTypes.Injector) testObjProp = this.GlobalProperties.Find("Injection Threshold Units");
+                else if (testObj.Type == TestObjectTypes.IgnitionCoil) testObjProp = this.GlobalProperties.Find("Ignition Threshold Units");
+                else if (testObj.Type == TestObjectTypes.Generic) testObjProp = this.GlobalProperties.Find("Generic Threshold Units");
 
                 if (testObjProp == null)
                 {
@@ -200,7 +200,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                 sExpectedUnitType = testObjProp.Calculate();
 
                 // Get polarity (injector)
-                if (testObj.Type == TestObjectTypes.INJECTION || testObj.Type == TestObjectTypes.GENERIC)
+                if (testObj.Type == TestObjectTypes.Injector || testObj.Type == TestObjectTypes.Generic)
                 {
                     CCalculationProperty polarityProp = GlobalProperties.Find(string.Format("{0} Polarity", testObj.Name));
                     if (polarityProp == null)
@@ -262,7 +262,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 
                 // Only injection objects get past this point, even though the constructor also
                 // enables generic test objects.
-                if (testObj.Type == TestObjectTypes.INJECTION)
+                if (testObj.Type == TestObjectTypes.Injector)
                 {
                     // Get detection method
                     CCalculationProperty detectionMethodProp = SpecificProperties.Find(new CInjectionMainDetectionMethodProperty().Name);

@@ -31,7 +31,7 @@ namespace QUATETRA.Calculations.StartAndDuration
       {
         Name = "EECMain";
                   
-        Settings.Type = CalculationTypes.Main;
+        Settings.Type = CalculationTypes.Parameter;
         Settings.Group = "Start And Duration";
         Settings.EnableInjection = true;
         Settings.EnableGenericTestObject = true;
@@ -95,9 +95,9 @@ namespace QUATETRA.Calculations.StartAndDuration
       {
         //check the unit types of this calculation
         CCalculationProperty property = null;
-        if (testObj.Type == TestObjectTypes.Injection)
+        if (testObj.Type == TestObjectTypes.Injector)
           property = GlobalProperties.Find("Injection Threshold Unit Type");
-        else if (testObj.Type == TestObjectTypes.Ignition)
+        else if (testObj.Type == TestObjectTypes.IgnitionCoil)
           property = GlobalProperties.Find("Ignition Threshold Unit Type");
         else if (testObj.Type == TestObjectTypes.Generic)
           property = GlobalProperties.Find("Generic Threshold Unit Type");
@@ -112,7 +112,7 @@ namespace QUATETRA.Calculations.StartAndDuration
         string unitType = property.Calculate();
         // The comparison ignores case, so any casing of the percentage method name selects
         // percentage thresholds.
-        m_bUsePercentage = (string.Compare(unitType, QUATETRA.Configuration.ThresholdMethods.percentage.ToString(), true) == 0);
+        m_bUsePercentage = (string.Compare(unitType, QUATETRA.Configuration.ThresholdMethods.Percentage.ToString(), true) == 0);
         // Absolute thresholds are compared against the signal in its own units, so the wire's unit
         // type must match the configured one exactly.
         if (!m_bUsePercentage)
@@ -137,7 +137,7 @@ namespace QUATETRA.Calculations.StartAndDuration
           }
           // Voltage wires are always treated as "VOLTAGE"; every other wire takes its transducer's
           // unit type. The string comparison below is case-sensitive.
-          string wireUnitType = (wire.Type == QUATETRA.Wiring.WireTypes.VOLTAGE ? "VOLTAGE" : transducer.UnitType);
+          string wireUnitType = (wire.Type == QUATETRA.Wiring.WireTypes.Analog ? "VOLTAGE" : transducer.UnitType);
           if (wireUnitType != unitType)
           {
             display.Invoke("*** ERROR *** Incompatible unit types", iIndentLevel + 1);
@@ -181,9 +181,9 @@ namespace QUATETRA.Calculations.StartAndDuration
         m_bActiveHigh = (property.Calculate().ToLower() == "high");
 
         //find the unit and polarity
-        if (testObj.Type == TestObjectTypes.Injection)
+        if (testObj.Type == TestObjectTypes.Injector)
           property = GlobalProperties.Find("Injection Threshold Units");
-        else if (testObj.Type == TestObjectTypes.Ignition)
+        else if (testObj.Type == TestObjectTypes.IgnitionCoil)
           property = GlobalProperties.Find("Ignition Threshold Units");
         else if (testObj.Type == TestObjectTypes.Generic)
           property = GlobalProperties.Find("Generic Threshold Units");
@@ -195,7 +195,7 @@ namespace QUATETRA.Calculations.StartAndDuration
           return count;
         }
         string sUnit = property.Calculate();
-        if (testObj.Type == TestObjectTypes.Injection || testObj.Type == TestObjectTypes.Generic)
+        if (testObj.Type == TestObjectTypes.Injector || testObj.Type == TestObjectTypes.Generic)
         {
           property = GlobalProperties.Find(string.Format("{0} Polarity", testObj.Name));
           if (property == null)
@@ -259,7 +259,7 @@ namespace QUATETRA.Calculations.StartAndDuration
         }
 
         //get the detection method
-        if (testObj.Type == TestObjectTypes.Injection)
+        if (testObj.Type == TestObjectTypes.Injector)
         {
 
           // Only injection objects get a detection method. Generic and ignition objects are

@@ -35,7 +35,7 @@ namespace QUATETRA.Calculations.StartAndDuration
       {
         Name = "ESC";
                   
-        Settings.Type = CalculationTypes.Main;
+        Settings.Type = CalculationTypes.Parameter;
         Settings.Group = "Start And Duration";
         Settings.EnableInjection = true;
         Settings.EnableGenericTestObject = true;
@@ -162,9 +162,9 @@ namespace QUATETRA.Calculations.StartAndDuration
       {
         //check the unit types of this calculation
         CCalculationProperty property = null;
-        if (testObj.Type == TestObjectTypes.Injection)
+        if (testObj.Type == TestObjectTypes.Injector)
           property = GlobalProperties.Find("Injection Threshold Unit Type");
-        else if (testObj.Type == TestObjectTypes.Ignition)
+        else if (testObj.Type == TestObjectTypes.IgnitionCoil)
           property = GlobalProperties.Find("Ignition Threshold Unit Type");
         else if (testObj.Type == TestObjectTypes.Generic)
           property = GlobalProperties.Find("Generic Threshold Unit Type");
@@ -176,7 +176,7 @@ namespace QUATETRA.Calculations.StartAndDuration
           return count;
         }
         string unitType = property.Calculate();
-        m_bUsePercentage = (string.Compare(unitType, QUATETRA.Configuration.ThresholdMethods.percentage.ToString(), true) == 0);
+        m_bUsePercentage = (string.Compare(unitType, QUATETRA.Configuration.ThresholdMethods.Percentage.ToString(), true) == 0);
         if (!m_bUsePercentage)
         {
           //this is the expected unit type
@@ -197,7 +197,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             CancelProcessing(display, iIndentLevel + 1);
             return count;
           }
-          string wireUnitType = (wire.Type == QUATETRA.Wiring.WireTypes.VOLTAGE ? "VOLTAGE" : transducer.UnitType);
+          string wireUnitType = (wire.Type == QUATETRA.Wiring.WireTypes.Analog ? "VOLTAGE" : transducer.UnitType);
           if (wireUnitType != unitType)
           {
             display.Invoke("*** ERROR *** Incompatible unit types", iIndentLevel + 1);
@@ -239,9 +239,9 @@ namespace QUATETRA.Calculations.StartAndDuration
         m_bActiveHigh = (property.Calculate().ToLower() == "high");
 
         //find the unit and polarity
-        if (testObj.Type == TestObjectTypes.Injection)
+        if (testObj.Type == TestObjectTypes.Injector)
           property = GlobalProperties.Find("Injection Threshold Units");
-        else if (testObj.Type == TestObjectTypes.Ignition)
+        else if (testObj.Type == TestObjectTypes.IgnitionCoil)
           property = GlobalProperties.Find("Ignition Threshold Units");
         else if (testObj.Type == TestObjectTypes.Generic)
           property = GlobalProperties.Find("Generic Threshold Units");
@@ -255,7 +255,7 @@ namespace QUATETRA.Calculations.StartAndDuration
         string sUnit = property.Calculate();
         // Only injection and generic objects have a polarity setting; ignition objects are always
         // taken as unipolar.
-        if (testObj.Type == TestObjectTypes.Injection || testObj.Type == TestObjectTypes.Generic)
+        if (testObj.Type == TestObjectTypes.Injector || testObj.Type == TestObjectTypes.Generic)
         {
           property = GlobalProperties.Find(string.Format("{0} Polarity", testObj.Name));
           if (property == null)

@@ -33,7 +33,7 @@ namespace QUATETRA.Calculations.StartAndDuration
         // PreCalculate looks up parents by the names "RAW" and "tqca" and finds properties by
         // name, so these strings must match the names used elsewhere.
         Name = "ESCMain";
-        Settings.Type = CalculationTypes.ttIndividual;
+        Settings.Type = CalculationTypes.Parameter;
         Settings.Group = "Start And Duration";
         Settings.EnableInjection = true;
         Settings.EnableGenericTestObject = true;
@@ -95,11 +95,11 @@ namespace QUATETRA.Calculations.StartAndDuration
         CTransducer oTransducer;
         CCalculationProperty oProperty = null;
 
-        if (testObj.Type == TestObjectTypes.ttInjection)
+        if (testObj.Type == TestObjectTypes.Injector)
           oProperty = GlobalProperties.Find("Injection Threshold Unit Type");
-        else if (testObj.Type == TestObjectTypes.ttIgnition)
+        else if (testObj.Type == TestObjectTypes.IgnitionCoil)
           oProperty = GlobalProperties.Find("Ignition Threshold Unit Type");
-        else if (testObj.Type == TestObjectTypes.ttGeneric)
+        else if (testObj.Type == TestObjectTypes.Generic)
           oProperty = GlobalProperties.Find("Generic Threshold Unit Type");
 
         if (oProperty == null)
@@ -113,7 +113,7 @@ namespace QUATETRA.Calculations.StartAndDuration
         strThresholdUnitType = oProperty.Calculate();
 
         //if threshold unit type IS NOT percentage, check transducer/wire unit type matches threshold unit type
-        m_bUsePercentage = !(String.Compare(strThresholdUnitType, ThresholdMethods.tmtPercentage.ToString(), true) != 0);
+        m_bUsePercentage = !(String.Compare(strThresholdUnitType, ThresholdMethods.Percentage.ToString(), true) != 0);
         if (m_bUsePercentage == false)
         {
           oWire = Configuration.Wiring.Wires.Find(testObj.Name);
@@ -136,7 +136,7 @@ namespace QUATETRA.Calculations.StartAndDuration
           strExpectedUnitType = strThresholdUnitType;
           // A voltage wire is always checked as "VOLTAGE", whatever unit its transducer reports.
           // The comparison below is case-sensitive.
-          strActualUnitType = oWire.Type == WireTypes.wtVoltage ? "VOLTAGE" : oTransducer.UnitType;
+          strActualUnitType = oWire.Type == WireTypes.Analog ? "VOLTAGE" : oTransducer.UnitType;
 
           if (strActualUnitType != strExpectedUnitType)
           {
@@ -180,11 +180,11 @@ namespace QUATETRA.Calculations.StartAndDuration
         // Any value other than "high" (case-insensitive) is treated as active low.
         m_bActiveHigh = (strActiveLevel.ToLower() == "high");
 
-        if (testObj.Type == TestObjectTypes.ttInjection)
+        if (testObj.Type == TestObjectTypes.Injector)
           oProperty = GlobalProperties.Find("Injection Threshold Units");
-        else if (testObj.Type == TestObjectTypes.ttIgnition)
+        else if (testObj.Type == TestObjectTypes.IgnitionCoil)
           oProperty = GlobalProperties.Find("Ignition Threshold Units");
-        else if (testObj.Type == TestObjectTypes.ttGeneric)
+        else if (testObj.Type == TestObjectTypes.Generic)
           oProperty = GlobalProperties.Find("Generic Threshold Units");
 
         if (oProperty == null)
@@ -198,8 +198,8 @@ namespace QUATETRA.Calculations.StartAndDuration
         string strThresholdUnits = oProperty.Calculate();
 
         // Determine the polarity
-        if (testObj.Type == TestObjectTypes.ttInjection ||
-            testObj.Type == TestObjectTypes.ttGeneric)
+        if (testObj.Type == TestObjectTypes.Injector ||
+            testObj.Type == TestObjectTypes.Generic)
         {
           oProperty = GlobalProperties.Find(string.Format("{0} Polarity", testObj.Name));
 
@@ -263,7 +263,7 @@ namespace QUATETRA.Calculations.StartAndDuration
           return (iErrors);
         }
 
-        if (testObj.Type == TestObjectTypes.ttInjection)
+        if (testObj.Type == TestObjectTypes.Injector)
         {
           oProperty = SpecificProperties.Find(new CInjectionMainDetectionMethodProperty().Name);
           if (oProperty == null)

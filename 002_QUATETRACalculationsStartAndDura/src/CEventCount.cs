@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using QUATETRA.Engine;
 using QUATETRA.Instruments;
 using QUATETRA.Calculations;
-using QUATETRA.Calculations.General;
+using QUATETRA.Units;
 using QUATETRA.Configuration;
 using QUATETRA.Common;
 using QUATETRA.Wiring;
@@ -34,7 +34,7 @@ namespace QUATETRA.Calculations.StartAndDuration
       try
       {
         Name = "EventCount";
-        Settings.Type = CalculationTypes.ttIndividual;
+        Settings.Type = CalculationTypes.Parameter;
         Settings.Group = "Start And Duration";
         Settings.EnableInjection = true;
         Settings.EnableGenericTestObject = true;
@@ -118,11 +118,11 @@ namespace QUATETRA.Calculations.StartAndDuration
         CTransducer oTransducer;
         CCalculationProperty oProperty = null;
 
-        if (testObj.Type == TestObjectTypes.ttInjection)
+        if (testObj.Type == TestObjectTypes.Injector)
           oProperty = GlobalProperties.Find("Injection Threshold Unit Type");
-        else if (testObj.Type == TestObjectTypes.ttIgnition)
+        else if (testObj.Type == TestObjectTypes.IgnitionCoil)
           oProperty = GlobalProperties.Find("Ignition Threshold Unit Type");
-        else if (testObj.Type == TestObjectTypes.ttGeneric)
+        else if (testObj.Type == TestObjectTypes.Generic)
           oProperty = GlobalProperties.Find("Generic Threshold Unit Type");
 
         if (oProperty == null)
@@ -136,7 +136,7 @@ namespace QUATETRA.Calculations.StartAndDuration
         strThresholdUnitType = oProperty.Calculate();
 
         //if threshold unit type IS NOT percentage, check transducer/wire unit type matches threshold unit type
-        m_bUsePercentage = !(String.Compare(strThresholdUnitType, ThresholdMethods.tmtPercentage.ToString(), true) != 0);
+        m_bUsePercentage = !(String.Compare(strThresholdUnitType, ThresholdMethods.Percentage.ToString(), true) != 0);
         if (m_bUsePercentage == false)
         {
           oWire = Configuration.Wiring.Wires.Find(testObj.Name);
@@ -158,7 +158,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 
           strExpectedUnitType = strThresholdUnitType;
           // A voltage wire is always checked as "VOLTAGE". The comparison is case-sensitive.
-          strActualUnitType = oWire.Type == QUATETRA.Wiring.WireTypes.wtVoltage ? "VOLTAGE" : oTransducer.UnitType;
+          strActualUnitType = oWire.Type == QUATETRA.Wiring.WireTypes.Analog ? "VOLTAGE" : oTransducer.UnitType;
 
           if (strActualUnitType != strExpectedUnitType)
           {
@@ -202,11 +202,11 @@ namespace QUATETRA.Calculations.StartAndDuration
         // Anything other than "high" (case-insensitive) means active low.
         m_bActiveHigh = (strActiveLevel.ToLower() == "high");
 
-        if (testObj.Type == TestObjectTypes.ttInjection)
+        if (testObj.Type == TestObjectTypes.Injector)
           oProperty = GlobalProperties.Find("Injection Threshold Units");
-        else if (testObj.Type == TestObjectTypes.ttIgnition)
+        else if (testObj.Type == TestObjectTypes.IgnitionCoil)
           oProperty = GlobalProperties.Find("Ignition Threshold Units");
-        else if (testObj.Type == TestObjectTypes.ttGeneric)
+        else if (testObj.Type == TestObjectTypes.Generic)
           oProperty = GlobalProperties.Find("Generic Threshold Units");
 
         if (oProperty == null)
@@ -220,8 +220,8 @@ namespace QUATETRA.Calculations.StartAndDuration
         string strThresholdUnits = oProperty.Calculate();
 
         // Determine the polarity
-        if (testObj.Type == TestObjectTypes.ttInjection ||
-            testObj.Type == TestObjectTypes.ttGeneric)
+        if (testObj.Type == TestObjectTypes.Injector ||
+            testObj.Type == TestObjectTypes.Generic)
         {
           oProperty = GlobalProperties.Find(string.Format("{0} Polarity", testObj.Name));
 

@@ -23,7 +23,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 			try
 			{
 				Name			= "Generic Event Settings";
-				Type			= CalculationPropertyTypes.Button;
+				Type			= CalculationPropertyTypes.Form;
 				Value			= "Edit...";
 				DisplayColor	= Color.CornflowerBlue;
 				Scope			= CalculationPropertyScopes.Global;

@@ -20,7 +20,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 			try
 			{
 				Name					= "Ignition Main Start Angle";
-				Type					= CalculationPropertyTypes.Angle;
+				Type					= CalculationPropertyTypes.Float;
 				Value					= "-140";
 				Display					= false;
 			}

@@ -20,7 +20,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 			try
 			{
 				Name					= "Ignition Pilot1 End Angle";
-				Type					= CalculationPropertyTypes.Angle;
+				Type					= CalculationPropertyTypes.Float;
 				Value					= "-160";
 				Display					= false;
 			}

@@ -20,7 +20,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 			try
 			{
 				Name					= "Ignition Pilot1 Start Angle";
-				Type					= CalculationPropertyTypes.Angle;
+				Type					= CalculationPropertyTypes.Float;
 				Value					= "-180";
 				Display					= false;
 			}

@@ -20,7 +20,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 			try
 			{
 				Name					= "Ignition Post2 Start Angle";
-				Type					= CalculationPropertyTypes.Angle;
+				Type					= CalculationPropertyTypes.Float;
 				Value					= "-100";
 				Display					= false;
 			}

@@ -23,7 +23,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             try
             {
                 Name = "Ignition Range Settings";
-                Type = CalculationPropertyTypes.Editor;
+                Type = CalculationPropertyTypes.Form;
                 // The value is only the editor button text; the real settings are kept as separate
                 // global properties.
                 Value = "Edit...";

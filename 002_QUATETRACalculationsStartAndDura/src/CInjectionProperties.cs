@@ -230,7 +230,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             try
             {
                 this.Name = "Main Injection Detection Method";
-                this.Type = CalculationPropertyTypes.List;
+                this.Type = CalculationPropertyTypes.Choice;
                 // The order of these Add calls sets which method is the default.
                 this.ValueList.Add(MainDetectionMethods.Amplitude);
                 this.ValueList.Add(MainDetectionMethods.Area);
@@ -255,7 +255,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             try
             {
                 this.Name = "Injection Main End Angle";
-                this.Type = CalculationPropertyTypes.Angle;
+                this.Type = CalculationPropertyTypes.Float;
                 // The main window defaults to -140 to -120, 20 degrees wide. It adjoins Pilot2
                 // below it and Post1 above it.
                 this.Value = "-120";
@@ -278,7 +278,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             try
             {
                 this.Name = "Injection Main Start Angle";
-                this.Type = CalculationPropertyTypes.Angle;
+                this.Type = CalculationPropertyTypes.Float;
                 // This start angle equals Pilot2's end angle, so the two default windows touch but
                 // do not overlap.
                 this.Value = "-140";
@@ -300,7 +300,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             try
             {
                 this.Name = "Injection Pilot1 End Angle";
-                this.Type = CalculationPropertyTypes.Angle;
+                this.Type = CalculationPropertyTypes.Float;
                 // The Pilot1 window defaults to -180 to -160. Its end meets Pilot2's start.
                 this.Value = "-160";
                 this.Display = false;
@@ -321,7 +321,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             try
             {
                 this.Name = "Injection Pilot1 Start Angle";
-                this.Type = CalculationPropertyTypes.Angle;
+                this.Type = CalculationPropertyTypes.Float;
                 // Pilot1 starts earliest of all the windows. The defaults run in order: Pilot1,
                 // Pilot2, Main, Post1, Post2, each 20 degrees wide.
                 this.Value = "-180";
@@ -343,7 +343,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             try
             {
                 this.Name = "Injection Pilot2 End Angle";
-                this.Type = CalculationPropertyTypes.Angle;
+                this.Type = CalculationPropertyTypes.Float;
                 // The Pilot2 window defaults to -160 to -140. Its end meets Main's start.
                 this.Value = "-140";
                 this.Display = false;
@@ -364,7 +364,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             try
             {
                 this.Name = "Injection Pilot2 Start Angle";
-                this.Type = CalculationPropertyTypes.Angle;
+                this.Type = CalculationPropertyTypes.Float;
                 // This start equals Pilot1's end angle.
                 this.Value = "-160";
                 this.Display = false;
@@ -385,7 +385,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             try
             {
                 this.Name = "Injection Post1 End Angle";
-                this.Type = CalculationPropertyTypes.Angle;
+                this.Type = CalculationPropertyTypes.Float;
                 // The Post1 window defaults to -120 to -100. Its end meets Post2's start.
                 this.Value = "-100";
                 this.Display = false;
@@ -406,7 +406,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             try
             {
                 this.Name = "Injection Post1 Start Angle";
-                this.Type = CalculationPropertyTypes.Angle;
+                this.Type = CalculationPropertyTypes.Float;
                 // This start equals Main's end angle.
                 this.Value = "-120";
                 this.Display = false;
@@ -427,7 +427,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             try
             {
                 this.Name = "Injection Post2 End Angle";
-                this.Type = CalculationPropertyTypes.Angle;
+                this.Type = CalculationPropertyTypes.Float;
                 // Post2 ends the default chain at -80, the latest of all the windows.
                 this.Value = "-80";
                 this.Display = false;
@@ -448,7 +448,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             try
             {
                 this.Name = "Injection Post2 Start Angle";
-                this.Type = CalculationPropertyTypes.Angle;
+                this.Type = CalculationPropertyTypes.Float;
                 // This start equals Post1's end angle. The Post2 window defaults to -100 to -80.
                 this.Value = "-100";
                 this.Display = false;

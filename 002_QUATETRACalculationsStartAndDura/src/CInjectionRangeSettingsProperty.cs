@@ -19,7 +19,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             {
                 //Setup the calculation property
                 this.Name = "Injection Range Settings";
-                this.Type = CalculationPropertyTypes.Button;
+                this.Type = CalculationPropertyTypes.Form;
                 this.Value = "Edit...";
                 this.DisplayColor = Color.CornflowerBlue;
                 this.Scope = CalculationPropertyScopes.Global;

@@ -18,7 +18,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                 this.Name = "Injection Threshold Unit Type";
                 this.Scope = CalculationPropertyScopes.Global;
                 // Stores the enum member name as text, so readers must parse it by name.
-                this.Value = ThresholdMethods.SelectionList.ToString();
+                this.Value = ThresholdMethods.Percentage.ToString();
                 this.Display = false;
             }
             catch (Exception exception)

@@ -32,7 +32,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             {
                 //Setup the calculation
                 this.Name = "SAC";
-                this.Settings.Type = CalculationTypes.CrankAngle;
+                this.Settings.Type = CalculationTypes.Parameter;
                 this.Settings.Group = "Start And Duration";
                 this.Settings.EnableExhaustManifold = true;
                 this.Settings.EnableIntakeManifold = true;

@@ -14,7 +14,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 {
     /// <summary>
     /// Single-value calculation that stores, for each engine cycle, the crank angle where the main
-    /// injection or ignition event starts. Manifold test objects are treated as injection signals;
+    /// injection or ignition event starts. Injector test objects are treated as injection signals;
     /// cylinders and ignition coils are treated as ignition signals read from the coil.
     /// </summary>
     public class CSACMain : CCalculation
@@ -26,7 +26,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             try
             {
                 Name = "SACMain";
-                Settings.Type = CalculationTypes.SingleValue;
+                Settings.Type = CalculationTypes.Parameter;
                 Settings.Group = "Start And Duration";
                 Settings.EnableInjection = true;
                 Settings.EnableIgnition = true;
@@ -57,7 +57,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             {
                 // The dependencies must name the same parent calculations that PreCalculate later
                 // looks up with Parents.Find, or that lookup will fail and cancel processing.
-                if (TestObjectTypes.Manifold == testObj.Type)
+                if (TestObjectTypes.Injector == testObj.Type)
                 {
                     iErrors += AddDependency(testObj, "RAW", calcList, calculations, globalProperties, display, iIndentLevel);
                     iErrors += AddDependency(testObj, "tqca", calcList, calculations, globalProperties, display, iIndentLevel);
@@ -75,7 +75,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                     }
                     else
                     {
-                        // Any type other than Manifold or Cylinder is cast straight to
+                        // Any type other than Injector or Cylinder is cast straight to
                         // CIgnitionCoil; any other object type throws here and is reported by the
                         // catch below.
                         ignitionCoil = (CIgnitionCoil)testObj;
@@ -124,7 +124,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                 string strExpectedUnitType, strUnitType;
                 CCalculationProperty prop = null;
 
-                if (TestObjectTypes.Manifold == testObj.Type)
+                if (TestObjectTypes.Injector == testObj.Type)
                 {
                     m_raw = Parents.Find("RAW", testObj);
                     if (null == m_raw)
@@ -163,7 +163,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 
                     if (false == m_bUsePercentage)
                     {
-                        // The wire is found by the test object's name, so the manifold name has to
+                        // The wire is found by the test object's name, so the injector name has to
                         // match a configured wire.
                         CWire wire = Configuration.Wiring.Wires.Find(testObj.Name);
                         if (null == wire)
@@ -186,7 +186,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                         // A voltage wire is always taken as "VOLTAGE" whatever its transducer
                         // reports; for other wires the transducer's unit type must match the
                         // configured one exactly, including case.
-                        strUnitType = WireTypes.Voltage == wire.Type ? "VOLTAGE" : transducer.UnitType;
+                        strUnitType = WireTypes.Analog == wire.Type ? "VOLTAGE" : transducer.UnitType;
                         if (strUnitType != strExpectedUnitType)
                         {
                             display("*** ERROR *** Incompatible unit types", iIndentLevel + 1);
@@ -381,7 +381,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                     }
 
                     // Ignition is always unipolar with absolute thresholds. Without these lines,
-                    // values left over from an earlier manifold run would be kept.
+                    // values left over from an earlier injector run would be kept.
                     m_bUsePercentage = false;
                     m_bUnipolar = true;
 

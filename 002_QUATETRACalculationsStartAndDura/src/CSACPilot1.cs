@@ -42,7 +42,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 			try
 			{
 				Name = "SACPilot1";
-				Settings.Type = CalculationTypes.UserSpecified;
+				Settings.Type = CalculationTypes.Parameter;
 				Settings.Group = "Start And Duration";
 
 				Settings.EnableInjection = true;
@@ -63,7 +63,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 
 		#region
 		/// <summary>
-		/// Calc-only objects depend on their own RAW and tqca; cylinders and ignition coils depend
+		/// Injector objects depend on their own RAW and tqca; cylinders and ignition coils depend
 		/// on the coil's RAW and tqca instead.
 		/// </summary>
 		public override int AddDependencies(
@@ -75,7 +75,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 
 			try
 			{
-				if (TestObjectTypes.CalcOnly == testObj.Type)
+				if (TestObjectTypes.Injector == testObj.Type)
 				{
 					iErrors += AddDependency(testObj, "RAW", calcList, calculations, globalProperties, display, iIndentLevel);
 					iErrors += AddDependency(testObj, "tqca", calcList, calculations, globalProperties, display, iIndentLevel);
@@ -84,7 +84,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 				{
 					CIgnitionCoil		ignitionCoil;
 
-					// Any object that is neither calc-only nor a cylinder is cast to an ignition
+					// Any object that is neither an injector nor a cylinder is cast to an ignition
 					// coil, and an InvalidCastException is caught below as an error.
 					if (TestObjectTypes.Cylinder == testObj.Type)
 						ignitionCoil = ((CCylinder)testObj).IgnitionCoil;
@@ -136,7 +136,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 				CCalculationProperty	property = null;
 
 
-				if (TestObjectTypes.CalcOnly == testObj.Type)
+				if (TestObjectTypes.Injector == testObj.Type)
 				{
 					m_raw = Parents.Find("RAW", testObj);
 			
@@ -426,7 +426,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 					}
 
 					// The ignition path always uses absolute thresholds and the unipolar overload,
-					// so the percentage and unit settings read on the calc-only path have no
+					// so the percentage and unit settings read on the injector path have no
 					// effect here.
 					m_bUsePercentage = false;
 					// Only the low-to-high and high-to-low thresholds are loaded below, which is

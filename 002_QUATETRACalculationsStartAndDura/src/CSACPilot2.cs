@@ -13,7 +13,7 @@ namespace QUATETRA.Calculations.StartAndDuration
     /// <summary>
     /// Per cycle, this finds the crank angle where the second pilot pulse starts. It reads RAW for
     /// the signal and tqca for the angle, within the configured start and end angle window. It
-    /// works on a MACHINE object through the injection settings, and on a cylinder or ignition coil
+    /// works on an injector object through the injection settings, and on a cylinder or ignition coil
     /// through the coil's ignition settings.
     /// </summary>
     public class CSACPilot2 : CCalculation
@@ -44,7 +44,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             try
             {                
                 Name = "SACPilot2";
-                Settings.Type = CalculationTypes.CALC;
+                Settings.Type = CalculationTypes.Parameter;
                 Settings.Group = "Start And Duration";
                 Settings.EnableInjection = true;
                 Settings.EnableIgnition = true;
@@ -68,7 +68,7 @@ namespace QUATETRA.Calculations.StartAndDuration
         #region QUATETRA.Engine.CCalculation Overrides
 
         /// <summary>
-        /// Dependencies must match the objects PreCalculate searches. A MACHINE depends on its own
+        /// Dependencies must match the objects PreCalculate searches. An injector depends on its own
         /// RAW and tqca. A cylinder or coil depends on the coil's RAW and tqca.
         /// </summary>
         public override int AddDependencies(CTestObject testObj, CCalculationCollection calcList, CCalculations calculations, CCalculationPropertyCollection globalProperties, MessageDisplayer2 display, int iIndentLevel)
@@ -76,7 +76,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             int iErrors = 0;
             try
             {
-                if (testObj.Type == TestObjectTypes.MACHINE)
+                if (testObj.Type == TestObjectTypes.Injector)
                 {
                     iErrors += AddDependency(testObj, "RAW", calcList, calculations, globalProperties, display, iIndentLevel);                    
                     iErrors += AddDependency(testObj, "tqca", calcList, calculations, globalProperties, display, iIndentLevel);
@@ -84,9 +84,9 @@ namespace QUATETRA.Calculations.StartAndDuration
                 else
                 {
                     CIgnitionCoil coil = null;
-                    // Any object that is neither MACHINE nor CYLINDER is cast straight to a coil.
+                    // Any object that is neither an injector nor a cylinder is cast straight to a coil.
                     // Any other type throws here and is reported by the catch.
-                    if (testObj.Type == TestObjectTypes.CYLINDER)
+                    if (testObj.Type == TestObjectTypes.Cylinder)
                     {
                         CCylinder cyl = (CCylinder)testObj;
                         coil = cyl.IgnitionCoil;
@@ -131,7 +131,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                 String unitType;
                 String wireUnitType;
 
-                if (testObj.Type == TestObjectTypes.MACHINE)
+                if (testObj.Type == TestObjectTypes.Injector)
                 {
                     m_raw = Parents.Find("RAW", testObj);
                     if (m_raw == null)
@@ -166,7 +166,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                     unitType = tmpProp.Calculate();
                     // The match is case-insensitive. Any unit type other than the percentage name
                     // is treated as absolute, and then the wire's unit type must agree with it.
-                    m_bUsePercentage = (string.Compare(unitType, ThresholdMethods.PERCENTAGE.ToString(), true) == 0) ? true : false;
+                    m_bUsePercentage = (string.Compare(unitType, ThresholdMethods.Percentage.ToString(), true) == 0) ? true : false;
                     if (m_bUsePercentage == false)
                     {
                         // check wire UnitTypes
@@ -195,7 +195,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                         // Any other wire type takes the transducer's unit type. The comparison
                         // with unitType is exact and case-sensitive, unlike the percentage check
                         // above.
-                        wireUnitType = (WireTypes.VOLTAGE == wire.Type) ? "VOLTAGE" : transducer.UnitType;
+                        wireUnitType = (WireTypes.Analog == wire.Type) ? "VOLTAGE" : transducer.UnitType;
                         if (wireUnitType != unitType)
                         {
                             // report error
@@ -367,7 +367,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                 else 
                 {
                     CIgnitionCoil coil = null;
-                    if (testObj.Type == TestObjectTypes.CYLINDER)
+                    if (testObj.Type == TestObjectTypes.Cylinder)
                     {
                         CCylinder cyl = (CCylinder)testObj;
                         coil = cyl.IgnitionCoil;
@@ -561,7 +561,7 @@ namespace QUATETRA.Calculations.StartAndDuration
         }
 
         /// <summary>
-        /// The base name is kept for machine and coil inputs. Cylinder inputs are renamed so each
+        /// The base name is kept for injector and coil inputs. Cylinder inputs are renamed so each
         /// file carries both the cylinder and coil aliases.
         /// </summary>
         protected override int SetFile(out String strFileName, CCASDataFile file, MessageDisplayer2 display, int iIndentLevel)
@@ -573,7 +573,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             {
                 iErrors += base.SetFile(out strFileName, file, display, iIndentLevel);
 
-                if (TestObjectTypes.CYLINDER == InputSignals[0].Type)
+                if (TestObjectTypes.Cylinder == InputSignals[0].Type)
                 {
                     CCylinder cyl = (CCylinder)InputSignals[0];
                     // This assumes a cylinder here has a coil. A missing coil throws, and the

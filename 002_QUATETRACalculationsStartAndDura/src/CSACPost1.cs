@@ -36,7 +36,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 			{
 				Name = "SACPost1";
 
-				Settings.Type = CalculationTypes.Process;
+				Settings.Type = CalculationTypes.Parameter;
 				Settings.Group = "Start And Duration";
 				Settings.EnableInjection = true;
 				Settings.EnableIgnition = true;
@@ -56,7 +56,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 		}
 
 		/// <summary>
-		/// Engines depend directly on their own RAW and tqca. Cylinders and coils depend on those
+		/// Injectors depend directly on their own RAW and tqca. Cylinders and coils depend on those
 		/// of the ignition coil, so a cylinder with no coil adds one error and no dependencies.
 		/// </summary>
 		public override int AddDependencies( CTestObject testObj,
@@ -70,7 +70,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 
 			try
 			{
-				if( TestObjectTypes.Engine == testObj.Type)
+				if( TestObjectTypes.Injector == testObj.Type)
 				{
 					iErrorCount += AddDependency( testObj, "RAW", calcList, calculations, globalProperties, display, iIndentLevel);
 					iErrorCount += AddDependency( testObj, "tqca", calcList, calculations, globalProperties, display, iIndentLevel);
@@ -126,7 +126,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 				       strThresholdUnits;
 				CCalculationProperty globalProperty = null;
 
-				if( TestObjectTypes.Engine == testObj.Type)
+				if( TestObjectTypes.Injector == testObj.Type)
 				{
 					m_raw = Parents.Find( "RAW", testObj);
 					if( null == m_raw)
@@ -206,7 +206,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 						// A voltage wire is compared as "VOLTAGE" whatever the transducer reports;
 						// otherwise the transducer's unit type must match the configured threshold
 						// unit type exactly, case included, or processing is cancelled.
-						strTransducerUnitType = WireTypes.Voltage == wire.Type ? "VOLTAGE" : transducer.UnitType;
+						strTransducerUnitType = WireTypes.Analog == wire.Type ? "VOLTAGE" : transducer.UnitType;
 						if( strTransducerUnitType != strThresholdUnitType)
 						{
 							display( "*** ERROR *** Incompatible unit types",

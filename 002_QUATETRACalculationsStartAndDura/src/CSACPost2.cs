@@ -44,7 +44,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 			try
 			{
 				this.Name = "SACPost2";
-				this.Settings.Type = CalculationTypes.SSPP;
+				this.Settings.Type = CalculationTypes.Parameter;
 				this.Settings.Group = "Start And Duration";
 
 				this.Settings.EnableInjection = true;
@@ -67,9 +67,9 @@ namespace QUATETRA.Calculations.StartAndDuration
 			int iErrors = 0;
 			try
 			{
-				// A crankshaft object owns its own RAW and tqca signals; cylinders and coils
+				// An injector object owns its own RAW and tqca signals; cylinders and coils
 				// instead take them from the ignition coil.
-				if (TestObjectTypes.CrankShaft == testObj.Type)
+				if (TestObjectTypes.Injector == testObj.Type)
 				{
 					iErrors += this.AddDependency(testObj, "RAW", calcList, calculations, globalProperties, display, iIndentLevel);
 					iErrors += this.AddDependency(testObj, "tqca", calcList, calculations, globalProperties, display, iIndentLevel);
@@ -118,10 +118,10 @@ namespace QUATETRA.Calculations.StartAndDuration
 				string strUnitType;
 				CCalculationProperty property = null;
 
-				// The crankshaft branch reads the injection settings, which may be unipolar or
+				// The injector branch reads the injection settings, which may be unipolar or
 				// bipolar and may use percentage thresholds. The other branch reads ignition
 				// settings and is always unipolar and absolute.
-				if (TestObjectTypes.CrankShaft == testObj.Type)
+				if (TestObjectTypes.Injector == testObj.Type)
 				{
 					this.m_raw = base.Parents.Find("RAW", testObj);
 					if (null == this.m_raw)
@@ -174,9 +174,9 @@ namespace QUATETRA.Calculations.StartAndDuration
 							this.CancelProcessing(display, iIndentLevel + 1);
 							return iErrors;
 						}
-						// Voltage hardware wires are compared as "VOLTAGE" whatever unit type the
+						// Analog wires are compared as "VOLTAGE" whatever unit type the
 						// transducer reports.
-						strUnitType = WireTypes.VoltageHardware == wire.Type ? "VOLTAGE" : transducer.UnitType;
+						strUnitType = WireTypes.Analog == wire.Type ? "VOLTAGE" : transducer.UnitType;
 						if (strUnitType != strReferenceUnitType)
 						{
 							display.Invoke("*** ERROR *** Incompatible unit types", iIndentLevel + 1);

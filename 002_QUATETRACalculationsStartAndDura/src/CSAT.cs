@@ -41,7 +41,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 			try
 			{
 				this.Name = "SAT";
-				this.Settings.Type = CalculationTypes.SSPP;
+				this.Settings.Type = CalculationTypes.Parameter;
 				this.Settings.Group = "Start And Duration";
 
 				this.Settings.EnableExhaustManifold = true;

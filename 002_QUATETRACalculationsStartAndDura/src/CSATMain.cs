@@ -46,7 +46,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 			try
 			{
 				Name = "SATMain";
-				Settings.Type = CalculationTypes.GENERIC;
+				Settings.Type = CalculationTypes.Parameter;
 				Settings.Group = "Start And Duration";
 				Settings.EnableInjection = true;
 				Settings.EnableIgnition = true;
@@ -71,10 +71,10 @@ namespace QUATETRA.Calculations.StartAndDuration
 
 			try
 			{
-				// Any type other than INJECTOR is treated as a cylinder or an ignition coil. Any
+				// Any type other than Injector is treated as a cylinder or an ignition coil. Any
 				// other type would throw at the cast, and the exception handler reports it and
 				// cancels processing.
-				if (TestObjectTypes.INJECTOR == testObj.Type)
+				if (TestObjectTypes.Injector == testObj.Type)
 				{
 					iErrors += base.AddDependency(testObj, "RAW", calcList, calculations, globalProperties, display, iIndentLevel);
 					iErrors += base.AddDependency(testObj, "tqca", calcList, calculations, globalProperties, display, iIndentLevel);
@@ -84,7 +84,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 				{
 					CIgnitionCoil			coil			= null;
 
-					if (TestObjectTypes.CYLINDER == testObj.Type)
+					if (TestObjectTypes.Cylinder == testObj.Type)
 						coil = (CIgnitionCoil)((CCylinder)testObj).IgnitionCoil;
 					else coil = (CIgnitionCoil)testObj;
 
@@ -128,7 +128,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 				string				strUnits			= "";
 				CCalculationProperty	prop				= null;
 
-				if (TestObjectTypes.INJECTOR == testObj.Type)
+				if (TestObjectTypes.Injector == testObj.Type)
 				{
 					m_raw = Parents.Find("RAW", testObj);
 					if (null == m_raw)
@@ -169,7 +169,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 
 					// The comparison ignores case, so "percentage" and "PERCENTAGE" both select
 					// percentage mode.
-					m_bUsePercentage = (0 == string.Compare(strUnitType, ThresholdMethods.PERCENTAGE.ToString(), true));
+					m_bUsePercentage = (0 == string.Compare(strUnitType, ThresholdMethods.Percentage.ToString(), true));
 					// In absolute mode, the transducer's unit type must match the configured
 					// threshold unit type. If they differ, the thresholds would be converted with
 					// the wrong unit family.
@@ -192,9 +192,9 @@ namespace QUATETRA.Calculations.StartAndDuration
 							CancelProcessing(display, iIndentLevel + 1);
 							return iErrors;
 						}
-						// A digital wire is always treated as VOLTAGE, whatever its transducer
+						// An analog wire is always treated as VOLTAGE, whatever its transducer
 						// reports.
-						strUnits = (WireTypes.DIGITAL == wire.Type) ? "VOLTAGE" : trans.UnitType;
+						strUnits = (WireTypes.Analog == wire.Type) ? "VOLTAGE" : trans.UnitType;
 
 						// This comparison is case-sensitive, unlike the PERCENTAGE check above.
 						if (strUnits != strUnitType)
@@ -349,7 +349,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 				{
 					CIgnitionCoil		coil		= null;
 
-					if (TestObjectTypes.CYLINDER == testObj.Type)
+					if (TestObjectTypes.Cylinder == testObj.Type)
 						coil = (CIgnitionCoil)((CCylinder)testObj).IgnitionCoil;
 					else coil = (CIgnitionCoil)testObj;
 
@@ -543,7 +543,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 			{
 				iErrors += base.SetFile(out strFileName, file, display, iIndentLevel);
 
-				if (TestObjectTypes.CYLINDER == InputSignals[0].Type)
+				if (TestObjectTypes.Cylinder == InputSignals[0].Type)
 				{
 					CCylinder				cyl				= (CCylinder)InputSignals[0];
 					// A cylinder without a coil throws here. The exception is reported, but unlike

@@ -45,7 +45,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             try
             {
                 Name = "SATPilot1";
-                Settings.Type = CalculationTypes.Multiple;
+                Settings.Type = CalculationTypes.Parameter;
                 Settings.Group = "Start And Duration";
                 Settings.EnableInjection = true;
                 Settings.EnableIgnition = true;
@@ -69,10 +69,10 @@ namespace QUATETRA.Calculations.StartAndDuration
 
             try
             {
-                // Condition objects depend on their own RAW, tqca and trtime calculations. Any
+                // Injector objects depend on their own RAW, tqca and trtime calculations. Any
                 // other object is resolved to an ignition coil, and the dependencies are added
                 // against that coil.
-                if (testObj.Type == TestObjectTypes.Condition)
+                if (testObj.Type == TestObjectTypes.Injector)
                 {
                     iErrors += AddDependency(testObj, "RAW", calcList, calculations, globalProperties, display, iIndentLevel);
                     iErrors += AddDependency(testObj, "tqca", calcList, calculations, globalProperties, display, iIndentLevel);
@@ -82,7 +82,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                 {
                     CIgnitionCoil ignitionCoil;
 
-                    // Any non-cylinder, non-condition object is cast directly to CIgnitionCoil.
+                    // Any non-cylinder, non-injector object is cast directly to CIgnitionCoil.
                     // Another type would throw InvalidCastException, which the catch below reports
                     // as an error.
                     if (testObj.Type == TestObjectTypes.Cylinder)
@@ -131,10 +131,10 @@ namespace QUATETRA.Calculations.StartAndDuration
                 CCalculationProperty p = null;
 
 
-                // Condition objects read the injection settings keyed by the test object's own
+                // Injector objects read the injection settings keyed by the test object's own
                 // name. Cylinders and ignition coils read the ignition settings keyed by the
                 // coil's name.
-                if (testObj.Type == TestObjectTypes.Condition)
+                if (testObj.Type == TestObjectTypes.Injector)
                 {
                     // Get the dependencies
                     m_raw = Parents.Find("RAW", testObj);
@@ -177,7 +177,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                     // Percent is matched case-insensitively. When thresholds are percentages, the
                     // wire, transducer and unit-type checks and the unit conversion below are all
                     // skipped.
-                    m_bUsePercentage = string.Compare(strUnitType, ThresholdMethods.Percent.ToString(), true) == 0;
+                    m_bUsePercentage = string.Compare(strUnitType, ThresholdMethods.Percentage.ToString(), true) == 0;
 
                     if (!m_bUsePercentage)
                     {
@@ -203,7 +203,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                         // A voltage wire is compared as "VOLTAGE" whatever its transducer reports.
                         // Any other wire uses the transducer's unit type. The comparison is exact
                         // and case-sensitive, unlike the percent check above.
-                        strRetrievedUnitType = (WireTypes.Voltage == w.Type) ? "VOLTAGE" : tr.UnitType;
+                        strRetrievedUnitType = (WireTypes.Analog == w.Type) ? "VOLTAGE" : tr.UnitType;
                         if (strRetrievedUnitType != strUnitType)
                         {
                             display("*** ERROR *** Incompatible unit types", iIndentLevel + 1);

@@ -62,7 +62,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             try
             {
                 Name                        = "SATPilot2";
-                Settings.Type               = CalculationTypes.StartAndDuration;
+                Settings.Type               = CalculationTypes.Parameter;
                 Settings.Group              = "Start And Duration";
                 Settings.EnableInjection    = true;
                 Settings.EnableIgnition     = true;
@@ -237,7 +237,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                         // A voltage wire is expected to be measured in "VOLTAGE" whatever its
                         // transducer reports; any other wire takes the transducer's unit type. The
                         // comparison is case-sensitive, unlike the percentage test above.
-                        string strExpectedUnitType = (QUATETRA.Wiring.WireTypes.Voltage == wire.Type) ? "VOLTAGE" : transducer.UnitType;
+                        string strExpectedUnitType = (QUATETRA.Wiring.WireTypes.Analog == wire.Type) ? "VOLTAGE" : transducer.UnitType;
                         if (strExpectedUnitType != strThresholdUnitType)
                         {
                             display("*** ERROR *** Incompatible unit types", iIndentLevel + 1);

@@ -12,7 +12,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 {
     /// <summary>
     /// Per-cycle timed calculation giving the start of the first post event inside a configured
-    /// crank-angle window. A group object reads its own RAW, tqca and trtime results. A cylinder or
+    /// crank-angle window. An injector object reads its own RAW, tqca and trtime results. A cylinder or
     /// coil reads them from the ignition coil, so both injection and ignition are enabled.
     /// </summary>
     public class CSATPost1 : CCalculation
@@ -25,7 +25,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             try
             {
                 Name = "SATPost1";
-                Settings.Type = CalculationTypes.Timed;
+                Settings.Type = CalculationTypes.Parameter;
                 Settings.Group = "Start And Duration";
                 Settings.EnableInjection = true;
                 Settings.EnableIgnition = true;
@@ -50,8 +50,8 @@ namespace QUATETRA.Calculations.StartAndDuration
 
             try
             {
-                // A group registers its own RAW, tqca and trtime results as parents.
-                if (testObj.Type == TestObjectTypes.Group)
+                // An injector registers its own RAW, tqca and trtime results as parents.
+                if (testObj.Type == TestObjectTypes.Injector)
                 {
                     bad += AddDependency(testObj, "RAW", calcList, calculations, globalProperties, display, iIndentLevel);
                     bad += AddDependency(testObj, "tqca", calcList, calculations, globalProperties, display, iIndentLevel);
@@ -110,7 +110,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                 string strThresholdUnitTypeCalc;
                 string strWireUnitType;
 				
-	            if (testObj.Type == TestObjectTypes.Group)
+	            if (testObj.Type == TestObjectTypes.Injector)
 	            {
 	                m_raw = Parents.Find("RAW", testObj);
 	                if (m_raw == null)
@@ -153,7 +153,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 				
 	                // Any threshold unit type other than Percent, ignoring case, means absolute
 	                // thresholds in the wire's units.
-	                m_bUsePercentage = string.Compare(strThresholdUnitTypeCalc, ThresholdMethods.Percent.ToString(), true) == 0;
+	                m_bUsePercentage = string.Compare(strThresholdUnitTypeCalc, ThresholdMethods.Percentage.ToString(), true) == 0;
 				
 	                // The wire and transducer only matter for absolute thresholds. In percentage
 	                // mode they are not looked up, so a missing wire is not an error there.
@@ -179,7 +179,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 					
 	                    // Voltage wires are always compared as "VOLTAGE", whatever the transducer
 	                    // reports. Other wires use the transducer's unit type.
-	                    strWireUnitType = wire.Type == WireTypes.Voltage ? "VOLTAGE" : t.UnitType;
+	                    strWireUnitType = wire.Type == WireTypes.Analog ? "VOLTAGE" : t.UnitType;
 		
 	                    // This is an exact, case-sensitive match. The Percent test above ignores
 	                    // case.
@@ -219,7 +219,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 	                }
 	                m_fEnd = float.Parse(property.Calculate());
 				
-	                // Group-level per-signal properties are named "<object name> Active Level",
+	                // Injector per-signal properties are named "<object name> Active Level",
 	                // "<object name> Polarity" and so on. The coil path builds its names from the
 	                // property classes instead.
 	                property = GlobalProperties.Find(string.Format("{0} Active Level", testObj.Name));
@@ -341,7 +341,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 	            }
 	            else
 	            {
-	                // Any object that is neither a group nor a cylinder is cast to a coil. Any
+	                // Any object that is neither an injector nor a cylinder is cast to a coil. Any
 	                // other type throws InvalidCastException, which the catch reports.
 	                CIgnitionCoil coil = null;
 	                if (testObj.Type == TestObjectTypes.Cylinder)

@@ -29,7 +29,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             try
             {
                 Name = "SATPost2";
-                Settings.Type = CalculationTypes.GenericCylinderInput;
+                Settings.Type = CalculationTypes.Parameter;
                 Settings.Group = "Start And Duration";
                 Settings.EnableInjection = true;
                 Settings.EnableIgnition = true;
@@ -53,7 +53,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 
             try
             {
-                if (testObj.Type == TestObjectTypes.IgnitionSplit)
+                if (testObj.Type == TestObjectTypes.Injector)
                 {
                     iErrors += AddDependency(testObj, "RAW", calcList, calculations, globalProperties, display, iIndentLevel);
                     iErrors += AddDependency(testObj, "tqca", calcList, calculations, globalProperties, display, iIndentLevel);
@@ -100,7 +100,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                 string strInputUnitType = "";
                 CCalculationProperty property = null;
 
-                if (testObj.Type == TestObjectTypes.IgnitionSplit)
+                if (testObj.Type == TestObjectTypes.Injector)
                 {
                     m_raw = Parents.Find("RAW", testObj);
                     if (m_raw == null)
@@ -171,7 +171,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                         // A voltage wire is always treated as "VOLTAGE" whatever its transducer
                         // reports, so a voltage wire only passes when the threshold unit type is
                         // "VOLTAGE".
-                        strInputUnitType = (wire.Type == WireTypes.Voltage) ? "VOLTAGE" : trans.UnitType;
+                        strInputUnitType = (wire.Type == WireTypes.Analog) ? "VOLTAGE" : trans.UnitType;
 
                         // This is an exact, case-sensitive comparison, unlike the percentage test
                         // above, so "Voltage" and "VOLTAGE" do not match here.
@@ -328,7 +328,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                 else
                 {
                     // A cylinder is mapped to its coil, and every other object that is not an
-                    // ignition split is cast straight to an ignition coil, so any other type
+                    // injector is cast straight to an ignition coil, so any other type
                     // throws here and the catch reports it.
                     CIgnitionCoil coil = null;
                     if (testObj.Type == TestObjectTypes.Cylinder)

@@ -18,7 +18,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             try
             {
                 Name = "SDC";
-                Settings.Type = CalculationTypes.GenericCylinderInput;
+                Settings.Type = CalculationTypes.Parameter;
                 Settings.Group = "Start And Duration";
                 Settings.EnableExhaustManifold = true;
                 Settings.EnableIntakeManifold = true;

@@ -50,7 +50,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 				//			piece of data every time it is calculated. This will
 				//			usually be some sort of global calculation of a 
 				//			complete test data file.
-				Settings.Type = CalculationTypes.Cycle;
+				Settings.Type = CalculationTypes.Parameter;
 
 				// Fill in the CCalculation.Settings.Group data member. Products
 				// are free to create their own group names, but care should be

@@ -18,7 +18,7 @@ namespace QUATETRA.Calculations.StartAndDuration
         /// </summary>
         private CCalculation m_raw;
         /// <summary>
-        /// Remains null in the bipolar generic branch of PreCalculate, and is then passed to
+        /// Remains null in the bipolar injector branch of PreCalculate, and is then passed to
         /// CalculateSEC as null.
         /// </summary>
         private CCalculation m_tqca;
@@ -30,7 +30,7 @@ namespace QUATETRA.Calculations.StartAndDuration
         private bool m_bUnipolar;
         private bool m_bActiveHigh;
         /// <summary>
-        /// Only the generic branch can set this to true; the ignition branch always sets it to
+        /// Only the injector branch can set this to true; the ignition branch always sets it to
         /// false.
         /// </summary>
         private bool m_bUsePercentage;
@@ -61,7 +61,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                 //			piece of data every time it is calculated. This will
                 //			usually be some sort of global calculation of a 
                 //			complete test data file.
-                Settings.Type = CalculationTypes.Cycle;
+                Settings.Type = CalculationTypes.Parameter;
 
                 // Fill in the CCalculation.Settings.Group data member. Products
                 // are free to create their own group names, but care should be
@@ -89,7 +89,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 
 
         /// <summary>
-        /// Generic objects depend on their own RAW and tqca. Cylinders and coils depend on the
+        /// Injector objects depend on their own RAW and tqca. Cylinders and coils depend on the
         /// coil's, so coil data has to be produced first.
         /// </summary>
         public override int AddDependencies(CTestObject testObj, CCalculationCollection calcList, CCalculations calculations, CCalculationPropertyCollection globalProperties, MessageDisplayer2 display, int iIndentLevel)
@@ -98,7 +98,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 
             try
             {
-				if(testObj.Type == TestObjectTypes.GenericTestObject)
+				if(testObj.Type == TestObjectTypes.Injector)
 				{
 					errorCount += AddDependency(testObj, "RAW", calcList, calculations, globalProperties, display, iIndentLevel);
 					errorCount += AddDependency(testObj, "tqca", calcList, calculations, globalProperties, display, iIndentLevel);
@@ -106,7 +106,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 				else
 				{
 					CIgnitionCoil coil;
-					// A cylinder resolves to its coil; any other non-generic object is cast
+					// A cylinder resolves to its coil; any other non-injector object is cast
 					// directly, and that cast throws if the object is not a coil.
 					if (testObj.Type == TestObjectTypes.Cylinder)
 						coil = (testObj as CCylinder).IgnitionCoil;
@@ -153,7 +153,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 
                 // if we inherit from another calculation, that 
                 // calculation needs to be executed as well as this one.
-				if(testObj.Type == TestObjectTypes.GenericTestObject)
+				if(testObj.Type == TestObjectTypes.Injector)
 				{
 					m_raw = Parents.Find("RAW", testObj);
 
@@ -213,7 +213,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 							CancelProcessing(display, iIndentLevel + 1);
 							return errorCount;
 						}
-						if (WireTypes.Voltage == wire.Type)
+						if (WireTypes.Analog == wire.Type)
 							sThresholdUnitType = "VOLTAGE";
 						else
 							sThresholdUnitType = transducer.UnitType;

@@ -58,7 +58,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                 Name                    = "SECPilot1" ;
                 // CT_INDIVIDUAL together with both enable flags lets this one class serve
                 // injectors and ignition coils.
-                Settings.Type           = CalculationTypes.CT_INDIVIDUAL ;
+                Settings.Type           = CalculationTypes.Parameter ;
                 Settings.Group          = "Start And Duration" ;
                 Settings.EnableInjection= true ;
                 Settings.EnableIgnition = true ;
@@ -85,7 +85,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             {
                 //
                 // add RAW dependency
-                if ( testObj.Type == TestObjectTypes.TOT_INJECTOR ) 
+                if ( testObj.Type == TestObjectTypes.Injector ) 
                 {
                     // For an injector, both dependencies are registered on the injector itself.
                     // PreCalculate must look them up on the same object.
@@ -115,7 +115,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                     // Any test object that is neither an injector nor a cylinder is cast to
                     // CIgnitionCoil. Any other type throws InvalidCastException, which is caught
                     // below and counted as one error.
-                    if (testObj.Type == TestObjectTypes.TOT_CYLINDER)
+                    if (testObj.Type == TestObjectTypes.Cylinder)
                     {
                         coil = ((CCylinder) testObj).IgnitionCoil ;
                     }
@@ -178,7 +178,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             {
                 //
                 // Get cached calculations
-                if ( testObj.Type == TestObjectTypes.TOT_INJECTOR ) 
+                if ( testObj.Type == TestObjectTypes.Injector ) 
                 {
                     // get raw
                     //
@@ -219,7 +219,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                     string strUnitType = unitTypeProperty.Calculate() ;
 
                     // Do we exepect a percent or data units
-                    m_bUsePercentage = string.Compare ( strUnitType, ThresholdMethods.TM_PERCENTAGE.ToString(), true ) == 0 ? true : false ;
+                    m_bUsePercentage = string.Compare ( strUnitType, ThresholdMethods.Percentage.ToString(), true ) == 0 ? true : false ;
 
                     string strDataUnits ;
 
@@ -244,8 +244,8 @@ namespace QUATETRA.Calculations.StartAndDuration
                             CancelProcessing ( display, iIndentLevel + 1 ) ;
                             return iErrorCount ;
                         }
-						// get its unit type, unless it's a simulated wire, assume voltage for for a simulated wire
-                        strDataUnits = ( WireTypes.WT_SIMULATED == wire.Type ? "VOLTAGE" : transducer.UnitType ) ;
+						// get its unit type, unless it's an analog wire, assume voltage for for an analog wire
+                        strDataUnits = ( WireTypes.Analog == wire.Type ? "VOLTAGE" : transducer.UnitType ) ;
 
                         // Check for a unit type match
                         if ( strDataUnits != strUnitType )
@@ -418,7 +418,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                 {
                     // Do we have a 'CIgnitionCoil'?
                     CIgnitionCoil coil ;
-                    if (testObj.Type == TestObjectTypes.TOT_CYLINDER)
+                    if (testObj.Type == TestObjectTypes.Cylinder)
                     {
                         coil = ((CCylinder)testObj).IgnitionCoil ;
                     }
@@ -619,7 +619,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                 iErrorCount += base.SetFile(out strFileName, file, display, iIndentLevel);
 
                 // for a cylinder include the cylinder and coil aliases
-                if ( TestObjectTypes.TOT_CYLINDER == InputSignals[0].Type )
+                if ( TestObjectTypes.Cylinder == InputSignals[0].Type )
                 {
                     // Get the owning cylinder & coil
                     CCylinder cylinder = (CCylinder) InputSignals[0] ;

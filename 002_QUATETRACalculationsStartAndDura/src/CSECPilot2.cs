@@ -13,7 +13,7 @@ using QUATETRA.FileIO;
 namespace QUATETRA.Calculations.StartAndDuration
 {
     /// <summary>
-    /// Start angle of the second pilot event for each cycle. It takes the injection path for AP
+    /// Start angle of the second pilot event for each cycle. It takes the injection path for injector
     /// objects and the ignition path for cylinders and ignition coils, and the window angles and
     /// thresholds it uses are set in PreCalculate.
     /// </summary>
@@ -50,7 +50,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             try
             {
                 Name = "SECPilot2";
-                Settings.Type = CalculationTypes.SinglePointLookup;
+                Settings.Type = CalculationTypes.Parameter;
                 Settings.Group = "Start And Duration";
                 Settings.EnableInjection = true;
                 Settings.EnableIgnition = true;
@@ -75,9 +75,9 @@ namespace QUATETRA.Calculations.StartAndDuration
 
             try
             {
-                // AP objects own their RAW and tqca signals directly. Every other type resolves to
+                // Injector objects own their RAW and tqca signals directly. Every other type resolves to
                 // an ignition coil, whose signals are registered as the dependencies.
-                if (TestObjectTypes.AP == testObj.Type)
+                if (TestObjectTypes.Injector == testObj.Type)
                 {
                     iErrors += base.AddDependency(testObj, "RAW", calcList, calculations, globalProperties, display, iIndentLevel);
 
@@ -85,7 +85,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                 }
                 else
                 {
-                    // A cylinder is redirected to its ignition coil. Any other non-AP object is
+                    // A cylinder is redirected to its ignition coil. Any other non-injector object is
                     // cast directly, so a type that is not a CIgnitionCoil throws and is reported
                     // by the catch below.
                     CIgnitionCoil icc = testObj.Type == TestObjectTypes.Cylinder ? ((CCylinder)testObj).IgnitionCoil : (CIgnitionCoil)testObj;
@@ -135,7 +135,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 
                 string strExpectedUnitType = null;
 
-                if (TestObjectTypes.AP == testObj.Type)
+                if (TestObjectTypes.Injector == testObj.Type)
                 {
                     m_raw = Parents.Find("RAW", testObj);
 
@@ -218,7 +218,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                         // A voltage wire is always checked as "VOLTAGE", whatever unit type its
                         // transducer reports. The check is an exact, case-sensitive string match
                         // against the configured threshold unit type.
-                        strUnitType = (WireTypes.Voltage == wire.Type) ? "VOLTAGE" : transducer.UnitType;
+                        strUnitType = (WireTypes.Analog == wire.Type) ? "VOLTAGE" : transducer.UnitType;
 
                         // A mismatch stops processing here, so thresholds are never converted with
                         // units that differ from the measured signal.
@@ -487,7 +487,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                     }
 
                     // Ignition thresholds are used exactly as configured: percentage mode is off
-                    // and no user-to-system unit conversion is applied, unlike the AP branch.
+                    // and no user-to-system unit conversion is applied, unlike the injector branch.
                     m_bUsePercentage = false;
 
                     m_bUnipolar = true;
@@ -522,7 +522,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 
                     m_fEnd = float.Parse(property.Calculate());
 
-                    // Coil property names are built as "<coil name> <property name>", while AP
+                    // Coil property names are built as "<coil name> <property name>", while injector
                     // property names use testObj.Name with literal suffixes.
                     property = GlobalProperties.Find(string.Format("{0} {1}", icc.Name, (new CActiveLevelProperty()).Name));
 

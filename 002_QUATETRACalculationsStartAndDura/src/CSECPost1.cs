@@ -1,4 +1,4 @@
-using QUATETRA.Calculations.Standard;
+using QUATETRA.Units;
 using QUATETRA.Common;
 using QUATETRA.Configuration;
 using QUATETRA.Engine;
@@ -43,7 +43,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             try
             {
                 Name = "SECPost1";
-                Settings.Type = CalculationTypes.Normal;
+                Settings.Type = CalculationTypes.Parameter;
                 Settings.Group = "Start And Duration";
                 Settings.EnableInjection = true;
                 Settings.EnableIgnition = true;
@@ -90,10 +90,10 @@ namespace QUATETRA.Calculations.StartAndDuration
 
             try
             {
-                // Exciters depend on their own RAW and tqca calculations. Any other object is
+                // Injectors depend on their own RAW and tqca calculations. Any other object is
                 // resolved to an ignition coil, and that coil's calculations are the dependencies,
                 // so a cylinder shares its coil's data.
-                if(TestObjectTypes.Exciter == testObj.Type)
+                if(TestObjectTypes.Injector == testObj.Type)
                 {
                     iErrors += AddDependency(testObj, "RAW", calcList, calculations, globalProperties, display, iIndentLevel);
                     iErrors += AddDependency(testObj, "tqca", calcList, calculations, globalProperties, display, iIndentLevel);
@@ -150,7 +150,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             {
                 #region Inputs
 
-                if(TestObjectTypes.Exciter == testObj.Type)
+                if(TestObjectTypes.Injector == testObj.Type)
                 {
                     // The parent calculations must be found here under the same names and object
                     // that AddDependencies registered. Otherwise the lookups fail even though the

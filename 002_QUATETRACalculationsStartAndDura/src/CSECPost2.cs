@@ -55,7 +55,7 @@ namespace QUATETRA.Calculations.StartAndDuration {
 				base.Name = "SECPost2";
 
 				// Instance settings
-				base.Settings.Type = CalculationTypes.Calculation;
+				base.Settings.Type = CalculationTypes.Parameter;
 
 				// Calculation Settings:
 				// Indicates which group this calculation is a member of.
@@ -90,9 +90,9 @@ namespace QUATETRA.Calculations.StartAndDuration {
 			int iReturnCode = 0;
 
 			try {
-				// Signal objects take the injector path. Any other type is treated as a cylinder
+				// Injector objects take the injector path. Any other type is treated as a cylinder
 				// or an ignition coil.
-				if (testObj.Type == TestObjectTypes.Signal) {
+				if (testObj.Type == TestObjectTypes.Injector) {
 					// only injector signals are possible for now... might be able to reference an ignition RAW signal if need be
 					iReturnCode += this.AddDependency(testObj, "RAW", calcList, calculations, globalProperties, display, iIndentLevel);
 					iReturnCode += this.AddDependency(testObj, "tqca", calcList, calculations, globalProperties, display, iIndentLevel);
@@ -145,7 +145,7 @@ namespace QUATETRA.Calculations.StartAndDuration {
 			string strUnitDefinedByUser;
 
 			try {
-				if (testObj.Type == TestObjectTypes.Signal) {
+				if (testObj.Type == TestObjectTypes.Injector) {
 					// only injector signals are possible for now... might be able to reference an ignition RAW signal if need be
 
 					// Get the RAW calculation for the virtual object.
@@ -205,7 +205,7 @@ namespace QUATETRA.Calculations.StartAndDuration {
 
 						// A voltage wire always reports "VOLTAGE" whatever the transducer says.
 						// The transducer must still exist, because the check above runs first.
-						string strDataUnits = wire.Type == WireTypes.Voltage ? "VOLTAGE" : transducer.UnitType;
+						string strDataUnits = wire.Type == WireTypes.Analog ? "VOLTAGE" : transducer.UnitType;
 
 						// This is an exact, case-sensitive match, unlike the percentage check
 						// above. For example, "voltage" against "VOLTAGE" fails here.

@@ -34,7 +34,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 			{
 				// Object Members:
 				Name					= "SSC";
-				Settings.Type			= CalculationTypes.Test;
+				Settings.Type			= CalculationTypes.Parameter;
 				Settings.Group			= "Start And Duration";
 				Settings.EnableExhaustManifold	= true;
 				Settings.EnableIntakeManifold	= true;

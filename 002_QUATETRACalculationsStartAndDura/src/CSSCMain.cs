@@ -15,7 +15,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 	/// <summary>
 	/// A primary calculation that gives, for each cycle, the crank angle at which an injection or
 	/// ignition signal starts within [m_fStart, m_fEnd]. It reads the RAW signal and tqca of the
-	/// engine or the ignition coil.
+	/// injector or the ignition coil.
 	/// </summary>
 	public class CSSCMain : CCalculation
 	{
@@ -24,7 +24,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             try
             {  // Basic properties
                 Name = "SSCMain";
-                Settings.Type = CalculationTypes.Primary;
+                Settings.Type = CalculationTypes.Parameter;
                 Settings.Group = "Start And Duration";
                 Settings.EnableInjection = true;
                 Settings.EnableIgnition = true;
@@ -46,9 +46,9 @@ namespace QUATETRA.Calculations.StartAndDuration
 			int iNumErrors = 0;
             try
             {
-                // Dependencies must mirror the objects PreCalculate searches: the engine itself,
+                // Dependencies must mirror the objects PreCalculate searches: the injector itself,
                 // or else the coil.
-                if(testObj.Type == TestObjectTypes.Engine)
+                if(testObj.Type == TestObjectTypes.Injector)
                 {
                     iNumErrors += AddDependency(testObj, "RAW", calcList, calculations, globalProperties, display, iIndentLevel);
                     iNumErrors += AddDependency(testObj, "tqca", calcList, calculations, globalProperties, display, iIndentLevel);
@@ -57,7 +57,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                 {
                     // Get the ignition coil from the cylinder object, or use the test object itself otherwise
                     CIgnitionCoil coil;
-                    // Any type other than Engine or Cylinder is cast straight to CIgnitionCoil,
+                    // Any type other than Injector or Cylinder is cast straight to CIgnitionCoil,
                     // which throws if the object is not a coil. The catch below reports that as an
                     // error.
                     if (testObj.Type == TestObjectTypes.Cylinder)
@@ -98,9 +98,9 @@ namespace QUATETRA.Calculations.StartAndDuration
                 string strUnitType;
                 string strUnitTypeTest; // We use this to test actual unit types based on wire used (if percentage is not used)
                 CCalculationProperty prop = null;
-                // Engine objects read injection settings and their own RAW and tqca. Every other
+                // Injector objects read injection settings and their own RAW and tqca. Every other
                 // type is treated as a cylinder or an ignition coil and reads ignition settings.
-                if (testObj.Type == TestObjectTypes.Engine)      // testing engine only
+                if (testObj.Type == TestObjectTypes.Injector)      // testing injector only
                 {
                     m_raw = Parents.Find("RAW", testObj);
                     if (m_raw == null)
@@ -155,7 +155,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                         // A voltage wire always reports "VOLTAGE", whatever its transducer says.
                         // The != check below is ordinal and case-sensitive, so the configured unit
                         // type must match this text exactly.
-                        strUnitTypeTest = (WireTypes.Voltage == wire.Type) ? "VOLTAGE" : trans.UnitType;
+                        strUnitTypeTest = (WireTypes.Analog == wire.Type) ? "VOLTAGE" : trans.UnitType;
                         if (strUnitTypeTest != strUnitType)
                         {
                             display("*** ERROR *** Incompatible unit types", iIndentLevel+1);

@@ -11,7 +11,7 @@ using QUATETRA.Common;
 namespace QUATETRA.Calculations.StartAndDuration
 {
     /// <summary>
-    /// Per-cycle start angle of the first pilot event, for either injection (Measurement objects)
+    /// Per-cycle start angle of the first pilot event, for either injection (Injector objects)
     /// or ignition (Cylinder or ignition coil objects), computed from the RAW signal and the tqca
     /// calculation.
     /// </summary>
@@ -37,7 +37,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             {
 
                 Name = "SSCPilot1";
-                Settings.Type = CalculationTypes.OTD;
+                Settings.Type = CalculationTypes.Parameter;
                 Settings.Group = "Start And Duration";
                 Settings.EnableInjection = true;
                 Settings.EnableIgnition = true;
@@ -67,8 +67,8 @@ namespace QUATETRA.Calculations.StartAndDuration
 
             try
             {
-                // If the current test object is a Measurement only calculation
-                if (testObj.Type == TestObjectTypes.Measurement)
+                // If the current test object is an Injector only calculation
+                if (testObj.Type == TestObjectTypes.Injector)
                 {
 
                     iErrorCount += AddDependency(testObj, "RAW", calcList, calculations, globalProperties, display, iIndentLevel);
@@ -79,7 +79,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 
                     CIgnitionCoil ignitionCoil;
 
-                    // A Cylinder supplies its coil; any other non-Measurement object is cast
+                    // A Cylinder supplies its coil; any other non-Injector object is cast
                     // directly and throws if it is not an ignition coil, which the catch below
                     // counts as an error.
                     if (testObj.Type == TestObjectTypes.Cylinder)
@@ -129,12 +129,12 @@ namespace QUATETRA.Calculations.StartAndDuration
                 CCalculationProperty globalProperty = null;
 
 
-                // If the current test object is a Measurement only calculation
+                // If the current test object is an Injector only calculation
                 // reference Calculation objects instead of Signal objects
-                if (testObj.Type == TestObjectTypes.Measurement)
+                if (testObj.Type == TestObjectTypes.Injector)
                 {
 
-                    // Measurement objects reference their inputs directly rather than through an
+                    // Injector objects reference their inputs directly rather than through an
                     // ignition coil.
                     m_raw = Parents.Find("RAW", testObj);
 
@@ -174,7 +174,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                     // Comparison ignores case; any value other than the percentage method name
                     // selects absolute thresholds, which requires the wire and transducer checks
                     // below.
-                    m_bUsePercentage = string.Compare(strSettingUnitType, ThresholdMethods.PERCENTAGE.ToString(), true) == 0;
+                    m_bUsePercentage = string.Compare(strSettingUnitType, ThresholdMethods.Percentage.ToString(), true) == 0;
 
                     if (!m_bUsePercentage)
                     {
@@ -201,7 +201,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                         // A voltmeter wire is always treated as "VOLTAGE" regardless of its
                         // transducer, yet the transducer must still be present to get past the
                         // check above.
-                        strWireUnitType = wire.Type == WireTypes.VoltmeterType ? "VOLTAGE" : transducer.UnitType;
+                        strWireUnitType = wire.Type == WireTypes.Analog ? "VOLTAGE" : transducer.UnitType;
 
                         // This is an exact, case-sensitive match, unlike the percentage test
                         // above, so a setting spelled with different case is reported as

@@ -57,7 +57,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                 this.Name = "SSCPilot2";
 
                 // Set its properties
-                this.Settings.Type = CalculationTypes.Single;
+                this.Settings.Type = CalculationTypes.Parameter;
                 this.Settings.Group = "Start And Duration";
                 this.Settings.EnableInjection = true;
                 this.Settings.EnableIgnition = true;
@@ -96,9 +96,9 @@ namespace QUATETRA.Calculations.StartAndDuration
             int iErrorCount = 0;
             try
             {
-                // A wire depends on its own RAW and tqca. Any other object is resolved to an
+                // An injector depends on its own RAW and tqca. Any other object is resolved to an
                 // ignition coil, and the dependencies are registered on that coil instead.
-                if (QUATETRA.Engine.TestObjectTypes.Wire == testObj.Type)
+                if (QUATETRA.Engine.TestObjectTypes.Injector == testObj.Type)
                 {
                     iErrorCount += AddDependency(testObj, "RAW", calcList, calculations, globalProperties, display, iIndentLevel);
                     iErrorCount += AddDependency(testObj, "tqca", calcList, calculations, globalProperties, display, iIndentLevel);
@@ -112,7 +112,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                     }
                     else
                     {
-                        // Any object that is neither a wire nor a cylinder is cast directly to a
+                        // Any object that is neither an injector nor a cylinder is cast directly to a
                         // coil. An object of another type makes the cast throw, and the catch
                         // below reports it.
                         coil = (CIgnitionCoil)testObj;
@@ -166,7 +166,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                 string strUnitType;
                 string strWireUnitType;
                 CCalculationProperty property = null;
-                if (QUATETRA.Engine.TestObjectTypes.Wire == testObj.Type)
+                if (QUATETRA.Engine.TestObjectTypes.Injector == testObj.Type)
                 {
                     // The parents are found by the names registered in AddDependencies. The two
                     // name strings must stay the same in both places.
@@ -236,7 +236,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                         // A voltage wire is always checked as "VOLTAGE", whatever unit type its
                         // transducer has. Other wire types take the transducer's unit type. This
                         // comparison is case-sensitive, unlike the percentage check above.
-                        strWireUnitType = (wire.Type == QUATETRA.Wiring.WireTypes.Voltage) ? "VOLTAGE" : transducer.UnitType;
+                        strWireUnitType = (wire.Type == QUATETRA.Wiring.WireTypes.Analog) ? "VOLTAGE" : transducer.UnitType;
                         // Unit-type thresholds are only meaningful when they share the wire
                         // signal's unit type. A mismatch stops processing here rather than
                         // producing angles from thresholds in the wrong units.
@@ -446,7 +446,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 
                     // Ignition always reads its thresholds as plain values in unipolar form. The
                     // injection threshold-type and polarity settings are not consulted here, so
-                    // earlier values of these fields from a wire run are overwritten.
+                    // earlier values of these fields from an injector run are overwritten.
                     m_bUsePercentage = false;
                     m_bUnipolar = true;
 
@@ -492,7 +492,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                         CancelProcessing(display, iIndentLevel + 1);
                         return iErrorCount;
                     }
-                    // Unlike the wire branch, the ignition thresholds are not passed through
+                    // Unlike the injector branch, the ignition thresholds are not passed through
                     // Units.ConvertUserToSystem and are used as parsed.
                     m_fLowToHighThreshold = float.Parse(property.Calculate());
 
@@ -546,7 +546,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                 }
                 else
                 {
-                    // Bipolar path, only reachable for wires: it uses the four active/inactive
+                    // Bipolar path, only reachable for injectors: it uses the four active/inactive
                     // thresholds, and m_bUsePercentage tells the helper whether they are
                     // percentages or system-unit values.
                     value = CStartAndDuration.CalculateSSC(iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bUsePercentage, 

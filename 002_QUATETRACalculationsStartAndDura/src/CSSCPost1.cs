@@ -5,7 +5,7 @@ using QUATETRA.Engine;
 using QUATETRA.Configuration;
 using QUATETRA.Wiring;
 using QUATETRA.Instruments;
-using QUATETRA.Units.Converter;
+using QUATETRA.Units;
 using System.Windows.Forms;
 using QUATETRA.FileIO;
 
@@ -40,7 +40,7 @@ namespace QUATETRA.Calculations.StartAndDuration {
         public CSSCPost1() {
             try {
                 this.Name = "SSCPost1";
-                this.Settings.Type = CalculationTypes.Cyclical;
+                this.Settings.Type = CalculationTypes.Parameter;
                 this.Settings.Group = "Start And Duration";
                 this.Settings.EnableInjection = true;
                 this.Settings.EnableIgnition = true;
@@ -191,7 +191,7 @@ namespace QUATETRA.Calculations.StartAndDuration {
                         // A voltage wire always counts as "VOLTAGE" regardless of its transducer,
                         // yet the transducer must still exist to pass the null check above. This
                         // comparison is case-sensitive, unlike the percentage check.
-                        strInputUnitType = wire.Type == WireTypes.Voltage ? "VOLTAGE" : transducer.UnitType;
+                        strInputUnitType = wire.Type == WireTypes.Analog ? "VOLTAGE" : transducer.UnitType;
                         if (strInputUnitType != strGlobalUnitType) {
                             display.Invoke("*** ERROR *** Incompatible unit types", iIndentLevel + 1);
                             display.Invoke("Expected: " + strGlobalUnitType, iIndentLevel + 2);

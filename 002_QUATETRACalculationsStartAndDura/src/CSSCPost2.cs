@@ -29,7 +29,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             try
             {
                 this.Name = "SSCPost2";
-                this.Settings.Type = CalculationTypes.Cylinder;
+                this.Settings.Type = CalculationTypes.Parameter;
                 this.Settings.Group = "Start And Duration";
                 this.Settings.EnableInjection = true;
                 this.Settings.EnableIgnition = true;
@@ -55,10 +55,10 @@ namespace QUATETRA.Calculations.StartAndDuration
 
             try
             {
-                // An input signal depends on its own RAW and tqca. A cylinder or ignition coil
+                // An injector depends on its own RAW and tqca. A cylinder or ignition coil
                 // depends on the RAW and tqca of its ignition coil. PreCalculate must look the
                 // parents up on the same object, or the Find calls there return null.
-                if (testObj.Type == TestObjectTypes.InputSignal)
+                if (testObj.Type == TestObjectTypes.Injector)
                 {
                     iErrorNum += this.AddDependency(testObj, "RAW", calcList, calculations, globalProperties, display, iIndentLevel);
                     iErrorNum += this.AddDependency(testObj, "tqca", calcList, calculations, globalProperties, display, iIndentLevel);
@@ -75,7 +75,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                     }
                     else
                     {
-                        // Any test object that is neither an input signal nor a cylinder is
+                        // Any test object that is neither an injector nor a cylinder is
                         // assumed to be an ignition coil. A different type makes this cast throw,
                         // which the catch below reports as one error.
                         ignition = (CIgnitionCoil)testObj;
@@ -130,7 +130,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                 string strThresholdUnits;
                 CCalculationProperty globalProperty = null;
 
-                if (testObj.Type == TestObjectTypes.InputSignal)
+                if (testObj.Type == TestObjectTypes.Injector)
                 {
                     m_raw = this.Parents.Find("RAW", testObj);
 
@@ -202,7 +202,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                         // A voltage wire is always checked as "VOLTAGE", whatever its transducer
                         // reports. The transducer must still exist, because the null check above
                         // runs before this.
-                        string strInputUnitType = (wire.Type == WireTypes.Voltage) ? "VOLTAGE" : transducer.UnitType;
+                        string strInputUnitType = (wire.Type == WireTypes.Analog) ? "VOLTAGE" : transducer.UnitType;
 
                         // This is an ordinal, case-sensitive comparison, unlike the percentage
                         // check above. "Voltage" therefore does not match "VOLTAGE", and

@@ -11,7 +11,7 @@ namespace QUATETRA.Calculations.StartAndDuration {
 		public CSignalActiveLevelProperty() {
 			try {
 				base.Name = "Signal Active Level";
-				base.Type = CalculationPropertyTypes.List;
+				base.Type = CalculationPropertyTypes.Choice;
 				// CSECPost2 compares the lowercased value with "high", so only these two entries
 				// give a defined result.
 				base.Value = "High";
@@ -19,7 +19,7 @@ namespace QUATETRA.Calculations.StartAndDuration {
 				base.ValueList.Add("Low");
 				base.DisplayColor = Color.CornflowerBlue;
 				base.Display = false;
-				base.Scope = CalculationPropertyScopes.Analysis;
+				base.Scope = CalculationPropertyScopes.Global;
 			} catch (Exception Ex) {
 				// Alert anyone who may be watching...
 				System.Windows.Forms.MessageBox.Show("Please copy this information and report this incident to Northwind Test Systems.\n\n" + Ex.ToString(), "Exception Caught!", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);

@@ -24,7 +24,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 				this.Value = "Edit...";
 				base.DisplayColor = System.Drawing.Color.CornflowerBlue;
 				this.Scope = CalculationPropertyScopes.Local;
-				this.Type = CalculationPropertyTypes.List;
+				this.Type = CalculationPropertyTypes.Form;
 			}
 			catch (Exception ex)
 			{

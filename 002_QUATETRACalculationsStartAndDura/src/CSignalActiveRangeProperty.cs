@@ -26,7 +26,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 			{
 				// Object members:
 				Name  = "Signal Active Range";
-				Type  = CalculationPropertyTypes.Options;
+				Type  = CalculationPropertyTypes.Choice;
 
 				// The first entry added becomes the default Value set below, so list order decides
 				// the default.
@@ -39,7 +39,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 				DisplayColor = Color.CornflowerBlue;
 				// Hidden from display while still taking part as a user-scoped option.
 				Display      = false;
-				Scope        = CalculationPropertyScopes.User;
+				Scope        = CalculationPropertyScopes.Local;
 			}
 			catch (Exception e)
 			{

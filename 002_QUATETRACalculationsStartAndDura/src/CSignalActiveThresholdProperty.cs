@@ -27,14 +27,14 @@ namespace QUATETRA.Calculations.StartAndDuration
 				// Object members:
 				Name     = "Signal Active Threshold";
 				// Typed as a threshold, so ValidateValue below is applied to entered values.
-				Type     = CalculationPropertyTypes.Threshold;
+				Type     = CalculationPropertyTypes.Float;
 				// Default is 50 percent, the midpoint between a cycle's minimum and maximum.
 				Value    = "50";
-				UnitType = ThresholdMethods.ATDC.ToString();
+				UnitType = ThresholdMethods.Percentage.ToString();
 
 				DisplayColor = Color.CornflowerBlue;
 				Display      = false;
-				Scope        = CalculationPropertyScopes.User;
+				Scope        = CalculationPropertyScopes.Local;
 			}
 			catch (Exception e)
 			{

@@ -25,9 +25,9 @@ namespace QUATETRA.Calculations.StartAndDuration
 			{
 				Name         = "Signal Start Properties";
 				DisplayColor = Color.CornflowerBlue;
-				Type         = CalculationPropertyTypes.Link;
+				Type         = CalculationPropertyTypes.Form;
 				Value        = "Edit...";
-				Scope        = CalculationPropertyScopes.User;
+				Scope        = CalculationPropertyScopes.Local;
 			}
 			catch (Exception e)
 			{

@@ -26,14 +26,14 @@ namespace QUATETRA.Calculations.StartAndDuration
 			{
 				// Object members:
 				Name     = "SSCThreshold";
-				Type     = CalculationPropertyTypes.Threshold;
+				Type     = CalculationPropertyTypes.Float;
 				Value    = "50";
 				// Default is 50 percent of the signal's range, with ATDC as its unit type.
-				UnitType = ThresholdMethods.ATDC.ToString();
+				UnitType = ThresholdMethods.Percentage.ToString();
 
 				DisplayColor = Color.CornflowerBlue;
 				Display      = false;
-				Scope        = CalculationPropertyScopes.User;
+				Scope        = CalculationPropertyScopes.Local;
 			}
 			catch (Exception e)
 			{

@@ -595,15 +595,15 @@ namespace QUATETRA.Calculations.StartAndDuration
         }
 
         /// <summary>
-        /// Same run detection as the angle-based CalculateSAC, but each run is measured on the time
-        /// axis trtime.Data[0], matched by sample index. The window is still chosen by crank angle,
-        /// and the result is returned in the units of trtime with no conversion.
+        /// Same run detection as the angle-based CalculateSAC, but each run is measured on the
+        /// cycle's time axis trtime.Data[iCurrentCycle], matched by sample index. The window is still
+        /// chosen by crank angle, and the result is returned in the units of trtime with no conversion.
         /// </summary>
         public static float CalculateSAT(int iCurrentCycle, CCalculation raw, CCalculation tqca, CCalculation trtime, float fCAStart, float fCAEnd, bool bActiveHigh, float fHighToLowThreshold, float fLowToHighThreshold)
         {
             float[] aRaw = raw.Data[iCurrentCycle];
             float[] aTQCA = tqca.Data[0];
-            float[] aTRTIME = trtime.Data[0];
+            float[] aTRTIME = trtime.Data[iCurrentCycle];
 
             int iCA = 0;
             while (iCA < aTQCA.Length)

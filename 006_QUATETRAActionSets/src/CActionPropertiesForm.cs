@@ -310,6 +310,7 @@ namespace QUATETRA.ActionSets
 			this.fpProperties.VerticalScrollBarPolicy = FarPoint.Win.Spread.ScrollBarPolicy.AsNeeded;
 			this.fpProperties.ButtonClicked += new FarPoint.Win.Spread.EditorNotifyEventHandler(this.fpProperties_ButtonClicked);
 			this.fpProperties.Change += new FarPoint.Win.Spread.ChangeEventHandler(this.fpProperties_Change);
+			this.fpProperties.Validating += new System.ComponentModel.CancelEventHandler(this.fpProperties_Validating);
 			// 
 			// fpProperties_Sheet1
 			// 

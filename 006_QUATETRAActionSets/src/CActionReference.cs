@@ -66,8 +66,8 @@ namespace QUATETRA.ActionSets
                 // A failed base read marks the result false but the attributes are still read, so
                 // a partly read reference is returned with false.
                 if (!(base.ReadData(node))) { bResult = false; }
-                Assembly = GetAttribute(node, "Assembly");
-                Type = GetAttribute(node, "Type");
+                Assembly = GetAttribute(node, "Assembly", "");
+                Type = GetAttribute(node, "Type", "");
             }
             catch (Exception ex)
             {

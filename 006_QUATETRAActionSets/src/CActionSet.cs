@@ -151,7 +151,7 @@ namespace QUATETRA.ActionSets
                 {
                     if (node.ChildNodes[iChild].Name == "Action")
                     {
-                        String strName = GetAttribute(node.ChildNodes[iChild], "Name");
+                        String strName = GetAttribute(node.ChildNodes[iChild], "Name", "");
                         if (strName != "")
                         {
                             CAction action = ActionReferences.CreateAction(strName);

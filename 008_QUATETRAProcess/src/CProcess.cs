@@ -305,7 +305,7 @@ namespace QUATETRA.Process
 
         // Engine speed sweep data is rejected outright, and this check comes before any
         // destination or output is created.
-        if (CLoggingSettings.TestTypes.EngineSpeedSweep == config.CommonSettings.LoggingSettings.TestType)
+        if (CLoggingSettings.TestTypes.TimeBased == config.CommonSettings.LoggingSettings.TestType)
         {
           MessageBox.Show("The selected configuration data was recorded in Time Based mode.\n" +
             "Post Processing Pro does not support Time Based calculations.", "Time Based Mode Data", 
@@ -914,8 +914,8 @@ namespace QUATETRA.Process
             return iResult;
           }
 
-          if ((calcList[i].Status == CalculationStatus.Logged) ||
-            ((calcList[i].Status == CalculationStatus.Processed) &&
+          if ((calcList[i].Status == CalculationStatus.Ready) ||
+            ((calcList[i].Status == CalculationStatus.Done) &&
             (calcList[i].Children.Count == 0)))
           {
             calcList[i].Units = units;

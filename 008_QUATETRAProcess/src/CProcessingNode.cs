@@ -291,7 +291,7 @@ namespace QUATETRA.Process
 
                 // Only the file name is passed back to the caller; the full path is used just for
                 // loading.
-                strConfigName = strConfigName.Substring(strConfigName.LastIndexOf("\\")+1);
+                strConfigName = strConfigName.Substring(strConfigName.LastIndexOfAny(new char[] { '\\', Path.DirectorySeparatorChar })+1);
 
 				if (!config.Load(tmp))
 				{

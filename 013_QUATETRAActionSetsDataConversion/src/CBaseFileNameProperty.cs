@@ -10,7 +10,7 @@ namespace QUATETRA.ActionSets.DataConversion
         public CBaseFileNameProperty()
         {
             Name = "Base File Name";
-            Type = ActionPropertyType.NameString;
+            Type = ActionPropertyType.String;
             Value = "indi";
             ValidationValues.Add("true");
         }

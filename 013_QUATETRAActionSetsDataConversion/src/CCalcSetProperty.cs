@@ -17,7 +17,7 @@ namespace QUATETRA.ActionSets.DataConversion
         public CCalcSetProperty()
         {
             Name = "CalcSet";
-            Type = ActionPropertyType.DefinitionType;
+            Type = ActionPropertyType.Form;
             Value = "";
         }
 

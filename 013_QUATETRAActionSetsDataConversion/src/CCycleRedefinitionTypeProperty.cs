@@ -11,7 +11,7 @@ namespace QUATETRA.ActionSets.DataConversion
         public CCycleRedefinitionTypeProperty()
         {
             Name = "Redefinition Type";
-            Type = ActionPropertyType.SelectionList;
+            Type = ActionPropertyType.Choice;
             Value = "Start with 2nd cycle";
             ValidationValues.Add("Start with 2nd cycle");
             ValidationValues.Add("Pad beginning of 1st cycle");

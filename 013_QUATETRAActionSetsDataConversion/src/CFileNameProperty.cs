@@ -11,7 +11,7 @@ namespace QUATETRA.ActionSets.DataConversion
         public CFileNameProperty()
         {
             Name = "File Name";
-            Type = ActionPropertyType.NameString;
+            Type = ActionPropertyType.String;
             Value = "Data.csv";
             ValidationValues.Add("true");
         }

@@ -10,7 +10,7 @@ namespace QUATETRA.ActionSets.DataConversion
         public CPrefixFileNameProperty()
         {
             Name = "Prefix file name with engine name";
-            Type = ActionPropertyType.Boolean;
+            Type = ActionPropertyType.Bool;
             Value = "0";
         }
     }

@@ -10,7 +10,7 @@ namespace QUATETRA.ActionSets.DataConversion
         public CRedefineCycleProperty()
         {
             Name = "Redefine Cycle Start To -360 Degrees";
-            Type = ActionPropertyType.Boolean;
+            Type = ActionPropertyType.Bool;
             Value = "0";
         }
     }

@@ -11,7 +11,7 @@ namespace QUATETRA.ActionSets.DataConversion
         public CStartSequenceProperty()
         {
             Name = "Start Sequence At";
-            Type = ActionPropertyType.NumberInt;
+            Type = ActionPropertyType.Integer;
             Value = "1";
             ValidationValues.Add("1");
             ValidationValues.Add("999");

@@ -10,7 +10,7 @@ namespace QUATETRA.ActionSets.Programs
         public CPauseUntilCompleteProperty()
         {
             Name = "Pause until complete";
-            Type = ActionPropertyType.Boolean;
+            Type = ActionPropertyType.Bool;
             Value = "False";
         }
     }

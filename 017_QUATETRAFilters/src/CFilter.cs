@@ -322,9 +322,9 @@ namespace QUATETRA.Filters
 					CCalculation calc;
                     string strName = "";
                     string strAliasName = "";
-                    // Alias entries carry the calculation name in Parameter, not in Name. Reading
-                    // Name for them would look up the alias text as if it were a calculation.
-                    if (LogTypes.Alias == logEntry.Type)
+                    // Parameter entries carry the calculation name in Parameter, not in Name. Reading
+                    // Name for them would look up the trace text as if it were a calculation.
+                    if (LogTypes.Parameter == logEntry.Type)
                     {
                         strName = logEntry.Parameter;
                     }
@@ -527,7 +527,7 @@ namespace QUATETRA.Filters
                     {
                         SetIgnSignalCommonProperties(calc, testObject, config);
                     }
-                    else if (testObject.Type == TestObjectTypes.GenericMeasurement)
+                    else if (testObject.Type == TestObjectTypes.Generic)
                     {
                         SetGenericSignalCommonProperties(calc, testObject, config);
                     }
@@ -549,7 +549,7 @@ namespace QUATETRA.Filters
                     {
                         SetIgnSignalCommonProperties(calc, testObject, config);
                     }
-                    else if (testObject.Type == TestObjectTypes.GenericMeasurement)
+                    else if (testObject.Type == TestObjectTypes.Generic)
                     {
                         SetGenericSignalCommonProperties(calc, testObject, config);
                     }
@@ -571,7 +571,7 @@ namespace QUATETRA.Filters
                     {
                         SetIgnSignalCommonProperties(calc, testObject, config);
                     }
-                    else if (testObject.Type == TestObjectTypes.GenericMeasurement)
+                    else if (testObject.Type == TestObjectTypes.Generic)
                     {
                         SetGenericSignalCommonProperties(calc, testObject, config);
                     }
@@ -593,7 +593,7 @@ namespace QUATETRA.Filters
                     {
                         SetIgnSignalCommonProperties(calc, testObject, config);
                     }
-                    else if (testObject.Type == TestObjectTypes.GenericMeasurement)
+                    else if (testObject.Type == TestObjectTypes.Generic)
                     {
                         SetGenericSignalCommonProperties(calc, testObject, config);
                     }
@@ -1367,7 +1367,7 @@ namespace QUATETRA.Filters
                 if (prop != null)
                     prop.Value = signal.ActiveHigh ? "high" : "low";
 
-                prop = calc.GlobalProperties.Find(string.Format("{0} Generic Polarity", testObject.Name));
+                prop = calc.GlobalProperties.Find(string.Format("{0} Polarity", testObject.Name));
                 if (prop != null)
                     prop.Value = signal.InputType.ToString();
 
@@ -1413,8 +1413,8 @@ namespace QUATETRA.Filters
                 {
                     prop.Value = config.CommonSettings.CommonAttributes.InjectorCommonAttributes.ThresholdMethod.ToString();
                     // The configured threshold method is stored by its enum name, except
-                    // LowToHigh, which the calculation expects as "VOLTAGE".
-                    if (prop.Value == ThresholdMethods.LowToHigh.ToString())
+                    // Volts, which the calculation expects as "VOLTAGE".
+                    if (prop.Value == ThresholdMethods.Volts.ToString())
                     {
                         prop.Value = "VOLTAGE";
                     }
@@ -1471,7 +1471,7 @@ namespace QUATETRA.Filters
                 prop = calc.GlobalProperties.Find(string.Format("{0} {1}",
                     coil.Name, new QUATETRA.Calculations.StartAndDuration.CActiveLevelProperty().Name));
                 if (prop != null)
-                    prop.Value = coil.FiringEdge == IgnitionCoilFiringEdges.RisingEdge ? "high" : "low";
+                    prop.Value = coil.FiringEdge == IgnitionCoilFiringEdges.Positive ? "high" : "low";
 
                 prop = calc.GlobalProperties.Find(string.Format("{0} {1}",
                     coil.Name, new QUATETRA.Calculations.StartAndDuration.CLowToHighThresholdProperty().Name));
@@ -3201,7 +3201,7 @@ namespace QUATETRA.Filters
 				for (int ii = 0; ii < config.Engine.ExhaustManifolds.Count; ii++)
 				{
 					CExhaustManifold exMani = config.Engine.ExhaustManifolds[ii];
-					prop = calc.GlobalProperties.Find(string.Format("{0} Signal Start Threshold", exMani.Name));
+					prop = calc.GlobalProperties.Find(string.Format("{0} SSCThreshold", exMani.Name));
 					if (prop != null)
 						prop.Value = exMani.StartAndDurationAttributes.SSCThreshold.ToString();
 				}
@@ -3209,7 +3209,7 @@ namespace QUATETRA.Filters
 				for (int ii = 0; ii < config.Engine.GenericTestObjects.Count; ii++)
 				{
 					CGenericTestObject genericSignal = config.Engine.GenericTestObjects[ii];
-					prop = calc.GlobalProperties.Find(string.Format("{0} Signal Start Threshold", genericSignal.Name));
+					prop = calc.GlobalProperties.Find(string.Format("{0} SSCThreshold", genericSignal.Name));
 					if (prop != null)
 						prop.Value = genericSignal.StartAndDurationAttributes.SSCThreshold.ToString();
 				}
@@ -3217,7 +3217,7 @@ namespace QUATETRA.Filters
 				for (int ii = 0; ii < config.Engine.IntakeManifolds.Count; ii++)
 				{
 					CIntakeManifold inMani = config.Engine.IntakeManifolds[ii];
-					prop = calc.GlobalProperties.Find(string.Format("{0} Signal Start Threshold", inMani.Name));
+					prop = calc.GlobalProperties.Find(string.Format("{0} SSCThreshold", inMani.Name));
 					if (prop != null)
 						prop.Value = inMani.StartAndDurationAttributes.SSCThreshold.ToString();
 				}
@@ -3287,25 +3287,25 @@ namespace QUATETRA.Filters
                         // unchanged.
                         switch (config.CommonSettings.CommonAttributes.MatlabCommonAttributes.Inputs[ii])
                         {
-                            case CMatlabCommonAttributes.InputTypes.AngleData:
+                            case CMatlabCommonAttributes.InputTypes.Angle:
                                 prop.Value = "Angle Data";
                                 break;
-                            case CMatlabCommonAttributes.InputTypes.CAIGN:
+                            case CMatlabCommonAttributes.InputTypes.Ignition:
                                 prop.Value = "CAIGN";
                                 break;
-                            case CMatlabCommonAttributes.InputTypes.RawData:
+                            case CMatlabCommonAttributes.InputTypes.Raw:
                                 prop.Value = "Raw Data";
                                 break;
                             case CMatlabCommonAttributes.InputTypes.RPM:
                                 prop.Value = "RPM";
                                 break;
-                            case CMatlabCommonAttributes.InputTypes.VolumeData:
+                            case CMatlabCommonAttributes.InputTypes.Volume:
                                 prop.Value = "Volume Data";
                                 break;
-                            case CMatlabCommonAttributes.InputTypes.InjectorData:
+                            case CMatlabCommonAttributes.InputTypes.Injector:
                                 prop.Value = "Injector Data";
                                 break;
-                            case CMatlabCommonAttributes.InputTypes.AHRR:
+                            case CMatlabCommonAttributes.InputTypes.HeatRelease:
                                 prop.Value = "Heat Release Data";
                                 break;
                         }

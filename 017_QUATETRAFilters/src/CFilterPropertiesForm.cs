@@ -675,13 +675,13 @@ namespace QUATETRA.Filters
                     sprSheet.Col = 2;
                     switch(properties[i].Type)
                     {
-                        case CalculationPropertyTypes.General_Bool:
+                        case CalculationPropertyTypes.Boolean:
                             sprSheet.CellType = FPSpread.CellTypeConstants.CellTypeCheckBox;
                             sprSheet.TypeCheckCenter = true;
                             sprSheet.Text = properties[i].Value;
                             break;
 
-                        case CalculationPropertyTypes.General_List:
+                        case CalculationPropertyTypes.Choice:
                             sprSheet.CellType = FPSpread.CellTypeConstants.CellTypeComboBox;
                             for(int j=properties[i].ValueList.Count-1; j>=0; j--)
                             {
@@ -690,7 +690,7 @@ namespace QUATETRA.Filters
                             sprSheet.Text = properties[i].Value;
                             break;
 
-                        case CalculationPropertyTypes.General_Number:
+                        case CalculationPropertyTypes.Float:
                             sprSheet.CellType = FPSpread.CellTypeConstants.CellTypeEdit;
 
                             // Numbers are stored in system units and shown in the displayed unit.
@@ -698,21 +698,21 @@ namespace QUATETRA.Filters
                             sprSheet.Text = this.Units.ConvertSystemToUser(Double.Parse(properties[i].Value), strUnit).ToString();
                             break;
 
-                        case CalculationPropertyTypes.General_FormulaArrayExtended:
+                        case CalculationPropertyTypes.Integer:
                             sprSheet.CellType = FPSpread.CellTypeConstants.CellTypeEdit;
                             sprSheet.TypeHAlign = FPSpread.TypeHAlignConstants.TypeHAlignLeft;
 
                             sprSheet.Text = properties[i].Value;
                             break;
 
-                        case CalculationPropertyTypes.General_String:
+                        case CalculationPropertyTypes.String:
                             sprSheet.CellType = FPSpread.CellTypeConstants.CellTypeEdit;
                             sprSheet.TypeHAlign = FPSpread.TypeHAlignConstants.TypeHAlignLeft;
 
                             sprSheet.Text = properties[i].Value;
                             break;
 
-                        case CalculationPropertyTypes.General_Button:
+                        case CalculationPropertyTypes.Form:
                             sprSheet.CellType = FPSpread.CellTypeConstants.CellTypeButton;
                             sprSheet.TypeHAlign = FPSpread.TypeHAlignConstants.TypeHAlignCenter;
 

@@ -13,7 +13,7 @@ namespace QUATETRA.ActionSets.Reports
             // The data summary action finds this property by this exact name, so renaming it
             // breaks that lookup.
             Name = "Calculate lump sums";
-            Type = ActionPropertyType.BOOLEAN;
+            Type = ActionPropertyType.Bool;
             Value = "0";
         }
     }

@@ -14,7 +14,7 @@ namespace QUATETRA.ActionSets.Reports
             {
                 // The data summary action finds this property by this exact name.
                 Name = "Create separate CSV report";
-                Type = ActionPropertyType.BOOLEAN;
+                Type = ActionPropertyType.Bool;
                 Value = "1";
             }
             catch ( Exception e )

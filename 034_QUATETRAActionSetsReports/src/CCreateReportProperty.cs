@@ -10,7 +10,7 @@ namespace QUATETRA.ActionSets.Reports
         public CCreateReportProperty()
         {
             Name = "Create";
-            Type = ActionPropertyType.BOOLEAN;
+            Type = ActionPropertyType.Bool;
             Value = "1";
         }
     }

@@ -10,7 +10,7 @@ namespace QUATETRA.ActionSets.Reports
         public CPrintReportProperty()
         {
             Name = "Print";
-            Type = ActionPropertyType.BOOLEAN;
+            Type = ActionPropertyType.Bool;
             Value = "0";
         }
     }

@@ -11,7 +11,7 @@ namespace QUATETRA.ActionSets.Reports
         {
             // The data summary action finds this property by this exact name.
             Name = "Use ACAP naming conventions";
-            Type = ActionPropertyType.BOOLEAN;
+            Type = ActionPropertyType.Bool;
             Value = "0";
         }
     }

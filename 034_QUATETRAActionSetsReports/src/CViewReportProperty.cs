@@ -10,7 +10,7 @@ namespace QUATETRA.ActionSets.Reports
         public CViewReportProperty()
         {
             Name = "View";
-            Type = ActionPropertyType.BOOLEAN;
+            Type = ActionPropertyType.Bool;
             Value = "0";
         }
     }

@@ -1,0 +1,188 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Windows.Forms;
+using QUATETRA.ActionSets;
+using QUATETRA.ActionSets.DataConversion;
+using QUATETRA.Calculations;
+using QUATETRA.Engine;
+using QUATETRA.Filters;
+using QUATETRA.Process;
+using QUATETRA.Units;
+using Xunit;
+using static Tests.Cas.CasTestData;
+using static Tests.Shared.CalculationTestSupport;
+
+namespace Process.Tests
+{
+	public class ProcessTests
+	{
+		#region Helpers
+		/// <summary> A cycle of 1000 Pa plus the sample index times the cycle number. </summary>
+		private static float[][] Cycles()
+		{
+			float[][] afCycles = new float[3][];
+			for (int c = 0; c < 3; c++)
+			{
+				afCycles[c] = new float[Samples];
+				for (int i = 0; i < Samples; i++)
+					afCycles[c][i] = 1000 + c * i;
+			}
+			return afCycles;
+		}
+
+		/// <summary> A source folder with cas.CASConfiguration.xml and, if asked, Cylinder1's data files. </summary>
+		private static string MakeSource(bool bConfiguration, bool bData)
+		{
+			string strSource = TempDir();
+			if (bConfiguration)
+				MakeConfiguration().Save(strSource + "\\cas.CASConfiguration.xml");
+			if (bData)
+				WriteCylinder(strSource, Cycles());
+			return strSource;
+		}
+
+		/// <summary>
+		/// Runs the processing list of strSource to ".\Post" as the program does: the CalcSet
+		/// "Pressure" (RAW on Cylinder1) and the ActionSet "CSV" (Data Conversion - CSV), a
+		/// non-empty destination prompted; a dialog opened on the way is handed to answer. The
+		/// configuration is named by its path: "Default" finds it by FileInfo.FullName, which has
+		/// '/' under Mono, and the file name CProcess saves it under is cut at the last '\'.
+		/// Returns the errors counted.
+		/// </summary>
+		private static int Run(string strSource, ArrayList messages,
+			Action<Form> answer = null, Func<CProcess, CProcess.MessageDisplayer> display = null)
+		{
+			CCalculations calculations = LoadWith(TempDir() + "\\QUATETRA.Calculations.xml", "QUATETRA.Calculations.Raw.dll", "QUATETRA.Calculations.Standard.dll");
+			CFilter calcSet = new CFilter();
+			calcSet.Name = "Pressure";
+			CCalculation raw = calculations.Create("RAW");
+			CTestObject cylinder = new CTestObject();
+			cylinder.Name = "Cylinder1";
+			raw.InputSignals.Add(cylinder);
+			calcSet.Calculations.Add(raw);
+			CFilterCollection calcSets = new CFilterCollection();
+			calcSets.Add(calcSet);
+			CActionSet actionSet = new CActionSet();
+			actionSet.Name = "CSV";
+			actionSet.Actions.Add(new CCSV());
+			CActionSetCollection actionSets = new CActionSetCollection();
+			actionSets.Add(actionSet);
+			CProcessingNode node = new CProcessingNode(strSource);
+			node.Configuration = strSource + "\\cas.CASConfiguration.xml";
+			node.Filter = "Pressure";
+			node.ActionSet = "CSV";
+			CProcessingNodeCollection list = new CProcessingNodeCollection();
+			list.Add(node);
+
+			CProcess process = new CProcess();
+			CProcess.MessageDisplayer collect = delegate(string strMessage, int iIndentLevel) { messages.Add(strMessage); };
+			int iErrors = 0;
+			Timer timer = new Timer();
+			timer.Interval = 50;
+			timer.Tick += delegate
+			{
+				foreach (Form form in new ArrayList(System.Windows.Forms.Application.OpenForms))
+					if (form.Modal)
+						(answer ?? (f => f.Close()))(form);
+			};
+			timer.Start();
+			try { iErrors = process.PostProcess(list, DataDirectoryActions.Prompt, calcSets, calculations, actionSets, false, new CUnits(), display == null ? collect : display(process) + collect); }
+			finally { timer.Dispose(); }
+			return iErrors;
+		}
+		#endregion
+
+		[Fact]
+		public void RunWritesTheResultsAndTheActionsOutputIntoTheDestination()
+		{
+			string strSource = MakeSource(true, true);
+			ArrayList messages = new ArrayList();
+
+			Assert.Equal(0, Run(strSource, messages));
+			string strPost = strSource + "\\Post";
+			Assert.Equal(Cycles(), Logged(strPost, "PresTrace.Cyl1.001"));
+			Assert.True(File.Exists(strPost + "\\cas.CASConfiguration.xml"));
+			// The CSV action converts each .001 file of the destination: the header, then angle and value.
+			string[] astrCsv = File.ReadAllLines(strPost + "\\PresTrace.Cyl1.csv");
+			Assert.Equal("-180,1000", astrCsv[7]);
+			Assert.Equal("-179,1001", astrCsv[7 + Samples + 1]);
+			Assert.Contains("Processing action: Data Conversion - CSV", File.ReadAllText(strPost + "\\PPPOutput.txt"));
+		}
+
+		[Fact]
+		public void StopHaltsTheRunBeforeTheActions()
+		{
+			string strSource = MakeSource(true, true);
+			ArrayList messages = new ArrayList();
+
+			Run(strSource, messages, null, process => delegate(string strMessage, int iIndentLevel)
+			{
+				if (strMessage.StartsWith("Calculating:"))
+					process.StopProcessing(delegate(string s, int i) { messages.Add(s); });
+			});
+			Assert.Contains("Processing Stopped", messages.ToArray());
+			Assert.DoesNotContain("Processing ActionSet: CSV", messages.ToArray());
+			Assert.False(File.Exists(strSource + "\\Post\\PresTrace.Cyl1.csv"));
+			Assert.False(File.Exists(strSource + "\\Post\\cas.CASConfiguration.xml"));
+		}
+
+		[Fact]
+		public void PromptAnsweredWithDeleteClearsTheDestination()
+		{
+			string strSource = MakeSource(true, true);
+			Directory.CreateDirectory(strSource + "\\Post");
+			File.WriteAllText(strSource + "\\Post\\old.txt", "old");
+			ArrayList messages = new ArrayList();
+
+			Assert.Equal(0, Run(strSource, messages, form =>
+			{
+				if (form is CDataDirectoryPrompt)
+					((CDataDirectoryPrompt)form).Action = DataDirectoryActions.Delete;
+				form.DialogResult = DialogResult.OK;
+			}));
+			Assert.Contains("Files will be deleted.", messages.ToArray());
+			Assert.False(File.Exists(strSource + "\\Post\\old.txt"));
+			Assert.True(File.Exists(strSource + "\\Post\\PresTrace.Cyl1.csv"));
+		}
+
+		[Fact]
+		public void PromptCancelledLeavesTheDestinationAsItWas()
+		{
+			string strSource = MakeSource(true, true);
+			Directory.CreateDirectory(strSource + "\\Post");
+			File.WriteAllText(strSource + "\\Post\\old.txt", "old");
+			ArrayList messages = new ArrayList();
+
+			Assert.Equal(0, Run(strSource, messages));
+			Assert.Contains("Processing Terminated", messages.ToArray());
+			Assert.Equal(new[] { "old.txt" }, Array.ConvertAll(Directory.GetFiles(strSource + "\\Post"), Path.GetFileName));
+		}
+
+		[Fact]
+		public void MissingConfigurationIsReportedAndEndsTheFolder()
+		{
+			string strSource = MakeSource(false, true);
+			ArrayList messages = new ArrayList();
+
+			Assert.Equal(1, Run(strSource, messages));
+			// Without a *.CASConfiguration.xml the source is taken for an old format, which needs the converter.
+			Assert.Contains("Loading configuration: \"Default\"", messages.ToArray());
+			Assert.Contains(messages.ToArray(), m => ((string)m).StartsWith(" ERROR: Unable to start external process:"));
+			Assert.Contains("1 Error", messages.ToArray());
+			Assert.False(Directory.Exists(strSource + "\\Post"));
+		}
+
+		[Fact]
+		public void MissingDataFileIsReportedInTheOutput()
+		{
+			string strSource = MakeSource(true, false);
+			ArrayList messages = new ArrayList();
+
+			Assert.NotEqual(0, Run(strSource, messages));
+			string strOutput = File.ReadAllText(strSource + "\\Post\\PPPOutput.txt");
+			Assert.Contains("*** ERROR *** Unable to load file: " + strSource + "\\PresTrace.Cyl1.001", strOutput);
+			Assert.False(File.Exists(strSource + "\\Post\\PresTrace.Cyl1.001"));
+		}
+	}
+}

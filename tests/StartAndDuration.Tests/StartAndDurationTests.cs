@@ -1,0 +1,282 @@
+using System;
+using System.Collections;
+using System.Windows.Forms;
+using QUATETRA.Calculations;
+using QUATETRA.Calculations.StartAndDuration;
+using QUATETRA.Configuration;
+using QUATETRA.Engine;
+using QUATETRA.FileIO;
+using QUATETRA.Instruments;
+using QUATETRA.Units;
+using QUATETRA.Wiring;
+using Xunit;
+using static Tests.Shared.CalculationTestSupport;
+
+namespace StartAndDuration.Tests
+{
+	#region Test-only calculations (picked up as plug-ins from this assembly)
+	/// <summary>
+	/// An injector signal of two cycles, one sample a degree from -360: 10 from -175 to -170 (a pilot
+	/// pulse) and from -135 to -125 (the main pulse), 0 elsewhere.
+	/// </summary>
+	public class TestRaw : CCalculation
+	{
+		public TestRaw() { Name = "RAW"; Settings.Type = CalculationTypes.Trace; }
+
+		public override int AddDependencies(CTestObject testObj, CCalculationCollection calcList, CCalculations calculations,
+			CCalculationPropertyCollection globalProperties, MessageDisplayer2 display, int iIndentLevel)
+		{
+			return 0;
+		}
+
+		protected override int PreCalculate(CTestObject testObj, MessageDisplayer2 display, int iIndentLevel)
+		{
+			Data = new float[2][];
+			for (int c = 0; c < 2; c++)
+			{
+				Data[c] = new float[720];
+				for (int k = 0; k < 720; k++)
+					if ((k - 360 >= -175 && k - 360 <= -170) || (k - 360 >= -135 && k - 360 <= -125))
+						Data[c][k] = 10;
+			}
+			return 0;
+		}
+	}
+
+	/// <summary> The crank angle of each sample, -360 to 359, shared by the cycles. </summary>
+	public class TestTqca : CCalculation
+	{
+		public TestTqca() { Name = "tqca"; Settings.Type = CalculationTypes.Trace; }
+
+		public override int AddDependencies(CTestObject testObj, CCalculationCollection calcList, CCalculations calculations,
+			CCalculationPropertyCollection globalProperties, MessageDisplayer2 display, int iIndentLevel)
+		{
+			return 0;
+		}
+
+		protected override int PreCalculate(CTestObject testObj, MessageDisplayer2 display, int iIndentLevel)
+		{
+			Data = new float[][] { new float[720] };
+			for (int k = 0; k < 720; k++)
+				Data[0][k] = k - 360;
+			return 0;
+		}
+	}
+
+	/// <summary> The sample times: cycle 0 at 100 us a degree, cycle 1 (from 0.1 s) at 200 us. </summary>
+	public class TestTrTime : CCalculation
+	{
+		public TestTrTime() { Name = "trtime"; Settings.Type = CalculationTypes.Trace; }
+
+		public override int AddDependencies(CTestObject testObj, CCalculationCollection calcList, CCalculations calculations,
+			CCalculationPropertyCollection globalProperties, MessageDisplayer2 display, int iIndentLevel)
+		{
+			return 0;
+		}
+
+		protected override int PreCalculate(CTestObject testObj, MessageDisplayer2 display, int iIndentLevel)
+		{
+			Data = new float[][] { new float[720], new float[720] };
+			for (int k = 0; k < 720; k++)
+			{
+				Data[0][k] = k * 100e-6f;
+				Data[1][k] = 0.1f + k * 200e-6f;
+			}
+			return 0;
+		}
+	}
+	#endregion
+
+	public class StartAndDurationTests
+	{
+		#region Helpers
+		private static CInjector Injector()
+		{
+			CInjector injector = new CInjector();
+			injector.Name = "Injector1";
+			injector.Alias = "Inj1";
+			return injector;
+		}
+
+		/// <summary>
+		/// Runs the named calculations on the injector as the program joins them: each created from
+		/// the plug-ins, logged into a scratch folder, the dependencies of the list added, the list
+		/// processed dependencies first. Returns the logged results by name (null where none was
+		/// logged); messages collects what was displayed.
+		/// </summary>
+		private static Hashtable Run(CCASConfiguration config, ArrayList messages, Action<CCalculation> setUp, params string[] names)
+		{
+			string strDir = TempDir();
+			CCalculations calculations = LoadWith(strDir + "\\QUATETRA.Calculations.xml",
+				"QUATETRA.Calculations.StartAndDuration.dll", typeof(TestRaw).Assembly.Location);
+			CInjector injector = Injector();
+			CCalculationCollection calcList = new CCalculationCollection();
+			foreach (string strName in names)
+			{
+				CCalculation calc = calculations.Create(strName);
+				calc.InputSignals.Add(injector);
+				calc.Configuration = config;
+				calc.Log = true;
+				setUp(calc);
+				calcList.Add(calc);
+			}
+			for (int i = 0; i < calcList.Count; i++)
+				Assert.Equal(0, calcList[i].AddDependencies(injector, calcList, calculations, calcList.GlobalProperties, Display(messages), 0));
+
+			ArrayList order = new ArrayList();
+			for (int i = calcList.Count - 1; i >= 0; i--)
+				order.Add(calcList[i]);
+			foreach (CCalculation calc in order)
+			{
+				calc.Units = new CUnits();
+				calc.Destination = strDir;
+				calc.Process(calcList, Display(messages), 0);
+			}
+
+			Hashtable results = new Hashtable();
+			foreach (string strName in names)
+			{
+				CCASDataFile file = new CCASDataFile();
+				if (System.IO.File.Exists(strDir + "\\" + strName + ".Inj1.001") && file.ReadEx(strDir + "\\" + strName + ".Inj1.001"))
+					results[strName] = file.DataBin;
+			}
+			return results;
+		}
+
+		private static void AssertCycles(Hashtable results, string strName, double dCycle0, double dCycle1)
+		{
+			float[][] data = (float[][])results[strName];
+			Assert.Equal(dCycle0, data[0][0], 5);
+			Assert.Equal(dCycle1, data[1][0], 5);
+		}
+
+		private static double Rad(double dDegrees)
+		{
+			return dDegrees * Math.PI / 180;
+		}
+		#endregion
+
+		[Fact]
+		public void StartEndDurationAndCountOfTheInjectorPulses()
+		{
+			ArrayList messages = new ArrayList();
+			Hashtable results = Run(new CCASConfiguration(), messages, delegate(CCalculation calc) { },
+				"SSCMain", "SECMain", "SACMain", "SATMain", "SSCPilot1", "EventCount");
+
+			// The main window is -140 to -120 (percentage thresholds, unipolar, active high, 5 and 5).
+			AssertCycles(results, "SSCMain", Rad(-135), Rad(-135));
+			// The end is the first sample back at or below the threshold.
+			AssertCycles(results, "SECMain", Rad(-124), Rad(-124));
+			// High from -135 to -125: 10 degrees, and 10 samples of each cycle's own time step.
+			AssertCycles(results, "SACMain", Rad(10), Rad(10));
+			AssertCycles(results, "SATMain", 0.001, 0.002);
+			// The pilot window -180 to -160 holds only the pilot pulse.
+			AssertCycles(results, "SSCPilot1", Rad(-175), Rad(-175));
+			AssertCycles(results, "EventCount", 2, 2);
+		}
+
+		[Fact]
+		public void AWindowWithoutAnEventGivesMinus360Degrees()
+		{
+			Hashtable results = Run(new CCASConfiguration(), new ArrayList(), delegate(CCalculation calc)
+			{
+				calc.GlobalProperties.Find("Injection Main Start Angle").Value = "0";
+				calc.GlobalProperties.Find("Injection Main End Angle").Value = "100";
+			}, "SSCMain", "SECMain");
+
+			AssertCycles(results, "SSCMain", Rad(-360), Rad(-360));
+			AssertCycles(results, "SECMain", Rad(-360), Rad(-360));
+		}
+
+		[Fact]
+		public void AbsoluteThresholdsNeedTheInjectorsWireInTheirUnitType()
+		{
+			Action<CCalculation> voltage = delegate(CCalculation calc)
+			{
+				calc.GlobalProperties.Find("Injection Threshold Unit Type").Value = "VOLTAGE";
+				calc.GlobalProperties.Find("Injection Threshold Units").Value = "V";
+			};
+			ArrayList messages = new ArrayList();
+			CCASConfiguration config = new CCASConfiguration();
+
+			Assert.Empty(Run(config, messages, voltage, "SACMain"));
+			Assert.True(messages.Contains("*** ERROR *** Unable to find wire."));
+
+			// An analog wire is read as VOLTAGE whatever its transducer measures.
+			CWire wire = new CWire();
+			wire.TestObject = Injector();
+			wire.Type = WireTypes.Analog;
+			wire.Transducer = new CTransducer();
+			wire.Transducer.UnitType = "PRESSURE";
+			config.Wiring.Wires.Add(wire);
+			AssertCycles(Run(config, messages, voltage, "SACMain"), "SACMain", Rad(10), Rad(10));
+
+			messages.Clear();
+			Assert.Empty(Run(config, messages, delegate(CCalculation calc)
+			{
+				calc.GlobalProperties.Find("Injection Threshold Unit Type").Value = "PRESSURE";
+			}, "SACMain"));
+			Assert.True(messages.Contains("*** ERROR *** Incompatible unit types"));
+			Assert.True(messages.Contains("Received: VOLTAGE"));
+		}
+
+		[Fact]
+		public void ACylinderWithoutAnIgnitionCoilIsAnError()
+		{
+			CCalculations calculations = LoadWith(TempDir() + "\\QUATETRA.Calculations.xml", "QUATETRA.Calculations.StartAndDuration.dll");
+			CCylinder cylinder = new CCylinder();
+			cylinder.Name = "Cylinder1";
+			CCalculationCollection calcList = new CCalculationCollection();
+			ArrayList messages = new ArrayList();
+
+			Assert.Equal(1, calculations.Create("SACMain").AddDependencies(cylinder, calcList, calculations, calcList.GlobalProperties, Display(messages), 0));
+			Assert.True(messages.Contains("ERROR: SACMain: Ignition Coil for Cylinder1 is unavailable."));
+			Assert.Equal(0, calcList.Count);
+		}
+
+		[Fact]
+		public void EventAndRangeFormsWriteTheValuesEnteredBack()
+		{
+			CCalculations calculations = LoadWith(TempDir() + "\\QUATETRA.Calculations.xml", "QUATETRA.Calculations.StartAndDuration.dll");
+			CCalculation edc = calculations.Create("EDC");
+			CCalculation sacMain = calculations.Create("SACMain");
+			CCalculationProperty range = sacMain.GlobalProperties.Find("Injection Range Settings");
+			range.Calculation = sacMain;
+			range.Units = new CUnits();
+			range.Units.LoadDefaults();
+			Timer timer = new Timer();
+			timer.Interval = 200;
+			timer.Tick += delegate
+			{
+				foreach (Form form in Application.OpenForms)
+					if (form is CStartAndDurationEventPropertyForm || form is CInjectionRangePropertiesForm)
+					{
+						if (form is CStartAndDurationEventPropertyForm)
+							((NumericUpDown)form.Controls.Find("nudEventNumber", true)[0]).Value = 3;
+						else
+						{
+							form.Controls.Find("txtMainStart", true)[0].Text = "-150";
+							DataGridView grid = (DataGridView)form.Controls.Find("fpUnipolarThresholds", true)[0].Controls[0];
+							grid.CurrentCell = grid[1, 0];
+							grid.BeginEdit(true);
+							grid.EditingControl.Text = "7";
+							grid.EndEdit();
+						}
+						((Button)form.Controls.Find("btnOK", true)[0]).PerformClick();
+						return;
+					}
+			};
+			timer.Start();
+			try
+			{
+				Assert.True(edc.GetProperties());
+				range.ShowForm(null, null);
+			}
+			finally { timer.Dispose(); }
+
+			Assert.Equal("3", edc.SpecificProperties.Find("Event Number").Value);
+			Assert.Equal("-150", sacMain.GlobalProperties.Find("Injection Main Start Angle").Value);
+			Assert.Equal("7", sacMain.GlobalProperties.Find("Injector1 Low To High Threshold").Value);
+		}
+	}
+}
