@@ -11,7 +11,7 @@ namespace PostProcessingPro
 	{
 		public CLogOptions()
 		{
-			DataDirectoryAction = DataDirectoryActions.ClearData;
+			DataDirectoryAction = DataDirectoryActions.Delete;
 			base.XmlName = "LogOptions";
 		}
 		public CLogOptions(CLogOptions logOptions)
@@ -31,9 +31,9 @@ namespace PostProcessingPro
 			ArrayList values = new ArrayList();
 			// Only these three actions are offered here, listed by name so callers can match them
 			// against ToString values.
-			values.Add(DataDirectoryActions.AppendNewFile.ToString());
-			values.Add(DataDirectoryActions.ChangeNewFileName.ToString());
-			values.Add(DataDirectoryActions.ClearData.ToString());
+			values.Add(DataDirectoryActions.Overwrite.ToString());
+			values.Add(DataDirectoryActions.Prompt.ToString());
+			values.Add(DataDirectoryActions.Delete.ToString());
 			return values;
 		}
 
@@ -52,20 +52,20 @@ namespace PostProcessingPro
 			//
 			// Data Directory Action
 			//
-			string strValue = GetAttribute(node, "DataDirectoryAction", DataDirectoryActions.ClearData.ToString());
-			// Any unrecognised or missing value falls through to ClearData, so a bad attribute
+			string strValue = GetAttribute(node, "DataDirectoryAction", DataDirectoryActions.Delete.ToString());
+			// Any unrecognised or missing value falls through to Delete, so a bad attribute
 			// never throws.
-			if (strValue == DataDirectoryActions.AppendNewFile.ToString())
+			if (strValue == DataDirectoryActions.Overwrite.ToString())
 			{
-				DataDirectoryAction = DataDirectoryActions.AppendNewFile;
+				DataDirectoryAction = DataDirectoryActions.Overwrite;
 			}
-			else if (strValue == DataDirectoryActions.ChangeNewFileName.ToString())
+			else if (strValue == DataDirectoryActions.Prompt.ToString())
 			{
-				DataDirectoryAction = DataDirectoryActions.ChangeNewFileName;
+				DataDirectoryAction = DataDirectoryActions.Prompt;
 			}
 			else
 			{
-				DataDirectoryAction = DataDirectoryActions.ClearData;
+				DataDirectoryAction = DataDirectoryActions.Delete;
 			}
 			
 			return true;

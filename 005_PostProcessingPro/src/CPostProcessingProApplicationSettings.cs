@@ -10,7 +10,7 @@ namespace PostProcessingPro
 	{
 		public CPostProcessingProApplicationSettings()
 		{
-			DataDirectoryAction = DataDirectoryActions.ClearData;
+			DataDirectoryAction = DataDirectoryActions.Delete;
 			XmlName = "PostProcessingProConfiguration";
 		}
 

@@ -565,7 +565,7 @@ namespace PostProcessingPro
 				//
 				SplashScreen.Status								= "Loading DataSets...";
 				Datasets										= new CDatasetCollection();
-				if (Datasets.Load(new CPPPSystem32Path().Path + "QUATETRA.Datasets.xml") != true)
+				if (Datasets.Load(new CPPPSystem32Path().Path + "QUATETRA.DataSets.xml") != true)
 				{
 					MessageBox.Show(this,"Error reading DataSets file","File Error",MessageBoxButtons.OK,MessageBoxIcon.Error);
 				}					
@@ -1661,7 +1661,10 @@ namespace PostProcessingPro
 			try 
 			{
 				tvwProcessingList.BeginUpdate();
+				// Mono collapses each node it removes: the list keeps the state the user left.
+				tvwProcessingList.AfterCollapse -= new System.Windows.Forms.TreeViewEventHandler(this.tvwProcessingList_AfterCollapse);
 				tvwProcessingList.Nodes.Clear();
+				tvwProcessingList.AfterCollapse += new System.Windows.Forms.TreeViewEventHandler(this.tvwProcessingList_AfterCollapse);
 				// Tree layout rule that the handlers below rely on: top node 0 is the starting
 				// ActionSet, nodes 1..Count are the folders, and the last node is the ending
 				// ActionSet. So folder tree index N maps to ProcessingList[N - 1].
@@ -1757,8 +1760,10 @@ namespace PostProcessingPro
 
 						//
 						// Select the context menu associated with the selected item
+						//	-the text before the first ':' ("CalcSet", "C" of "C:\Data"); a source
+						//	 path without a drive ("/data") has no ':' and is kept whole
 						//
-						string[]	strTokens	= tvwProcessingList.SelectedNode.Text.Substring(0,tvwProcessingList.SelectedNode.Text.IndexOf(":")).Split(new char[]{':'});
+						string[]	strTokens	= tvwProcessingList.SelectedNode.Text.Split(new char[]{':'});
 
 						switch (strTokens[0])
 						{
@@ -2259,6 +2264,9 @@ namespace PostProcessingPro
 		{
 			try
 			{
+				// Collapsed while its list entry is there: Mono collapses a node it removes, and
+				// AfterCollapse finds the entry by the node's index.
+				tvwProcessingList.SelectedNode.Collapse();
 				// The list entry is removed by its name, that is, the folder path shown as the
 				// node text.
 				ProcessingList.Delete(tvwProcessingList.SelectedNode.Text);
@@ -3097,8 +3105,9 @@ namespace PostProcessingPro
 				}
 				else
 				{
-					// This is for the old CAS configuration files
-					strPath						= strPath.Substring(0,strPath.LastIndexOf("\\"));
+					// This is for the old CAS configuration files: the folder of the file, with
+					// its separator, takes the report name
+					strPath						= strPath.Substring(0,strPath.LastIndexOfAny(new char[]{'\\',Path.DirectorySeparatorChar})+1);
 				}
 
 				// Tack on the Report Name
@@ -3611,6 +3620,10 @@ namespace PostProcessingPro
 					case "/noremote":	// Don't allow remote drive selection
 
 							m_bShowRemoteDrives2				= false;
+							// The tree was filled in the constructor, before the command line is
+							// read here: the flag is handed on to it now.
+							dtAvailableDirectories.ShowRemoteDrives	= false;
+							dtAvailableDirectories.UpdateAll();
 							break;
 				}
 			}
@@ -3840,9 +3853,9 @@ namespace PostProcessingPro
 			}
 			else
 			{
-				// Joining the drive node text and the folder names can give a doubled backslash,
-				// which is collapsed here.
-				lstNewItems.Add(dtAvailableDirectories.SelectedNode.FullPath.Replace("\\\\","\\"));
+				// The drive node text already ends in a separator ("C:\", "/"), so the path
+				// separator joined after it is dropped.
+				lstNewItems.Add(dtAvailableDirectories.SelectedNode.FullPath.Replace(Path.DirectorySeparatorChar + dtAvailableDirectories.PathSeparator,Path.DirectorySeparatorChar.ToString()));
 			}
 
 

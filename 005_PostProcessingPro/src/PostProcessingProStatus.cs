@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using QUATETRA.ActionSets;
 using QUATETRA.Application;
 using QUATETRA.Calculations;
-using QUATETRA.DataSets;
+using QUATETRA.Datasets;
 using QUATETRA.FileIO;
 using QUATETRA.Filters;
 using QUATETRA.Process;

@@ -70,7 +70,7 @@ namespace QUATETRA.FileIO
 			try
 			{
 				// Create folders if they don't exist
-				System.IO.DirectoryInfo dirInfo = new System.IO.DirectoryInfo( strFileName.Substring( 0, strFileName.LastIndexOf("\\") ) );
+				System.IO.DirectoryInfo dirInfo = new System.IO.DirectoryInfo( strFileName.Substring( 0, strFileName.LastIndexOfAny( new char[] { '\\', System.IO.Path.DirectorySeparatorChar } ) ) );
 				if( !dirInfo.Exists )
 					dirInfo.Create();
 
