@@ -9,7 +9,7 @@ namespace Calculations.FFTKnock
 	/// Publishes band 2's share of KnockEnergy. It does no transform of its own and only copies the
 	/// sum already computed for the cycle.
 	/// </summary>
-	public partial class CFFTKnockEnergyBin2 : CCalculation
+	public class CFFTKnockEnergyBin2 : CCalculation
 	{
 		private CCalculation					m_knkwindowTrace;
 		private CFFTKnockEnergy					m_calcFftKnockEnergy;
