@@ -26,7 +26,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 			{
 				// Object members:
 				Name     = "Signal Active Threshold";
-				// Typed as a threshold, so ValidateValue below is applied to entered values.
+				// Typed as a number; ValidateValue below takes entered values from 0 to 100.
 				Type     = CalculationPropertyTypes.Float;
 				// Default is 50 percent, the midpoint between a cycle's minimum and maximum.
 				Value    = "50";

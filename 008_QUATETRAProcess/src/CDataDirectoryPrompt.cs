@@ -53,7 +53,6 @@ namespace QUATETRA.Process
 		public DataDirectoryActions Action
 		{
 			get { return (DataDirectoryActions)Enum.Parse(typeof(DataDirectoryActions), cmbAction.Text); }
-			set { cmbAction.SelectedItem = value.ToString(); }
 		}
 		#endregion
 

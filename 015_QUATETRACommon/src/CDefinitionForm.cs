@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using System.Windows.Forms;
 
 namespace QUATETRA.Common
@@ -45,16 +44,6 @@ namespace QUATETRA.Common
 		public CDefinitionForm()
 		{
 			InitializeComponent();
-		}
-
-		/// <summary>
-		/// Constructs the form with the icon of the calling window.
-		/// </summary>
-		/// <param name="icon">The icon to use for the form.</param>
-		public CDefinitionForm(Icon icon) : this()
-		{
-			if (icon != null)
-				this.Icon = icon;
 		}
 		#endregion
 

@@ -64,21 +64,6 @@ namespace QUATETRA.Common
 		}
 		#endregion
 
-		#region Layout ****************************************************************
-		/// <summary>
-		/// The commands group follows the right edge and the Close button the bottom edge. The
-		/// anchors are set once the derived form has placed and sized the controls, so that its
-		/// own size is where they are measured from.
-		/// </summary>
-		protected override void OnLoad(EventArgs e)
-		{
-			this.grpCommands.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
-				| System.Windows.Forms.AnchorStyles.Right);
-			this.btnCancel.Anchor = (System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left);
-			base.OnLoad(e);
-		}
-		#endregion
-
 		#region Windows Form Designer generated code
 		private void InitializeComponent()
 		{
@@ -90,6 +75,8 @@ namespace QUATETRA.Common
 			// 
 			// grpCommands
 			// 
+			this.grpCommands.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
+				| System.Windows.Forms.AnchorStyles.Right);
 			this.grpCommands.Controls.Add(this.btnCancel);
 			this.grpCommands.Location = new System.Drawing.Point(200, 0);
 			this.grpCommands.Name = "grpCommands";
@@ -99,6 +86,7 @@ namespace QUATETRA.Common
 			// 
 			// btnCancel
 			// 
+			this.btnCancel.Anchor = (System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left);
 			this.btnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.btnCancel.Location = new System.Drawing.Point(8, 216);
 			this.btnCancel.Name = "btnCancel";

@@ -5,6 +5,8 @@ namespace QUATETRA.Calculations {
 		Unknown		= 0x03,
 		/// <summary> Local scope. </summary>
 		Local		= 0x02,
+		/// <summary> Inherited scope. </summary>
+		Inherited	= 0x01,
 		/// <summary> Global scope. </summary>
 		Global		= 0x00
 	};

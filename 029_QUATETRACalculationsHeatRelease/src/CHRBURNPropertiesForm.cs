@@ -40,7 +40,6 @@ namespace QUATETRA.Calculations.HeatRelease
 		public string Start
 		{
 			get { return txtStart.Text; }
-			set { txtStart.Text = value; }
 		}
 
 		/// <summary>
@@ -49,7 +48,6 @@ namespace QUATETRA.Calculations.HeatRelease
 		public string End
 		{
 			get { return txtEnd.Text; }
-			set { txtEnd.Text = value; }
 		}
 		#endregion Properties
 

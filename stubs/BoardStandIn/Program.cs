@@ -76,13 +76,6 @@ namespace BoardStandIn
 			if (m_Rexec != null) Run(() => Accept(m_Rexec, ServeRexec));
 		}
 
-		public void Stop()
-		{
-			m_Udp.Close();
-			m_Tcp.Stop();
-			if (m_Rexec != null) m_Rexec.Stop();
-		}
-
 		private static void Run(ThreadStart Work)
 		{
 			new Thread(() => { try { Work(); } catch (Exception) { } }) { IsBackground = true }.Start();

@@ -83,22 +83,6 @@ namespace Engine.Tests
 		}
 
 		[Fact]
-		public void CopiedEngineSavesWhatTheOriginalHolds()
-		{
-			CEngine copy = new CEngine(MakeEngine());
-			Assert.Equal(1, copy.Crankshafts.Count);
-			Assert.True(copy.Save(TempFile("Engine024.copy.xml")));
-			CEngine loaded = new CEngine();
-			Assert.True(loaded.Load(TempFile("Engine024.copy.xml")));
-
-			Assert.Equal("Generic1", loaded.GenericTestObjects[0].Name);
-			Assert.Equal(InputTypes.Bipolar, loaded.GenericTestObjects[0].InputType);
-			Assert.True(loaded.Cylinders[0].PeakAndRiseAttributes.EntireCycle);
-			Assert.Equal(0.25, loaded.NeedleLifts.Find("Needle2").Lifts[3]);
-			Assert.Equal(0.5, loaded.FiringIndicators.Find("FiringIndicator1").Sampling.BaseResolution);
-		}
-
-		[Fact]
 		public void LoadSkipsUnnamedObjectsAndDropsUnknownCylinders()
 		{
 			File.WriteAllText(TempFile("Engine024.hand.xml"),

@@ -279,7 +279,7 @@ namespace HeatRelease.Tests
 			using (CHRBURNPropertiesForm form = new CHRBURNPropertiesForm())
 			{
 				form.Show();
-				form.End = "150";
+				Enter(form, "txtEnd", "150");
 				form.DialogResult = DialogResult.OK;
 				Assert.Equal(1, DismissingDialogs(form.Close));
 				Assert.True(form.Visible);

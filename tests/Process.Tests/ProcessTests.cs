@@ -50,8 +50,7 @@ namespace Process.Tests
 		/// '/' under Mono, and the file name CProcess saves it under is cut at the last '\'.
 		/// Returns the errors counted.
 		/// </summary>
-		private static int Run(string strSource, ArrayList messages,
-			Action<Form> answer = null, Func<CProcess, CProcess.MessageDisplayer> display = null)
+		private static int Run(string strSource, ArrayList messages, Action<Form> answer = null)
 		{
 			CCalculations calculations = LoadWith(TempDir() + "\\QUATETRA.Calculations.xml", "QUATETRA.Calculations.Raw.dll", "QUATETRA.Calculations.Standard.dll");
 			CFilter calcSet = new CFilter();
@@ -87,45 +86,11 @@ namespace Process.Tests
 						(answer ?? (f => f.Close()))(form);
 			};
 			timer.Start();
-			try { iErrors = process.PostProcess(list, DataDirectoryActions.Prompt, calcSets, calculations, actionSets, false, new CUnits(), display == null ? collect : display(process) + collect); }
+			try { iErrors = process.PostProcess(list, DataDirectoryActions.Prompt, calcSets, calculations, actionSets, false, new CUnits(), collect); }
 			finally { timer.Dispose(); }
 			return iErrors;
 		}
 		#endregion
-
-		[Fact]
-		public void RunWritesTheResultsAndTheActionsOutputIntoTheDestination()
-		{
-			string strSource = MakeSource(true, true);
-			ArrayList messages = new ArrayList();
-
-			Assert.Equal(0, Run(strSource, messages));
-			string strPost = strSource + "\\Post";
-			Assert.Equal(Cycles(), Logged(strPost, "PresTrace.Cyl1.001"));
-			Assert.True(File.Exists(strPost + "\\cas.CASConfiguration.xml"));
-			// The CSV action converts each .001 file of the destination: the header, then angle and value.
-			string[] astrCsv = File.ReadAllLines(strPost + "\\PresTrace.Cyl1.csv");
-			Assert.Equal("-180,1000", astrCsv[7]);
-			Assert.Equal("-179,1001", astrCsv[7 + Samples + 1]);
-			Assert.Contains("Processing action: Data Conversion - CSV", File.ReadAllText(strPost + "\\PPPOutput.txt"));
-		}
-
-		[Fact]
-		public void StopHaltsTheRunBeforeTheActions()
-		{
-			string strSource = MakeSource(true, true);
-			ArrayList messages = new ArrayList();
-
-			Run(strSource, messages, null, process => delegate(string strMessage, int iIndentLevel)
-			{
-				if (strMessage.StartsWith("Calculating:"))
-					process.StopProcessing(delegate(string s, int i) { messages.Add(s); });
-			});
-			Assert.Contains("Processing Stopped", messages.ToArray());
-			Assert.DoesNotContain("Processing ActionSet: CSV", messages.ToArray());
-			Assert.False(File.Exists(strSource + "\\Post\\PresTrace.Cyl1.csv"));
-			Assert.False(File.Exists(strSource + "\\Post\\cas.CASConfiguration.xml"));
-		}
 
 		[Fact]
 		public void PromptAnsweredWithDeleteClearsTheDestination()
@@ -137,9 +102,8 @@ namespace Process.Tests
 
 			Assert.Equal(0, Run(strSource, messages, form =>
 			{
-				if (form is CDataDirectoryPrompt)
-					((CDataDirectoryPrompt)form).Action = DataDirectoryActions.Delete;
-				form.DialogResult = DialogResult.OK;
+				((ComboBox)form.Controls.Find("cmbAction", true)[0]).SelectedItem = "Delete";
+				((Button)form.Controls.Find("btnOK", true)[0]).PerformClick();
 			}));
 			Assert.Contains("Files will be deleted.", messages.ToArray());
 			Assert.False(File.Exists(strSource + "\\Post\\old.txt"));

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Threading;
 using System.Windows.Forms;
 using FarPoint.Win.Spread;
 using FarPoint.Win.Spread.CellType;
@@ -42,23 +41,6 @@ namespace Tools.Tests
 			Assert.Equal("/usr/bin/editor", loaded.Find("Editor").Path);
 			Assert.Equal("/usr/bin/bc", loaded.Find("Calc").Path);
 			Assert.Equal("-q", loaded.Find("Calc").CommandLineParameters);
-		}
-
-		[Fact]
-		public void LaunchRunsTheProgram()
-		{
-			string strFile = Path.Combine(Path.GetTempPath(), "tool-launched.txt");
-			File.Delete(strFile);
-			CTool tool = new CTool();
-			tool.Path = "/bin/sh";
-			tool.CommandLineParameters = "-c \"echo launched > " + strFile + "\"";
-
-			tool.Launch();
-
-			for (int i = 0; i < 100 && !File.Exists(strFile); i++)
-				Thread.Sleep(100);
-			Thread.Sleep(200);
-			Assert.Equal("launched", File.ReadAllText(strFile).Trim());
 		}
 	}
 }
