@@ -106,8 +106,7 @@ namespace QuadaLio
 				else
 				{
 					Report(string.Format("Threshold {0} volts: rising [{1}] falling [{2}]", Threshold,
-						string.Join(" ", Array.ConvertAll(PosCompValues, v => v.ToString("X2"))),
-						string.Join(" ", Array.ConvertAll(NegCompValues, v => v.ToString("X2")))),
+						HexValues(PosCompValues), HexValues(NegCompValues)),
 						"Calibrating", e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
 				}
 			}
@@ -152,6 +151,23 @@ namespace QuadaLio
 			Rev.Build = Build;
 			Rev.Development = Development;
 			return Rev;
+		}
+
+		/// <summary>
+		/// The values in two-digit hexadecimal, separated by spaces.
+		/// </summary>
+		private static string HexValues(int[] Values)
+		{
+			string strValues = "";
+			for (int i = 0; i < Values.Length; i++)
+			{
+				if (i > 0)
+				{
+					strValues += " ";
+				}
+				strValues += Values[i].ToString("X2");
+			}
+			return strValues;
 		}
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using ProductionTestControlsLib;
 
 namespace QuadaLio
 {
@@ -9,18 +8,12 @@ namespace QuadaLio
 	/// closes with Yes when the board took the identity, Cancel when it refused it, and No when
 	/// closed without saving.
 	/// </summary>
-	public class IdentityForm : Form
+	public partial class IdentityForm : Form
 	{
 		#region Members
 		private ProductionTest TheProductionTest;
 		private uint m_BoardNumber;
 		private BOARD_IDENTITY_EXPANSION_DATA m_Identity;
-		private NumericTextBox SerialNumber = new NumericTextBox();
-		private NumericTextBox EngineeringChangeOrder = new NumericTextBox();
-		private NumericTextBox ProductModificationNumber = new NumericTextBox();
-		private DateTimePicker ProductionDate = new DateTimePicker();
-		private DateTimePicker ProductionModDate = new DateTimePicker();
-		private CheckBox RebootCheckBox = new CheckBox();
 		#endregion
 
 		/// <summary>
@@ -30,26 +23,9 @@ namespace QuadaLio
 		{
 			TheProductionTest = ProdTest;
 			m_BoardNumber = BoardNumber;
+			InitializeComponent();
 			Text = string.Format("C3-VI Board {0} Identity", BoardNumber);
-			FormBorderStyle = FormBorderStyle.FixedDialog;
-			StartPosition = FormStartPosition.CenterParent;
-			ClientSize = new System.Drawing.Size(360, 235);
 			DialogResult = DialogResult.No;
-			RebootCheckBox.Text = "Reboot after save";
-			Control[] Column = { new Label { Text = "Serial Number" }, SerialNumber, new Label { Text = "Engineering Change Order" }, EngineeringChangeOrder,
-				new Label { Text = "Product Modification Number" }, ProductModificationNumber, new Label { Text = "Production Date" }, ProductionDate,
-				new Label { Text = "Modification Date" }, ProductionModDate, RebootCheckBox };
-			for (int i = 0; i < Column.Length; i++)
-			{
-				Column[i].SetBounds(i % 2 == 0 ? 10 : 180, 10 + (i / 2) * 30, 170, 22);
-				Controls.Add(Column[i]);
-			}
-			Button SaveButton = new Button { Text = "Save", Left = 180, Top = 200 };
-			Button CloseButton = new Button { Text = "Close", Left = 270, Top = 200, DialogResult = DialogResult.No };
-			SaveButton.Click += new EventHandler(SaveButton_Click);
-			Controls.Add(SaveButton);
-			Controls.Add(CloseButton);
-			CancelButton = CloseButton;
 		}
 
 		/// <summary>
