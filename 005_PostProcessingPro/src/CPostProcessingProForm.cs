@@ -2732,6 +2732,8 @@ namespace PostProcessingPro
 
 			try
 			{
+				rtbOutputWindow.Text				= "";
+
 				Status								= PostProcessingProStatus.ProcessingActions;
 
 				if (Process == null)
@@ -2739,9 +2741,13 @@ namespace PostProcessingPro
 					Process							= new CProcess();
 				}
 
+				Process.ProcessActionsOnly(ProcessingList,Filters,Calculations,ActionSets,Units,new CProcess.MessageDisplayer(this.DisplayMessage));
+
 				GC.Collect();
 
 				Status								= PostProcessingProStatus.Ready;
+
+				ProcessingLog						+= rtbOutputWindow.Text;
 			}
 			catch(Exception exception)
 			{

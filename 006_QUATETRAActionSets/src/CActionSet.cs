@@ -215,9 +215,9 @@ namespace QUATETRA.ActionSets
                             // the report continues on the same line.
                             case ActionPropertyType.Form: break;
                             case ActionPropertyType.Bool:
-                                // Any casing of "true" prints Yes; every other value, including an
-                                // empty one, prints No.
-                                sb.Append(String.Format("{0}\n", (property.Value.ToLower() == "true" ? "Yes" : "No")));
+                                // "1" or any casing of "true" prints Yes, as the actions read it;
+                                // every other value, including an empty one, prints No.
+                                sb.Append(String.Format("{0}\n", ((property.Value == "1" || property.Value.ToLower() == "true") ? "Yes" : "No")));
                                 break;
                             default:
                                 sb.Append(String.Format("{0}\n", property.Value));

@@ -71,8 +71,9 @@ namespace QUATETRA.Process
     }
 
     /// <summary>
-    /// Only the banner and the null check run. Even for a non-null list the result stays 0 and no
-    /// action set is processed.
+    /// Runs the starting action set, each node's action set on the node's destination, then the
+    /// ending action set, without processing the calculations. The return value is the total
+    /// error count.
     /// </summary>
     private int ProcessActionsOnly(CProcessingNodeCollection processingList, CFilterCollection calcSets, CCalculations calculations,
       CActionSetCollection actionSets, CUnits units, MessageDisplayer display, int iIndentLevel)
@@ -90,6 +91,15 @@ namespace QUATETRA.Process
           iResult++;
           return iResult;
         }
+
+        iResult += ProcessActionSet(processingList.StartingActionSet, calcSets, calculations, actionSets, units, display, iIndentLevel + 1);
+        for (int i = 0; i < processingList.Count; i++)
+        {
+          iResult += ProcessActionSet(processingList[i], processingList[i].GetFullDestination(), calcSets, calculations, actionSets, units, display, iIndentLevel + 1);
+        }
+        iResult += ProcessActionSet(processingList.EndingActionSet, calcSets, calculations, actionSets, units, display, iIndentLevel + 1);
+        display("Processing Complete", iIndentLevel);
+        display(string.Format("{0} Error{1}", iResult, ((1 == iResult) ? "" : "s")), iIndentLevel);
       }
       catch (System.Exception e)
       {

@@ -85,13 +85,14 @@ namespace QUATETRA.ActionSets.Programs
             if (strParameters.ToLower().IndexOf("%procdir%") >= 0)
             {
                 // For example, "-in %PROCDIR%" with source C:\Data becomes "-in c:\data"; the
-                // paths are inserted as given and are not quoted.
-                strParameters = strParameters.ToLower().Replace("%procdir%", strSource);
+                // paths are not quoted, and take this system's separator, since under Mono a
+                // backslash would join the path to the argument after it.
+                strParameters = strParameters.ToLower().Replace("%procdir%", strSource.Replace('\\', Path.DirectorySeparatorChar));
             }
 
             if (strParameters.ToLower().IndexOf("%destdir%") >= 0)
             {
-                strParameters = strParameters.ToLower().Replace("%destdir%", strDestination);
+                strParameters = strParameters.ToLower().Replace("%destdir%", strDestination.Replace('\\', Path.DirectorySeparatorChar));
             }
 
 

@@ -64,7 +64,7 @@ namespace ActionSets.Tests
 			foreach (string strAction in new[] { "Test Export", "Test Program", "Test Program" })
 				actionSet.Actions.Add(references.CreateAction(strAction));
 			Assert.True(actionSet.Actions[0].Properties.Find("Start Sequence").Validate("7"));
-			Assert.True(actionSet.Actions[0].Properties.Find("Redefine Cycle").Validate("True"));
+			Assert.True(actionSet.Actions[0].Properties.Find("Redefine Cycle").Validate("1"));
 			Assert.True(actionSet.Actions[2].Properties.Find("Command Line").Validate("-in %source%"));
 
 			CActionSetCollection actionSets = new CActionSetCollection();

@@ -162,9 +162,10 @@ namespace Actions.Tests
 		{
 			string strDir = Results();
 
-			Assert.Equal(0, Run("Execute Custom Program", strDir, new ArrayList(), "Executable", "/bin/sh",
-				"Command Line Parameters", "-c \"echo %PROCDIR% > %DESTDIR%ran.txt\"", "Pause until complete", "True"));
-			Assert.Equal("src", File.ReadAllText(strDir + "ran.txt").Trim());
+			// The destination as CProcess passes it, ending with a backslash, then one more argument ($1).
+			Assert.Equal(0, Run("Execute Custom Program", strDir.TrimEnd(Path.DirectorySeparatorChar) + "\\", new ArrayList(), "Executable", "/bin/sh",
+				"Command Line Parameters", "-c \"echo %PROCDIR% $1 > $0ran.txt\" %DESTDIR% next", "Pause until complete", "True"));
+			Assert.Equal("src next", File.ReadAllText(strDir + "ran.txt").Trim());
 		}
 
 		[Fact]

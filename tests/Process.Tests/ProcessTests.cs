@@ -184,5 +184,33 @@ namespace Process.Tests
 			Assert.Contains("*** ERROR *** Unable to load file: " + strSource + "\\PresTrace.Cyl1.001", strOutput);
 			Assert.False(File.Exists(strSource + "\\Post\\PresTrace.Cyl1.001"));
 		}
+
+		[Fact]
+		public void ActionsOnlyRunsTheActionSetsOnTheProcessedDestination()
+		{
+			// A source with no data, its destination holding results already processed.
+			string strSource = TempDir();
+			Directory.CreateDirectory(strSource + "\\Post");
+			WriteCylinder(strSource + "\\Post", Cycles());
+			MakeConfiguration().Save(strSource + "\\Post\\cas.CASConfiguration.xml");
+			CActionSet actionSet = new CActionSet();
+			actionSet.Name = "CSV";
+			actionSet.Actions.Add(new CCSV());
+			CActionSetCollection actionSets = new CActionSetCollection();
+			actionSets.Add(actionSet);
+			CProcessingNode node = new CProcessingNode(strSource);
+			node.ActionSet = "CSV";
+			CProcessingNodeCollection list = new CProcessingNodeCollection();
+			list.Add(node);
+			list.StartingActionSet = "CSV";
+			list.EndingActionSet = "CSV";
+			ArrayList messages = new ArrayList();
+
+			// The starting and the ending ActionSet have no destination, which CSV refuses: an error each.
+			Assert.Equal(2, new CProcess().ProcessActionsOnly(list, new CFilterCollection(), new CCalculations(), actionSets, new CUnits(),
+				delegate(string strMessage, int iIndentLevel) { messages.Add(strMessage); }));
+			Assert.Contains("ERROR: This action can not be run as a starting or ending action. Processing terminated.", messages.ToArray());
+			Assert.Equal("-180,1000", File.ReadAllLines(strSource + "\\Post\\PresTrace.Cyl1.csv")[7]);
+		}
 	}
 }
