@@ -355,6 +355,8 @@ namespace QUATETRA.Calculations
 		{
 			try
 			{
+				// Mono looks for a plug-in's native libraries in the folder of its path, which it cuts at '/' only.
+				strPath = strPath.Replace('\\', Path.DirectorySeparatorChar);
 				CCalculationAssembly reference = Find(strPath);
 
 				if(reference == null)

@@ -1,22 +1,17 @@
 using System;
 using System.Drawing;
-using System.IO;
 using System.Windows.Forms;
 using QUATETRA.Common;
 
 namespace QUATETRA.Reports
 {
 	/// <summary>
-	/// Shows several reports, one tab each, as the caller adds them. The report of the chosen tab
-	/// can be printed or saved to a file.
+	/// Shows several reports, one tab each, as the caller adds them.
 	/// </summary>
 	public class CDynamicReportsForm : CForm
 	{
 		#region Private Members *******************************************************
 		private System.Windows.Forms.TabControl tabReports;
-		private System.Windows.Forms.Button btnPrint;
-		private System.Windows.Forms.Button btnSave;
-		private System.Windows.Forms.SaveFileDialog sfdReport;
 		private System.ComponentModel.Container components = null;
 		#endregion
 
@@ -58,22 +53,18 @@ namespace QUATETRA.Reports
 		private void InitializeComponent()
 		{
 			this.tabReports = new System.Windows.Forms.TabControl();
-			this.btnPrint = new System.Windows.Forms.Button();
-			this.btnSave = new System.Windows.Forms.Button();
-			this.sfdReport = new System.Windows.Forms.SaveFileDialog();
 			this.grpCommands.SuspendLayout();
 			this.SuspendLayout();
 			// 
 			// grpCommands
 			// 
-			this.grpCommands.Controls.Add(this.btnPrint);
-			this.grpCommands.Controls.Add(this.btnSave);
 			this.grpCommands.Location = new System.Drawing.Point(596, 0);
 			this.grpCommands.Size = new System.Drawing.Size(92, 444);
 			// 
 			// btnCancel
 			// 
 			this.btnCancel.Location = new System.Drawing.Point(8, 412);
+			this.btnCancel.Click += new System.EventHandler(this.btnCancel_Click);
 			// 
 			// statusBar
 			// 
@@ -90,30 +81,6 @@ namespace QUATETRA.Reports
 			this.tabReports.Size = new System.Drawing.Size(588, 440);
 			this.tabReports.TabIndex = 0;
 			// 
-			// btnPrint
-			// 
-			this.btnPrint.Location = new System.Drawing.Point(8, 16);
-			this.btnPrint.Name = "btnPrint";
-			this.btnPrint.Size = new System.Drawing.Size(80, 24);
-			this.btnPrint.TabIndex = 1;
-			this.btnPrint.Text = "&Print";
-			this.btnPrint.Click += new System.EventHandler(this.btnPrint_Click);
-			// 
-			// btnSave
-			// 
-			this.btnSave.Location = new System.Drawing.Point(8, 44);
-			this.btnSave.Name = "btnSave";
-			this.btnSave.Size = new System.Drawing.Size(80, 24);
-			this.btnSave.TabIndex = 2;
-			this.btnSave.Text = "&Save...";
-			this.btnSave.Click += new System.EventHandler(this.btnSave_Click);
-			// 
-			// sfdReport
-			// 
-			this.sfdReport.DefaultExt = "txt";
-			this.sfdReport.Filter = "Text Files (*.txt)|*.txt|All Files (*.*)|*.*";
-			this.sfdReport.Title = "Save Report";
-			// 
 			// CDynamicReportsForm
 			// 
 			this.ClientSize = new System.Drawing.Size(692, 473);
@@ -129,7 +96,7 @@ namespace QUATETRA.Reports
 		/// <summary>
 		/// Adds a report on a tab of its own, after the reports already added.
 		/// </summary>
-		/// <param name="strTitle">The title of the tab, and the document name when printed.</param>
+		/// <param name="strTitle">The title of the tab.</param>
 		/// <param name="strReport">The text of the report.</param>
 		public void AddReport(string strTitle, string strReport)
 		{
@@ -152,29 +119,12 @@ namespace QUATETRA.Reports
 		#endregion
 
 		#region Event Handlers ********************************************************
-		private void btnPrint_Click(object sender, System.EventArgs e)
+		/// <summary>
+		/// Close (and Escape) closes the form, which the node's reports show modeless.
+		/// </summary>
+		private void btnCancel_Click(object sender, System.EventArgs e)
 		{
-			TabPage page = this.tabReports.SelectedTab;
-			if (page != null)
-				new CReports().PrintReport(page.Text, page.Controls[0].Text);
-		}
-
-		private void btnSave_Click(object sender, System.EventArgs e)
-		{
-			try
-			{
-				TabPage page = this.tabReports.SelectedTab;
-				if (page == null || this.sfdReport.ShowDialog(this) != DialogResult.OK)
-					return;
-
-				File.WriteAllText(this.sfdReport.FileName, page.Controls[0].Text);
-				this.statusBar.Text = "Saved " + this.sfdReport.FileName;
-			}
-			catch (Exception exc)
-			{
-				MessageBox.Show(this, "Please copy this information and report this incident to Sample Devices Corp.\n\n" + exc.ToString(),
-					"Exception Caught!", MessageBoxButtons.OK, MessageBoxIcon.Error);
-			}
+			this.Close();
 		}
 		#endregion
 	}
