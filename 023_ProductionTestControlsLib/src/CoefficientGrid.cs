@@ -294,8 +294,12 @@ namespace ProductionTestControlsLib
                 if (TheDataGrid.Columns.Count < count + 1)
                 {
                     // The designer adds one column. Each extra column is cloned from column 0 so
-                    // it has the same style, width mode and sort mode.
+                    // it has the same style, width mode and sort mode, and gets a header cell and
+                    // place of its own (Mono's Clone shares column 0's header cell, so every header
+                    // showed the last text, and shows the clones in reverse order).
                     TheDataGrid.Columns.Add((DataGridViewColumn)TheDataGrid.Columns[0].Clone());
+                    TheDataGrid.Columns[count].HeaderCell = new DataGridViewColumnHeaderCell();
+                    TheDataGrid.Columns[count].DisplayIndex = count;
                 }
                 TheDataGrid.Columns[count].HeaderText = string.Format("{0}", ColumnHeaderText[count]);
             }

@@ -132,6 +132,16 @@ namespace QuadaLio
             MyParent.ReportProgressItem(string.Empty, string.Empty, string.Empty, string.Empty, strLinearization, -1, ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
         }
 
+        /// <summary>
+        /// Shows a message box on the form's thread, as every dialog of the run must be: under Mono a
+        /// dialog run from the BackgroundWorker makes that thread dispatch the main window's messages
+        /// too (paint, close), and the two threads then block each other on the display connection.
+        /// </summary>
+        private DialogResult ShowMessage(string strText, string strCaption, MessageBoxButtons Buttons, MessageBoxIcon Icon)
+        {
+            return (DialogResult)MyParent.Invoke(new Func<string, string, MessageBoxButtons, MessageBoxIcon, DialogResult>(MessageBox.Show), strText, strCaption, Buttons, Icon);
+        }
+
 
         /// <summary>Utility</summary>
         /// <param name="OldGain">The old gain</param>
@@ -1451,7 +1461,7 @@ namespace QuadaLio
                 // run with component tolerance verification.
                 if (bVerifyTolerance && bIsCalibrationDefault == false)
                 {
-                    if (MessageBox.Show("Existing calibration will be overwritten!!! Are you sure you want to continue? ",
+                    if (ShowMessage("Existing calibration will be overwritten!!! Are you sure you want to continue? ",
                         "Overwriting Existing Calibration",
                         MessageBoxButtons.YesNo,
                         MessageBoxIcon.Question) == DialogResult.No)
@@ -1465,7 +1475,7 @@ namespace QuadaLio
                 }
                 else if (!bVerifyTolerance & bIsCalibrationDefault == true)
                 {
-                    MessageBox.Show("New phoenix module detected.  Enable \"Verify Component Tolerance\" checkbox before continuing",
+                    ShowMessage("New phoenix module detected.  Enable \"Verify Component Tolerance\" checkbox before continuing",
                         "Verify Component Tolerances",
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Hand);
@@ -1884,7 +1894,7 @@ namespace QuadaLio
 
                 if (Args.bAllowCommitOfCoefficients)
                 {
-                    dialogResult = MessageBox.Show("Verification of the calibration coefficients succeeded, would you like to apply the new coefficients?",
+                    dialogResult = ShowMessage("Verification of the calibration coefficients succeeded, would you like to apply the new coefficients?",
                     "Calibration Passed Verification",
                     MessageBoxButtons.YesNo,
                     MessageBoxIcon.Question);
@@ -1920,7 +1930,7 @@ namespace QuadaLio
                     if (!bRevert)
                     {
                         CalibrationVerifiedForm verifiedForm = new CalibrationVerifiedForm();
-                        verifiedForm.ShowDialog();
+                        MyParent.Invoke(new Func<DialogResult>(verifiedForm.ShowDialog));
                         // The sign-off is only written if the operator confirms the form. Closing
                         // it any other way leaves the applied coefficients without a sign-off and
                         // still returns true.
@@ -2003,11 +2013,11 @@ namespace QuadaLio
                               , TimeDifference.Hours
                               , TimeDifference.Minutes
                               , TimeDifference.Seconds), "Verification Passed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
-                MessageBox.Show("Verification of the calibration coefficients passed.", "Verification Passed", MessageBoxButtons.OK);
+                ShowMessage("Verification of the calibration coefficients passed.", "Verification Passed", MessageBoxButtons.OK, MessageBoxIcon.None);
             }
             else
             {
-                MessageBox.Show("Verification of the calibration coefficients failed.", "Calibration Failed Verification", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                ShowMessage("Verification of the calibration coefficients failed.", "Calibration Failed Verification", MessageBoxButtons.OK, MessageBoxIcon.Stop);
 
                 UpdateProgress(string.Format("Calibration failed verification! on {0} at {1}",
                     System.DateTime.Now.ToLongDateString()
@@ -2423,7 +2433,7 @@ namespace QuadaLio
 
                 if (Args.bAllowCommitOfCoefficients)
                 {
-                    dialogResult = MessageBox.Show("Verification of the calibration coefficients succeeded, would you like to apply the new coefficients?",
+                    dialogResult = ShowMessage("Verification of the calibration coefficients succeeded, would you like to apply the new coefficients?",
                     "Calibration Passed Verification",
                     MessageBoxButtons.YesNo,
                     MessageBoxIcon.Question);
@@ -2458,7 +2468,7 @@ namespace QuadaLio
                     if (!bRevert)
                     {
                         CalibrationVerifiedForm verifiedForm = new CalibrationVerifiedForm();
-                        verifiedForm.ShowDialog();
+                        MyParent.Invoke(new Func<DialogResult>(verifiedForm.ShowDialog));
                         if (verifiedForm.DialogResult == DialogResult.Yes)
                         {
                             CALIBRATION_INFO_DATA calibrationInfoData = verifiedForm.CalibrationInfoData;
@@ -2548,11 +2558,11 @@ namespace QuadaLio
                               , TimeDifference.Hours
                               , TimeDifference.Minutes
                               , TimeDifference.Seconds), "Verification Passed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.INFORMATIONAL);
-                MessageBox.Show("Verification of the calibration coefficients passed.", "Verification Passed", MessageBoxButtons.OK);
+                ShowMessage("Verification of the calibration coefficients passed.", "Verification Passed", MessageBoxButtons.OK, MessageBoxIcon.None);
             }
             else
             {
-                MessageBox.Show("Verification of the calibration coefficients failed.", "Calibration Failed Verification", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                ShowMessage("Verification of the calibration coefficients failed.", "Calibration Failed Verification", MessageBoxButtons.OK, MessageBoxIcon.Stop);
 
                 UpdateProgress(string.Format("Calibration failed verification! on {0} at {1}",
                     System.DateTime.Now.ToLongDateString()

@@ -123,7 +123,7 @@ namespace QuadaLio
 		private bool SignOff(IDigitalCalibration DigCal, bool bReboot)
 		{
 			CalibrationVerifiedForm VerifiedForm = new CalibrationVerifiedForm();
-			if (VerifiedForm.ShowDialog() != DialogResult.Yes)
+			if ((DialogResult)MyParent.Invoke(new Func<DialogResult>(VerifiedForm.ShowDialog)) != DialogResult.Yes)
 			{
 				Report("Digital calibration not signed off, the new values are not committed", "Ready", e_OUTPUT_HIGHLIGHT_LEVEL.WARNING);
 				return false;

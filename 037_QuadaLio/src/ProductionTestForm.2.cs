@@ -107,10 +107,11 @@ namespace QuadaLio
 
       /// <summary>
       /// Runs before FormClosed; the Disconnect button being visible is the only connected-state
-      /// test used here.
+      /// test used here. A field that fails its validation does not keep the program from closing.
       /// </summary>
       private void ProductionTestForm_FormClosing(object sender, FormClosingEventArgs e)
       {
+         e.Cancel = false;
          // Disconnect from device
          if (ProductionTestToolStrip.Items["DisconnectButton"].Visible == true)
          {

@@ -297,7 +297,7 @@ namespace QuadaLio
                 // if folder name contains a MAC address add it to the list
                 if (dir.Contains("00-09-1F"))
                 {
-                    int index = dir.LastIndexOf(@"\") + 1;
+                    int index = dir.LastIndexOfAny(new char[] { '\\', Path.DirectorySeparatorChar }) + 1;
                     string path = dir.Substring(index);
                     
                     // A folder name such as 00-09-1F-12-34-56 splits into six hex parts, giving
