@@ -107,10 +107,11 @@ namespace QuadaLio
 
       /// <summary>
       /// Runs before FormClosed; the Disconnect button being visible is the only connected-state
-      /// test used here.
+      /// test used here. A field that fails its validation does not keep the program from closing.
       /// </summary>
       private void ProductionTestForm_FormClosing(object sender, FormClosingEventArgs e)
       {
+         e.Cancel = false;
          // Disconnect from device
          if (ProductionTestToolStrip.Items["DisconnectButton"].Visible == true)
          {
@@ -235,8 +236,12 @@ namespace QuadaLio
              MessageBoxButtons.YesNo, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes)
          {
             // Process.Start on a .csv path opens it with whatever program the shell associates
-            // with that extension.
-            Process.Start(m_strVerificationFile);
+            // with that extension; off Windows, Mono reaches that program only through xdg-open,
+            // given the path with this system's separators.
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+               Process.Start("xdg-open", "\"" + m_strVerificationFile.Replace('\\', Path.DirectorySeparatorChar) + "\"");
+            else
+               Process.Start(m_strVerificationFile);
          }
       }
 

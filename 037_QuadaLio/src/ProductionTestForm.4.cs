@@ -297,7 +297,7 @@ namespace QuadaLio
                 // if folder name contains a MAC address add it to the list
                 if (dir.Contains("00-09-1F"))
                 {
-                    int index = dir.LastIndexOf(@"\") + 1;
+                    int index = dir.LastIndexOfAny(new char[] { '\\', Path.DirectorySeparatorChar }) + 1;
                     string path = dir.Substring(index);
                     
                     // A folder name such as 00-09-1F-12-34-56 splits into six hex parts, giving
@@ -342,7 +342,11 @@ namespace QuadaLio
                 }
                 o.Close();
                 
-                System.Diagnostics.Process.Start(@"macaddr.txt");
+                // Off Windows, Mono hands a document to the desktop's program only through xdg-open.
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                    System.Diagnostics.Process.Start("xdg-open", @"macaddr.txt");
+                else
+                    System.Diagnostics.Process.Start(@"macaddr.txt");
             }
             catch (Exception)
             {
