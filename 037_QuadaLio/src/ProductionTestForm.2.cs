@@ -235,14 +235,21 @@ namespace QuadaLio
          if (MessageBox.Show("Verification file saved, would you like to view the file?", "View Verification File", 
              MessageBoxButtons.YesNo, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes)
          {
-            // Process.Start on a .csv path opens it with whatever program the shell associates
-            // with that extension; off Windows, Mono reaches that program only through xdg-open,
-            // given the path with this system's separators.
-            if (Environment.OSVersion.Platform == PlatformID.Unix)
-               Process.Start("xdg-open", "\"" + m_strVerificationFile.Replace('\\', Path.DirectorySeparatorChar) + "\"");
-            else
-               Process.Start(m_strVerificationFile);
+            ViewFile(m_strVerificationFile);
          }
+      }
+
+      /// <summary>
+      /// Opens the file with whatever program the shell associates with its extension; off
+      /// Windows, Mono reaches that program only through xdg-open, given the path with this
+      /// system's separators.
+      /// </summary>
+      private void ViewFile(string strFile)
+      {
+         if (Environment.OSVersion.Platform == PlatformID.Unix)
+            Process.Start("xdg-open", "\"" + strFile.Replace('\\', Path.DirectorySeparatorChar) + "\"");
+         else
+            Process.Start(strFile);
       }
 
       /// <summary>

@@ -342,11 +342,7 @@ namespace QuadaLio
                 }
                 o.Close();
                 
-                // Off Windows, Mono hands a document to the desktop's program only through xdg-open.
-                if (Environment.OSVersion.Platform == PlatformID.Unix)
-                    System.Diagnostics.Process.Start("xdg-open", @"macaddr.txt");
-                else
-                    System.Diagnostics.Process.Start(@"macaddr.txt");
+                ViewFile(@"macaddr.txt");
             }
             catch (Exception)
             {
