@@ -367,10 +367,10 @@ namespace QuadaLio
 		{
 			// save new file setting
 			TheConfigSettings.AppendLogFile = AppendLogFileCheckBox.Checked;
-			// The text is split at the last backslash into directory and file name. If it has no
-			// backslash, both stored parts keep their previous values, while AppendLogFile is
-			// still saved.
-			int		lastIndex = this.LogFileName.Text.LastIndexOf((char)92 /* '\'-character */);
+			// The text is split at the last backslash or directory separator into directory and file
+			// name. If it has neither, both stored parts keep their previous values, while
+			// AppendLogFile is still saved.
+			int		lastIndex = this.LogFileName.Text.LastIndexOfAny(new char[] { '\\', Path.DirectorySeparatorChar });
 			if( lastIndex > -1 )
 			{
 				TheConfigSettings.LogFileDirectory = this.LogFileName.Text.Substring(0,lastIndex);

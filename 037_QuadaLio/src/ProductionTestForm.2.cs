@@ -881,8 +881,8 @@ namespace QuadaLio
          if (CalibrationTabControl.SelectedTab == DigitalCalTabPage)
          {
             // user has selected digilant digital cal button
-            // check to see if we can enable this tab
-            if (DigitalCalInterface.CheckBoardRevisionCompatibility(this) == false)
+            // check to see if we can enable this tab (the revision check is a Phoenix's, as for the analog cal)
+            if ((m_eConnectionType == eConnectionType.CONNECTED_PHOENIX_AM) && (DigitalCalInterface.CheckBoardRevisionCompatibility(this) == false))
             {
                // revert the selected tab to the analog tab
                CalibrationTabControl.SelectedTab = AnalogCalTabPage;
