@@ -120,14 +120,14 @@ namespace QUATETRA.Application
 		public string ToTitleString()
 		{
 			// The title takes the form "Name Version - [file]", where file is the configuration
-			// path after its last backslash, or "untitled" when no configuration is set;
-			// "C:\data\run.cfg" shows as "run.cfg".
+			// path after its last backslash or system separator, or "untitled" when no configuration
+			// is set; "C:\data\run.cfg" and "/data/run.cfg" show as "run.cfg".
 			string strTitle = Name;
 
 			try
 			{
 				strTitle += " " + Version.ToString() + " - [";
-				strTitle += (CurrentConfiguration == "" ? "untitled" : CurrentConfiguration.Substring(CurrentConfiguration.LastIndexOf(@"\") + 1));
+				strTitle += (CurrentConfiguration == "" ? "untitled" : CurrentConfiguration.Substring(CurrentConfiguration.LastIndexOfAny(new char[] { '\\', System.IO.Path.DirectorySeparatorChar }) + 1));
 				strTitle += "]";
 			}
 			catch(Exception ex)

@@ -84,15 +84,15 @@ namespace QUATETRA.ActionSets.Programs
 
             if (strParameters.ToLower().IndexOf("%procdir%") >= 0)
             {
-                // For example, "-in %PROCDIR%" with source C:\Data becomes "-in c:\data"; the
-                // paths are not quoted, and take this system's separator, since under Mono a
-                // backslash would join the path to the argument after it.
-                strParameters = strParameters.ToLower().Replace("%procdir%", strSource.Replace('\\', Path.DirectorySeparatorChar));
+                // For example, "-in %PROCDIR%" with source C:\Data becomes "-in C:\Data": the
+                // paths keep their case, are not quoted, and take this system's separator, since
+                // under Mono a backslash would join the path to the argument after it.
+                strParameters = strParameters.Replace("%procdir%", strSource.Replace('\\', Path.DirectorySeparatorChar));
             }
 
             if (strParameters.ToLower().IndexOf("%destdir%") >= 0)
             {
-                strParameters = strParameters.ToLower().Replace("%destdir%", strDestination.Replace('\\', Path.DirectorySeparatorChar));
+                strParameters = strParameters.Replace("%destdir%", strDestination.Replace('\\', Path.DirectorySeparatorChar));
             }
 
 

@@ -1160,7 +1160,7 @@ namespace QUATETRA.Configuration
 				// multi-point.
 				builder.Append("   Injection               : " + ((config.Engine.IgnitionType == EngineIgnitionTypes.Compression) ? "Direct Injection" : "Multi Point Injection") + "\n");
 				// Firing indicators are reported as Yes or No from UseFiringIndicators.
-				builder.Append("   Please copy this information and report this incident to Example Instruments, Inc. Firing Indicators : " + ((config.Engine.UseFiringIndicators) ? "Yes" : "No") + "\n");
+				builder.Append("   Firing Indicators       : " + ((config.Engine.UseFiringIndicators) ? "Yes" : "No") + "\n");
 
 				// The coil listing appears only for distributor spark ignition with Multifire set.
 				if (config.Engine.IgnitionType == EngineIgnitionTypes.Spark)

@@ -101,7 +101,7 @@ namespace Actions.Tests
 			// No message box may open while the actions run.
 			Assert.Equal(0, DismissingDialogs(delegate
 			{
-				iErrors = actionSet.Process("src", "Default", "CalcSet", new CFilterCollection(), strDestination, new CCalculations(), Bar(),
+				iErrors = actionSet.Process("Src", "Default", "CalcSet", new CFilterCollection(), strDestination, new CCalculations(), Bar(),
 					delegate(string strMessage, int iIndentLevel) { messages.Add(strMessage); }, 0);
 			}));
 			return iErrors;
@@ -162,10 +162,11 @@ namespace Actions.Tests
 		{
 			string strDir = Results();
 
-			// The destination as CProcess passes it, ending with a backslash, then one more argument ($1).
+			// The source "Src" keeps its case; the destination as CProcess passes it, ending with a
+			// backslash, then one more argument ($1).
 			Assert.Equal(0, Run("Execute Custom Program", strDir.TrimEnd(Path.DirectorySeparatorChar) + "\\", new ArrayList(), "Executable", "/bin/sh",
 				"Command Line Parameters", "-c \"echo %PROCDIR% $1 > $0ran.txt\" %DESTDIR% next", "Pause until complete", "True"));
-			Assert.Equal("src next", File.ReadAllText(strDir + "ran.txt").Trim());
+			Assert.Equal("Src next", File.ReadAllText(strDir + "ran.txt").Trim());
 		}
 
 		[Fact]
