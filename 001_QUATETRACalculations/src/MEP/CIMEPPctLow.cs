@@ -16,7 +16,7 @@ namespace QUATETRA.Calculations.MEP
 	{
 		private CCalculation m_imep;
 		/// <summary>
-		/// Running count of low cycles; it is never reset, so it keeps growing across runs of the
+		/// Running count of low cycles; it is reset at the start of each run of the
 		/// same instance.
 		/// </summary>
 		private int m_iTotLow;
@@ -83,6 +83,8 @@ namespace QUATETRA.Calculations.MEP
 
             try
             {
+                m_iTotLow = 0;
+
                 // Get the IMEP calculation (will already be calculated due to dependencies).
                 m_imep = Parents.Find("IMEP", testObj);
                 if(null == m_imep)
