@@ -16,8 +16,7 @@ namespace QUATETRA.Calculations.MEP
 	{
 		private CCalculation m_imep;
 		/// <summary>
-		/// Running misfire count; it is never reset, so it keeps growing across runs of the same
-		/// instance.
+		/// Running misfire count; it is reset to zero at the start of each run.
 		/// </summary>
 		private int m_iTotMis;
 		private float m_fThreshold;
@@ -91,6 +90,7 @@ namespace QUATETRA.Calculations.MEP
                     return iErrors;
                 }
                 
+                m_iTotMis = 0;
                 m_fThreshold = 0;
                 CCalculationProperty lower = GlobalProperties.Find("IMEP Misfire Threshold");
                 if(null == lower)
