@@ -12,8 +12,7 @@ namespace QUATETRA.Calculations.MEP
     {
         private CCalculation m_imep;
         /// <summary>
-        /// Never reset in PreCalculate or PostCalculate, so the count carries over if the same
-        /// instance is run again.
+        /// Reset in PreCalculate, so each run of the same instance starts counting from zero.
         /// </summary>
         private int m_iTotLow;
         private float m_fUpperThreshold;
@@ -93,6 +92,7 @@ namespace QUATETRA.Calculations.MEP
 
                 // Make space for the calculation Data array
                 SetDataSize(m_imep);
+                m_iTotLow = 0;
             }
             catch (Exception e)
             {
