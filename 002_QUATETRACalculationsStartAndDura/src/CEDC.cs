@@ -450,11 +450,12 @@ namespace QUATETRA.Calculations.StartAndDuration
                                 fMaximum = fRAW[j];
                         }
                         // Active thresholds are fractions of the span from baseline up to the
-                        // maximum, inactive ones of the span from baseline down to the minimum.
+                        // maximum (down to the minimum for active low), inactive ones of the span
+                        // from baseline down to the minimum.
                         // Example: baseline 2, max 12, min -8, 5 % and 80 % give 2.5 and 10; 80 %
                         // below gives -6.
-                        fActiveStart = fSum + (fMaximum - fSum) * m_fActiveStartThreshold / 100;
-                        fActiveDetection = fSum + (fMaximum - fSum) * m_fActiveDetectionThreshold / 100;
+                        fActiveStart = m_bActiveHigh ? fSum + (fMaximum - fSum) * m_fActiveStartThreshold / 100 : fSum - (fSum - fMinimum) * m_fActiveStartThreshold / 100;
+                        fActiveDetection = m_bActiveHigh ? fSum + (fMaximum - fSum) * m_fActiveDetectionThreshold / 100 : fSum - (fSum - fMinimum) * m_fActiveDetectionThreshold / 100;
                         fInactiveDetection = fSum - (fSum - fMinimum) * m_fInactiveDetectionThreshold / 100;
                         fInactive = fSum - (fSum - fMinimum) * m_fInactiveThreshold / 100;
                     }
@@ -567,6 +568,8 @@ namespace QUATETRA.Calculations.StartAndDuration
                 }
                 // The difference of the angles in degrees is converted to radians, for example 18
                 // degrees becomes 0.314.
+                if (fEndAngle < fStartAngle)
+                    fEndAngle = fStartAngle;
                 Data[iCurrentCycle][0] = (float)((fEndAngle - fStartAngle) * Math.PI / 180);
             }
             catch (Exception e)
