@@ -402,7 +402,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 
         /// <summary>
         /// Finds the m_iEventNumber-th event and writes its end time minus its start time. If no
-        /// event matches, both keep angles[0] and the result is 0.
+        /// event matches, both keep times[0] and the result is 0.
         /// </summary>
         protected override int Calculate(int iCurrentCycle, CTestObject testObject, MessageDisplayer2 display, int iIndentLevel)
         {
@@ -430,8 +430,8 @@ namespace QUATETRA.Calculations.StartAndDuration
 
                 iCounter = 0;
                 i = 0;
-                fStart = angles[0]; // first event starts at the beginning of the data set
-                fEnd = angles[0];
+                fStart = times[0]; // first event starts at the beginning of the data set
+                fEnd = times[0];
                 if (m_bUnipolar)
                 {
                     fThresholdLow = m_fLowToHighThreshold;
@@ -577,7 +577,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                         // This tracks the last time the signal was still below the start
                         // threshold. The reported start therefore goes back to the quiet sample
                         // before detection, not the detection sample.
-                        float fEventStart = angles[0];
+                        float fEventStart = times[0];
 
                         for (; i < masses.Length; ++i)
                         {
@@ -631,7 +631,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                         bool bEventEnd = true;
                         bool bDone = false;
 
-                        float fEventStart = angles[0];
+                        float fEventStart = times[0];
 
                         for (; i < masses.Length; ++i)
                         {
@@ -677,6 +677,8 @@ namespace QUATETRA.Calculations.StartAndDuration
                 }
                 // For unipolar signals the start and end come from trtime, so this is a time
                 // difference for the chosen event.
+                if (fEnd < fStart)
+                    fEnd = fStart;
                 Data[iCurrentCycle][0] = fEnd - fStart;
             }
             catch (Exception e)
