@@ -426,7 +426,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                         // Active-low mirror: the pulse opens at or below endValue and closes above
                         // startValue.
                         bool bActive = true;
-                        double maxCurrent = Math.Abs(raw[0]);
+                        double maxCurrent = double.MaxValue;
                         double maxArea = 0;
                         double area = 0;
                         double duration = 0;
@@ -443,9 +443,9 @@ namespace QUATETRA.Calculations.StartAndDuration
 
                                 if (m_eDetectionMethod == MainDetectionMethods.Amplitude)
                                 {
-                                    if (Math.Abs(raw[ndx]) > maxCurrent)
+                                    if (raw[ndx] < maxCurrent)
                                     {
-                                        maxCurrent = Math.Abs(raw[ndx]);
+                                        maxCurrent = raw[ndx];
                                         bIsEventEvaluation = true;
                                     }
                                 }
@@ -456,9 +456,9 @@ namespace QUATETRA.Calculations.StartAndDuration
                             {
                                 if (m_eDetectionMethod == MainDetectionMethods.Amplitude)
                                 {
-                                    if (Math.Abs(raw[ndx]) > maxCurrent)
+                                    if (raw[ndx] < maxCurrent)
                                     {
-                                        maxCurrent = Math.Abs(raw[ndx]);
+                                        maxCurrent = raw[ndx];
                                         bIsEventEvaluation = true;
                                     }
                                 }
