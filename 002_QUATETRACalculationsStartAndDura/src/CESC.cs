@@ -513,8 +513,8 @@ namespace QUATETRA.Calculations.StartAndDuration
             // -1.
             activeStartThreshold = baseline + (max - baseline) * m_fActiveStartThreshold / 100;
             activeThreshold = baseline + (max - baseline) * m_fActiveDetectionThreshold / 100;
-            inactiveDetectionThreshold = baseline - (baseline - min) * m_fInactiveDetectionThreshold / 100;
-            inactiveThreshold = baseline - (baseline - min) * m_fInactiveThreshold / 100;
+            inactiveDetectionThreshold = m_bActiveHigh ? baseline - (baseline - min) * m_fInactiveDetectionThreshold / 100 : baseline + (max - baseline) * m_fInactiveDetectionThreshold / 100;
+            inactiveThreshold = m_bActiveHigh ? baseline - (baseline - min) * m_fInactiveThreshold / 100 : baseline + (max - baseline) * m_fInactiveThreshold / 100;
           }
 
           //if not unipolar, the start is the end of the holding current
@@ -597,10 +597,10 @@ namespace QUATETRA.Calculations.StartAndDuration
               }
               else
               {
-                if (raw[iDataIndex] < inactiveDetectionThreshold)    //find the active peak to swith back to searching
+                if (raw[iDataIndex] >= inactiveDetectionThreshold)    //find the active peak to swith back to searching
                 {
                   // The shared index advances here as well. Re-arming needs a sample at or below
-                  // the inactive threshold after the signal has gone below the inactive detection
+                  // the inactive threshold after the signal has risen to the inactive detection
                   // level.
                   while (iDataIndex < raw.Length)
                   {
