@@ -465,10 +465,9 @@ namespace QUATETRA.Calculations.StartAndDuration
                     }
                     break;
                   case MainDetectionMethods.Area:
-                    // Area sums the raw values, which are low during an active-low pulse. A lower
-                    // dip therefore gives a smaller area, and the maximum tends toward the
-                    // shallowest pulse.
-                    dCurrentArea += fDataRaw[iIndex] * (fDataTimes[iIndex] - fDataTimes[iIndex - 1]);
+                    // Area sums the depth of each sample below the low-to-high threshold, so a
+                    // deeper or longer dip gives a larger area.
+                    dCurrentArea += (fLowToHighThreshold - fDataRaw[iIndex]) * (fDataTimes[iIndex] - fDataTimes[iIndex - 1]);
                     if (dCurrentArea > dMaximumArea)
                     {
                       dMaximumArea = dCurrentArea;
