@@ -469,11 +469,20 @@ namespace QUATETRA.Calculations.StartAndDuration
                 fMax = fDataRaw[i];
             }
 
-            // Active detection sits above the inactive level by a percentage of the gap to the
-            // max. Inactive detection sits below it by a percentage of the gap to the min. For
-            // example, inactive 2, max 6, min 0 and 50 % each gives active 4 and inactive 1.
-            fActiveDetection = fInactive + (fMax - fInactive) * m_fActiveDetectionThreshold / 100;
-            fInactiveDetection = fInactive - (fInactive - fMin) * m_fInactiveDetectionThreshold / 100;
+            // For active high, active detection sits above the inactive level by a percentage of
+            // the gap to the max. Inactive detection sits below it by a percentage of the gap to
+            // the min. For example, inactive 2, max 6, min 0 and 50 % each gives active 4 and
+            // inactive 1. Active low mirrors this.
+            if (m_bActiveHigh == true)
+            {
+              fActiveDetection = fInactive + (fMax - fInactive) * m_fActiveDetectionThreshold / 100;
+              fInactiveDetection = fInactive - (fInactive - fMin) * m_fInactiveDetectionThreshold / 100;
+            }
+            else
+            {
+              fActiveDetection = fInactive - (fInactive - fMin) * m_fActiveDetectionThreshold / 100;
+              fInactiveDetection = fInactive + (fMax - fInactive) * m_fInactiveDetectionThreshold / 100;
+            }
           }
 
           if (m_bActiveHigh == true)
