@@ -850,6 +850,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 			catch ( Exception ex )
 			{
 				MessageBox.Show( this, "Please copy this information and report this incident to Example Instruments, Inc.\n\n" + ex.ToString(), "Exception Caught!", MessageBoxButtons.OK, MessageBoxIcon.Error );
+				return false;
 			}
 			return true;
 		}
