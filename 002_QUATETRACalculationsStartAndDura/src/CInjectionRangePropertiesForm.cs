@@ -1219,9 +1219,10 @@ namespace QUATETRA.Calculations.StartAndDuration
 			}
 			catch (Exception ex)
 			{
-				// A parse failure lands here, and after the message the method still reaches the
-				// final return.
+				// A parse failure lands here, and after the message the method returns false so
+				// the dialog stays open.
 				MessageBox.Show(this, "Please copy this information and report this incident to WelreNor, Inc.\n\n"+ex.ToString(), "Exception Caught!", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				return false;
 			}
 
 			return true;
