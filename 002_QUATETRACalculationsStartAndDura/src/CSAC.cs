@@ -87,6 +87,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             int iErrors = 0;
             try
             {
+                this.m_fPreviousPostCAIGN = 0f;
                 this.m_raw = this.Parents.Find("RAW", testObj);
                 if (this.m_raw == null)
                 {
