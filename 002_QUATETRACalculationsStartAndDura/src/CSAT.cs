@@ -87,6 +87,8 @@ namespace QUATETRA.Calculations.StartAndDuration
 			int iErrors = 0;
 			try
 			{
+				this.m_fPreviousPostCAIGNCA = 0;
+				this.m_fPreviousPostCAIGNTime = 0;
 				m_raw = base.Parents.Find("RAW", testObj);
 				if (null == this.m_raw)
 				{
