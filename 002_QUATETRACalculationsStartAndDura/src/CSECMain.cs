@@ -321,22 +321,6 @@ namespace QUATETRA.Calculations.StartAndDuration
 					else
 					{
 
-						// for each cylinder, set the raw data value to a factor value
-						CIgnitionCoil coil;
-						if (testObj.Type == TestObjectTypes.Cylinder)
-							coil = (testObj as CCylinder).IgnitionCoil;
-						else
-							coil = (CIgnitionCoil)testObj;
-						if(coil == null) 
-						{
-							display("ERROR: " + Alias + ": Ignition Coil for " + testObj.Name + " is unavailable.", iIndentLevel + 1);
-							++errorCount;
-							return errorCount; 
-						}
-
-						// This replaces the RAW found earlier with the coil's RAW.
-						m_raw = Parents.Find("RAW", coil);
-
 						if (m_raw == null)
 						{
 							display("*** ERROR *** Unable to find calculation: " + testObj.Alias + "RAW.", iIndentLevel + 1);
