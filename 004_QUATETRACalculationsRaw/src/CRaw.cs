@@ -1340,7 +1340,7 @@ namespace QUATETRA.Calculations.Raw
 
 			try
 			{
-				CCylinder testCylinder = (CCylinder)testObj;
+				CCylinder testCylinder = testObj as CCylinder;
 				m_pegSignalCalc = Parents.Find("RAW", m_pegSignal);
 				if(m_pegSignalCalc == null)
 				{
@@ -1407,7 +1407,7 @@ namespace QUATETRA.Calculations.Raw
 						// For ZeroAtMaximumInWindow, the peg angle is moved by the difference
 						// between this cylinder's BDC offset and the peg signal's. For
 						// PegToSignal, only the peg signal's BDC offset is removed.
-						dOffset = testCylinder.BDCOffset - dPegSignalBDCOffset;
+						dOffset = ((testCylinder != null) ? testCylinder.BDCOffset : 0) - dPegSignalBDCOffset;
 					}
 					else
 					{
