@@ -22,11 +22,11 @@ namespace QUATETRA.Calculations.Raw {
 					for (Int32 j = lowTerm; j <= highTerm; j++) {
 						output[i] = output[i] + input[j];
 					}
-					output[i] = output[i] / (float)windowSize;
+					output[i] = output[i] / (float)(highTerm - lowTerm + 1);
 				}
 				else if (i - HalfWindow < 0) {
-					lowTerm = 0;
-					highTerm = 2 * i;
+					lowTerm = i - Math.Min(i, input.Length - 1 - i);
+					highTerm = i + Math.Min(i, input.Length - 1 - i);
 					output[i] = 0;
 					for (Int32 j = lowTerm; j <= highTerm; j++) {
 						output[i] = output[i] + input[j];
