@@ -36,6 +36,9 @@ namespace PostProcessingPro
 		public CPostProcessingProApplicationSettings(CPostProcessingProApplicationSettings settings) : base(settings)
 		{
 			DataDirectoryAction = settings.DataDirectoryAction;
+			ShowRemoteDrives = settings.ShowRemoteDrives;
+			ProcessAsStartupData = settings.ProcessAsStartupData;
+			LogOnlineWithRealtime = settings.LogOnlineWithRealtime;
 			XmlName = "PostProcessingProConfiguration";
 		}
 		public DataDirectoryActions DataDirectoryAction
