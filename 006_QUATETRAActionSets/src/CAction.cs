@@ -55,6 +55,7 @@ namespace QUATETRA.ActionSets
                 // The copy takes AllowMultiple, property values and LastError only; configuration,
                 // units, destination, filters and calculations are left unset on the new object.
                 AllowMultiple = action.AllowMultiple;
+                Properties = new CActionPropertyCollection();
 
                 for ( int i = 0; i < action.Properties.Count; i++ )
                 {
