@@ -55,8 +55,13 @@ namespace QUATETRA.ActionSets
                     {
                         // An instance is created only to read its Name, which becomes the lookup
                         // key for CreateAction.
-                        CAction action = (CAction)assembly.CreateInstance(atypTypes[i].ToString());
-                        Add(new CActionReference(action.Name, atypTypes[i].ToString(), strAssembly));
+                        try
+                        {
+                            CAction action = (CAction)assembly.CreateInstance(atypTypes[i].ToString());
+                            Add(new CActionReference(action.Name, atypTypes[i].ToString(), strAssembly));
+                        }
+                        catch
+                        { }
                     }
                 }
             }
