@@ -397,7 +397,7 @@ namespace QUATETRA.Process
     private void LogOutput(string strDestination)
     {
       string[] strArray = m_strOutput.Split('\n');
-      FileStream fs = new FileStream(strDestination + "PPPOutput.txt", FileMode.OpenOrCreate);
+      FileStream fs = new FileStream(strDestination + "PPPOutput.txt", FileMode.Create);
       StreamWriter sw = new StreamWriter(fs);
       string[] strHeaderArray = Application.ProductVersion.Split('.');
       string strVersion = string.Format("{0}.{1}.{2}", strHeaderArray[0], strHeaderArray[1], strHeaderArray[2]);
