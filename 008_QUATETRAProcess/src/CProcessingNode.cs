@@ -162,8 +162,8 @@ namespace QUATETRA.Process
                 if (!src.EndsWith("\\"))
                     src += "\\";
 
-                // Replace substitutes every ".\" in the string, not only the leading one.
-                tmp = tmp.Replace(".\\", src);
+                // Only the leading ".\" is substituted.
+                tmp = src + tmp.Substring(2);
             }
 
             if (!tmp.EndsWith("\\"))
@@ -248,8 +248,8 @@ namespace QUATETRA.Process
 
                 // Anything without ".CASConfiguration.xml" after the first character, such as a
                 // .cpf file or the literal "Default", is treated as an old format and sent to the
-                // converter. The match is case-sensitive.
-                if (tmp.IndexOf(".CASConfiguration.xml") <= 0)
+                // converter. The match ignores case.
+                if (tmp.IndexOf(".CASConfiguration.xml", StringComparison.OrdinalIgnoreCase) <= 0)
                 {
                 	display("Converting old configuration files.", iIndentLevel);
                 	string strConverter = String.Format("{0}\\{1}", Application.StartupPath, "versionconverter.exe");
@@ -350,9 +350,11 @@ namespace QUATETRA.Process
 					}
 
 					dataDirectoryAction = prompt.Action;
-					// The dialog may change the destination, yet the files listed for deletion
-					// still come from the original folder.
+					// The dialog may change the destination, so the files are listed again
+					// from the chosen folder.
 					strDestination = prompt.Destination;
+					directoryInfo = new DirectoryInfo(strDestination);
+					fileInfos = directoryInfo.Exists ? directoryInfo.GetFiles() : new FileInfo[0];
 				}
 
 				// Overwrite and an unresolved Prompt both leave existing files in place.
