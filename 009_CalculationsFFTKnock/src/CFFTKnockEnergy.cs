@@ -395,18 +395,18 @@ namespace Calculations.FFTKnock
 					//do not want to activate FFT before 4000 Hz, so we discard the information below 4000 Hz
 					if(fFreq >= 4000.0)
 					{
-						// Energy is scaled by the time-based buffer size and doubled. The same
-						// value goes into every band that contains the bin.
+						// Energy is scaled by the time-based buffer size and doubled. Each band
+						// that contains the bin adds this value times its own multiplier.
 						tempsum	= 2 * (FFTKnockUtilities.CalcEnergy(realdata, i) / bufrealsize);
 						// Band edges are inclusive and compared in Hz, whatever the property names
 						// say. Overlapping bands count a shared bin in each of their sums and
 						// again in the total.
 						if(m_bUseRange1 && fFreq >= m_fRange1Start && fFreq <= m_fRange1End)
-							m_pfSum1[iCurrentCycle]	+= tempsum;
+							m_pfSum1[iCurrentCycle]	+= tempsum * m_fMultiplier1;
 						if(m_bUseRange2 && fFreq >= m_fRange2Start && fFreq <= m_fRange2End)
-							m_pfSum2[iCurrentCycle]	+= tempsum;
+							m_pfSum2[iCurrentCycle]	+= tempsum * m_fMultiplier2;
 						if(m_bUseRange3 && fFreq >= m_fRange3Start && fFreq <= m_fRange3End)
-							m_pfSum3[iCurrentCycle]	+= tempsum;
+							m_pfSum3[iCurrentCycle]	+= tempsum * m_fMultiplier3;
 					}
 				}
 				// A disabled band adds zero because of the reset above.
