@@ -492,7 +492,7 @@ namespace QUATETRA.Application
 				{
 					case DialogResult.No: break;
 					// Null arguments are fine because menuFileSave_Click only forwards them.
-					case DialogResult.Yes: menuFileSave_Click(null, null); break;
+					case DialogResult.Yes: menuFileSave_Click(null, null); if (Modified) { e.Cancel = true; return; } break;
 					case DialogResult.Cancel: e.Cancel = true; return;
 				}
 			}
