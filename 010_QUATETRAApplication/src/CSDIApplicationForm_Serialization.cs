@@ -288,7 +288,7 @@ namespace QUATETRA.Application
             // menuFileExit
             // 
             this.menuFileExit.Index = 13;
-            this.menuFileExit.Shortcut = System.Windows.Forms.Shortcut.CtrlX;
+            this.menuFileExit.Shortcut = System.Windows.Forms.Shortcut.AltF4;
             this.menuFileExit.Text = "E&xit";
             this.menuFileExit.Click += new System.EventHandler(this.menuFileExit_Click);
             // 
