@@ -183,10 +183,8 @@ namespace QUATETRA.Calculations.PeakAndRiseRate
                     {
                         case PeakAndRiseRateEndAngleType.Types.EndOfCycle:
                         {
-                            // End of cycle is one full 720 degree cycle after the cycle begin, but
-                            // only a begin of -180 (giving 540) is handled. Any other begin gives
-                            // 360, which is correct only when the cycle begins at -360.
-                            m_fEnd = (base.Configuration.CommonSettings.LoggingSettings.CycleBegin == -180 ? 540 : 360);
+                            // End of cycle is one full 720 degree cycle after the cycle begin.
+                            m_fEnd = base.Configuration.CommonSettings.LoggingSettings.CycleBegin + 720;
                             break;
                         }
                         case PeakAndRiseRateEndAngleType.Types.Value:
