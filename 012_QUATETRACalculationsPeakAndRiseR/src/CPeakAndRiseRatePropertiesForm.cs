@@ -131,6 +131,7 @@ namespace QUATETRA.Calculations.PeakAndRiseRate
             this.fpProperties.TabIndex = 4;
             this.fpProperties.VerticalScrollBarPolicy = FarPoint.Win.Spread.ScrollBarPolicy.AsNeeded;
             this.fpProperties.ComboCloseUp += new FarPoint.Win.Spread.EditorNotifyEventHandler(this.fpProperties_ComboCloseUp);
+            this.fpProperties.Change += new FarPoint.Win.Spread.ChangeEventHandler(this.fpProperties_Change);
             this.fpProperties.CellClick += new FarPoint.Win.Spread.CellClickEventHandler(fpProperties_CellClick);
             // 
             // fpProperties_Sheet1
@@ -159,6 +160,7 @@ namespace QUATETRA.Calculations.PeakAndRiseRate
             this.btnOK.Size = new System.Drawing.Size(80, 24);
             this.btnOK.TabIndex = 1;
             this.btnOK.Text = "&OK";
+            this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
             // 
             // btnApplyToAll
             // 
@@ -328,9 +330,37 @@ namespace QUATETRA.Calculations.PeakAndRiseRate
         {
             try
             {
-                // The array is updated only when a combo closes, so an edit finished in any other
-                // way is not copied back.
+                // The array is updated when a combo closes, and also when a cell change is
+                // committed by any other means.
                 GetRange(e.Row);
+            }
+            catch(Exception exc)
+            {
+                MessageBox.Show("Please copy this information and report this incident to Northwind Instruments, Inc.\n\n"+exc.ToString(),"Exception Caught!",MessageBoxButtons.OK,MessageBoxIcon.Error);
+            }
+        }
+
+        private void fpProperties_Change(object sender, FarPoint.Win.Spread.ChangeEventArgs e)
+        {
+            try
+            {
+                if(e.Column == RANGE_COLUMN)
+                {
+                    GetRange(e.Row);
+                }
+            }
+            catch(Exception exc)
+            {
+                MessageBox.Show("Please copy this information and report this incident to Northwind Instruments, Inc.\n\n"+exc.ToString(),"Exception Caught!",MessageBoxButtons.OK,MessageBoxIcon.Error);
+            }
+        }
+
+        private void btnOK_Click(object sender, System.EventArgs e)
+        {
+            try
+            {
+                // Commit any edit still open so its value reaches the array.
+                fpProperties.StopCellEditing();
             }
             catch(Exception exc)
             {

@@ -192,6 +192,15 @@ namespace FarPoint.Win.Spread
 				ActiveSheet.Grid.Focus();
 		}
 
+		/// <summary>
+		/// Ends an open cell edit and commits its text to the cell.
+		/// </summary>
+		public void StopCellEditing()
+		{
+			if (ActiveSheet != null)
+				ActiveSheet.Grid.EndEdit();
+		}
+
 		public void BeginInit() { }
 		public void EndInit() { }
 		#endregion
