@@ -320,10 +320,10 @@ namespace QUATETRA.ActionSets.DataConversion
                                 //- Export the indicated database file to CSV.
                                 string strNameOut = Destination + strType + "." + strSignal;
 
-                                // Without a valid angle file fileAngle was never read, so this
-                                // relies on DataBin[0] of an unread file.
+                                // Without a valid angle file fileAngle was never read, so the
+                                // file's own first block is used instead.
                                 file.ExportToCSV(strNameOut
-                                                    , fileAngle.DataBin[0]);
+                                                    , file.ValidAngleFile ? fileAngle.DataBin[0] : file.DataBin[0]);
                             }
                         }
                     }
