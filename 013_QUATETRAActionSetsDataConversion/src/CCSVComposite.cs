@@ -321,7 +321,7 @@ namespace QUATETRA.ActionSets.DataConversion
                         // comma, so every row has the same number of fields.
                         if (i < afData[j].Length)
                         {
-                            sw.Write(afData[j][i]);
+                            sw.Write(afData[j][i].ToString(System.Globalization.CultureInfo.InvariantCulture));
                         }
                         sw.Write(",");
                     }
