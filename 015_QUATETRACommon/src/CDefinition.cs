@@ -128,7 +128,7 @@ namespace QUATETRA.Common
 			try
 			{
         if(!base.ReadData(node))
-          return bResult;
+          return false;
 
         // A node without a Description attribute loads an empty description.
         Description = GetAttribute(node, "Description", "");
