@@ -36,6 +36,9 @@ namespace QUATETRA.Common
 		{
 			try
 			{
+				// This is the element name used when the collection is saved.
+				XmlName = "Definition";
+
 				// A null source gives an empty collection. Each item is copied as a plain
 				// CDefinition, so data held only by a derived type is not carried over.
 				for(int j = 0; collection != null && j < collection.Count; j++)
