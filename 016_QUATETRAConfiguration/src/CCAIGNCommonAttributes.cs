@@ -189,11 +189,11 @@ namespace QUATETRA.Configuration
                 // The volt and timing values are read as floats and cast to int, which truncates
                 // toward zero: 2.7 becomes 2 and -20.9 becomes -20.
                 this.MinVolts = (int)GetAttribute(node, "MinVolts", 0f);
-                this.MaxVolts = (int)GetAttribute(node, "MaxVolts", 0f);
+                this.MaxVolts = (int)GetAttribute(node, "MaxVolts", 5f);
                 this.MinCAIGN = (int)GetAttribute(node, "MinCaign", -20f);
                 this.MaxCAIGN = (int)GetAttribute(node, "MaxCaign", 20f);
                 this.UseVaryingSpark = GetAttribute(node, "UseVaryingSpark", false);
-                this.DwellEndSearchWindow = GetAttribute(node, "DwellEndSearchWindow", 120);
+                this.DwellEndSearchWindow = GetAttribute(node, "DwellEndSearchWindow", 60);
             } // try
             catch (Exception ex)
             {
