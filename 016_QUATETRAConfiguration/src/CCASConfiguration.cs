@@ -68,7 +68,8 @@ namespace QUATETRA.Configuration
 				m_engine.Refresh();  //Refresh any tests witn associated cylinders
 				m_instruments = new CInstruments(configuration.Instruments);
 				m_wiring = new CWiring(configuration.Wiring);
-				// The copy does not copy CommonSettings, so it is left null in the copied object.
+				// The common settings are shared with the source object rather than duplicated.
+				CommonSettings = configuration.CommonSettings;
 				CalcSetName = configuration.CalcSetName;
 				Version = configuration.Version;
 				TestDate = configuration.TestDate;
@@ -744,6 +745,7 @@ namespace QUATETRA.Configuration
 
 				// Every comparison after this point uses the lowercased name, so the lookups are
 				// case-insensitive.
+				string strOriginalName = strName;
 				strName = strName.ToLower();
 
 				if("burn1" == strName)
@@ -1105,7 +1107,7 @@ namespace QUATETRA.Configuration
 			
 				// Names without a parameter-dependent form fall back to the fixed display name
 				// mapping.
-				return(ConvertName(strName));
+				return(ConvertName(strOriginalName));
 			}
 			catch(Exception ex)
 			{

@@ -158,7 +158,7 @@ namespace Configuration.Tests
 			Assert.Contains("Cylinder1         Kistler  1108Inp.#1   CAS1Inp.#1  Cyl1   2.00    0.00    bar\n", strReport);
 			Assert.Contains("   Cyl1               -180.00  2.50        MAP         0.25          Cylinder1\n", strReport);
 			Assert.Contains("   IgnitionCoil1         Inp.Channel 2\n", strReport);
-			Assert.Contains("   imep        : Cyl1 \n", strReport);
+			Assert.Contains("   IMEP        : Cyl1 \n", strReport);
 			Assert.Contains("   Number of points to average : 720\n", strReport);
 			Assert.Contains("-10V Reference Before First Window:  Yes\n", strReport);
 			Assert.Contains("   Input 1              : Angle Data\n", strReport);
