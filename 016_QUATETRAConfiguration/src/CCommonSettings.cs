@@ -69,7 +69,7 @@ namespace QUATETRA.Configuration
                 this.SecondaryCalculationCyclesToLog = settings.SecondaryCalculationCyclesToLog;
                 this.SecondaryTraceCyclesToLog = settings.SecondaryTraceCyclesToLog;
                 this.OneDegreeMEPAndEnvelopes = settings.OneDegreeMEPAndEnvelopes;
-                // Assigning through the property stores false whatever the source holds.
+                // Assigning through the property stores the value the source holds.
                 this.UsingSliderCrank = settings.UsingSliderCrank;
                 this.LoggingOptions = new CLoggingOptions( settings.LoggingOptions );
                 this.FileConversionFormats = new CFileConversionFormats( settings.FileConversionFormats );
@@ -134,13 +134,12 @@ namespace QUATETRA.Configuration
         }
 
         /// <summary>
-        /// The setter ignores value and always stores false, so this property never becomes true
-        /// through this setter.
+        /// The setter stores the value it is given.
         /// </summary>
         public bool UsingSliderCrank
         {
             get { return m_bUsingSliderCrank; }
-            set { m_bUsingSliderCrank = false; }
+            set { m_bUsingSliderCrank = value; }
         }
 
         public CLoggingOptions LoggingOptions
