@@ -271,16 +271,16 @@ namespace QUATETRA.Configuration
                 MassOfAddedCO2 = attributes.MassOfAddedCO2;
                 MassOfAddedN2 = attributes.MassOfAddedN2;
                 MassOfAddedCH4 = attributes.MassOfAddedCH4;
-                // These assign the property references themselves, so the copy refers to the same
-                // property objects that attributes holds.
-                EGRRate = attributes.EGRRate;
-                IntakeRelativeHumidity = attributes.IntakeRelativeHumidity;
-                IntakePressure = attributes.IntakePressure;
-                IntakeTemperature = attributes.IntakeTemperature;
-                IntakeFlowRate = attributes.IntakeFlowRate;
-                ExhaustPressure = attributes.ExhaustPressure;
-                ExhaustTemperature = attributes.ExhaustTemperature;
-                AirFuelRatio = attributes.AirFuelRatio;
+                // Each property is copied into its own object, so the copy does not share property
+                // objects with attributes.
+                EGRRate = CopyProperty(attributes.EGRRate);
+                IntakeRelativeHumidity = CopyProperty(attributes.IntakeRelativeHumidity);
+                IntakePressure = CopyProperty(attributes.IntakePressure);
+                IntakeTemperature = CopyProperty(attributes.IntakeTemperature);
+                IntakeFlowRate = CopyProperty(attributes.IntakeFlowRate);
+                ExhaustPressure = CopyProperty(attributes.ExhaustPressure);
+                ExhaustTemperature = CopyProperty(attributes.ExhaustTemperature);
+                AirFuelRatio = CopyProperty(attributes.AirFuelRatio);
                 XmlName = "DZHRCommonAttributes";
             }
             catch (Exception e)
@@ -470,6 +470,25 @@ namespace QUATETRA.Configuration
 		#endregion // Overridable functions
 
 		#region Support Functions
+
+		/// <summary>
+		/// Returns a separate property object holding the same values.
+		/// </summary>
+		private CDzHrCommonProperty	CopyProperty(CDzHrCommonProperty source)
+		{
+			if (source == null)
+			{
+				return null;
+			}
+			CDzHrCommonProperty copy = new CDzHrCommonProperty();
+			copy.UseReferenceValue = source.UseReferenceValue;
+			copy.Signal = source.Signal;
+			copy.Value = source.Value;
+			copy.UseAngleRange = source.UseAngleRange;
+			copy.RangeStart = source.RangeStart;
+			copy.RangeEnd = source.RangeEnd;
+			return copy;
+		}
 
 		/// <summary>
 		/// Writes one property as an element with six attributes. The booleans are stored as words:
