@@ -48,7 +48,7 @@ namespace QUATETRA.Configuration
 			#endregion
 		}
 		/// <summary>
-		/// Angles is assigned by reference, so the copy and its source share one array.
+		/// Angles is copied into a new array, so the copy and its source do not share one array.
 		/// </summary>
 		public CMSRCommonAttributes(CMSRCommonAttributes attributes)
 		{
@@ -56,7 +56,7 @@ namespace QUATETRA.Configuration
 			{
 				WindowStart = attributes.WindowStart;
 				WindowLength = attributes.WindowLength;
-				Angles = attributes.Angles;
+				Angles = attributes.Angles == null ? null : (int[])attributes.Angles.Clone();
 
 				XmlName = "MsrCommonAttributes";
 			}
