@@ -240,9 +240,10 @@ namespace QUATETRA.Configuration
       {
          try
          {
-            // The copy constructor copies the items but never sets WatchdogChannel or
-            // LoggingIndicatorChannel, so a clone keeps the defaults of 0 rather than the source's
-            // values.
+            // The copy constructor copies the items along with WatchdogChannel and
+            // LoggingIndicatorChannel, so a clone keeps the source's values.
+            WatchdogChannel = collection.WatchdogChannel;
+            LoggingIndicatorChannel = collection.LoggingIndicatorChannel;
             for ( int index = 0; index < collection.Count; ++index )
             {
                Add( (CDigitalOutput)collection[index].Clone() );
