@@ -246,7 +246,7 @@ namespace QUATETRA.Filters
                 && "burn3" != strTemp
                 && "burn4" != strTemp
                 && "burn5" != strTemp
-                && "burn5" != strTemp)
+                && "burn6" != strTemp)
             {
                 return false;
             }
@@ -333,7 +333,7 @@ namespace QUATETRA.Filters
                         strName = logEntry.Name;
                     }
                     string strTemp = strName.ToLower();
-                    // These families come in numbered copies (burn1..burn5, msr1..msr10,
+                    // These families come in numbered copies (burn1..burn6, msr1..msr10,
                     // matlab1..matlab32, esc2 and the like) built from one calculation type. They
                     // are keyed by their full alias so that each number gets its own calculation.
                     // All other names are keyed by the converted calculation name, so repeated log
@@ -519,7 +519,10 @@ namespace QUATETRA.Filters
                     // Threshold settings depend on what the signal is wired to. Injector, ignition
                     // coil and generic measurement each have their own property set. Any other
                     // type gets only the event number.
-                    if (testObject.Type == TestObjectTypes.Injector)
+                    if (testObject == null)
+                    {
+                    }
+                    else if (testObject.Type == TestObjectTypes.Injector)
                     {
                         SetInjSignalCommonProperties(calc, testObject, config);
                     }
@@ -541,7 +544,10 @@ namespace QUATETRA.Filters
                 else
                 {
                     SetEventProperties(int.Parse(strName.Substring(3)), calc, config);
-                    if (testObject.Type == TestObjectTypes.Injector)
+                    if (testObject == null)
+                    {
+                    }
+                    else if (testObject.Type == TestObjectTypes.Injector)
                     {
                         SetInjSignalCommonProperties(calc, testObject, config);
                     }
@@ -563,7 +569,10 @@ namespace QUATETRA.Filters
                 else
                 {
                     SetEventProperties(int.Parse(strName.Substring(3)), calc, config);
-                    if (testObject.Type == TestObjectTypes.Injector)
+                    if (testObject == null)
+                    {
+                    }
+                    else if (testObject.Type == TestObjectTypes.Injector)
                     {
                         SetInjSignalCommonProperties(calc, testObject, config);
                     }
@@ -585,7 +594,10 @@ namespace QUATETRA.Filters
                 else
                 {
                     SetEventProperties(int.Parse(strName.Substring(3)), calc, config);
-                    if (testObject.Type == TestObjectTypes.Injector)
+                    if (testObject == null)
+                    {
+                    }
+                    else if (testObject.Type == TestObjectTypes.Injector)
                     {
                         SetInjSignalCommonProperties(calc, testObject, config);
                     }
@@ -3273,10 +3285,9 @@ namespace QUATETRA.Filters
 
                 int iCount;
                 string strAngle;
-                // The loop count is parsed from the calculated value of the property last found,
-                // which is "Number Of Outputs". Input types are read from the Inputs array by
-                // position, so that array needs at least this many entries.
-                iCount = int.Parse(prop.Calculate());
+                // The loop count is the configured number of inputs. Input types are read from
+                // the Inputs array by position, so that array needs at least this many entries.
+                iCount = config.CommonSettings.CommonAttributes.MatlabCommonAttributes.NumberOfInputs;
                 for (int ii = 0; ii < iCount; ii++)
                 {
                     strAngle = string.Format("{0}{1}", "Input Type", ii + 1);
