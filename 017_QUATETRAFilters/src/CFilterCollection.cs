@@ -163,9 +163,8 @@ namespace QUATETRA.Filters
 
 		public bool Save()
 		{
-			// Starts true, so an exception while saving still reports success after the message
-			// box.
-			bool bReturn = true;
+			// Starts false, so an exception while saving reports failure.
+			bool bReturn = false;
 			try
 			{
 				// Write to the file
