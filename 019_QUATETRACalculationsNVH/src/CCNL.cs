@@ -16,7 +16,7 @@ namespace QUATETRA.Calculations.NVH
 		private CCalculation m_cnlTrace;
 		private CCalculation m_trTime;
 		private bool m_bApplyOffset;
-		private int m_iOffset;
+		private float m_fOffset;
 		private float m_fFreqStep;
 
 		public CCNL()
@@ -98,9 +98,8 @@ namespace QUATETRA.Calculations.NVH
 				base.CancelProcessing(display, iIndentLevel);
 				return iRetValue;
 			} // if
-			// Int32.Parse throws on a fractional value such as "1.5", even though the property is
-			// typed Float.
-			m_iOffset = Int32.Parse(prop.Calculate());
+			// The property is typed Float, so a fractional value such as "1.5" is accepted.
+			m_fOffset = Single.Parse(prop.Calculate());
 
 			base.SetDataSize(m_cnlTrace);
 
@@ -145,7 +144,7 @@ namespace QUATETRA.Calculations.NVH
 			fTotal = (float)(10 * Math.Log10(fTotal) + 91);
 
 			if(m_bApplyOffset)
-				fTotal += m_iOffset;
+				fTotal += m_fOffset;
 
 			base.Data[iCurrentCycle][0] = fTotal;
 
