@@ -1818,14 +1818,14 @@ namespace QUATETRA.Calculations
 
             // otherwise we can bisect and search again...
             int iCenter = (iStart + iEnd) / 2;
-            // Bisects toward fCA and assumes afAngles is in ascending order. Each recursion also
-            // drops one end index (iStart + 1 or iEnd - 1), so the range shrinks by more than
-            // half. A match is returned only when it lands on a range end. Otherwise the left
-            // value of the final one- or two-element range is returned.
+            // Bisects toward fCA and assumes afAngles is in ascending order. Each recursion keeps
+            // both bracketing indices, so the range roughly halves. A match is returned only when
+            // it lands on a range end. Otherwise the left value of the final one- or two-element
+            // range is returned.
             if (fCA < afAngles[iCenter])
-                return GetAtCA(fCA, afValues, afAngles, iStart + 1, iCenter);
+                return GetAtCA(fCA, afValues, afAngles, iStart, iCenter);
             else
-                return GetAtCA(fCA, afValues, afAngles, iCenter, iEnd - 1);
+                return GetAtCA(fCA, afValues, afAngles, iCenter, iEnd);
         }
         #endregion     // GetAtCA
 
