@@ -90,6 +90,12 @@ namespace QUATETRA.Calculations
 			//Create Calculation Info & read it
       int c = int.Parse(reader.GetAttribute("Count"));
 
+      if (reader.IsEmptyElement)
+      {
+        reader.Read();
+        return;
+      }
+
 			for(int i = 0; i < c; i++)
 			{
         // Steps onto the next CCalculationInfo start element so that its SystemName attribute can
@@ -356,19 +362,19 @@ namespace QUATETRA.Calculations
         return calc.CrankshaftEnabled;
       }
 
-      // These prefixes contain spaces, unlike the "SlowInput", "IntakeManifold" and
-      // "ExhaustManifold" names that CreateInputSignals produces.
-      if (strSignal.Substring(0,10) == "Slow Input")
+      // These prefixes match the "SlowInput", "IntakeManifold" and "ExhaustManifold" names that
+      // CreateInputSignals produces, as well as the spaced forms.
+      if (strSignal.StartsWith("SlowInput", StringComparison.Ordinal) || strSignal.StartsWith("Slow Input", StringComparison.Ordinal))
       {
         return calc.SlowAnalogEnabled;
       }
 
-      if (strSignal.Substring(0,15) == "Intake Manifold")
+      if (strSignal.StartsWith("IntakeManifold", StringComparison.Ordinal) || strSignal.StartsWith("Intake Manifold", StringComparison.Ordinal))
       {
         return calc.GeneralEnabled;
       }
 
-      if (strSignal.Substring(0,16) == "Exhaust Manifold")
+      if (strSignal.StartsWith("ExhaustManifold", StringComparison.Ordinal) || strSignal.StartsWith("Exhaust Manifold", StringComparison.Ordinal))
       {
         return calc.GeneralEnabled;
       }
