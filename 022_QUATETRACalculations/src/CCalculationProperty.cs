@@ -14,7 +14,7 @@ namespace QUATETRA.Calculations
 {
   /// <summary>
   /// One setting of a calculation. It can be a plain value, a formula or a table, and only Name,
-  /// Value and DisplayUnit are written to XML.
+  /// Value, Source and DisplayUnit are written to XML.
   /// </summary>
   public partial class CCalculationProperty : CObject
   {
@@ -212,6 +212,7 @@ namespace QUATETRA.Calculations
 
       AddAttribute(doc, node, "Name", Name);
       AddAttribute(doc, node, "Value", Value);
+      AddAttribute(doc, node, "Source", Source.ToString());
       AddAttribute(doc, node, "DisplayUnit", DisplayUnit);
       return true;
     }
