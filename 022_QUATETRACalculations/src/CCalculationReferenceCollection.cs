@@ -40,7 +40,7 @@ namespace QUATETRA.Calculations
 		{
 			try
 			{
-				this.Assemblies = (CCalculationAssemblyCollection) calculationReferenceCollection.Clone();
+				this.Assemblies = (CCalculationAssemblyCollection) calculationReferenceCollection.Assemblies.Clone();
 				this.XmlName = "References";
 			}
 			catch(Exception e)
