@@ -51,6 +51,7 @@ namespace QUATETRA.Calculations
 				}
 				this.References = references;
 				UpdateAssemblies();
+				UpdateControls();
 			}
 			catch(Exception e)
 			{
