@@ -211,15 +211,15 @@ namespace QUATETRA.Calculations
             }
             else if ((endIndex - startIndex) < 5)
             {
-                for (int i = startIndex; i < endIndex; i++)
+                for (int i = startIndex; i <= endIndex; i++)
                 {
                     if (this.Angles[i] >= crankangle)
                     {
                         return this[i];
                     }
                 }
-                // The scan stops before endIndex, and an exact match there was handled above, so
-                // reaching this line returns 0.
+                // The scan includes endIndex, so reaching this line means no angle in the range
+                // is at or above the crank angle, and 0 is returned.
                 return 0.0f;
             }
             else
