@@ -754,7 +754,7 @@ namespace QUATETRA.Calculations
 
         /// <summary>
         /// Counts, per IMEP cylinder file, how many cycles fall under the misfire threshold and
-        /// under the low limits. The percentages are taken against that file's cycle count, and an
+        /// within the low limits. The percentages are taken against that file's cycle count, and an
         /// empty file gives 0%.
         /// </summary>
         private string GetIMEPMisfireAndLowSection(Configuration.CCASConfiguration config, String strDestination, bool bACAPNames, CCalculations calculations)
@@ -810,7 +810,7 @@ namespace QUATETRA.Calculations
                                 misfire += 1.0;
                             }
 
-                            if (dataFile.DataBin[j][0] < lowHigh && dataFile.DataBin[j][0] < lowLow)
+                            if (dataFile.DataBin[j][0] < lowHigh && dataFile.DataBin[j][0] >= lowLow)
                             {
                                 low += 1.0;
                             }
