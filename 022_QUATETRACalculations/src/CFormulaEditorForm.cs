@@ -737,7 +737,7 @@ namespace QUATETRA.Calculations
 		private void lstOperations_DoubleClick(object sender, System.EventArgs e)
 		{			
 			// get the calculation from the UserDefinedCalculation object (if it already exists)
-			CCalculation oCalculation = UserDefinedCalculation.Calculations.Find(lstOperations.Text);
+			CCalculation oCalculation = UserDefinedCalculationCopy.Calculations.Find(lstOperations.Text);
 			if (oCalculation == null)
 			{
 				// add a new calculation
@@ -839,10 +839,22 @@ namespace QUATETRA.Calculations
 					case CalculationPropertyTypes.Float:
 						sprSheet.CellType = FPSpread.CellTypeConstants.CellTypeEdit;
 						sprSheet.Text = oProperty.Value;
+						try
+						{
+							sprSheet.Text = Units.ConvertSystemToUser(Double.Parse(oProperty.Value), oProperty.DisplayUnit).ToString();
+						}
+						catch
+						{}
 						break;
 					case CalculationPropertyTypes.Integer:
 						sprSheet.CellType = FPSpread.CellTypeConstants.CellTypeInteger;
 						sprSheet.Text = oProperty.Value;
+						try
+						{
+							sprSheet.Text = Units.ConvertSystemToUser(Double.Parse(oProperty.Value), oProperty.DisplayUnit).ToString();
+						}
+						catch
+						{}
 						break;
 					case CalculationPropertyTypes.String:
                         sprSheet.CellType = FPSpread.CellTypeConstants.CellTypeEdit;
@@ -928,12 +940,19 @@ namespace QUATETRA.Calculations
 					// Reading the unit moves the active column to 3, so writes back to the value
 					// cell must first set Col to 2 again.
 					string strUnits = sprSheet.Text;
-					try
+					if (oCalculationProperty.Type == CalculationPropertyTypes.Boolean)
 					{
-						strValue = Units.ConvertUserToSystem(Double.Parse(strValue), strUnits).ToString();
+						strValue = (strValue == "1") ? "True" : "False";
 					}
-					catch
-					{}
+					else
+					{
+						try
+						{
+							strValue = Units.ConvertUserToSystem(Double.Parse(strValue), strUnits).ToString();
+						}
+						catch
+						{}
+					}
 
 					if(!oCalculationProperty.Validate(strValue))
 					{
