@@ -18,11 +18,12 @@ namespace QUATETRA.Calculations
         }
 
         /// <summary>
-        /// CalculationsComponent is still null while the constructor runs, so each copied
-        /// calculation receives a null component.
+        /// CalculationsComponent is taken from the source collection before copying, so each copied
+        /// calculation receives the source's component.
         /// </summary>
         public CUserDefinedCalculationCollection(CUserDefinedCalculationCollection collection)
         {
+            m_calculationsComponent = collection.CalculationsComponent;
             for (int i = 0; i < collection.Count; i++)
             {
                 Add(new CUserDefinedCalculation(collection[i],CalculationsComponent));
