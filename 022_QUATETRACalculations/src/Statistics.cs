@@ -73,6 +73,7 @@ namespace QUATETRA.Calculations
                 Last = obj.Last;
                 UserUnits = obj.UserUnits;
                 Signal = obj.Signal;
+                Name = obj.Name;
                 XmlName = "Statistics";
             }
             catch (Exception e)
@@ -271,7 +272,7 @@ namespace QUATETRA.Calculations
                     // failed clone is added as null.
                     Add((CCalculationStatistics )collection[i].Clone());
                 }
-                XmlName = "StaticticsCollection";
+                XmlName = "StatisticsCollection";
             }
             catch (Exception e)
             {
