@@ -590,6 +590,15 @@ namespace ProductionTestControlsLib
             base.OnLeave(e);
         }
 
+        protected override void OnTextChanged(EventArgs e)
+        {
+            base.OnTextChanged(e);
+            if (ValueChanged != null)
+            {
+                ValueChanged(this, EventArgs.Empty);
+            }
+        }
+
         protected override void OnKeyDown(KeyEventArgs e)
         {
             // Shifted digits are symbols on the main keyboard, so they are rejected.
@@ -622,14 +631,8 @@ namespace ProductionTestControlsLib
                     e.Handled = true;
                     return;
                 }
-                // KeyDown comes before the character is inserted. A ValueChanged handler that
-                // reads Text sees the value from before this key. The event also fires for arrow
-                // and navigation keys.
+                // ValueChanged is raised from OnTextChanged, after the text has actually changed.
                 base.OnKeyDown(e);
-                if (ValueChanged != null)
-                {
-                    ValueChanged(this, EventArgs.Empty);
-                }
             }
             else
             {
