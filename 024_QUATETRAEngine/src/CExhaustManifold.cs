@@ -51,6 +51,7 @@ namespace QUATETRA.Engine
                 // type and XML element name, whatever the base constructor assigned.
                 Type = TestObjectTypes.ExhaustManifold;
                 XmlName = "ExhaustManifold";
+                m_associatedCylinder = exhaustManifold.m_associatedCylinder;
             }
             catch (Exception ex)
             {
