@@ -21,7 +21,7 @@ namespace QUATETRA.Engine
         float m_fMaximumNeedleLift;
         InjectorTypes m_eInjectorType;
         /// <summary>
-        /// This starts as true, and both constructors also set it to true.
+        /// This starts as true, and the default constructor also sets it to true.
         /// </summary>
         bool m_bThresholdInVolts = true;
         float m_fActiveStartThreshold;
@@ -63,7 +63,7 @@ namespace QUATETRA.Engine
         }
 
         /// <summary>
-        /// The copy carries the numeric settings, but ThresholdInVolts is reset to true and the
+        /// The copy carries the numeric settings and ThresholdInVolts, but the
         /// cylinder and needle links are cleared, not copied.
         /// </summary>
         public CInjector(CInjector injector) : base(injector)
@@ -86,7 +86,7 @@ namespace QUATETRA.Engine
                 AssociatedCylinder = null;
                 Needle = null;
                 XmlName = "Injector";
-                ThresholdInVolts = true;
+                ThresholdInVolts = injector.ThresholdInVolts;
             }
             catch (Exception ex)
             {
@@ -233,8 +233,8 @@ namespace QUATETRA.Engine
         }
 
         /// <summary>
-        /// UnipolarThresholdInVolts is not written, so after a save and reload ThresholdInVolts
-        /// comes back true.
+        /// UnipolarThresholdInVolts is written, so after a save and reload ThresholdInVolts
+        /// keeps its value.
         /// </summary>
         protected override bool WriteData(XmlDocument doc, XmlNode node)
         {
@@ -257,6 +257,7 @@ namespace QUATETRA.Engine
                 AddAttribute(doc, node, "InductiveActiveDetectionThreshold", ActiveDetectionThreshold);
                 AddAttribute(doc, node, "InductiveInactiveDetectionThreshold", InactiveDetectionThreshold);
                 AddAttribute(doc, node, "InductiveInactiveThreshold", InactiveThreshold);
+                AddAttribute(doc, node, "UnipolarThresholdInVolts", ThresholdInVolts);
             }
             catch (Exception ex)
             {
