@@ -105,10 +105,10 @@ namespace QUATETRA.Engine
 			{
 				if(!base.ReadData(node)) retVal=false;
 				if (Name == "") retVal = false;
-				// A missing attribute reads as 0.0 rather than the constructor defaults, so an old
-				// file can yield a zero clock period.
-				ClockPeriod = GetAttribute(node, "ClockPeriod", 0.0);
-				IRPMSamplingInterval = GetAttribute(node, "IRPMSamplingInterval", 0.0);
+				// A missing attribute keeps the current value, so an old file keeps the
+				// constructor defaults.
+				ClockPeriod = GetAttribute(node, "ClockPeriod", ClockPeriod);
+				IRPMSamplingInterval = GetAttribute(node, "IRPMSamplingInterval", IRPMSamplingInterval);
 			}
 			catch(Exception e)
 			{
