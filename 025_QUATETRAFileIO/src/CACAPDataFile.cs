@@ -648,19 +648,18 @@ namespace QUATETRA.FileIO
                 if (ValidBlockUnits)
                 { strHeader += "BLOCKUNITS=" + BlockUnits + "\n"; }
 
-                // INDEXFILE1 and BLOCKFILE3 are written with a leading backslash, but ParseLine
-                // stores the value as it reads it. A round trip through Write and Read therefore
-                // adds one more backslash each time.
+                // INDEXFILE1 and BLOCKFILE3 get a leading backslash only when the value has none,
+                // so a value read back with its backslash is written unchanged.
                 if (ValidTimeFile)
-                { strHeader += "INDEXFILE1=\\" + TimeFile + "\n"; }
+                { strHeader += "INDEXFILE1=" + (TimeFile.StartsWith("\\") ? "" : "\\") + TimeFile + "\n"; }
                 if (ValidIndexFile2)
                 { strHeader += "INDEXFILE2=" + IndexFile2 + "\n"; }
                 if (ValidProcessed)
                 { strHeader += "PROCESSED=" + Processed + "\n"; }
-                // AngleFile (BLOCKFILE2) is never written, so ValidAngleFile is lost after Write
-                // followed by Read.
+                if (ValidAngleFile)
+                { strHeader += "BLOCKFILE2=" + AngleFile + "\n"; }
                 if (ValidVolumeFile)
-                { strHeader += "BLOCKFILE3=\\" + VolumeFile + "\n"; }
+                { strHeader += "BLOCKFILE3=" + (VolumeFile.StartsWith("\\") ? "" : "\\") + VolumeFile + "\n"; }
           
                 return (strHeader);
             }
@@ -777,6 +776,7 @@ namespace QUATETRA.FileIO
                     string strLine = this.ReadLine(stream);
                     this.ParseLine(strLine);
                 }
+                stream.Position = 0;
 
                 BinaryReader reader = new BinaryReader(stream);
                 // Skips forward to the character 26 header terminator. BinaryReader.ReadChar
