@@ -308,9 +308,12 @@ namespace QUATETRA.FileIO
 					UserUnits = null;
 
 					// Data is null if Dispose already cleared it, or if a copy constructor's
-					// source had none; the exception that follows is caught and shown.
-					Data.Clear();
-					Data.Capacity = 0;
+					// source had none, so it is cleared only when present.
+					if (Data != null)
+					{
+						Data.Clear();
+						Data.Capacity = 0;
+					}
 					Data = null;
 					DataBin = null;
 
@@ -996,6 +999,8 @@ namespace QUATETRA.FileIO
 						break;
 					}
 				}
+				srIn.Close();
+				fstrIn.Close();
 			}
 			catch (Exception ex)
 			{
