@@ -203,9 +203,9 @@ namespace QUATETRA.FileIO
 						case DriveTypes.CDROM:
 							node.ImageIndex = 1;
 							node.SelectedImageIndex = 1;
-							// CD drives are added without reading their folders, so an empty tray
-							// is never touched while the tree is being filled.
-							bInitialize = false;
+							// CD drives have their folders read like other drives; an empty tray
+							// raises an IOException that AddFolders ignores.
+							bInitialize = true;
 							break;
 
 						case DriveTypes.Fixed:
@@ -224,7 +224,7 @@ namespace QUATETRA.FileIO
 					}
 
 					Nodes.Add( node );
-					// Only fixed and remote drives get their first level of folders here; deeper
+					// Each listed drive gets its first level of folders here; deeper
 					// levels are filled in when a node is expanded.
 					if( bInitialize )
 						AddFolders( node );
