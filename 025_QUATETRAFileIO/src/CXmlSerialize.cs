@@ -83,11 +83,10 @@ namespace QUATETRA.FileIO
 				XmlNode	parent = doc.CreateElement( XmlName );
 
 				if( !WriteData( doc, parent ) )
-					bReturn = false;
+					return false;
 
-				// The root is attached after WriteData, so a false result from WriteData still
-				// writes the file with whatever was added. Only the return value reports the
-				// failure.
+				// The root is attached after WriteData. A false result from WriteData leaves the
+				// existing file untouched and returns false.
 				doc.AppendChild( parent );
 
 				doc.Save( strFileName ); 
@@ -268,11 +267,13 @@ namespace QUATETRA.FileIO
 				doc.Load( strFileName );
 
 				// Every top-level node is passed to Read, including the declaration; only the one
-				// whose name equals XmlName reaches ReadData. The result of Read is ignored, so a
-				// file with no matching root still returns true.
+				// whose name equals XmlName reaches ReadData. Load returns true only when that
+				// root is found and read successfully.
+				bReturn = false;
 				for( int i = 0; i<doc.ChildNodes.Count; i++ )
 				{
-					Read( doc.ChildNodes[i] );
+					if( Read( doc.ChildNodes[i] ) )
+						bReturn = true;
 				}
 			}
 			catch(Exception ex)
