@@ -2100,9 +2100,9 @@ namespace Calculations.DualZoneHR
                 Rates_final[N_Trace - 1] = m_RoHR[iCurrentCycle][N_Trace - 1];
 
                 // calculate combustion start to show this as well
-                m_CASOC = m_tqca.Data[0][1];
+                m_CASOC = m_tqca.Data[0][1] * (float)(Math.PI / 180.0);
                 // The start search runs only up to the sample of peak rate, using the same 1 J/deg
-                // threshold as the first pass. A value found in the loop is stored in radians.
+                // threshold as the first pass. The value is stored in radians.
                 for (int ii = 1; ii < m_Idx_LMRoHR; ii++)
                 {
                     if (Rates_final[ii] < 1f)
