@@ -248,7 +248,7 @@ namespace QUATETRA.Units
             Conversions.AddDefault(new CUnitConversion("del C", 1, 0, "del K", "DELTATEMP", "del C", "del F", "Delta degrees celsius"));
             // DELTATEMP rows carry no offset because they hold temperature differences, not
             // absolute temperatures.
-            Conversions.AddDefault(new CUnitConversion("del F", 1.8, 0, "del K", "DELTATEMP", "del C", "del F", "Delta degrees fahrenheit"));
+            Conversions.AddDefault(new CUnitConversion("del F", (5.0 / 9.0), 0, "del K", "DELTATEMP", "del C", "del F", "Delta degrees fahrenheit"));
             Conversions.AddDefault(new CUnitConversion("del K", 1, 0, "del K", "DELTATEMP", "del C", "del F", "Delta degrees kelvin"));
 
             //================
@@ -384,21 +384,21 @@ namespace QUATETRA.Units
             //ENERGYPERANGLEPERVOLUME conversions
             //	Symbol  Scale		  Offset      SystemUnit  UnitType              SystemSymbol DisplayUnit DisplayUnitSymbol
             Conversions.AddDefault(new CUnitConversion("J/deg/m3", 57.296779513082, 0, "J/rad/m3", "ENERGYPERANGLEPERVOLUME", "J/deg/m3", "J/deg/m3", "Joules per degree per cubic meter"));
-            // These rows have a scale of 1 and volume-only symbols in the SystemSymbol and
-            // DisplayUnit columns, so they convert with no change in value, unlike the per-volume
-            // scales in ENERGYPERVOLUME.
-            Conversions.AddDefault(new CUnitConversion("J/deg/mm3", 1.0, 0, "J/rad/m3", "ENERGYPERANGLEPERVOLUME", "mm3", "in3", "Joules per degree per cubic millimeter"));
-            Conversions.AddDefault(new CUnitConversion("J/deg/lit", 1.0, 0, "J/rad/m3", "ENERGYPERANGLEPERVOLUME", "lit", "gal", "Joules per degree per liter"));
-            Conversions.AddDefault(new CUnitConversion("J/deg/in3", 1.0, 0, "J/rad/m3", "ENERGYPERANGLEPERVOLUME", "cm3", "in3", "Joules per degree per cubic inch"));
-            Conversions.AddDefault(new CUnitConversion("J/deg/gal", 1.0, 0, "J/rad/m3", "ENERGYPERANGLEPERVOLUME", "lit", "gal", "Joules per degree per gallon"));
-            Conversions.AddDefault(new CUnitConversion("J/deg/cm3", 1.0, 0, "J/rad/m3", "ENERGYPERANGLEPERVOLUME", "cm3", "in3", "Joules per degree per cubic centimeter"));
+            // These rows have volume-only symbols in the SystemSymbol and DisplayUnit columns.
+            // Their scales divide the angle factor by the matching VOLUME scale, like the
+            // per-volume scales in ENERGYPERVOLUME.
+            Conversions.AddDefault(new CUnitConversion("J/deg/mm3", (57.29577951618 / 0.000000001), 0, "J/rad/m3", "ENERGYPERANGLEPERVOLUME", "mm3", "in3", "Joules per degree per cubic millimeter"));
+            Conversions.AddDefault(new CUnitConversion("J/deg/lit", (57.29577951618 / 0.001), 0, "J/rad/m3", "ENERGYPERANGLEPERVOLUME", "lit", "gal", "Joules per degree per liter"));
+            Conversions.AddDefault(new CUnitConversion("J/deg/in3", (57.29577951618 / 0.00001639), 0, "J/rad/m3", "ENERGYPERANGLEPERVOLUME", "cm3", "in3", "Joules per degree per cubic inch"));
+            Conversions.AddDefault(new CUnitConversion("J/deg/gal", (57.29577951618 / 0.003785), 0, "J/rad/m3", "ENERGYPERANGLEPERVOLUME", "lit", "gal", "Joules per degree per gallon"));
+            Conversions.AddDefault(new CUnitConversion("J/deg/cm3", (57.29577951618 / 0.000001), 0, "J/rad/m3", "ENERGYPERANGLEPERVOLUME", "cm3", "in3", "Joules per degree per cubic centimeter"));
 
             Conversions.AddDefault(new CUnitConversion("J/rad/m3", 1, 0, "J/rad/m3", "ENERGYPERANGLEPERVOLUME", "J/deg/m3", "J/deg/m3", "Joules per Radian per cubic meter"));
-            Conversions.AddDefault(new CUnitConversion("J/rad/mm3", 1, 0, "J/rad/m3", "ENERGYPERANGLEPERVOLUME", "mm3", "in3", "Joules per radian per cubic millimeter"));
-            Conversions.AddDefault(new CUnitConversion("J/rad/lit", 1, 0, "J/rad/m3", "ENERGYPERANGLEPERVOLUME", "lit", "gal", "Joules per radian per liter"));
-            Conversions.AddDefault(new CUnitConversion("J/rad/in3", 1, 0, "J/rad/m3", "ENERGYPERANGLEPERVOLUME", "cm3", "in3", "Joules per radian per cubic inch"));
-            Conversions.AddDefault(new CUnitConversion("J/rad/gal", 1, 0, "J/rad/m3", "ENERGYPERANGLEPERVOLUME", "lit", "gal", "Joules per radian per gallon"));
-            Conversions.AddDefault(new CUnitConversion("J/rad/cm3", 1, 0, "J/rad/m3", "ENERGYPERANGLEPERVOLUME", "cm3", "in3", "Joules per radian per cubic centimeter"));
+            Conversions.AddDefault(new CUnitConversion("J/rad/mm3", (1.0 / 0.000000001), 0, "J/rad/m3", "ENERGYPERANGLEPERVOLUME", "mm3", "in3", "Joules per radian per cubic millimeter"));
+            Conversions.AddDefault(new CUnitConversion("J/rad/lit", (1.0 / 0.001), 0, "J/rad/m3", "ENERGYPERANGLEPERVOLUME", "lit", "gal", "Joules per radian per liter"));
+            Conversions.AddDefault(new CUnitConversion("J/rad/in3", (1.0 / 0.00001639), 0, "J/rad/m3", "ENERGYPERANGLEPERVOLUME", "cm3", "in3", "Joules per radian per cubic inch"));
+            Conversions.AddDefault(new CUnitConversion("J/rad/gal", (1.0 / 0.003785), 0, "J/rad/m3", "ENERGYPERANGLEPERVOLUME", "lit", "gal", "Joules per radian per gallon"));
+            Conversions.AddDefault(new CUnitConversion("J/rad/cm3", (1.0 / 0.000001), 0, "J/rad/m3", "ENERGYPERANGLEPERVOLUME", "cm3", "in3", "Joules per radian per cubic centimeter"));
 
             //================
             // LENGTHPERANGLE conversions
@@ -424,8 +424,8 @@ namespace QUATETRA.Units
             //	Symbol  Scale		  Offset      SystemUnit  UnitType              SystemSymbol DisplayUnit DisplayUnitSymbol
             Conversions.AddDefault(new CUnitConversion("N/rad", 1, 0, "N/rad", "FORCEPERANGLE", "N/rad", "N/rad", "Newtons per radian"));
             Conversions.AddDefault(new CUnitConversion("N/deg", 57.29577951618, 0, "N/rad", "FORCEPERANGLE", "N/rad", "N/rad", "Newtons per degree"));
-            Conversions.AddDefault(new CUnitConversion("lbf/rad", 0.22480892, 0, "N/rad", "FORCEPERANGLE", "N/rad", "N/rad", "Footpounds per radian"));
-            Conversions.AddDefault(new CUnitConversion("lbf/deg", 12.88060231359, 0, "N/rad", "FORCEPERANGLE", "N/rad", "N/rad", "Footppunds per degree"));
+            Conversions.AddDefault(new CUnitConversion("lbf/rad", 4.448222, 0, "N/rad", "FORCEPERANGLE", "N/rad", "N/rad", "Footpounds per radian"));
+            Conversions.AddDefault(new CUnitConversion("lbf/deg", (4.448222 * 57.29577951618), 0, "N/rad", "FORCEPERANGLE", "N/rad", "N/rad", "Footppunds per degree"));
 
             //================
             // AREA conversions
