@@ -501,7 +501,7 @@ namespace QUATETRA.Calculations.HeatRelease
                 }
             }
 
-            float start = GetStartAngle();
+            float start = GetStartAngle(iCurrentCycle);
             float end = GetEndAngle();
             float[] compHR = new float[rawHR.Length];
             for (int i = 1; i < rawHR.Length; i++)
@@ -535,18 +535,20 @@ namespace QUATETRA.Calculations.HeatRelease
             return errors;
         }
 
-        private float GetStartAngle()
+        private float GetStartAngle(int iCurrentCycle)
         {
             switch (m_eStartAngle)
             {
                 case HRStartAngleProperty.StartAngles.Fixed:
                     return GetAdjustedCA(m_fFixedStartAngle, m_tqca);
                 case HRStartAngleProperty.StartAngles.Calculated:
-                    // Calculated, Cylinder1Signal and Signal all start at the first crank angle,
-                    // so the CASOC and CAIGN values looked up earlier do not move the start.
-                    return m_tqca.Data[0][0];
+                    // Calculated starts at the CASOC value of the current cycle; Cylinder1Signal
+                    // and Signal start at the CAIGN value looked up earlier. Both are stored in
+                    // radians.
+                    return (float)(m_casoc.Data[iCurrentCycle][0] * 180 / Math.PI);
                 case HRStartAngleProperty.StartAngles.Cylinder1Signal:
                 case HRStartAngleProperty.StartAngles.Signal:
+                    return (float)(m_caign.Data[iCurrentCycle][0] * 180 / Math.PI);
                 default:
                     return m_tqca.Data[0][0];
             }
