@@ -260,7 +260,7 @@ namespace QUATETRA.Calculations.Burn
                                     bFoundTop = true;
                                 if (bFoundTop && fIgnTrace[h] >= m_dThresholdE)
                                 {
-                                    fIgnTiming = fValue - fBdcAdj;
+                                    fIgnTiming = m_tqca.Data[0][h] + iStepsPerRev - fBdcAdj;
                                     bFoundTiming = true;
                                     break;
                                 }
@@ -272,7 +272,7 @@ namespace QUATETRA.Calculations.Burn
                                     bFoundTop = true;
                                 if (bFoundTop && fIgnTrace[h] <= m_dThresholdE)
                                 {
-                                    fIgnTiming = fValue - fBdcAdj;
+                                    fIgnTiming = m_tqca.Data[0][h] + iStepsPerRev - fBdcAdj;
                                     bFoundTiming = true;
                                     break;
                                 }
