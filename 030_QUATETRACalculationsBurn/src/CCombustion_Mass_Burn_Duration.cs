@@ -264,8 +264,7 @@ namespace QUATETRA.Calculations.Burn
                 // An efficiency of 0 gives infinity here.
                 float tempStart = m_fStart * (100.0f / fCombustionEfficiency);
                 float tempEnd = m_fEnd * (100.0f / fCombustionEfficiency);
-                // End is clamped to 0.0005..1 before scaling. The start threshold is not clamped
-                // and is not scaled by the final RasWi value.
+                // End is clamped to 0.0005..1 before scaling. The start threshold is not clamped.
                 if (tempEnd < 0.0005f)
                 {
                     tempEnd = 0.0005f;
@@ -278,6 +277,7 @@ namespace QUATETRA.Calculations.Burn
                 // The end threshold is made relative to the final RasWi value, e.g. 0.9 with a
                 // final value of 0.96 gives 0.864.
                 tempEnd *= rasWi[iSize - 1];
+                tempStart *= rasWi[iSize - 1];
 
                 float fDurationStart = -360;
                 float fDurationEnd = -360;
