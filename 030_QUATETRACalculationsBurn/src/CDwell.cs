@@ -262,10 +262,11 @@ namespace QUATETRA.Calculations.Burn
 					for (; iIdx < f2tqca.Length; ++iIdx)
 					{
 						// Active high: wait for the signal to fall to or below the high-to-low
-						// threshold, then take the first sample that rises back above it.
+						// threshold, then take the first sample that rises above the low-to-high
+						// threshold.
 						if (f2Raw[iIdx] <= m_fHighToLowThreshold)
 							bEdgeFound = true;
-						if (bEdgeFound && f2Raw[iIdx] > m_fHighToLowThreshold)
+						if (bEdgeFound && f2Raw[iIdx] > m_fLowToHighThreshold)
 						{
 							fEdge = f2tqca[iIdx];
 							break;
@@ -277,10 +278,10 @@ namespace QUATETRA.Calculations.Burn
 					for(; iIdx < f2tqca.Length; ++iIdx)
 					{
 						// Active low: wait for the signal to reach the low-to-high threshold, then
-						// take the first sample that drops back below it.
+						// take the first sample that drops below the high-to-low threshold.
 						if (f2Raw[iIdx] >= m_fLowToHighThreshold)
 							bEdgeFound = true;
-						if (bEdgeFound && f2Raw[iIdx] < m_fLowToHighThreshold)
+						if (bEdgeFound && f2Raw[iIdx] < m_fHighToLowThreshold)
 						{
 							fEdge = f2tqca[iIdx];
 							break;
