@@ -14,7 +14,7 @@ namespace QUATETRA.Calculations.Burn
 
 		CCalculation m_tqca;
 
-		int m_iWindow;
+		float m_fWindow;
 
 		#endregion
 
@@ -95,9 +95,8 @@ namespace QUATETRA.Calculations.Burn
 					CancelProcessing(display, iIndentLevel);
 					return iError;
 				} // end if.
-				// Parsed as an integer, even though the property dialog accepts decimal numbers,
-				// so a decimal value throws here.
-				m_iWindow = Int32.Parse(prop.Calculate());
+				// The property dialog accepts decimal numbers, so the value is parsed as one.
+				m_fWindow = Single.Parse(prop.Calculate());
 
 				//-- Set our data size.
 				SetDataSize(m_presTrace);
@@ -124,7 +123,7 @@ namespace QUATETRA.Calculations.Burn
 				float	fPressure	= 0f;		
 
 				//-- Calculate the window length in radians.
-				float f2Window = GetAdjustedWindowLength(m_iWindow);
+				float f2Window = GetAdjustedWindowLength(m_fWindow);
 
 				//-- Grab the ignition CA.
 				float fCAIgnition = GetCAIgnition(iCurrentCycle, testObject, m_tqca, true, display, iIndentLevel);
