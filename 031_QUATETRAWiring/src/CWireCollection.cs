@@ -42,6 +42,8 @@ namespace QUATETRA.Wiring
 		{
 			try
 			{
+				Wires = new ArrayList();
+
 				for (int i = 0; i < collection.Count; i++)
 				{
 					this.Add(new CWire(collection[i]));
