@@ -54,6 +54,7 @@ namespace QUATETRA.Instruments
                 DisplayUnit = transducer.DisplayUnit;
 
                 // set class member variables
+                XmlName = "Instrument";
                 Type = InstrumentTypes.RelativePressureTransducer;
             }
             catch (Exception e)
