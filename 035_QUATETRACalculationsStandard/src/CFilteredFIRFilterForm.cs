@@ -391,9 +391,10 @@ namespace QUATETRA.Calculations.Standard
 			cfir.RPM=int.Parse(RPM);
 			cfir.Attenuation=int.Parse(Attenuation);
 			cfir.Cutoff=int.Parse(CutoffFrequency);
-			cfir.Cutoff2=int.Parse(CutoffFrequency2);
+			bool bTwoEdge=(FilterType=="Band Pass") || (FilterType=="Notch");
+			cfir.Cutoff2=bTwoEdge?int.Parse(CutoffFrequency2):0;
 			cfir.Rejection=int.Parse(RejectionFrequency);
-			cfir.Rejection2=int.Parse(RejectionFrequency2);		
+			cfir.Rejection2=bTwoEdge?int.Parse(RejectionFrequency2):0;		
 			cfir.FilterType=FilterType;
 			m_filterResponse=cfir.CalculateFIRFreqResp();
 			// The plot floor sits 20 dB below the requested attenuation, so the stopband ripple
@@ -575,10 +576,24 @@ namespace QUATETRA.Calculations.Standard
 				cutoff=int.Parse(CutoffFrequency);
 				msg="Rejection Frequency";
 				rejection=int.Parse(RejectionFrequency);
-				msg="Cut-off Frequency 2";
-				cutoff2=int.Parse(CutoffFrequency2);
-				msg="Rejection Frequency 2";
-				rejection2=int.Parse(RejectionFrequency2);
+				cutoff2=0;
+				rejection2=0;
+				if ((FilterType=="Band Pass") || (FilterType=="Notch"))
+				{
+					msg="Cut-off Frequency 2";
+					cutoff2=int.Parse(CutoffFrequency2);
+					msg="Rejection Frequency 2";
+					rejection2=int.Parse(RejectionFrequency2);
+				}
+				else
+				{
+					// The disabled second edge is saved with the other settings and parsed when
+					// the filter runs, so text there that is not an integer is saved as 0.
+					if (!int.TryParse(CutoffFrequency2, out cutoff2))
+						CutoffFrequency2="0";
+					if (!int.TryParse(RejectionFrequency2, out rejection2))
+						RejectionFrequency2="0";
+				}
 			}
 			catch
 			{
