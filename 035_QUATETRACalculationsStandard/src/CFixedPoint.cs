@@ -70,7 +70,7 @@ namespace QUATETRA.Calculations.Standard
 				sum -= input[wdStart];
 				// Past the end, the sum is rescaled as each sample leaves, instead of adding new
 				// samples.
-				sum *= (1.0f + 1.0f / WindowSize);
+				sum *= (1.0f + 1.0f / (WindowSize - 1));
 				wdStart++;
 			}
 
