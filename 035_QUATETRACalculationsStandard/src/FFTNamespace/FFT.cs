@@ -184,7 +184,7 @@ namespace QUATETRA.Calculations.Standard
 
     /// <summary>
     /// Amplitude spectrum of the raw trace with samples outside the start/end crank-angle window
-    /// zeroed; bin spacing comes from the time span of that window in the first cycle.
+    /// zeroed; bin spacing comes from the time span of the whole first cycle.
     /// </summary>
     public class CFFT : CCalculation
     {
@@ -408,8 +408,9 @@ namespace QUATETRA.Calculations.Standard
 			        return iResult;
 		        }
 
-		        // Bin spacing is 1 / window duration; a 0.02 s window gives 50 Hz per bin.
-		        m_fFreqStep = 1.0f / (end - start);
+		        // Bin spacing is 1 / cycle duration, since the zero-padded transform spans the
+		        // whole trace of trtime.Length samples.
+		        m_fFreqStep = (float) (trtime.Length - 1) / ((trtime[trtime.Length-1] - trtime[0]) * trtime.Length);
 	        }
 	        catch (System.Exception e)
 	        {
