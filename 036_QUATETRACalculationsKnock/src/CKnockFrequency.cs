@@ -271,6 +271,8 @@ namespace QUATETRA.Calculations.Knock
                     else
                     {
                         KnockValues[m_iN] = (CDM / m_iCycles);
+                        KnockIndicator[m_iN] = 1;
+                        m_iFreq += 1;
                     }
 
                     // Return 0 while the buffer is not full.

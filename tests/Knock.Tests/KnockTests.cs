@@ -182,7 +182,7 @@ namespace Knock.Tests
 		/// drops the trace's early samples one by one), which leaves the sine alone in the knock trace: peak
 		/// A sin 80, pk-pk twice that, intensity 37 A cot 10 (the sum of |sin| over a period of 9 is
 		/// cot 10 degrees), int-squared 37 * 4.5 A^2. Every cycle knocks above the 0.1 to 0.6 bar
-		/// threshold (2 * 10^4 Pa at 2000 rpm): over 2 cycles 0, 0, 50, 100 percent. The knock meter
+		/// threshold (2 * 10^4 Pa at 2000 rpm): over 2 cycles 0, 0, 100, 100 percent. The knock meter
 		/// peak lies in class 2 (200 to 400 kPa, factor 2.1): over 2 cycles 0, then 20 * 2.1.
 		/// </summary>
 		[Fact]
@@ -210,7 +210,7 @@ namespace Knock.Tests
 			Assert.Equal(2 * dPeak, Column(sink, "Knock Pk-Pk")[3], 10.0);
 			Assert.Equal(1.0, Column(sink, "Knock Intensity")[3] / (37 * Trace.A / Math.Tan(10 * Math.PI / 180)), 1e-5);
 			Assert.Equal(1.0, Column(sink, "Knock Int-Squared")[3] / (37 * 4.5 * Trace.A * Trace.A), 1e-5);
-			Assert.Equal(new float[] { 0, 0, 50, 100 }, Column(sink, "Knock Frequency"));
+			Assert.Equal(new float[] { 0, 0, 100, 100 }, Column(sink, "Knock Frequency"));
 			Assert.Equal(new float[] { 0, 42, 42, 42 }, Column(sink, "Knock Meter"));
 			Assert.Equal(new float[] { 45, 45, 45, 45 }, Column(sink, "Knock Window"));
 		}
