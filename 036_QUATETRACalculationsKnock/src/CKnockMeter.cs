@@ -16,8 +16,8 @@ namespace QUATETRA.Calculations.Knock
 	{
 		public const int	NUM_TABLE_ENTRIES			= 18;
 		/// <summary>
-		/// The buffer state lives on the instance and is not reset in PreCalculate or
-		/// PostCalculate, so it carries over if the same object is run again.
+		/// The buffer state lives on the instance and is reset in PreCalculate, so each
+		/// run of the same object starts with an empty buffer.
 		/// </summary>
 		private bool		m_bBufFull					= false;
 		private bool		m_b1stTime					= true;
@@ -206,6 +206,9 @@ namespace QUATETRA.Calculations.Knock
 					}
 					// A window of 0 passes validation and makes the mean a division by zero.
 					m_iWindow = int.Parse(window.Calculate());
+					m_bBufFull = false;
+					m_b1stTime = true;
+					m_iMalleIndex = 0;
 
 					// Set the dependant's data size
 					this.SetDataSize(m_knock);
