@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -61,9 +62,9 @@ namespace QuadaLio
         {
             bool bRet;
 
-            // The voltage is formatted with the current culture, so a comma decimal separator
-            // would change the command text.
-            bRet = WriteCommand(string.Format("D{0}V", Voltage));
+            // The voltage is formatted with the invariant culture, so the decimal separator
+            // is always a point.
+            bRet = WriteCommand(string.Format(CultureInfo.InvariantCulture, "D{0}V", Voltage));
 
             // Fixed 1 s plus AddtionalDelay wait, taken even when the write failed; there is no
             // settle check.
