@@ -30,7 +30,7 @@ namespace QuadaLio
             // so GridType must be analog here.
             MyCalInterface = CalInterface;
             // Stored as board minus one, so board 1 reaches the calibration calls as 0.
-            BoardNum = (board - 1);
+            BoardNum = (board > 0) ? (board - 1) : 0;
             BaseDirectory = ConfigSettings.LogFileDirectory;
             
             InitializeComponent();
