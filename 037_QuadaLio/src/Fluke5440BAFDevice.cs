@@ -159,12 +159,13 @@ namespace QuadaLio
         }
 
         /// <summary>
-        /// Polls GSPB every 10 ms for the settled bit; a 5000 ms timeout allows about 500 polls.
+        /// Polls GSPB for the settled bit until the settled bit is seen or the elapsed time reaches TimeOutMs.
         /// </summary>
         private bool WaitForOutputToSettle(int TimeOutMs)
         {
             bool bRet;
             SERIAL_POLL_STATUS SerialPollStatus;
+            DateTime Deadline = DateTime.Now.AddMilliseconds(TimeOutMs);
 
             do
             {
@@ -180,7 +181,7 @@ namespace QuadaLio
                 }
 
                 Thread.Sleep(10);
-                TimeOutMs -= 10;
+                TimeOutMs = (int)(Deadline - DateTime.Now).TotalMilliseconds;
             }
             while (TimeOutMs > 0);
 
@@ -501,7 +502,7 @@ namespace QuadaLio
             bool bRet = false;
             if (bVoltageLimitsInPlace)
             {
-                bRet = WriteCommand(string.Format("SOUT {0}", Voltage));
+                bRet = WriteCommand(string.Format(System.Globalization.CultureInfo.InvariantCulture, "SOUT {0}", Voltage));
                 if (bRet)
                 {
                     // The output may still be in standby here, so operate is forced before waiting
