@@ -333,9 +333,12 @@ namespace QuadaLio
             }
 
             OpenVoltageSource(VoltageSource);
-            // Runs even when the open failed and the error was shown, so the dialog still switches
-            // to its open layout.
-            UpdateButtons();
+            // Commands are listed only after a successful open, so the dialog switches to its open
+            // layout only then.
+            if (CommandComboBox.Items.Count > 0)
+            {
+                UpdateButtons();
+            }
         }
 
         private void OpenVoltageSource(eVOLTAGE_SOURCE_MODEL VoltageSource)
@@ -404,9 +407,19 @@ namespace QuadaLio
             {
                 // The source is put into standby before its handle is released; Exit closes
                 // without this step.
-                InfVoltageSource.SetCalibratorStandby();
-                InfVoltageSource.Close();
-                InfVoltageSource = null;
+                try
+                {
+                    InfVoltageSource.SetCalibratorStandby();
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(this, ex.Message, this.Text);
+                }
+                finally
+                {
+                    InfVoltageSource.Close();
+                    InfVoltageSource = null;
+                }
             }
 
             UpdateButtons();
