@@ -228,9 +228,8 @@ namespace QuadaLio
             UInt32 DataSize = BitConverter.ToUInt32(Reply, Index);
             Index += sizeof(Int32);
 
-            // Error is set only when the board reports a non-zero code together with 1 to 50 bytes
-            // of data. A non-zero code with no data counts as success here, and the message keeps
-            // its previous value.
+            // Error is set whenever the board reports a non-zero code. The message is read only
+            // when 1 to 50 bytes of data come with it, and is left empty otherwise.
             if (LastParseErrorCode != NO_EXT_ERROR && DataSize > 0 && DataSize <= ErrorDataBufferMaxLength)            
             {
                 switch(displayAs)
@@ -266,6 +265,7 @@ namespace QuadaLio
             else
             {
                 LastParseErrorMessage = "";
+                Error = LastParseErrorCode != NO_EXT_ERROR;
             }
 
             // The payload offset is fixed whatever DataSize is, because the error area always
