@@ -1117,8 +1117,7 @@ namespace QuadaLio
             int Index = 0;
 
             // All MAX_CHANNELS entries are set to enabled, using the same 24-byte table as
-            // SetMeasuringRangeAndConnectChannel. This is sent on the Phoenix device even when a
-            // Falcon is connected.
+            // SetMeasuringRangeAndConnectChannel. This is sent on the currently connected device.
             for (i = 0; i < MAX_CHANNELS; i++)
             {
                 int iTristateState;
@@ -1127,7 +1126,7 @@ namespace QuadaLio
                 Array.Copy(BitConverter.GetBytes(iTristateState), 0, l_Cmd, Index, 2);
                 Index += 2;
             }
-            l_Resp = ThePhoenixDevice.SendCommandAndWaitForReply((int)(eSOCKET_COMMANDS.UDP_PRODUCTION_TEST),
+            l_Resp = TheConnectedDevice.SendCommandAndWaitForReply((int)(eSOCKET_COMMANDS.UDP_PRODUCTION_TEST),
                                     (int)(eSOCKET_PRODUCTION_TEST_SUB_COMMANDS.CALIBRATE_WRITE_ADC_FRONT_END_CONNECTION_STATE), l_Cmd, 24);
 
             l_Error = true;
@@ -1537,15 +1536,15 @@ namespace QuadaLio
 
             if(MyParent.BoardTestInterface.ReadMainDspRevision(out Revision))
             {
-                int iCurrentComp = DigitalCalibration.MinimumCompatiblePhoenixRevison.Major * 1000 + 
-                    DigitalCalibration.MinimumCompatiblePhoenixRevison.Minor * 100 +
-                    DigitalCalibration.MinimumCompatiblePhoenixRevison.Build * 10 + 
+                long iCurrentComp = DigitalCalibration.MinimumCompatiblePhoenixRevison.Major * 16777216L + 
+                    DigitalCalibration.MinimumCompatiblePhoenixRevison.Minor * 65536L +
+                    DigitalCalibration.MinimumCompatiblePhoenixRevison.Build * 256L + 
                     DigitalCalibration.MinimumCompatiblePhoenixRevison.Development;
 
-                int iTestVersion = (int)Revision.Major * 1000 +
-                    (int)Revision.Minor * 100 +
-                    (int)Revision.Build * 10 +
-                    (int)Revision.Development;
+                long iTestVersion = (long)Revision.Major * 16777216L +
+                    (long)Revision.Minor * 65536L +
+                    (long)Revision.Build * 256L +
+                    (long)Revision.Development;
 
                 if(iTestVersion >= iCurrentComp)
                     Ret = true;
