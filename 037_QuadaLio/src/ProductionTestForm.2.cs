@@ -957,7 +957,7 @@ namespace QuadaLio
          bool RebootStateMachine = false;  
 
          // Did we have a valid result
-         if(e.Result != null)
+         if(e.Error == null && !e.Cancelled && e.Result != null)
          {
              // The result struct unwrapped
              BACK_GROUND_BOARD_TEST_RESULTS_ARG WorkerResult = (BACK_GROUND_BOARD_TEST_RESULTS_ARG)e.Result;
