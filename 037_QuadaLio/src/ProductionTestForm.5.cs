@@ -478,7 +478,7 @@ namespace QuadaLio
 			{
 				// Rejects a file whose name does not match the encoder image, which guards against
 				// flashing another processor's hex file.
-				if (!VerifyHexFileName(FileDlg.FileName, "encoder.", "Encoder DSP"))
+				if (BoardTestBackgroundWorker.IsBusy || !VerifyHexFileName(FileDlg.FileName, "encoder.", "Encoder DSP"))
 				{
 					return;
 				}
