@@ -125,8 +125,8 @@ namespace QUATETRA.Datasets
 		
 		public new bool Save()
 		{
-			// Starts true, so an exception caught during the save still returns true.
-			bool bResult=true;
+			// Starts false, so an exception caught during the save returns false.
+			bool bResult=false;
 			
 			try	
 			{
