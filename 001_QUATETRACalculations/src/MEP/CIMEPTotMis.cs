@@ -12,7 +12,7 @@ namespace QUATETRA.Calculations.MEP
     {
         private CCalculation m_imep;
         /// <summary>
-        /// Not reset between runs, so totals build up if the instance is reused.
+        /// Reset in PreCalculate, so each run of the same instance starts counting from zero.
         /// </summary>
         private int m_iTotMis;
         private float m_fThreshold;
@@ -77,6 +77,7 @@ namespace QUATETRA.Calculations.MEP
 
                 // Make space for the calculation Data array
                 SetDataSize(m_imep);
+                m_iTotMis = 0;
             }
             catch (Exception e)
             {
