@@ -84,6 +84,7 @@ namespace QUATETRA.Calculations.MEP
 				m_fThreshold = float.Parse(undefCalcProp.Calculate());
 				
 				base.SetDataSize(m_smep);
+				m_iTotMis = 0;
 
 			}
 			catch(Exception ex)
