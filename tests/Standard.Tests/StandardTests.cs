@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using QUATETRA.Calculations;
 using QUATETRA.Calculations.Standard;
 using QUATETRA.Configuration;
+using QUATETRA.FileIO;
 using QUATETRA.Units;
 using Xunit;
 using static Tests.Cas.CasTestData;
@@ -108,6 +109,22 @@ namespace Standard.Tests
 			Assert.NotEqual(0, Run(calculations, MakeConfiguration(), MakeConfiguration(), strDir, TempDir(), messages, out all,
 				Create(calculations, "Matlab", "CalculationNumber", strNumber, "Number Of Outputs", "2", "Input Type1", strInput)));
 			Assert.Contains(strError, messages.ToArray());
+		}
+
+		[Fact]
+		public void SmoothingAConstantCycleKeepsItsValueToTheLastSample()
+		{
+			string strDir = TempDir(), strOut = TempDir();
+			CCalculations calculations = LoadStandard(strDir);
+			WriteCylinder(strDir, new float[][] { Cycle(i => 1000), Cycle(i => 1000), Cycle(i => 1000) });
+			CCalculation[] all;
+
+			Assert.Equal(0, Run(calculations, MakeConfiguration(), MakeConfiguration(), strDir, strOut, new ArrayList(), out all,
+				Create(calculations, "Smooth")));
+			// The last 10 samples of the 21-sample window run past the end of the cycle.
+			float[] afSmooth = Logged(strOut, "Smooth.Cyl1.001")[0];
+			for (int i = Samples - 11; i < Samples; i++)
+				Assert.Equal(1000, afSmooth[i], 1);
 		}
 
 		[Fact]
