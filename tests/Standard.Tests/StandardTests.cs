@@ -128,6 +128,23 @@ namespace Standard.Tests
 		}
 
 		[Fact]
+		public void FFTBinSpacingOfAWindowIsOneOverTheWholeCycle()
+		{
+			string strDir = TempDir(), strOut = TempDir();
+			CCalculations calculations = LoadStandard(strDir);
+			WriteCylinder(strDir, new float[][] { Cycle(Mixed), Cycle(Mixed), Cycle(Mixed) });
+			CCalculation[] all;
+
+			Assert.Equal(0, Run(calculations, MakeConfiguration(), MakeConfiguration(), strDir, strOut, new ArrayList(), out all,
+				Create(calculations, "FFT", "FFT Start Angle", "0", "FFT End Angle", "180")));
+			// The zeroed samples outside the window stay in the transform, so bin 8 is still 8
+			// periods a cycle: 133 Hz at 2000 rpm.
+			CCASDataFile file = new CCASDataFile();
+			Assert.True(file.ReadEx(strOut + "\\FFT.Cyl1.001"));
+			Assert.Equal(8 / (Samples * SampleTime), 8 * file.HorzUnits.Scale, 2);
+		}
+
+		[Fact]
 		public void FFTWindowEndingBeforeItStartsIsAnError()
 		{
 			string strDir = TempDir(), strOut = TempDir();
