@@ -20,7 +20,7 @@ namespace QUATETRA.Calculations.Errors
 		
 		protected override int PreCalculate(CTestObject testObj, CCalculation.MessageDisplayer2 display, int iIndentLevel)
 		{
-			int iErrorType = 0;
+			int iErrors = 0;
 
 			try
 			{
@@ -30,15 +30,15 @@ namespace QUATETRA.Calculations.Errors
 			catch(Exception e)
 			{
 				display("*** ERROR *** Exception Caught!\n\nPlease copy this information and report this incident to Northwind Test Systems.\n\n" + e.ToString() + "\n", iIndentLevel);
-				iErrorType++;
+				iErrors++;
 			}
 			
-			return iErrorType;
+			return iErrors;
 		}
 
 		protected override int CalculateEngineAverage(int iCurrentCycle, CCalculation.MessageDisplayer2 display, int iIndentLevel)
 		{
-			int iErrorType = 0;
+			int iErrors = 0;
 
 			try
 			{
@@ -62,10 +62,10 @@ namespace QUATETRA.Calculations.Errors
 			catch(Exception e)
 			{
 				display("*** ERROR *** Exception Caught!\n\nPlease copy this information and report this incident to Northwind Test Systems.\n\n" + e.ToString() + "\n", iIndentLevel);
-				iErrorType++;
+				iErrors++;
 			}
 			
-			return iErrorType;
+			return iErrors;
 		}
 	}
 }
