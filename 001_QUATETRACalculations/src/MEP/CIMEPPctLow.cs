@@ -97,8 +97,8 @@ namespace QUATETRA.Calculations.MEP
 
 				// Retrieve the threshold property (lower).                
                 m_fLowerThreshold = 0;
-                CCalculationProperty lower = GlobalProperties.Find("IMEP Low Lower Threshold");
-                if(null == lower)
+                CCalculationProperty property = GlobalProperties.Find("IMEP Low Lower Threshold");
+                if(null == property)
                 {
                     display("*** ERROR *** Unable to find lower threshold property.", iIndentLevel + 1);
                     iErrors++;
@@ -107,19 +107,19 @@ namespace QUATETRA.Calculations.MEP
                 }
                 // float.Parse uses the current culture and throws on bad text, which the catch
                 // counts as an error.
-                m_fLowerThreshold = float.Parse(lower.Calculate());
+                m_fLowerThreshold = float.Parse(property.Calculate());
 
                 // Retrieve the threshold property (upper).                
                 m_fUpperThreshold = 50000;
-                lower = GlobalProperties.Find("IMEP Low Upper Threshold");
-                if(null == lower)
+                property = GlobalProperties.Find("IMEP Low Upper Threshold");
+                if(null == property)
                 {
                     display("Unable to find upper threshold property.", iIndentLevel + 1);
                     iErrors++;
                     CancelProcessing(display,iIndentLevel);
                     return iErrors;
                 }
-                m_fUpperThreshold = float.Parse(lower.Calculate());
+                m_fUpperThreshold = float.Parse(property.Calculate());
 
                 SetDataSize(m_imep);
             }

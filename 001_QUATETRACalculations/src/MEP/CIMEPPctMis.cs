@@ -92,8 +92,8 @@ namespace QUATETRA.Calculations.MEP
                 
                 m_iTotMis = 0;
                 m_fThreshold = 0;
-                CCalculationProperty lower = GlobalProperties.Find("IMEP Misfire Threshold");
-                if(null == lower)
+                CCalculationProperty property = GlobalProperties.Find("IMEP Misfire Threshold");
+                if(null == property)
                 {
                     display("*** ERROR *** Unable to find lower threshold property.", iIndentLevel + 1);
                     iErrors++;
@@ -102,7 +102,7 @@ namespace QUATETRA.Calculations.MEP
                 }
                 // float.Parse uses the current culture and throws on bad text, which the catch
                 // counts as an error.
-                m_fThreshold = float.Parse(lower.Calculate());
+                m_fThreshold = float.Parse(property.Calculate());
 
                 SetDataSize(m_imep);
             }
