@@ -510,9 +510,9 @@ namespace QUATETRA.Calculations.StartAndDuration
             // Active levels are a percentage of the rise from baseline to max, and inactive levels
             // a percentage of the fall from baseline to min. With baseline 1, max 9 and 25%, the
             // level is 1 + 8 * 0.25 = 3. With min -3 and 50%, the inactive level is 1 - 4 * 0.5 =
-            // -1.
-            activeStartThreshold = baseline + (max - baseline) * m_fActiveStartThreshold / 100;
-            activeThreshold = baseline + (max - baseline) * m_fActiveDetectionThreshold / 100;
+            // -1. Active low mirrors this.
+            activeStartThreshold = m_bActiveHigh ? baseline + (max - baseline) * m_fActiveStartThreshold / 100 : baseline - (baseline - min) * m_fActiveStartThreshold / 100;
+            activeThreshold = m_bActiveHigh ? baseline + (max - baseline) * m_fActiveDetectionThreshold / 100 : baseline - (baseline - min) * m_fActiveDetectionThreshold / 100;
             inactiveDetectionThreshold = m_bActiveHigh ? baseline - (baseline - min) * m_fInactiveDetectionThreshold / 100 : baseline + (max - baseline) * m_fInactiveDetectionThreshold / 100;
             inactiveThreshold = m_bActiveHigh ? baseline - (baseline - min) * m_fInactiveThreshold / 100 : baseline + (max - baseline) * m_fInactiveThreshold / 100;
           }
