@@ -450,14 +450,14 @@ namespace QUATETRA.Calculations.StartAndDuration
                                 fMaximum = fRAW[j];
                         }
                         // Active thresholds are fractions of the span from baseline up to the
-                        // maximum (down to the minimum for active low), inactive ones of the span
-                        // from baseline down to the minimum.
+                        // maximum, inactive ones of the span from baseline down to the minimum;
+                        // active low mirrors this.
                         // Example: baseline 2, max 12, min -8, 5 % and 80 % give 2.5 and 10; 80 %
                         // below gives -6.
                         fActiveStart = m_bActiveHigh ? fSum + (fMaximum - fSum) * m_fActiveStartThreshold / 100 : fSum - (fSum - fMinimum) * m_fActiveStartThreshold / 100;
                         fActiveDetection = m_bActiveHigh ? fSum + (fMaximum - fSum) * m_fActiveDetectionThreshold / 100 : fSum - (fSum - fMinimum) * m_fActiveDetectionThreshold / 100;
-                        fInactiveDetection = fSum - (fSum - fMinimum) * m_fInactiveDetectionThreshold / 100;
-                        fInactive = fSum - (fSum - fMinimum) * m_fInactiveThreshold / 100;
+                        fInactiveDetection = m_bActiveHigh ? fSum - (fSum - fMinimum) * m_fInactiveDetectionThreshold / 100 : fSum + (fMaximum - fSum) * m_fInactiveDetectionThreshold / 100;
+                        fInactive = m_bActiveHigh ? fSum - (fSum - fMinimum) * m_fInactiveThreshold / 100 : fSum + (fMaximum - fSum) * m_fInactiveThreshold / 100;
                     }
                     if (m_bActiveHigh)
                     {
@@ -545,7 +545,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                                     bSearchForStart = false;
                                 }
                             }
-                            else if (!bSearchForStart && fRAW[i] < fInactiveDetection)
+                            else if (!bSearchForStart && fRAW[i] >= fInactiveDetection)
                             {
                                 while (i < fRAW.Length)
                                 {
