@@ -562,11 +562,11 @@ namespace QUATETRA.Calculations.StartAndDuration
                                 fMax = masses[j];
                         }
 
-                        // compute the threshold levels
-                        fActiveStartThreshold = fAverageBaseline + (fMax - fAverageBaseline) * m_fActiveStartThreshold / 100.0f;
-                        fActiveDetectionThreshold = fAverageBaseline + (fMax - fAverageBaseline) * m_fActiveDetectionThreshold / 100.0f; ;
-                        fInactiveDetectionThreshold = fAverageBaseline - (fAverageBaseline - fMin) * m_fInactiveDetectionThreshold / 100.0f;
-                        fInactiveThreshold = fAverageBaseline - (fAverageBaseline - fMin) * m_fInactiveThreshold / 100.0f;
+                        // compute the threshold levels; active low mirrors them about the baseline
+                        fActiveStartThreshold = m_bActiveHigh ? fAverageBaseline + (fMax - fAverageBaseline) * m_fActiveStartThreshold / 100.0f : fAverageBaseline - (fAverageBaseline - fMin) * m_fActiveStartThreshold / 100.0f;
+                        fActiveDetectionThreshold = m_bActiveHigh ? fAverageBaseline + (fMax - fAverageBaseline) * m_fActiveDetectionThreshold / 100.0f : fAverageBaseline - (fAverageBaseline - fMin) * m_fActiveDetectionThreshold / 100.0f;
+                        fInactiveDetectionThreshold = m_bActiveHigh ? fAverageBaseline - (fAverageBaseline - fMin) * m_fInactiveDetectionThreshold / 100.0f : fAverageBaseline + (fMax - fAverageBaseline) * m_fInactiveDetectionThreshold / 100.0f;
+                        fInactiveThreshold = m_bActiveHigh ? fAverageBaseline - (fAverageBaseline - fMin) * m_fInactiveThreshold / 100.0f : fAverageBaseline + (fMax - fAverageBaseline) * m_fInactiveThreshold / 100.0f;
                     }
 
                     if (m_bActiveHigh)
@@ -656,7 +656,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                                     bEventEnd = false;
                                 }
                             }
-                            else if (!bEventEnd && masses[i] < fInactiveDetectionThreshold)
+                            else if (!bEventEnd && masses[i] >= fInactiveDetectionThreshold)
                             {
                                 for (; i < masses.Length; ++i)
                                 {
