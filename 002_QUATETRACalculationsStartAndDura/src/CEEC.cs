@@ -481,10 +481,10 @@ namespace QUATETRA.Calculations.StartAndDuration
 
                         // Active detection is scaled up toward the max and the inactive levels
                         // down toward the min. Example: baseline 1, max 5, min -3, with 50 % gives
-                        // 3, and with 25 % gives 0.
-                        activeDetectionValue = fAvg + ((fMax - fAvg) * m_fActiveDetectionThreshold / 100);
-                        inactiveDetectionValue = fAvg - ((fAvg - fMin) * m_fInactiveDetectionThreshold / 100);
-                        inactiveValue = fAvg - ((fAvg - fMin) * m_fInactiveThreshold / 100);
+                        // 3, and with 25 % gives 0. Active low mirrors this.
+                        activeDetectionValue = m_bActiveHigh ? fAvg + ((fMax - fAvg) * m_fActiveDetectionThreshold / 100) : fAvg - ((fAvg - fMin) * m_fActiveDetectionThreshold / 100);
+                        inactiveDetectionValue = m_bActiveHigh ? fAvg - ((fAvg - fMin) * m_fInactiveDetectionThreshold / 100) : fAvg + ((fMax - fAvg) * m_fInactiveDetectionThreshold / 100);
+                        inactiveValue = m_bActiveHigh ? fAvg - ((fAvg - fMin) * m_fInactiveThreshold / 100) : fAvg + ((fMax - fAvg) * m_fInactiveThreshold / 100);
                     }
                     
                     if (m_bActiveHigh)
@@ -550,7 +550,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                                     bActive = false;
                                 }
                             }
-                            else if (raw[ndx] < inactiveDetectionValue)
+                            else if (raw[ndx] >= inactiveDetectionValue)
                             {
                                 for (; ndx < raw.Length; ndx++)
                                 {
