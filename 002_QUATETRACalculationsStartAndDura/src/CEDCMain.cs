@@ -466,7 +466,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                         // starts at or below the high-to-low threshold and ends above the
                         // low-to-high threshold.
                         bool active = true;
-                        float maxMagnitude = Math.Abs(masses[0]);
+                        float maxMagnitude = float.MaxValue;
                         double maxValue = 0.0;
                         double accumulator = 0.0;
                         double duration = 0.0;
@@ -479,9 +479,9 @@ namespace QUATETRA.Calculations.StartAndDuration
                                 bSelectedEvent = false;
                                 accumulator = 0.0;
                                 fStart = times[i];
-                                if (m_eDetectionMethod == MainDetectionMethods.Amplitude && Math.Abs(masses[i]) > maxMagnitude)
+                                if (m_eDetectionMethod == MainDetectionMethods.Amplitude && masses[i] < maxMagnitude)
                                 {
-                                    maxMagnitude = Math.Abs(masses[i]);
+                                    maxMagnitude = masses[i];
                                     bSelectedEvent = true;
                                 }
                                 active = false;
@@ -491,15 +491,15 @@ namespace QUATETRA.Calculations.StartAndDuration
                                 switch (m_eDetectionMethod)
                                 {
                                     case MainDetectionMethods.Amplitude:
-                                        if (Math.Abs(masses[i]) > maxMagnitude)
+                                        if (masses[i] < maxMagnitude)
                                         {
-                                            maxMagnitude = Math.Abs(masses[i]);
+                                            maxMagnitude = masses[i];
                                             bSelectedEvent = true;
                                         }
                                         break;
 
                                     case MainDetectionMethods.Area:
-                                        accumulator += masses[i] * (times[i] - times[i - 1]);
+                                        accumulator += (fThresholdLow - masses[i]) * (times[i] - times[i - 1]);
                                         if (accumulator > maxValue)
                                         {
                                             maxValue = accumulator;
