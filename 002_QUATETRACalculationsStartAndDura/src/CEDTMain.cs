@@ -465,7 +465,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                                 else if (m_eDetectionMethod == MainDetectionMethods.Area)
                                 {
                                     // Calculate area
-                                    area += raw[ndx] * (tqca[ndx] - tqca[ndx - 1]);
+                                    area += (startValue - raw[ndx]) * (tqca[ndx] - tqca[ndx - 1]);
 
                                     if (area > maxArea)
                                     {
