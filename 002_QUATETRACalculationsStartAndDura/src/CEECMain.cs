@@ -431,7 +431,7 @@ namespace QUATETRA.Calculations.StartAndDuration
             /*These markers will find the start/end of the signal when the
               initial low is used as the indication of the start*/
             bool lookForStart = true;
-            double max = Math.Abs(raw[0]);            //amplitude detection
+            double max = double.MaxValue;             //amplitude detection
             double area = 0;                          //area detection
             double newArea = 0;                       //area detection
             double duration = 0;                      //duration detection
@@ -445,10 +445,10 @@ namespace QUATETRA.Calculations.StartAndDuration
                 bNewMax = false;
                 newArea = 0;
                 startTime = tqca[iDataIndex];
-                if(m_eDetectionMethod == MainDetectionMethods.Amplitude && Math.Abs(raw[iDataIndex]) > max)			
+                if(m_eDetectionMethod == MainDetectionMethods.Amplitude && raw[iDataIndex] < max)			
                 {
                   //while we are here, track the max amplitude
-                  max = Math.Abs(raw[iDataIndex]);
+                  max = raw[iDataIndex];
                   bNewMax = true;
                 }
                 lookForStart = false;
@@ -461,16 +461,16 @@ namespace QUATETRA.Calculations.StartAndDuration
                 {
                   case MainDetectionMethods.Amplitude:
                   {
-                    if(Math.Abs(raw[iDataIndex]) > max)
+                    if(raw[iDataIndex] < max)
                     {
-                      max = Math.Abs(raw[iDataIndex]);
+                      max = raw[iDataIndex];
                       bNewMax = true;
                     }
                   }
                   break;
                   case MainDetectionMethods.Area:
                   {
-                    newArea += raw[iDataIndex] * (tqca[iDataIndex] - tqca[iDataIndex - 1]);
+                    newArea += (lowToHighThreshold - raw[iDataIndex]) * (tqca[iDataIndex] - tqca[iDataIndex - 1]);
                     if (newArea > area)
                     {
                       area = newArea;
