@@ -426,7 +426,7 @@ namespace QUATETRA.Calculations.StartAndDuration
           else //Active low...
           {
             bool bDone = true;
-            double dMaximumAmplitude = Math.Abs(fDataRaw[0]);
+            double dMaximumAmplitude = double.MaxValue;
             double dMaximumArea = 0;
             double dCurrentArea = 0;
             double dMaximumDuration = 0;
@@ -444,9 +444,9 @@ namespace QUATETRA.Calculations.StartAndDuration
 
                 if (m_eDetectionMethod == MainDetectionMethods.Amplitude)
                 {
-                  if (Math.Abs(fDataRaw[iIndex]) > dMaximumAmplitude)
+                  if (fDataRaw[iIndex] < dMaximumAmplitude)
                   {
-                    dMaximumAmplitude = Math.Abs(fDataRaw[iIndex]);
+                    dMaximumAmplitude = fDataRaw[iIndex];
                     bLastStop = true;
                   }
                 }
@@ -458,9 +458,9 @@ namespace QUATETRA.Calculations.StartAndDuration
                 switch (m_eDetectionMethod)
                 {
                   case MainDetectionMethods.Amplitude:
-                    if (Math.Abs(fDataRaw[iIndex]) > dMaximumAmplitude)
+                    if (fDataRaw[iIndex] < dMaximumAmplitude)
                     {
-                      dMaximumAmplitude = Math.Abs(fDataRaw[iIndex]);
+                      dMaximumAmplitude = fDataRaw[iIndex];
                       bLastStop = true;
                     }
                     break;
