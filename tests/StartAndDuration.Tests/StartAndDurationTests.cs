@@ -21,6 +21,9 @@ namespace StartAndDuration.Tests
 	/// </summary>
 	public class TestRaw : CCalculation
 	{
+		/// <summary> When set, gives the sample at each degree instead of the pulses above. </summary>
+		public static Func<int, float> Signal;
+
 		public TestRaw() { Name = "RAW"; Settings.Type = CalculationTypes.Trace; }
 
 		public override int AddDependencies(CTestObject testObj, CCalculationCollection calcList, CCalculations calculations,
@@ -36,7 +39,9 @@ namespace StartAndDuration.Tests
 			{
 				Data[c] = new float[720];
 				for (int k = 0; k < 720; k++)
-					if ((k - 360 >= -175 && k - 360 <= -170) || (k - 360 >= -135 && k - 360 <= -125))
+					if (Signal != null)
+						Data[c][k] = Signal(k - 360);
+					else if ((k - 360 >= -175 && k - 360 <= -170) || (k - 360 >= -135 && k - 360 <= -125))
 						Data[c][k] = 10;
 			}
 			return 0;
@@ -111,13 +116,16 @@ namespace StartAndDuration.Tests
 				"QUATETRA.Calculations.StartAndDuration.dll", typeof(TestRaw).Assembly.Location);
 			CInjector injector = Injector();
 			CCalculationCollection calcList = new CCalculationCollection();
-			foreach (string strName in names)
+			// A calculation with an event number logs under its alias, e.g. EDC1.
+			string[] astrAliases = new string[names.Length];
+			for (int i = 0; i < names.Length; i++)
 			{
-				CCalculation calc = calculations.Create(strName);
+				CCalculation calc = calculations.Create(names[i]);
 				calc.InputSignals.Add(injector);
 				calc.Configuration = config;
 				calc.Log = true;
 				setUp(calc);
+				astrAliases[i] = calc.Alias;
 				calcList.Add(calc);
 			}
 			for (int i = 0; i < calcList.Count; i++)
@@ -134,11 +142,12 @@ namespace StartAndDuration.Tests
 			}
 
 			Hashtable results = new Hashtable();
-			foreach (string strName in names)
+			for (int i = 0; i < names.Length; i++)
 			{
+				string strFile = strDir + "\\" + astrAliases[i] + ".Inj1.001";
 				CCASDataFile file = new CCASDataFile();
-				if (System.IO.File.Exists(strDir + "\\" + strName + ".Inj1.001") && file.ReadEx(strDir + "\\" + strName + ".Inj1.001"))
-					results[strName] = file.DataBin;
+				if (System.IO.File.Exists(strFile) && file.ReadEx(strFile))
+					results[names[i]] = file.DataBin;
 			}
 			return results;
 		}
@@ -153,6 +162,30 @@ namespace StartAndDuration.Tests
 		private static double Rad(double dDegrees)
 		{
 			return dDegrees * Math.PI / 180;
+		}
+
+		/// <summary>
+		/// An active-low injector: 10 at rest, 0 during the pilot (-175 to -170) and main (-135 to
+		/// -125) pulses, and 12 for the two samples after each pulse.
+		/// </summary>
+		private static float ActiveLowSignal(int iDegree)
+		{
+			if ((iDegree >= -175 && iDegree <= -170) || (iDegree >= -135 && iDegree <= -125))
+				return 0;
+			if (iDegree == -169 || iDegree == -168 || iDegree == -124 || iDegree == -123)
+				return 12;
+			return 10;
+		}
+
+		/// <summary> Runs the calculations as Run does, on the given RAW signal. </summary>
+		private static Hashtable RunOn(Func<int, float> signal, ArrayList messages, Action<CCalculation> setUp, params string[] names)
+		{
+			TestRaw.Signal = signal;
+			try
+			{
+				return Run(new CCASConfiguration(), messages, setUp, names);
+			}
+			finally { TestRaw.Signal = null; }
 		}
 		#endregion
 
@@ -173,6 +206,63 @@ namespace StartAndDuration.Tests
 			// The pilot window -180 to -160 holds only the pilot pulse.
 			AssertCycles(results, "SSCPilot1", Rad(-175), Rad(-175));
 			AssertCycles(results, "EventCount", 2, 2);
+		}
+
+		[Fact]
+		public void AnActiveLowBipolarInjectorsEventsAreItsDips()
+		{
+			Hashtable results = RunOn(ActiveLowSignal, new ArrayList(), delegate(CCalculation calc)
+			{
+				calc.GlobalProperties.Find("Injector1 Active Level").Value = "Low";
+				calc.GlobalProperties.Find("Injector1 Polarity").Value = "Bipolar";
+				if (calc.Name == "ESC")
+					calc.SpecificProperties.Find("Event Number").Value = "2";
+			}, "EDC", "ESC", "EventCount");
+
+			// Baseline 10, min 0, max 12: start 9.5, detection 2, inactive detection 11.6 and
+			// inactive 10.1. The pilot starts after -176 and ends where the overshoot falls back.
+			AssertCycles(results, "EDC", Rad(9), Rad(9));
+			AssertCycles(results, "ESC", Rad(-136), Rad(-136));
+			AssertCycles(results, "EventCount", 2, 2);
+		}
+
+		[Fact]
+		public void TheMainPulseOfAnActiveLowInjectorIsItsDeepestOrLargestDip()
+		{
+			// The pulses of TestRaw upside down: 10 at rest, 0 during each pulse.
+			Hashtable results = RunOn(delegate(int iDegree) { return ActiveLowSignal(iDegree) == 0 ? 0 : 10; }, new ArrayList(), delegate(CCalculation calc)
+			{
+				calc.GlobalProperties.Find("Injector1 Active Level").Value = "Low";
+				if (calc.Name == "ESCMain")
+					calc.SpecificProperties.Find("Main Injection Detection Method").Value = "Area";
+			}, "EDTMain", "ESCMain");
+
+			// Both dips reach 0; by amplitude the first (the pilot, 6 samples) wins, by area the
+			// longer main pulse.
+			AssertCycles(results, "EDTMain", 0.0006, 0.0012);
+			AssertCycles(results, "ESCMain", Rad(-135), Rad(-135));
+		}
+
+		[Fact]
+		public void AnEventWithoutAnEndLastsNoTime()
+		{
+			Hashtable results = RunOn(delegate(int iDegree) { return iDegree >= -135 ? 10 : 0; }, new ArrayList(),
+				delegate(CCalculation calc) { }, "EDT");
+
+			AssertCycles(results, "EDT", 0, 0);
+		}
+
+		[Fact]
+		public void TheMainEndOfABipolarInjectorIsCalculated()
+		{
+			ArrayList messages = new ArrayList();
+			Hashtable results = Run(new CCASConfiguration(), messages, delegate(CCalculation calc)
+			{
+				calc.GlobalProperties.Find("Injector1 Polarity").Value = "Bipolar";
+			}, "SECMain");
+
+			Assert.NotNull(results["SECMain"]);
+			Assert.DoesNotContain("*** ERROR *** Exception Caught!", messages.ToArray());
 		}
 
 		[Fact]
