@@ -78,22 +78,22 @@ namespace QUATETRA.Calculations.StartAndDuration
         public override int AddDependencies(CTestObject testObj, CCalculationCollection calcList,
             CCalculations calculations, CCalculationPropertyCollection globalProperties, MessageDisplayer2 display, int iIndentLevel)
         {
-            int num5 = 0;
+            int iErrorCount = 0;
 
             try
             {
-                num5 += this.AddDependency(testObj, "RAW", calcList, calculations, globalProperties, display, iIndentLevel);
-                num5 += this.AddDependency(testObj, "tqca", calcList, calculations, globalProperties, display, iIndentLevel);
+                iErrorCount += this.AddDependency(testObj, "RAW", calcList, calculations, globalProperties, display, iIndentLevel);
+                iErrorCount += this.AddDependency(testObj, "tqca", calcList, calculations, globalProperties, display, iIndentLevel);
             }
             catch (Exception e)
             {
                 display("*** ERROR *** Exception Caught!", iIndentLevel + 1);
                 display(e.ToString(), iIndentLevel + 2);
-                ++num5;
+                ++iErrorCount;
 
                 CancelProcessing(display, iIndentLevel + 1);
             }
-            return num5;
+            return iErrorCount;
         }
 
         /// <summary>
@@ -103,7 +103,7 @@ namespace QUATETRA.Calculations.StartAndDuration
         /// </summary>
         protected override int PreCalculate(CTestObject testObj, MessageDisplayer2 display, int iIndentLevel)
         {
-            int num5 = 0;
+            int iErrorCount = 0;
 
             try
             {
@@ -123,9 +123,9 @@ namespace QUATETRA.Calculations.StartAndDuration
                 if (prop == null)
                 {
                     display("*** ERROR *** Unable to find threshold unit type property", iIndentLevel + 1);
-                    num5++;
+                    iErrorCount++;
                     CancelProcessing(display, iIndentLevel + 1);
-                    return num5;
+                    return iErrorCount;
                 }
                 strExpectedUnitType = prop.Calculate();
 
@@ -142,17 +142,17 @@ namespace QUATETRA.Calculations.StartAndDuration
                     if (myWire == null)
                     {
                         display("*** ERROR *** Unable to find wire.", iIndentLevel + 1);
-                        num5++;
+                        iErrorCount++;
                         CancelProcessing(display, iIndentLevel + 1);
-                        return num5;
+                        return iErrorCount;
                     }
                     QUATETRA.Instruments.CTransducer myTransducer = myWire.Transducer;
                     if (myTransducer == null)
                     {
                         display("*** ERROR *** Unable to find transducer.", iIndentLevel + 1);
-                        num5++;
+                        iErrorCount++;
                         CancelProcessing(display, iIndentLevel + 1);
-                        return num5;
+                        return iErrorCount;
                     }
                     strUnitType = (QUATETRA.Wiring.WireTypes.Analog == myWire.Type ? "VOLTAGE" : myTransducer.UnitType);
 
@@ -163,10 +163,10 @@ namespace QUATETRA.Calculations.StartAndDuration
                         display("Expected: " + strExpectedUnitType, iIndentLevel + 2);
                         display("Received: " + strUnitType, iIndentLevel + 2);
 
-                        ++num5;
+                        ++iErrorCount;
 
                         CancelProcessing(display, iIndentLevel + 1);
-                        return num5;
+                        return iErrorCount;
                     }
                 }
 
@@ -175,20 +175,20 @@ namespace QUATETRA.Calculations.StartAndDuration
                 if (m_raw == null)
                 {
                     display("*** ERROR *** Unable to find calculation: " + testObj.Alias + "RAW.", iIndentLevel + 1);
-                    ++num5;
+                    ++iErrorCount;
 
                     CancelProcessing(display, iIndentLevel + 1);
-                    return num5;
+                    return iErrorCount;
                 }
 
                 m_tqca = Parents.Find("tqca", testObj);
                 if (m_tqca == null)
                 {
                     display("*** ERROR *** Unable to find calculation: " + testObj.Alias + "tqca.", iIndentLevel + 1);
-                    ++num5;
+                    ++iErrorCount;
 
                     CancelProcessing(display, iIndentLevel + 1);
-                    return num5;
+                    return iErrorCount;
                 }
 
                 // get properties
@@ -196,9 +196,9 @@ namespace QUATETRA.Calculations.StartAndDuration
                 if (prop == null)
                 {
                     display("*** ERROR *** Unable to find active level property.", iIndentLevel + 1);
-                    num5++;
+                    iErrorCount++;
                     CancelProcessing(display, iIndentLevel + 1);
-                    return num5;
+                    return iErrorCount;
                 }
                 m_bActiveHigh = prop.Calculate().ToLower() == "high" ? true : false;
 
@@ -215,9 +215,9 @@ namespace QUATETRA.Calculations.StartAndDuration
                 if (prop == null)
                 {
                     display("*** ERROR *** Unable to find threshold unit property", iIndentLevel + 1);
-                    num5++;
+                    iErrorCount++;
                     CancelProcessing(display, iIndentLevel + 1);
-                    return num5;
+                    return iErrorCount;
                 }
                 strExpectedUnitType = prop.Calculate();
 
@@ -229,9 +229,9 @@ namespace QUATETRA.Calculations.StartAndDuration
                     if (prop == null)
                     {
                         display("*** ERROR *** Unable to find polarity property.", iIndentLevel + 1);
-                        num5++;
+                        iErrorCount++;
                         CancelProcessing(display, iIndentLevel + 1);
-                        return num5;
+                        return iErrorCount;
                     }
                     m_bUnipolar = prop.Calculate().ToLower() == "unipolar" ? true : false;
                 }
@@ -246,9 +246,9 @@ namespace QUATETRA.Calculations.StartAndDuration
                     if (prop == null)
                     {
                         display("*** ERROR *** Unable to find low to high threshold property.", iIndentLevel + 1);
-                        num5++;
+                        iErrorCount++;
                         CancelProcessing(display, iIndentLevel + 1);
-                        return num5;
+                        return iErrorCount;
                     }
                     m_fLowToHighThreshold = float.Parse(prop.Calculate());
 
@@ -256,9 +256,9 @@ namespace QUATETRA.Calculations.StartAndDuration
                     if (prop == null)
                     {
                         display("*** ERROR *** Unable to find high to low transition property.", iIndentLevel + 1);
-                        num5++;
+                        iErrorCount++;
                         CancelProcessing(display, iIndentLevel + 1);
-                        return num5;
+                        return iErrorCount;
                     }
                     m_fHighToLowThreshold = float.Parse(prop.Calculate());
 
@@ -273,9 +273,9 @@ namespace QUATETRA.Calculations.StartAndDuration
                 else
                 {
                     display("*** ERROR *** This calculation is only valid for unipolar injectors.", iIndentLevel + 1);
-                    num5++;
+                    iErrorCount++;
                     CancelProcessing(display, iIndentLevel + 1);
-                    return num5;
+                    return iErrorCount;
                 }
 
                 // detection method
@@ -285,18 +285,18 @@ namespace QUATETRA.Calculations.StartAndDuration
                     if (prop == null)
                     {
                         display("*** ERROR *** Unable to find detection method property.", iIndentLevel + 1);
-                        num5++;
+                        iErrorCount++;
                         CancelProcessing(display, iIndentLevel + 1);
-                        return num5;
+                        return iErrorCount;
                     }
                     m_eDetectionMethod = (MainDetectionMethods)Enum.Parse(typeof(MainDetectionMethods), prop.Calculate());
                 }
                 else
                 {
                     display("*** ERROR *** Test Object not supported.", iIndentLevel + 1);
-                    num5++;
+                    iErrorCount++;
                     CancelProcessing(display, iIndentLevel + 1);
-                    return num5;
+                    return iErrorCount;
                 }
 
                 // Output size follows the RAW parent, so Data[iCurrentCycle] exists for every raw
@@ -307,11 +307,11 @@ namespace QUATETRA.Calculations.StartAndDuration
             {
                 display("*** ERROR *** Exception Caught!", iIndentLevel + 1);
                 display(e.ToString(), iIndentLevel + 2);
-                ++num5;
+                ++iErrorCount;
 
                 CancelProcessing(display, iIndentLevel + 1);
             }
-            return num5;
+            return iErrorCount;
         }
 
         /// <summary>
@@ -322,7 +322,7 @@ namespace QUATETRA.Calculations.StartAndDuration
         /// </summary>
         protected override int Calculate(int iCurrentCycle, CTestObject testObject, MessageDisplayer2 display, int iIndentLevel)
         {
-            int num5 = 0;
+            int iErrorCount = 0;
             int i;
 
             // variables
@@ -537,11 +537,11 @@ namespace QUATETRA.Calculations.StartAndDuration
             {
                 display("*** ERROR *** Exception Caught", iIndentLevel + 1);
                 display(e.ToString(), iIndentLevel + 2);
-                ++num5;
+                ++iErrorCount;
 
                 CancelProcessing(display, iIndentLevel + 1);
             }
-            return num5;
+            return iErrorCount;
         }
         #endregion NonStatic Members
     }

@@ -129,23 +129,23 @@ namespace QUATETRA.Calculations.StartAndDuration
         public override int AddDependencies(CTestObject testObj, CCalculationCollection calcList,
             CCalculations calculations, CCalculationPropertyCollection globalProperties, MessageDisplayer2 display, int iIndentLevel)
         {
-            int num5 = 0;
+            int iErrorCount = 0;
 
             try
             {
-                num5 += this.AddDependency(testObj, "RAW", calcList, calculations, globalProperties, display, iIndentLevel);
-                num5 += this.AddDependency(testObj, "tqca", calcList, calculations, globalProperties, display, iIndentLevel);
-                num5 += this.AddDependency(testObj, "trtime", calcList, calculations, globalProperties, display, iIndentLevel);
+                iErrorCount += this.AddDependency(testObj, "RAW", calcList, calculations, globalProperties, display, iIndentLevel);
+                iErrorCount += this.AddDependency(testObj, "tqca", calcList, calculations, globalProperties, display, iIndentLevel);
+                iErrorCount += this.AddDependency(testObj, "trtime", calcList, calculations, globalProperties, display, iIndentLevel);
             }
             catch (Exception e)
             {
                 display("*** ERROR *** Exception Caught!", iIndentLevel + 1);
                 display(e.ToString(), iIndentLevel + 2);
-                ++num5;
+                ++iErrorCount;
 
                 CancelProcessing(display, iIndentLevel + 1);
             }
-            return num5;
+            return iErrorCount;
         }
 
         /// <summary>
@@ -154,7 +154,7 @@ namespace QUATETRA.Calculations.StartAndDuration
         /// </summary>
         protected override int PreCalculate(CTestObject testObj, MessageDisplayer2 display, int iIndentLevel)
         {
-            int num5 = 0;
+            int iErrorCount = 0;
 
             try
             {
@@ -172,9 +172,9 @@ namespace QUATETRA.Calculations.StartAndDuration
                 if (prop == null)
                 {
                     display("*** ERROR *** Unable to find threshold unit type property", iIndentLevel + 1);
-                    num5++;
+                    iErrorCount++;
                     CancelProcessing(display, iIndentLevel + 1);
-                    return num5;
+                    return iErrorCount;
                 }
                 strExpectedUnitType = prop.Calculate();
 
@@ -189,17 +189,17 @@ namespace QUATETRA.Calculations.StartAndDuration
                     if (myWire == null)
                     {
                         display("*** ERROR *** Unable to find wire.", iIndentLevel + 1);
-                        num5++;
+                        iErrorCount++;
                         CancelProcessing(display, iIndentLevel + 1);
-                        return num5;
+                        return iErrorCount;
                     }
                     QUATETRA.Instruments.CTransducer myTransducer = myWire.Transducer;
                     if (myTransducer == null)
                     {
                         display("*** ERROR *** Unable to find transducer.", iIndentLevel + 1);
-                        num5++;
+                        iErrorCount++;
                         CancelProcessing(display, iIndentLevel + 1);
-                        return num5;
+                        return iErrorCount;
                     }
                     strUnitType = (QUATETRA.Wiring.WireTypes.Analog == myWire.Type ? "VOLTAGE" : myTransducer.UnitType);
 
@@ -210,10 +210,10 @@ namespace QUATETRA.Calculations.StartAndDuration
                         display("Expected: " + strExpectedUnitType, iIndentLevel + 2);
                         display("Received: " + strUnitType, iIndentLevel + 2);
 
-                        ++num5;
+                        ++iErrorCount;
 
                         CancelProcessing(display, iIndentLevel + 1);
-                        return num5;
+                        return iErrorCount;
                     }
                 }
 
@@ -222,30 +222,30 @@ namespace QUATETRA.Calculations.StartAndDuration
                 if (m_raw == null)
                 {
                     display("*** ERROR *** Unable to find calculation: " + testObj.Alias + "RAW.", iIndentLevel + 1);
-                    ++num5;
+                    ++iErrorCount;
 
                     CancelProcessing(display, iIndentLevel + 1);
-                    return num5;
+                    return iErrorCount;
                 }
 
                 m_tqca = Parents.Find("tqca", testObj);
                 if (m_tqca == null)
                 {
                     display("*** ERROR *** Unable to find calculation: " + testObj.Alias + "tqca.", iIndentLevel + 1);
-                    ++num5;
+                    ++iErrorCount;
 
                     CancelProcessing(display, iIndentLevel + 1);
-                    return num5;
+                    return iErrorCount;
                 }
 
                 m_trtime = Parents.Find("trtime", testObj);
                 if (m_trtime == null)
                 {
                     display("*** ERROR *** Unable to find calculation: " + testObj.Alias + "trtime.", iIndentLevel + 1);
-                    ++num5;
+                    ++iErrorCount;
 
                     CancelProcessing(display, iIndentLevel + 1);
-                    return num5;
+                    return iErrorCount;
                 }
 
                 // get properties
@@ -253,9 +253,9 @@ namespace QUATETRA.Calculations.StartAndDuration
                 if (prop == null)
                 {
                     display("*** ERROR *** Unable to find active level property.", iIndentLevel + 1);
-                    num5++;
+                    iErrorCount++;
                     CancelProcessing(display, iIndentLevel + 1);
-                    return num5;
+                    return iErrorCount;
                 }
                 m_bActiveHigh = prop.Calculate().ToLower() == "high" ? true : false;
 
@@ -270,9 +270,9 @@ namespace QUATETRA.Calculations.StartAndDuration
                 if (prop == null)
                 {
                     display("*** ERROR *** Unable to find threshold unit property", iIndentLevel + 1);
-                    num5++;
+                    iErrorCount++;
                     CancelProcessing(display, iIndentLevel + 1);
-                    return num5;
+                    return iErrorCount;
                 }
                 strExpectedUnitType = prop.Calculate();
 
@@ -282,9 +282,9 @@ namespace QUATETRA.Calculations.StartAndDuration
                     if (prop == null)
                     {
                         display("*** ERROR *** Unable to find polarity property.", iIndentLevel + 1);
-                        num5++;
+                        iErrorCount++;
                         CancelProcessing(display, iIndentLevel + 1);
-                        return num5;
+                        return iErrorCount;
                     }
                     m_bUnipolar = prop.Calculate().ToLower() == "unipolar" ? true : false;
                 }
@@ -300,9 +300,9 @@ namespace QUATETRA.Calculations.StartAndDuration
                     if (prop == null)
                     {
                         display("*** ERROR *** Unable to find low to high threshold property.", iIndentLevel + 1);
-                        num5++;
+                        iErrorCount++;
                         CancelProcessing(display, iIndentLevel + 1);
-                        return num5;
+                        return iErrorCount;
                     }
                     m_fLowToHighThreshold = float.Parse(prop.Calculate());
 
@@ -310,9 +310,9 @@ namespace QUATETRA.Calculations.StartAndDuration
                     if (prop == null)
                     {
                         display("*** ERROR *** Unable to find high to low transition property.", iIndentLevel + 1);
-                        num5++;
+                        iErrorCount++;
                         CancelProcessing(display, iIndentLevel + 1);
-                        return num5;
+                        return iErrorCount;
                     }
                     m_fHighToLowThreshold = float.Parse(prop.Calculate());
 
@@ -328,9 +328,9 @@ namespace QUATETRA.Calculations.StartAndDuration
                     if (prop == null)
                     {
                         display("*** ERROR *** Unable to find active start threshold property.", iIndentLevel + 1);
-                        num5++;
+                        iErrorCount++;
                         CancelProcessing(display, iIndentLevel + 1);
-                        return num5;
+                        return iErrorCount;
                     }
                     m_fActiveStartThreshold = float.Parse(prop.Calculate());
 
@@ -338,9 +338,9 @@ namespace QUATETRA.Calculations.StartAndDuration
                     if (prop == null)
                     {
                         display("*** ERROR *** Unable to find active detection threshold property.", iIndentLevel + 1);
-                        num5++;
+                        iErrorCount++;
                         CancelProcessing(display, iIndentLevel + 1);
-                        return num5;
+                        return iErrorCount;
                     }
                     m_fActiveDetectionThreshold = float.Parse(prop.Calculate());
 
@@ -348,9 +348,9 @@ namespace QUATETRA.Calculations.StartAndDuration
                     if (prop == null)
                     {
                         display("*** ERROR *** Unable to find inactive detection threshold property.", iIndentLevel + 1);
-                        num5++;
+                        iErrorCount++;
                         CancelProcessing(display, iIndentLevel + 1);
-                        return num5;
+                        return iErrorCount;
                     }
                     m_fInactiveDetectionThreshold = float.Parse(prop.Calculate());
 
@@ -358,9 +358,9 @@ namespace QUATETRA.Calculations.StartAndDuration
                     if (prop == null)
                     {
                         display("*** ERROR *** Unable to find inactive threshold property.", iIndentLevel + 1);
-                        num5++;
+                        iErrorCount++;
                         CancelProcessing(display, iIndentLevel + 1);
-                        return num5;
+                        return iErrorCount;
                     }
                     m_fInactiveThreshold = float.Parse(prop.Calculate());
 
@@ -379,9 +379,9 @@ namespace QUATETRA.Calculations.StartAndDuration
                 if (prop == null)
                 { 
                     display("*** ERROR *** Unable to find event number property.", iIndentLevel + 1);
-                    num5++;
+                    iErrorCount++;
                     CancelProcessing(display, iIndentLevel + 1);
-                    return num5;
+                    return iErrorCount;
                 }
                 // The value must parse as an int; otherwise the catch below reports it as one
                 // error.
@@ -393,11 +393,11 @@ namespace QUATETRA.Calculations.StartAndDuration
             {
                 display("*** ERROR *** Exception Caught!", iIndentLevel + 1);
                 display(e.ToString(), iIndentLevel + 2);
-                ++num5;
+                ++iErrorCount;
 
                 CancelProcessing(display, iIndentLevel + 1);
             }
-            return num5;
+            return iErrorCount;
         }
 
         /// <summary>
@@ -406,7 +406,7 @@ namespace QUATETRA.Calculations.StartAndDuration
         /// </summary>
         protected override int Calculate(int iCurrentCycle, CTestObject testObject, MessageDisplayer2 display, int iIndentLevel)
         {
-            int num5 = 0;
+            int iErrorCount = 0;
             int i;
 
             // variables
@@ -685,11 +685,11 @@ namespace QUATETRA.Calculations.StartAndDuration
             {
                 display("*** ERROR *** Exception Caught!", iIndentLevel + 1);
                 display(e.ToString(), iIndentLevel + 2);
-                ++num5;
+                ++iErrorCount;
 
                 CancelProcessing(display, iIndentLevel + 1);
             }
-            return num5;
+            return iErrorCount;
         }
 
         /// <summary>
@@ -698,7 +698,7 @@ namespace QUATETRA.Calculations.StartAndDuration
         /// </summary>
         protected override int PostCalculate(CTestObject testObj, MessageDisplayer2 display, int iIndentLevel)
         {
-            int num5 = 0;
+            int iErrorCount = 0;
 
             try 
             {
@@ -709,11 +709,11 @@ namespace QUATETRA.Calculations.StartAndDuration
             {
                 display("*** ERROR *** Exception Caught!", iIndentLevel + 1);
                 display(e.ToString(), iIndentLevel + 2);
-                ++num5;
+                ++iErrorCount;
 
                 CancelProcessing(display, iIndentLevel + 1);
             }
-            return num5;
+            return iErrorCount;
         }
         #endregion OverRiddes
     }
