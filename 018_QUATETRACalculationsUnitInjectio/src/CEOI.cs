@@ -303,8 +303,8 @@ namespace QUATETRA.Calculations.UnitInjection
 						// needle angles; equal neighbouring angles divide by zero.
 						float fMaximum = 0;
 
-						float f1 = 0;
-						float f2 = 0;
+						float fSlope = 0;
+						float fStepSlope = 0;
 
 						int iIndex1 = 0;
 						int iIndex2 = 0;
@@ -325,14 +325,14 @@ namespace QUATETRA.Calculations.UnitInjection
 						if (!Configuration.CommonSettings.CommonAttributes.InjectorCommonAttributes.DualSpring)
 						{
 							//find exact maximum of first valve lift
-							f1 = (needleRaw[1] - needleRaw[0]) / (needleAngle[1] - needleAngle[0]);
+							fSlope = (needleRaw[1] - needleRaw[0]) / (needleAngle[1] - needleAngle[0]);
 							int iIndex3 = 0;
 							for (int iCounter = 1; iCounter < needleRaw.Length - 1; iCounter++)
 							{
-								f2 = (needleRaw[iCounter + 1] - needleRaw[iCounter]) / (needleAngle[iCounter + 1] - needleAngle[iCounter]);
-								if (f2 <= f1)
+								fStepSlope = (needleRaw[iCounter + 1] - needleRaw[iCounter]) / (needleAngle[iCounter + 1] - needleAngle[iCounter]);
+								if (fStepSlope <= fSlope)
 								{
-									f1 = f2;
+									fSlope = fStepSlope;
 									iIndex3 = iCounter;
 								}
 							}
@@ -348,30 +348,30 @@ namespace QUATETRA.Calculations.UnitInjection
 						}
 
 						//find inflection point
-						f1 = (needleRaw[1] - needleRaw[0]) / (needleAngle[1] - needleAngle[0]);
+						fSlope = (needleRaw[1] - needleRaw[0]) / (needleAngle[1] - needleAngle[0]);
 						iIndex1 = 0;
 						for (int iCounter = 1; iCounter < needleRaw.Length - 1; iCounter++)
 						{
-							f2 = (needleRaw[iCounter + 1] - needleRaw[iCounter]) / (needleAngle[iCounter + 1] - needleAngle[iCounter]);
+							fStepSlope = (needleRaw[iCounter + 1] - needleRaw[iCounter]) / (needleAngle[iCounter + 1] - needleAngle[iCounter]);
 							// A strict comparison keeps the first of several equal steepest rises.
-							if (f2 > f1)
+							if (fStepSlope > fSlope)
 							{
-								f1 = f2;
+								fSlope = fStepSlope;
 								iIndex1 = iCounter;
 							}
 						}
 
 
 						//Find the Lower POint
-						float f9 = needleRaw[0];
+						float fLowest = needleRaw[0];
 						int iMin = 0;
 						// The lowest point is searched only before the steepest rise. It stays at
 						// index 0 when that rise starts at index 0 or 1.
 						for (int iPosition = 1; iPosition < iIndex1; iPosition++)
 						{
-							if (needleRaw[iPosition] < f9)
+							if (needleRaw[iPosition] < fLowest)
 							{
-								f9 = needleRaw[iPosition];
+								fLowest = needleRaw[iPosition];
 								iMin = iPosition;
 
 							}
@@ -379,10 +379,10 @@ namespace QUATETRA.Calculations.UnitInjection
 
 
 						//Find Where the Tangent line crosses the x Axis
-						fPoint1 = needleAngle[iIndex1] - (needleRaw[iIndex1] - needleRaw[iMin]) / f1;
+						fPoint1 = needleAngle[iIndex1] - (needleRaw[iIndex1] - needleRaw[iMin]) / fSlope;
 
 						//Find Point2 as average of the points before tangent line crosses x axis
-						fPoint2 = f9;
+						fPoint2 = fLowest;
 						iIndex2 = 0;
 						for (int iPosition = iMin; iPosition < iIndex1; iPosition++)
 						{
@@ -402,7 +402,7 @@ namespace QUATETRA.Calculations.UnitInjection
 						}
 
 						//Calculate point1 with distance to y axis
-						fAngle = needleAngle[iIndex1] - (needleRaw[iIndex1] - fPoint2) / f1;
+						fAngle = needleAngle[iIndex1] - (needleRaw[iIndex1] - fPoint2) / fSlope;
 					}
 					else
 					{
