@@ -145,7 +145,7 @@ namespace QUATETRA.Calculations.Measure
                 }
                 fAveragingWindow = Single.Parse(prop.Calculate());
 
-                fAveragingWindow = GetAdjustedWindowLength((float)fAveragingWindow);
+                fAveragingWindow = GetAdjustedWindowLength(fAveragingWindow);
 
                 // The window spans the relative angle plus or minus the adjusted window, so its
                 // full width is twice the setting. With angle 0 and the default 20, it runs from
