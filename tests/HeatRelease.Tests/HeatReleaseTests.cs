@@ -74,6 +74,19 @@ namespace HeatRelease.Tests
 		protected override int PreCalculate(CTestObject testObj, MessageDisplayer2 display, int iIndentLevel) { Data = new float[][] { Trace.Of(i => i * 1e-4f) }; return 0; }
 	}
 
+	/// <summary> Ignition at 10.5 degrees in the first cycle and 20.5 in the second, kept in radians. </summary>
+	public class TestCaign : CCalculation
+	{
+		public TestCaign() { Name = "CAIGN"; Settings.Type = CalculationTypes.Parameter; Settings.Group = "Test"; }
+		protected override int PreCalculate(CTestObject testObj, MessageDisplayer2 display, int iIndentLevel)
+		{
+			Data = new float[Trace.Cycles][];
+			for (int c = 0; c < Data.Length; c++)
+				Data[c] = new float[] { (float)((10.5 + 10 * c) * Math.PI / 180) };
+			return 0;
+		}
+	}
+
 	/// <summary> Keeps the data of the calculations it depends on, named by alias. </summary>
 	public class TestProbe : CCalculation
 	{
@@ -314,6 +327,23 @@ namespace HeatRelease.Tests
 			for (int c = 0; c < Trace.Cycles; c++)
 				for (int i = 0; i < Trace.CA.Length; i++)
 					Assert.Equal(Trace.HR(c, Math.Min(Trace.CA[i], 30)) - Trace.HR(c, 20), ((float[][])probe.Results["HR"])[c][i], 4);
+		}
+
+		[Fact]
+		public void Method2StartsTheSumAtTheIgnitionSignalOfEachCycle()
+		{
+			CCalculations calculations = Load();
+			CCalculation hr = calculations.Create("HR");
+			hr.SpecificProperties.Find("Calculation Method").Value = "Method2";
+			hr.SpecificProperties.Find("Start Angle").Value = "Signal";
+			hr.SpecificProperties.Find("End Angle").Value = "Fixed";
+			TestProbe probe = Probe(calculations, "HR");
+
+			Assert.Equal(0, Run(calculations, Cylinder("Cylinder1"), new ArrayList(), hr, probe));
+			// Summed from the first sample after ignition: 11 in the first cycle, 21 in the second.
+			for (int c = 0; c < Trace.Cycles; c++)
+				for (int i = 0; i < Trace.CA.Length; i++)
+					Assert.Equal(Trace.HR(c, Math.Max(Trace.CA[i], 10 + 10 * c)) - Trace.HR(c, 10 + 10 * c), ((float[][])probe.Results["HR"])[c][i], 4);
 		}
 	}
 }
