@@ -157,8 +157,8 @@ namespace QUATETRA.Calculations.PeakAndRiseRate
 					{
 						case PeakAndRiseRateEndAngleType.Types.EndOfCycle:
 							// End of cycle is 720 degrees past the start: a cycle beginning at
-							// -180 ends at 540, otherwise at 360.
-							m_fEnd = (Configuration.CommonSettings.LoggingSettings.CycleBegin == -180 ? 540 : 360);
+							// -180 ends at 540.
+							m_fEnd = Configuration.CommonSettings.LoggingSettings.CycleBegin + 720;
 						break;
 					
 						case PeakAndRiseRateEndAngleType.Types.Value:
