@@ -183,9 +183,9 @@ namespace QUATETRA.Calculations.PeakAndRiseRate
                     switch (m_eEndAngleType)
                     {
                         case PeakAndRiseRateEndAngleType.Types.EndOfCycle:
-                            // With a cycle that begins at -180 the end is 540, otherwise 360. For
-                            // example, CycleBegin -180 gives 360 + 180 = 540.
-                            m_fEnd = Configuration.CommonSettings.LoggingSettings.CycleBegin == -180 ? 360 + 180 : 360;
+                            // End of cycle is one full 720 degree cycle after the cycle begin. For
+                            // example, CycleBegin -180 gives 540.
+                            m_fEnd = Configuration.CommonSettings.LoggingSettings.CycleBegin + 720;
                             break;
                         case PeakAndRiseRateEndAngleType.Types.Value:
                             // find the property
