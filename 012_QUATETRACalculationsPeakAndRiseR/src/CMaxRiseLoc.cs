@@ -167,8 +167,8 @@ namespace QUATETRA.Calculations.PeakAndRiseRate
                     switch (m_eEndAngleType)
                     {
                         case PeakAndRiseRateEndAngleType.Types.EndOfCycle:
-                            // End is 540 when the cycle starts at -180, otherwise 360.
-                            m_fEnd = Configuration.CommonSettings.LoggingSettings.CycleBegin == -180 ? 360 + 180 : 360;
+                            // End of cycle is one full 720 degree cycle after the cycle begin.
+                            m_fEnd = Configuration.CommonSettings.LoggingSettings.CycleBegin + 720;
                             break;
                         case PeakAndRiseRateEndAngleType.Types.Value:
                             // find the property
