@@ -241,5 +241,19 @@ namespace Calculations.Tests
 			Assert.Equal(strReport, report.Report);
 			report.Close();
 		}
+
+		[Fact]
+		public void ValueAtAnAngleBetweenTwoSamplesIsTheOneAtTheLowerSample()
+		{
+			float[] afAngles = new float[720];
+			float[] afValues = new float[720];
+			for (int i = 0; i < afAngles.Length; i++)
+			{
+				afAngles[i] = i - 180;
+				afValues[i] = 2 * i;
+			}
+
+			Assert.Equal(afValues[160], CCalculation.GetAtCA(-19.5f, afValues, afAngles));
+		}
 	}
 }
