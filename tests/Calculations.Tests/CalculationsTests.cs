@@ -255,5 +255,40 @@ namespace Calculations.Tests
 
 			Assert.Equal(afValues[160], CCalculation.GetAtCA(-19.5f, afValues, afAngles));
 		}
+
+		[Fact]
+		public void IMEPLowCountOfTheTextReportTakesTheValuesWithinTheLimits()
+		{
+			string strDir = TempDir();
+			CCalculations calculations = LoadWithTestPlugIn(strDir + "\\QUATETRA.Calculations.xml");
+			CCylinder cylinder = new CCylinder();
+			cylinder.Name = "Cylinder1";
+			cylinder.Alias = "Cyl1";
+			CCalculationCollection calcList = new CCalculationCollection();
+			CCalculation imep = calculations.Create("Double");
+			imep.Alias = "IMEP";
+			imep.InputSignals.Add(cylinder);
+			imep.Log = true;
+			imep.Units = new CUnits();
+			imep.Destination = strDir;
+			ArrayList messages = new ArrayList();
+			imep.AddDependencies(cylinder, calcList, calculations, calcList.GlobalProperties, Display(messages), 0);
+			calcList.FindAlias("RAW", cylinder).Process(calcList, Display(messages), 0);
+			imep.Process(calcList, Display(messages), 0);
+			CCASConfiguration config = new CCASConfiguration();
+			config.CommonSettings.CommonAttributes.LowCommonAttributes.LowLimit = 3;
+			config.CommonSettings.CommonAttributes.LowCommonAttributes.HighLimit = 7;
+
+			string strReport = null;
+			DismissingDialogs(delegate
+			{
+				strReport = new CDataSummaryReport().CreateDataSummaryReport(config, strDir, false, false, calculations, new CUnits());
+			});
+			// Of the cycle values 2, 4 and 6, two lie within [3, 7): TOTLOW 2, % Low 66.67.
+			string strSection = strReport.Substring(strReport.IndexOf("IMEP:Misfire & Low"));
+			string[] astrRow = strSection.Substring(strSection.IndexOf("IMEP.Cyl1.001")).Split('\n')[0].Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			Assert.Equal("2", astrRow[astrRow.Length - 2]);
+			Assert.Equal((200.0 / 3).ToString("F2"), astrRow[astrRow.Length - 1]);
+		}
 	}
 }
