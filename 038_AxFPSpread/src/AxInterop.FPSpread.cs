@@ -25,7 +25,7 @@ namespace AxFPSpread
                 _DSpreadEvents_OLEGiveFeedbackEventHandler oLEGiveFeedbackEventHandler;
                 // This is the first read of the current list. On later passes the value returned
                 // by the compare-exchange is used, so the field is read once per attempt.
-                _DSpreadEvents_OLEGiveFeedbackEventHandler location = this.an;
+                _DSpreadEvents_OLEGiveFeedbackEventHandler location = this.oleGiveFeedback;
                 do
                 {
                     // A failed exchange leaves the newest published list in location. This pass
@@ -39,7 +39,7 @@ namespace AxFPSpread
                     _DSpreadEvents_OLEGiveFeedbackEventHandler value2 = (_DSpreadEvents_OLEGiveFeedbackEventHandler) Delegate.Combine(oLEGiveFeedbackEventHandler, value);
                     // The field is replaced only if it still equals the snapshot. Either way, the
                     // value it held before the call is returned.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_OLEGiveFeedbackEventHandler>(ref this.an, value2, oLEGiveFeedbackEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_OLEGiveFeedbackEventHandler>(ref this.oleGiveFeedback, value2, oLEGiveFeedbackEventHandler);
                 }
                 while (location != oLEGiveFeedbackEventHandler);
             }
@@ -53,7 +53,7 @@ namespace AxFPSpread
                 _DSpreadEvents_OLEGiveFeedbackEventHandler oLEGiveFeedbackEventHandler;
                 // The loop begins from the current list. When the field is null, Remove returns
                 // null and the exchange stores null again.
-                _DSpreadEvents_OLEGiveFeedbackEventHandler location = this.an;
+                _DSpreadEvents_OLEGiveFeedbackEventHandler location = this.oleGiveFeedback;
                 do
                 {
                     // After a lost race this holds the list another thread published. Removal is
@@ -64,7 +64,7 @@ namespace AxFPSpread
                     _DSpreadEvents_OLEGiveFeedbackEventHandler value2 = (_DSpreadEvents_OLEGiveFeedbackEventHandler) Delegate.Remove(oLEGiveFeedbackEventHandler, value);
                     // The exchange succeeds only when no other add or remove has happened since
                     // the snapshot was taken. Otherwise the loop runs again.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_OLEGiveFeedbackEventHandler>(ref this.an, value2, oLEGiveFeedbackEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_OLEGiveFeedbackEventHandler>(ref this.oleGiveFeedback, value2, oLEGiveFeedbackEventHandler);
                 }
                 while (location != oLEGiveFeedbackEventHandler);
             }
@@ -81,7 +81,7 @@ namespace AxFPSpread
                 // Snapshot of the current OLESetData list, used both to build the new list and as
                 // the expected value of the exchange.
                 _DSpreadEvents_OLESetDataEventHandler oLESetDataEventHandler;
-                _DSpreadEvents_OLESetDataEventHandler location = this.ao;
+                _DSpreadEvents_OLESetDataEventHandler location = this.oleSetData;
                 do
                 {
                     oLESetDataEventHandler = location;
@@ -90,7 +90,7 @@ namespace AxFPSpread
                     _DSpreadEvents_OLESetDataEventHandler value2 = (_DSpreadEvents_OLESetDataEventHandler) Delegate.Combine(oLESetDataEventHandler, value);
                     // The new list is published only if the field still equals the snapshot.
                     // Otherwise the loop retries with the value returned here.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_OLESetDataEventHandler>(ref this.ao, value2, oLESetDataEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_OLESetDataEventHandler>(ref this.oleSetData, value2, oLESetDataEventHandler);
                 }
                 while (location != oLESetDataEventHandler);
             }
@@ -99,13 +99,13 @@ namespace AxFPSpread
             remove
             {
                 _DSpreadEvents_OLESetDataEventHandler oLESetDataEventHandler;
-                _DSpreadEvents_OLESetDataEventHandler location = this.ao;
+                _DSpreadEvents_OLESetDataEventHandler location = this.oleSetData;
                 do
                 {
                     oLESetDataEventHandler = location;
                     // Removing the last handler leaves null in the field.
                     _DSpreadEvents_OLESetDataEventHandler value2 = (_DSpreadEvents_OLESetDataEventHandler) Delegate.Remove(oLESetDataEventHandler, value);
-                    location = Interlocked.CompareExchange<_DSpreadEvents_OLESetDataEventHandler>(ref this.ao, value2, oLESetDataEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_OLESetDataEventHandler>(ref this.oleSetData, value2, oLESetDataEventHandler);
                 }
                 while (location != oLESetDataEventHandler);
             }
@@ -120,28 +120,28 @@ namespace AxFPSpread
             add
             {
                 _DSpreadEvents_OLEStartDragEventHandler oLEStartDragEventHandler;
-                _DSpreadEvents_OLEStartDragEventHandler location = this.ap;
+                _DSpreadEvents_OLEStartDragEventHandler location = this.oleStartDrag;
                 do
                 {
                     oLEStartDragEventHandler = location;
                     _DSpreadEvents_OLEStartDragEventHandler value2 = (_DSpreadEvents_OLEStartDragEventHandler) Delegate.Combine(oLEStartDragEventHandler, value);
                     // If the exchange fails, another thread won the race. The loop then combines
                     // again onto that thread's result.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_OLEStartDragEventHandler>(ref this.ap, value2, oLEStartDragEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_OLEStartDragEventHandler>(ref this.oleStartDrag, value2, oLEStartDragEventHandler);
                 }
                 while (location != oLEStartDragEventHandler);
             }
             remove
             {
                 _DSpreadEvents_OLEStartDragEventHandler oLEStartDragEventHandler;
-                _DSpreadEvents_OLEStartDragEventHandler location = this.ap;
+                _DSpreadEvents_OLEStartDragEventHandler location = this.oleStartDrag;
                 do
                 {
                     oLEStartDragEventHandler = location;
                     _DSpreadEvents_OLEStartDragEventHandler value2 = (_DSpreadEvents_OLEStartDragEventHandler) Delegate.Remove(oLEStartDragEventHandler, value);
                     // The handler is removed against the latest list. A concurrent add that lands
                     // between attempts is kept.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_OLEStartDragEventHandler>(ref this.ap, value2, oLEStartDragEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_OLEStartDragEventHandler>(ref this.oleStartDrag, value2, oLEStartDragEventHandler);
                 }
                 while (location != oLEStartDragEventHandler);
             }
@@ -156,28 +156,28 @@ namespace AxFPSpread
             add
             {
                 _DSpreadEvents_BeforeUserSortEventHandler beforeUserSortEventHandler;
-                _DSpreadEvents_BeforeUserSortEventHandler location = this.aq;
+                _DSpreadEvents_BeforeUserSortEventHandler location = this.beforeUserSort;
                 do
                 {
                     beforeUserSortEventHandler = location;
                     _DSpreadEvents_BeforeUserSortEventHandler value2 = (_DSpreadEvents_BeforeUserSortEventHandler) Delegate.Combine(beforeUserSortEventHandler, value);
                     // The exchange is the only write to this field in the accessor. A plain
                     // assignment here could lose a handler added at the same moment.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_BeforeUserSortEventHandler>(ref this.aq, value2, beforeUserSortEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_BeforeUserSortEventHandler>(ref this.beforeUserSort, value2, beforeUserSortEventHandler);
                 }
                 while (location != beforeUserSortEventHandler);
             }
             remove
             {
                 _DSpreadEvents_BeforeUserSortEventHandler beforeUserSortEventHandler;
-                _DSpreadEvents_BeforeUserSortEventHandler location = this.aq;
+                _DSpreadEvents_BeforeUserSortEventHandler location = this.beforeUserSort;
                 do
                 {
                     beforeUserSortEventHandler = location;
                     _DSpreadEvents_BeforeUserSortEventHandler value2 = (_DSpreadEvents_BeforeUserSortEventHandler) Delegate.Remove(beforeUserSortEventHandler, value);
                     // On a lost race, the removal is repeated against the list the other thread
                     // published.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_BeforeUserSortEventHandler>(ref this.aq, value2, beforeUserSortEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_BeforeUserSortEventHandler>(ref this.beforeUserSort, value2, beforeUserSortEventHandler);
                 }
                 while (location != beforeUserSortEventHandler);
             }
@@ -192,28 +192,28 @@ namespace AxFPSpread
             add
             {
                 _DSpreadEvents_AfterUserSortEventHandler afterUserSortEventHandler;
-                _DSpreadEvents_AfterUserSortEventHandler location = this.ar;
+                _DSpreadEvents_AfterUserSortEventHandler location = this.afterUserSort;
                 do
                 {
                     afterUserSortEventHandler = location;
                     _DSpreadEvents_AfterUserSortEventHandler value2 = (_DSpreadEvents_AfterUserSortEventHandler) Delegate.Combine(afterUserSortEventHandler, value);
                     // The list is published only if it is unchanged since the snapshot. Otherwise
                     // it is rebuilt from the returned value.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_AfterUserSortEventHandler>(ref this.ar, value2, afterUserSortEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_AfterUserSortEventHandler>(ref this.afterUserSort, value2, afterUserSortEventHandler);
                 }
                 while (location != afterUserSortEventHandler);
             }
             remove
             {
                 _DSpreadEvents_AfterUserSortEventHandler afterUserSortEventHandler;
-                _DSpreadEvents_AfterUserSortEventHandler location = this.ar;
+                _DSpreadEvents_AfterUserSortEventHandler location = this.afterUserSort;
                 do
                 {
                     afterUserSortEventHandler = location;
                     _DSpreadEvents_AfterUserSortEventHandler value2 = (_DSpreadEvents_AfterUserSortEventHandler) Delegate.Remove(afterUserSortEventHandler, value);
                     // If the handler was listed more than once, only one occurrence is removed per
                     // call.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_AfterUserSortEventHandler>(ref this.ar, value2, afterUserSortEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_AfterUserSortEventHandler>(ref this.afterUserSort, value2, afterUserSortEventHandler);
                 }
                 while (location != afterUserSortEventHandler);
             }
@@ -228,27 +228,27 @@ namespace AxFPSpread
             add
             {
                 _DSpreadEvents_KeyDownEventHandler keyDownEventHandler;
-                _DSpreadEvents_KeyDownEventHandler location = this.at;
+                _DSpreadEvents_KeyDownEventHandler location = this.keyDown;
                 do
                 {
                     keyDownEventHandler = location;
                     _DSpreadEvents_KeyDownEventHandler value2 = (_DSpreadEvents_KeyDownEventHandler) Delegate.Combine(keyDownEventHandler, value);
                     // Compare-exchange publishes the combined list atomically, so readers see
                     // either the old list or the new one and never a partial list.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_KeyDownEventHandler>(ref this.at, value2, keyDownEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_KeyDownEventHandler>(ref this.keyDown, value2, keyDownEventHandler);
                 }
                 while (location != keyDownEventHandler);
             }
             remove
             {
                 _DSpreadEvents_KeyDownEventHandler keyDownEventHandler;
-                _DSpreadEvents_KeyDownEventHandler location = this.at;
+                _DSpreadEvents_KeyDownEventHandler location = this.keyDown;
                 do
                 {
                     keyDownEventHandler = location;
                     _DSpreadEvents_KeyDownEventHandler value2 = (_DSpreadEvents_KeyDownEventHandler) Delegate.Remove(keyDownEventHandler, value);
                     // Removing the last handler leaves null in the field.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_KeyDownEventHandler>(ref this.at, value2, keyDownEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_KeyDownEventHandler>(ref this.keyDown, value2, keyDownEventHandler);
                 }
                 while (location != keyDownEventHandler);
             }
@@ -262,28 +262,28 @@ namespace AxFPSpread
             add
             {
                 _DSpreadEvents_KeyPressEventHandler keyPressEventHandler;
-                _DSpreadEvents_KeyPressEventHandler location = this.au;
+                _DSpreadEvents_KeyPressEventHandler location = this.keyPress;
                 do
                 {
                     keyPressEventHandler = location;
                     _DSpreadEvents_KeyPressEventHandler value2 = (_DSpreadEvents_KeyPressEventHandler) Delegate.Combine(keyPressEventHandler, value);
                     // If another thread changed the list first, this pass is repeated against the
                     // newer list.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_KeyPressEventHandler>(ref this.au, value2, keyPressEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_KeyPressEventHandler>(ref this.keyPress, value2, keyPressEventHandler);
                 }
                 while (location != keyPressEventHandler);
             }
             remove
             {
                 _DSpreadEvents_KeyPressEventHandler keyPressEventHandler;
-                _DSpreadEvents_KeyPressEventHandler location = this.au;
+                _DSpreadEvents_KeyPressEventHandler location = this.keyPress;
                 do
                 {
                     keyPressEventHandler = location;
                     _DSpreadEvents_KeyPressEventHandler value2 = (_DSpreadEvents_KeyPressEventHandler) Delegate.Remove(keyPressEventHandler, value);
                     // Removing a handler that is not subscribed returns an equal list, so the loop
                     // ends after one pass.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_KeyPressEventHandler>(ref this.au, value2, keyPressEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_KeyPressEventHandler>(ref this.keyPress, value2, keyPressEventHandler);
                 }
                 while (location != keyPressEventHandler);
             }
@@ -297,26 +297,26 @@ namespace AxFPSpread
             add
             {
                 _DSpreadEvents_KeyUpEventHandler keyUpEventHandler;
-                _DSpreadEvents_KeyUpEventHandler location = this.av;
+                _DSpreadEvents_KeyUpEventHandler location = this.keyUp;
                 do
                 {
                     keyUpEventHandler = location;
                     _DSpreadEvents_KeyUpEventHandler value2 = (_DSpreadEvents_KeyUpEventHandler) Delegate.Combine(keyUpEventHandler, value);
                     // The list is published only if it is unchanged since the snapshot.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_KeyUpEventHandler>(ref this.av, value2, keyUpEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_KeyUpEventHandler>(ref this.keyUp, value2, keyUpEventHandler);
                 }
                 while (location != keyUpEventHandler);
             }
             remove
             {
                 _DSpreadEvents_KeyUpEventHandler keyUpEventHandler;
-                _DSpreadEvents_KeyUpEventHandler location = this.av;
+                _DSpreadEvents_KeyUpEventHandler location = this.keyUp;
                 do
                 {
                     keyUpEventHandler = location;
                     _DSpreadEvents_KeyUpEventHandler value2 = (_DSpreadEvents_KeyUpEventHandler) Delegate.Remove(keyUpEventHandler, value);
                     // Only the last occurrence of a duplicated handler is removed per call.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_KeyUpEventHandler>(ref this.av, value2, keyUpEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_KeyUpEventHandler>(ref this.keyUp, value2, keyUpEventHandler);
                 }
                 while (location != keyUpEventHandler);
             }
@@ -330,26 +330,26 @@ namespace AxFPSpread
             add
             {
                 _DSpreadEvents_MouseDownEventHandler mouseDownEventHandler;
-                _DSpreadEvents_MouseDownEventHandler location = this.aw;
+                _DSpreadEvents_MouseDownEventHandler location = this.mouseDown;
                 do
                 {
                     mouseDownEventHandler = location;
                     _DSpreadEvents_MouseDownEventHandler value2 = (_DSpreadEvents_MouseDownEventHandler) Delegate.Combine(mouseDownEventHandler, value);
                     // A lost race leads to another pass built from the returned, newer list.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_MouseDownEventHandler>(ref this.aw, value2, mouseDownEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_MouseDownEventHandler>(ref this.mouseDown, value2, mouseDownEventHandler);
                 }
                 while (location != mouseDownEventHandler);
             }
             remove
             {
                 _DSpreadEvents_MouseDownEventHandler mouseDownEventHandler;
-                _DSpreadEvents_MouseDownEventHandler location = this.aw;
+                _DSpreadEvents_MouseDownEventHandler location = this.mouseDown;
                 do
                 {
                     mouseDownEventHandler = location;
                     _DSpreadEvents_MouseDownEventHandler value2 = (_DSpreadEvents_MouseDownEventHandler) Delegate.Remove(mouseDownEventHandler, value);
                     // When the final handler is removed, the field becomes null.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_MouseDownEventHandler>(ref this.aw, value2, mouseDownEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_MouseDownEventHandler>(ref this.mouseDown, value2, mouseDownEventHandler);
                 }
                 while (location != mouseDownEventHandler);
             }
@@ -364,28 +364,28 @@ namespace AxFPSpread
             add
             {
                 _DSpreadEvents_MouseMoveEventHandler mouseMoveEventHandler;
-                _DSpreadEvents_MouseMoveEventHandler location = this.ax;
+                _DSpreadEvents_MouseMoveEventHandler location = this.mouseMove;
                 do
                 {
                     mouseMoveEventHandler = location;
                     _DSpreadEvents_MouseMoveEventHandler value2 = (_DSpreadEvents_MouseMoveEventHandler) Delegate.Combine(mouseMoveEventHandler, value);
                     // The combined list replaces the field only if the field still holds the
                     // snapshot.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_MouseMoveEventHandler>(ref this.ax, value2, mouseMoveEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_MouseMoveEventHandler>(ref this.mouseMove, value2, mouseMoveEventHandler);
                 }
                 while (location != mouseMoveEventHandler);
             }
             remove
             {
                 _DSpreadEvents_MouseMoveEventHandler mouseMoveEventHandler;
-                _DSpreadEvents_MouseMoveEventHandler location = this.ax;
+                _DSpreadEvents_MouseMoveEventHandler location = this.mouseMove;
                 do
                 {
                     mouseMoveEventHandler = location;
                     _DSpreadEvents_MouseMoveEventHandler value2 = (_DSpreadEvents_MouseMoveEventHandler) Delegate.Remove(mouseMoveEventHandler, value);
                     // Removal is retried until it applies to the list that is current at the
                     // moment of the exchange.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_MouseMoveEventHandler>(ref this.ax, value2, mouseMoveEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_MouseMoveEventHandler>(ref this.mouseMove, value2, mouseMoveEventHandler);
                 }
                 while (location != mouseMoveEventHandler);
             }
@@ -399,27 +399,27 @@ namespace AxFPSpread
             add
             {
                 _DSpreadEvents_MouseUpEventHandler mouseUpEventHandler;
-                _DSpreadEvents_MouseUpEventHandler location = this.ay;
+                _DSpreadEvents_MouseUpEventHandler location = this.mouseUp;
                 do
                 {
                     mouseUpEventHandler = location;
                     _DSpreadEvents_MouseUpEventHandler value2 = (_DSpreadEvents_MouseUpEventHandler) Delegate.Combine(mouseUpEventHandler, value);
                     // The exchange both tests and writes in one atomic step, so no other update
                     // can slip in between the test and the write.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_MouseUpEventHandler>(ref this.ay, value2, mouseUpEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_MouseUpEventHandler>(ref this.mouseUp, value2, mouseUpEventHandler);
                 }
                 while (location != mouseUpEventHandler);
             }
             remove
             {
                 _DSpreadEvents_MouseUpEventHandler mouseUpEventHandler;
-                _DSpreadEvents_MouseUpEventHandler location = this.ay;
+                _DSpreadEvents_MouseUpEventHandler location = this.mouseUp;
                 do
                 {
                     mouseUpEventHandler = location;
                     _DSpreadEvents_MouseUpEventHandler value2 = (_DSpreadEvents_MouseUpEventHandler) Delegate.Remove(mouseUpEventHandler, value);
                     // A null result here means there are no MouseUpEvent subscribers left.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_MouseUpEventHandler>(ref this.ay, value2, mouseUpEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_MouseUpEventHandler>(ref this.mouseUp, value2, mouseUpEventHandler);
                 }
                 while (location != mouseUpEventHandler);
             }
@@ -433,28 +433,28 @@ namespace AxFPSpread
             add
             {
                 _DSpreadEvents_ScriptCustomFunctionEventHandler scriptCustomFunctionEventHandler;
-                _DSpreadEvents_ScriptCustomFunctionEventHandler location = this.az;
+                _DSpreadEvents_ScriptCustomFunctionEventHandler location = this.scriptCustomFunction;
                 do
                 {
                     scriptCustomFunctionEventHandler = location;
                     _DSpreadEvents_ScriptCustomFunctionEventHandler value2 = (_DSpreadEvents_ScriptCustomFunctionEventHandler) Delegate.Combine(scriptCustomFunctionEventHandler, value);
                     // If the exchange fails, the add is retried on the latest list so no
                     // concurrent subscriber is dropped.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptCustomFunctionEventHandler>(ref this.az, value2, scriptCustomFunctionEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptCustomFunctionEventHandler>(ref this.scriptCustomFunction, value2, scriptCustomFunctionEventHandler);
                 }
                 while (location != scriptCustomFunctionEventHandler);
             }
             remove
             {
                 _DSpreadEvents_ScriptCustomFunctionEventHandler scriptCustomFunctionEventHandler;
-                _DSpreadEvents_ScriptCustomFunctionEventHandler location = this.az;
+                _DSpreadEvents_ScriptCustomFunctionEventHandler location = this.scriptCustomFunction;
                 do
                 {
                     scriptCustomFunctionEventHandler = location;
                     _DSpreadEvents_ScriptCustomFunctionEventHandler value2 = (_DSpreadEvents_ScriptCustomFunctionEventHandler) Delegate.Remove(scriptCustomFunctionEventHandler, value);
                     // Each call removes one occurrence of the handler. An absent handler leaves
                     // the list unchanged.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptCustomFunctionEventHandler>(ref this.az, value2, scriptCustomFunctionEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptCustomFunctionEventHandler>(ref this.scriptCustomFunction, value2, scriptCustomFunctionEventHandler);
                 }
                 while (location != scriptCustomFunctionEventHandler);
             }
@@ -468,26 +468,26 @@ namespace AxFPSpread
             add
             {
                 _DSpreadEvents_ScriptDataFillEventHandler scriptDataFillEventHandler;
-                _DSpreadEvents_ScriptDataFillEventHandler location = this.ba;
+                _DSpreadEvents_ScriptDataFillEventHandler location = this.scriptDataFill;
                 do
                 {
                     scriptDataFillEventHandler = location;
                     _DSpreadEvents_ScriptDataFillEventHandler value2 = (_DSpreadEvents_ScriptDataFillEventHandler) Delegate.Combine(scriptDataFillEventHandler, value);
                     // The list is published only if it is unchanged since the snapshot.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptDataFillEventHandler>(ref this.ba, value2, scriptDataFillEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptDataFillEventHandler>(ref this.scriptDataFill, value2, scriptDataFillEventHandler);
                 }
                 while (location != scriptDataFillEventHandler);
             }
             remove
             {
                 _DSpreadEvents_ScriptDataFillEventHandler scriptDataFillEventHandler;
-                _DSpreadEvents_ScriptDataFillEventHandler location = this.ba;
+                _DSpreadEvents_ScriptDataFillEventHandler location = this.scriptDataFill;
                 do
                 {
                     scriptDataFillEventHandler = location;
                     _DSpreadEvents_ScriptDataFillEventHandler value2 = (_DSpreadEvents_ScriptDataFillEventHandler) Delegate.Remove(scriptDataFillEventHandler, value);
                     // Removing the only handler stores null.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptDataFillEventHandler>(ref this.ba, value2, scriptDataFillEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptDataFillEventHandler>(ref this.scriptDataFill, value2, scriptDataFillEventHandler);
                 }
                 while (location != scriptDataFillEventHandler);
             }
@@ -501,26 +501,26 @@ namespace AxFPSpread
             add
             {
                 _DSpreadEvents_ScriptDragDropBlockEventHandler scriptDragDropBlockEventHandler;
-                _DSpreadEvents_ScriptDragDropBlockEventHandler location = this.bb;
+                _DSpreadEvents_ScriptDragDropBlockEventHandler location = this.scriptDragDropBlock;
                 do
                 {
                     scriptDragDropBlockEventHandler = location;
                     _DSpreadEvents_ScriptDragDropBlockEventHandler value2 = (_DSpreadEvents_ScriptDragDropBlockEventHandler) Delegate.Combine(scriptDragDropBlockEventHandler, value);
                     // A lost race leads to another pass against the returned list.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptDragDropBlockEventHandler>(ref this.bb, value2, scriptDragDropBlockEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptDragDropBlockEventHandler>(ref this.scriptDragDropBlock, value2, scriptDragDropBlockEventHandler);
                 }
                 while (location != scriptDragDropBlockEventHandler);
             }
             remove
             {
                 _DSpreadEvents_ScriptDragDropBlockEventHandler scriptDragDropBlockEventHandler;
-                _DSpreadEvents_ScriptDragDropBlockEventHandler location = this.bb;
+                _DSpreadEvents_ScriptDragDropBlockEventHandler location = this.scriptDragDropBlock;
                 do
                 {
                     scriptDragDropBlockEventHandler = location;
                     _DSpreadEvents_ScriptDragDropBlockEventHandler value2 = (_DSpreadEvents_ScriptDragDropBlockEventHandler) Delegate.Remove(scriptDragDropBlockEventHandler, value);
                     // Removal is applied to whatever list is current when the exchange succeeds.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptDragDropBlockEventHandler>(ref this.bb, value2, scriptDragDropBlockEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptDragDropBlockEventHandler>(ref this.scriptDragDropBlock, value2, scriptDragDropBlockEventHandler);
                 }
                 while (location != scriptDragDropBlockEventHandler);
             }
@@ -534,26 +534,26 @@ namespace AxFPSpread
             add
             {
                 _DSpreadEvents_ScriptLeaveCellEventHandler scriptLeaveCellEventHandler;
-                _DSpreadEvents_ScriptLeaveCellEventHandler location = this.bc;
+                _DSpreadEvents_ScriptLeaveCellEventHandler location = this.scriptLeaveCell;
                 do
                 {
                     scriptLeaveCellEventHandler = location;
                     _DSpreadEvents_ScriptLeaveCellEventHandler value2 = (_DSpreadEvents_ScriptLeaveCellEventHandler) Delegate.Combine(scriptLeaveCellEventHandler, value);
                     // Adding a duplicate handler here makes it run once per copy on each raise.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptLeaveCellEventHandler>(ref this.bc, value2, scriptLeaveCellEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptLeaveCellEventHandler>(ref this.scriptLeaveCell, value2, scriptLeaveCellEventHandler);
                 }
                 while (location != scriptLeaveCellEventHandler);
             }
             remove
             {
                 _DSpreadEvents_ScriptLeaveCellEventHandler scriptLeaveCellEventHandler;
-                _DSpreadEvents_ScriptLeaveCellEventHandler location = this.bc;
+                _DSpreadEvents_ScriptLeaveCellEventHandler location = this.scriptLeaveCell;
                 do
                 {
                     scriptLeaveCellEventHandler = location;
                     _DSpreadEvents_ScriptLeaveCellEventHandler value2 = (_DSpreadEvents_ScriptLeaveCellEventHandler) Delegate.Remove(scriptLeaveCellEventHandler, value);
                     // Removing the last handler leaves the field null.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptLeaveCellEventHandler>(ref this.bc, value2, scriptLeaveCellEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptLeaveCellEventHandler>(ref this.scriptLeaveCell, value2, scriptLeaveCellEventHandler);
                 }
                 while (location != scriptLeaveCellEventHandler);
             }
@@ -567,26 +567,26 @@ namespace AxFPSpread
             add
             {
                 _DSpreadEvents_ScriptLeaveRowEventHandler scriptLeaveRowEventHandler;
-                _DSpreadEvents_ScriptLeaveRowEventHandler location = this.bd;
+                _DSpreadEvents_ScriptLeaveRowEventHandler location = this.scriptLeaveRow;
                 do
                 {
                     scriptLeaveRowEventHandler = location;
                     _DSpreadEvents_ScriptLeaveRowEventHandler value2 = (_DSpreadEvents_ScriptLeaveRowEventHandler) Delegate.Combine(scriptLeaveRowEventHandler, value);
                     // The list is published only if no other thread changed it since the snapshot.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptLeaveRowEventHandler>(ref this.bd, value2, scriptLeaveRowEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptLeaveRowEventHandler>(ref this.scriptLeaveRow, value2, scriptLeaveRowEventHandler);
                 }
                 while (location != scriptLeaveRowEventHandler);
             }
             remove
             {
                 _DSpreadEvents_ScriptLeaveRowEventHandler scriptLeaveRowEventHandler;
-                _DSpreadEvents_ScriptLeaveRowEventHandler location = this.bd;
+                _DSpreadEvents_ScriptLeaveRowEventHandler location = this.scriptLeaveRow;
                 do
                 {
                     scriptLeaveRowEventHandler = location;
                     _DSpreadEvents_ScriptLeaveRowEventHandler value2 = (_DSpreadEvents_ScriptLeaveRowEventHandler) Delegate.Remove(scriptLeaveRowEventHandler, value);
                     // Only the last matching occurrence is removed per call.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptLeaveRowEventHandler>(ref this.bd, value2, scriptLeaveRowEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptLeaveRowEventHandler>(ref this.scriptLeaveRow, value2, scriptLeaveRowEventHandler);
                 }
                 while (location != scriptLeaveRowEventHandler);
             }
@@ -600,26 +600,26 @@ namespace AxFPSpread
             add
             {
                 _DSpreadEvents_ScriptPrintAbortEventHandler scriptPrintAbortEventHandler;
-                _DSpreadEvents_ScriptPrintAbortEventHandler location = this.be;
+                _DSpreadEvents_ScriptPrintAbortEventHandler location = this.scriptPrintAbort;
                 do
                 {
                     scriptPrintAbortEventHandler = location;
                     _DSpreadEvents_ScriptPrintAbortEventHandler value2 = (_DSpreadEvents_ScriptPrintAbortEventHandler) Delegate.Combine(scriptPrintAbortEventHandler, value);
                     // On contention the loop repeats with the newer list returned here.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptPrintAbortEventHandler>(ref this.be, value2, scriptPrintAbortEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptPrintAbortEventHandler>(ref this.scriptPrintAbort, value2, scriptPrintAbortEventHandler);
                 }
                 while (location != scriptPrintAbortEventHandler);
             }
             remove
             {
                 _DSpreadEvents_ScriptPrintAbortEventHandler scriptPrintAbortEventHandler;
-                _DSpreadEvents_ScriptPrintAbortEventHandler location = this.be;
+                _DSpreadEvents_ScriptPrintAbortEventHandler location = this.scriptPrintAbort;
                 do
                 {
                     scriptPrintAbortEventHandler = location;
                     _DSpreadEvents_ScriptPrintAbortEventHandler value2 = (_DSpreadEvents_ScriptPrintAbortEventHandler) Delegate.Remove(scriptPrintAbortEventHandler, value);
                     // Removing an unsubscribed handler leaves the list as it was.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptPrintAbortEventHandler>(ref this.be, value2, scriptPrintAbortEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptPrintAbortEventHandler>(ref this.scriptPrintAbort, value2, scriptPrintAbortEventHandler);
                 }
                 while (location != scriptPrintAbortEventHandler);
             }
@@ -633,26 +633,26 @@ namespace AxFPSpread
             add
             {
                 _DSpreadEvents_ScriptQueryAdvanceEventHandler scriptQueryAdvanceEventHandler;
-                _DSpreadEvents_ScriptQueryAdvanceEventHandler location = this.bf;
+                _DSpreadEvents_ScriptQueryAdvanceEventHandler location = this.scriptQueryAdvance;
                 do
                 {
                     scriptQueryAdvanceEventHandler = location;
                     _DSpreadEvents_ScriptQueryAdvanceEventHandler value2 = (_DSpreadEvents_ScriptQueryAdvanceEventHandler) Delegate.Combine(scriptQueryAdvanceEventHandler, value);
                     // The new list replaces the field only if the field still holds the snapshot.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptQueryAdvanceEventHandler>(ref this.bf, value2, scriptQueryAdvanceEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptQueryAdvanceEventHandler>(ref this.scriptQueryAdvance, value2, scriptQueryAdvanceEventHandler);
                 }
                 while (location != scriptQueryAdvanceEventHandler);
             }
             remove
             {
                 _DSpreadEvents_ScriptQueryAdvanceEventHandler scriptQueryAdvanceEventHandler;
-                _DSpreadEvents_ScriptQueryAdvanceEventHandler location = this.bf;
+                _DSpreadEvents_ScriptQueryAdvanceEventHandler location = this.scriptQueryAdvance;
                 do
                 {
                     scriptQueryAdvanceEventHandler = location;
                     _DSpreadEvents_ScriptQueryAdvanceEventHandler value2 = (_DSpreadEvents_ScriptQueryAdvanceEventHandler) Delegate.Remove(scriptQueryAdvanceEventHandler, value);
                     // The field becomes null once its final handler is removed.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptQueryAdvanceEventHandler>(ref this.bf, value2, scriptQueryAdvanceEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptQueryAdvanceEventHandler>(ref this.scriptQueryAdvance, value2, scriptQueryAdvanceEventHandler);
                 }
                 while (location != scriptQueryAdvanceEventHandler);
             }
@@ -666,27 +666,27 @@ namespace AxFPSpread
             add
             {
                 _DSpreadEvents_ScriptQueryDataEventHandler scriptQueryDataEventHandler;
-                _DSpreadEvents_ScriptQueryDataEventHandler location = this.bg;
+                _DSpreadEvents_ScriptQueryDataEventHandler location = this.scriptQueryData;
                 do
                 {
                     scriptQueryDataEventHandler = location;
                     _DSpreadEvents_ScriptQueryDataEventHandler value2 = (_DSpreadEvents_ScriptQueryDataEventHandler) Delegate.Combine(scriptQueryDataEventHandler, value);
                     // A failed exchange leads to a rebuild from the returned list, so concurrent
                     // adds are kept.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptQueryDataEventHandler>(ref this.bg, value2, scriptQueryDataEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptQueryDataEventHandler>(ref this.scriptQueryData, value2, scriptQueryDataEventHandler);
                 }
                 while (location != scriptQueryDataEventHandler);
             }
             remove
             {
                 _DSpreadEvents_ScriptQueryDataEventHandler scriptQueryDataEventHandler;
-                _DSpreadEvents_ScriptQueryDataEventHandler location = this.bg;
+                _DSpreadEvents_ScriptQueryDataEventHandler location = this.scriptQueryData;
                 do
                 {
                     scriptQueryDataEventHandler = location;
                     _DSpreadEvents_ScriptQueryDataEventHandler value2 = (_DSpreadEvents_ScriptQueryDataEventHandler) Delegate.Remove(scriptQueryDataEventHandler, value);
                     // Each remove call takes out one occurrence of the handler.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptQueryDataEventHandler>(ref this.bg, value2, scriptQueryDataEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptQueryDataEventHandler>(ref this.scriptQueryData, value2, scriptQueryDataEventHandler);
                 }
                 while (location != scriptQueryDataEventHandler);
             }
@@ -700,26 +700,26 @@ namespace AxFPSpread
             add
             {
                 _DSpreadEvents_ScriptPrintMsgBoxEventHandler scriptPrintMsgBoxEventHandler;
-                _DSpreadEvents_ScriptPrintMsgBoxEventHandler location = this.bh;
+                _DSpreadEvents_ScriptPrintMsgBoxEventHandler location = this.scriptPrintMsgBox;
                 do
                 {
                     scriptPrintMsgBoxEventHandler = location;
                     _DSpreadEvents_ScriptPrintMsgBoxEventHandler value2 = (_DSpreadEvents_ScriptPrintMsgBoxEventHandler) Delegate.Combine(scriptPrintMsgBoxEventHandler, value);
                     // The exchange publishes the combined list atomically.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptPrintMsgBoxEventHandler>(ref this.bh, value2, scriptPrintMsgBoxEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptPrintMsgBoxEventHandler>(ref this.scriptPrintMsgBox, value2, scriptPrintMsgBoxEventHandler);
                 }
                 while (location != scriptPrintMsgBoxEventHandler);
             }
             remove
             {
                 _DSpreadEvents_ScriptPrintMsgBoxEventHandler scriptPrintMsgBoxEventHandler;
-                _DSpreadEvents_ScriptPrintMsgBoxEventHandler location = this.bh;
+                _DSpreadEvents_ScriptPrintMsgBoxEventHandler location = this.scriptPrintMsgBox;
                 do
                 {
                     scriptPrintMsgBoxEventHandler = location;
                     _DSpreadEvents_ScriptPrintMsgBoxEventHandler value2 = (_DSpreadEvents_ScriptPrintMsgBoxEventHandler) Delegate.Remove(scriptPrintMsgBoxEventHandler, value);
                     // Removing the last handler leaves null in the field.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptPrintMsgBoxEventHandler>(ref this.bh, value2, scriptPrintMsgBoxEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptPrintMsgBoxEventHandler>(ref this.scriptPrintMsgBox, value2, scriptPrintMsgBoxEventHandler);
                 }
                 while (location != scriptPrintMsgBoxEventHandler);
             }
@@ -733,27 +733,27 @@ namespace AxFPSpread
             add
             {
                 _DSpreadEvents_ScriptTextTipFetchEventHandler scriptTextTipFetchEventHandler;
-                _DSpreadEvents_ScriptTextTipFetchEventHandler location = this.bi;
+                _DSpreadEvents_ScriptTextTipFetchEventHandler location = this.scriptTextTipFetch;
                 do
                 {
                     scriptTextTipFetchEventHandler = location;
                     _DSpreadEvents_ScriptTextTipFetchEventHandler value2 = (_DSpreadEvents_ScriptTextTipFetchEventHandler) Delegate.Combine(scriptTextTipFetchEventHandler, value);
                     // The list is published only if it is unchanged since the snapshot.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptTextTipFetchEventHandler>(ref this.bi, value2, scriptTextTipFetchEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptTextTipFetchEventHandler>(ref this.scriptTextTipFetch, value2, scriptTextTipFetchEventHandler);
                 }
                 while (location != scriptTextTipFetchEventHandler);
             }
             remove
             {
                 _DSpreadEvents_ScriptTextTipFetchEventHandler scriptTextTipFetchEventHandler;
-                _DSpreadEvents_ScriptTextTipFetchEventHandler location = this.bi;
+                _DSpreadEvents_ScriptTextTipFetchEventHandler location = this.scriptTextTipFetch;
                 do
                 {
                     scriptTextTipFetchEventHandler = location;
                     _DSpreadEvents_ScriptTextTipFetchEventHandler value2 = (_DSpreadEvents_ScriptTextTipFetchEventHandler) Delegate.Remove(scriptTextTipFetchEventHandler, value);
                     // An absent handler leaves the list unchanged, and the loop ends after one
                     // pass.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptTextTipFetchEventHandler>(ref this.bi, value2, scriptTextTipFetchEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptTextTipFetchEventHandler>(ref this.scriptTextTipFetch, value2, scriptTextTipFetchEventHandler);
                 }
                 while (location != scriptTextTipFetchEventHandler);
             }
@@ -767,26 +767,26 @@ namespace AxFPSpread
             add
             {
                 _DSpreadEvents_ScriptOLECompleteDragEventHandler scriptOLECompleteDragEventHandler;
-                _DSpreadEvents_ScriptOLECompleteDragEventHandler location = this.bj;
+                _DSpreadEvents_ScriptOLECompleteDragEventHandler location = this.scriptOLECompleteDrag;
                 do
                 {
                     scriptOLECompleteDragEventHandler = location;
                     _DSpreadEvents_ScriptOLECompleteDragEventHandler value2 = (_DSpreadEvents_ScriptOLECompleteDragEventHandler) Delegate.Combine(scriptOLECompleteDragEventHandler, value);
                     // On a lost race the add is retried against the newer list.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptOLECompleteDragEventHandler>(ref this.bj, value2, scriptOLECompleteDragEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptOLECompleteDragEventHandler>(ref this.scriptOLECompleteDrag, value2, scriptOLECompleteDragEventHandler);
                 }
                 while (location != scriptOLECompleteDragEventHandler);
             }
             remove
             {
                 _DSpreadEvents_ScriptOLECompleteDragEventHandler scriptOLECompleteDragEventHandler;
-                _DSpreadEvents_ScriptOLECompleteDragEventHandler location = this.bj;
+                _DSpreadEvents_ScriptOLECompleteDragEventHandler location = this.scriptOLECompleteDrag;
                 do
                 {
                     scriptOLECompleteDragEventHandler = location;
                     _DSpreadEvents_ScriptOLECompleteDragEventHandler value2 = (_DSpreadEvents_ScriptOLECompleteDragEventHandler) Delegate.Remove(scriptOLECompleteDragEventHandler, value);
                     // Only one occurrence of a duplicated handler is removed per call.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptOLECompleteDragEventHandler>(ref this.bj, value2, scriptOLECompleteDragEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptOLECompleteDragEventHandler>(ref this.scriptOLECompleteDrag, value2, scriptOLECompleteDragEventHandler);
                 }
                 while (location != scriptOLECompleteDragEventHandler);
             }
@@ -800,27 +800,27 @@ namespace AxFPSpread
             add
             {
                 _DSpreadEvents_ScriptOLEDragDropEventHandler scriptOLEDragDropEventHandler;
-                _DSpreadEvents_ScriptOLEDragDropEventHandler location = this.bk;
+                _DSpreadEvents_ScriptOLEDragDropEventHandler location = this.scriptOLEDragDrop;
                 do
                 {
                     scriptOLEDragDropEventHandler = location;
                     _DSpreadEvents_ScriptOLEDragDropEventHandler value2 = (_DSpreadEvents_ScriptOLEDragDropEventHandler) Delegate.Combine(scriptOLEDragDropEventHandler, value);
                     // The combined list replaces the field only if the field still holds the
                     // snapshot.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptOLEDragDropEventHandler>(ref this.bk, value2, scriptOLEDragDropEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptOLEDragDropEventHandler>(ref this.scriptOLEDragDrop, value2, scriptOLEDragDropEventHandler);
                 }
                 while (location != scriptOLEDragDropEventHandler);
             }
             remove
             {
                 _DSpreadEvents_ScriptOLEDragDropEventHandler scriptOLEDragDropEventHandler;
-                _DSpreadEvents_ScriptOLEDragDropEventHandler location = this.bk;
+                _DSpreadEvents_ScriptOLEDragDropEventHandler location = this.scriptOLEDragDrop;
                 do
                 {
                     scriptOLEDragDropEventHandler = location;
                     _DSpreadEvents_ScriptOLEDragDropEventHandler value2 = (_DSpreadEvents_ScriptOLEDragDropEventHandler) Delegate.Remove(scriptOLEDragDropEventHandler, value);
                     // Removing the final handler stores null.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptOLEDragDropEventHandler>(ref this.bk, value2, scriptOLEDragDropEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptOLEDragDropEventHandler>(ref this.scriptOLEDragDrop, value2, scriptOLEDragDropEventHandler);
                 }
                 while (location != scriptOLEDragDropEventHandler);
             }
@@ -834,26 +834,26 @@ namespace AxFPSpread
             add
             {
                 _DSpreadEvents_ScriptOLEDragOverEventHandler scriptOLEDragOverEventHandler;
-                _DSpreadEvents_ScriptOLEDragOverEventHandler location = this.bl;
+                _DSpreadEvents_ScriptOLEDragOverEventHandler location = this.scriptOLEDragOver;
                 do
                 {
                     scriptOLEDragOverEventHandler = location;
                     _DSpreadEvents_ScriptOLEDragOverEventHandler value2 = (_DSpreadEvents_ScriptOLEDragOverEventHandler) Delegate.Combine(scriptOLEDragOverEventHandler, value);
                     // A failed exchange leads to another pass built from the returned list.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptOLEDragOverEventHandler>(ref this.bl, value2, scriptOLEDragOverEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptOLEDragOverEventHandler>(ref this.scriptOLEDragOver, value2, scriptOLEDragOverEventHandler);
                 }
                 while (location != scriptOLEDragOverEventHandler);
             }
             remove
             {
                 _DSpreadEvents_ScriptOLEDragOverEventHandler scriptOLEDragOverEventHandler;
-                _DSpreadEvents_ScriptOLEDragOverEventHandler location = this.bl;
+                _DSpreadEvents_ScriptOLEDragOverEventHandler location = this.scriptOLEDragOver;
                 do
                 {
                     scriptOLEDragOverEventHandler = location;
                     _DSpreadEvents_ScriptOLEDragOverEventHandler value2 = (_DSpreadEvents_ScriptOLEDragOverEventHandler) Delegate.Remove(scriptOLEDragOverEventHandler, value);
                     // Removal is applied to the list that is current when the exchange succeeds.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptOLEDragOverEventHandler>(ref this.bl, value2, scriptOLEDragOverEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptOLEDragOverEventHandler>(ref this.scriptOLEDragOver, value2, scriptOLEDragOverEventHandler);
                 }
                 while (location != scriptOLEDragOverEventHandler);
             }
@@ -868,27 +868,27 @@ namespace AxFPSpread
             add
             {
                 _DSpreadEvents_ScriptOLEGiveFeedbackEventHandler scriptOLEGiveFeedbackEventHandler;
-                _DSpreadEvents_ScriptOLEGiveFeedbackEventHandler location = this.bm;
+                _DSpreadEvents_ScriptOLEGiveFeedbackEventHandler location = this.scriptOLEGiveFeedback;
                 do
                 {
                     scriptOLEGiveFeedbackEventHandler = location;
                     _DSpreadEvents_ScriptOLEGiveFeedbackEventHandler value2 = (_DSpreadEvents_ScriptOLEGiveFeedbackEventHandler) Delegate.Combine(scriptOLEGiveFeedbackEventHandler, value);
                     // The list is published only if it is unchanged since the snapshot. Otherwise
                     // the loop retries.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptOLEGiveFeedbackEventHandler>(ref this.bm, value2, scriptOLEGiveFeedbackEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptOLEGiveFeedbackEventHandler>(ref this.scriptOLEGiveFeedback, value2, scriptOLEGiveFeedbackEventHandler);
                 }
                 while (location != scriptOLEGiveFeedbackEventHandler);
             }
             remove
             {
                 _DSpreadEvents_ScriptOLEGiveFeedbackEventHandler scriptOLEGiveFeedbackEventHandler;
-                _DSpreadEvents_ScriptOLEGiveFeedbackEventHandler location = this.bm;
+                _DSpreadEvents_ScriptOLEGiveFeedbackEventHandler location = this.scriptOLEGiveFeedback;
                 do
                 {
                     scriptOLEGiveFeedbackEventHandler = location;
                     _DSpreadEvents_ScriptOLEGiveFeedbackEventHandler value2 = (_DSpreadEvents_ScriptOLEGiveFeedbackEventHandler) Delegate.Remove(scriptOLEGiveFeedbackEventHandler, value);
                     // Removing the last handler leaves this field null.
-                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptOLEGiveFeedbackEventHandler>(ref this.bm, value2, scriptOLEGiveFeedbackEventHandler);
+                    location = Interlocked.CompareExchange<_DSpreadEvents_ScriptOLEGiveFeedbackEventHandler>(ref this.scriptOLEGiveFeedback, value2, scriptOLEGiveFeedbackEventHandler);
                 }
                 while (location != scriptOLEGiveFeedbackEventHandler);
             }

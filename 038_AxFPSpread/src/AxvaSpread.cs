@@ -12,31 +12,31 @@ namespace AxFPSpread
 		private AxvaSpreadEventMulticaster eventMulticaster;
 		private AxHost.ConnectionPointCookie cookie;
 
-		private _DSpreadEvents_OLEGiveFeedbackEventHandler an;
-		private _DSpreadEvents_OLESetDataEventHandler ao;
-		private _DSpreadEvents_OLEStartDragEventHandler ap;
-		private _DSpreadEvents_BeforeUserSortEventHandler aq;
-		private _DSpreadEvents_AfterUserSortEventHandler ar;
-		private _DSpreadEvents_KeyDownEventHandler at;
-		private _DSpreadEvents_KeyPressEventHandler au;
-		private _DSpreadEvents_KeyUpEventHandler av;
-		private _DSpreadEvents_MouseDownEventHandler aw;
-		private _DSpreadEvents_MouseMoveEventHandler ax;
-		private _DSpreadEvents_MouseUpEventHandler ay;
-		private _DSpreadEvents_ScriptCustomFunctionEventHandler az;
-		private _DSpreadEvents_ScriptDataFillEventHandler ba;
-		private _DSpreadEvents_ScriptDragDropBlockEventHandler bb;
-		private _DSpreadEvents_ScriptLeaveCellEventHandler bc;
-		private _DSpreadEvents_ScriptLeaveRowEventHandler bd;
-		private _DSpreadEvents_ScriptPrintAbortEventHandler be;
-		private _DSpreadEvents_ScriptQueryAdvanceEventHandler bf;
-		private _DSpreadEvents_ScriptQueryDataEventHandler bg;
-		private _DSpreadEvents_ScriptPrintMsgBoxEventHandler bh;
-		private _DSpreadEvents_ScriptTextTipFetchEventHandler bi;
-		private _DSpreadEvents_ScriptOLECompleteDragEventHandler bj;
-		private _DSpreadEvents_ScriptOLEDragDropEventHandler bk;
-		private _DSpreadEvents_ScriptOLEDragOverEventHandler bl;
-		private _DSpreadEvents_ScriptOLEGiveFeedbackEventHandler bm;
+		private _DSpreadEvents_OLEGiveFeedbackEventHandler oleGiveFeedback;
+		private _DSpreadEvents_OLESetDataEventHandler oleSetData;
+		private _DSpreadEvents_OLEStartDragEventHandler oleStartDrag;
+		private _DSpreadEvents_BeforeUserSortEventHandler beforeUserSort;
+		private _DSpreadEvents_AfterUserSortEventHandler afterUserSort;
+		private _DSpreadEvents_KeyDownEventHandler keyDown;
+		private _DSpreadEvents_KeyPressEventHandler keyPress;
+		private _DSpreadEvents_KeyUpEventHandler keyUp;
+		private _DSpreadEvents_MouseDownEventHandler mouseDown;
+		private _DSpreadEvents_MouseMoveEventHandler mouseMove;
+		private _DSpreadEvents_MouseUpEventHandler mouseUp;
+		private _DSpreadEvents_ScriptCustomFunctionEventHandler scriptCustomFunction;
+		private _DSpreadEvents_ScriptDataFillEventHandler scriptDataFill;
+		private _DSpreadEvents_ScriptDragDropBlockEventHandler scriptDragDropBlock;
+		private _DSpreadEvents_ScriptLeaveCellEventHandler scriptLeaveCell;
+		private _DSpreadEvents_ScriptLeaveRowEventHandler scriptLeaveRow;
+		private _DSpreadEvents_ScriptPrintAbortEventHandler scriptPrintAbort;
+		private _DSpreadEvents_ScriptQueryAdvanceEventHandler scriptQueryAdvance;
+		private _DSpreadEvents_ScriptQueryDataEventHandler scriptQueryData;
+		private _DSpreadEvents_ScriptPrintMsgBoxEventHandler scriptPrintMsgBox;
+		private _DSpreadEvents_ScriptTextTipFetchEventHandler scriptTextTipFetch;
+		private _DSpreadEvents_ScriptOLECompleteDragEventHandler scriptOLECompleteDrag;
+		private _DSpreadEvents_ScriptOLEDragDropEventHandler scriptOLEDragDrop;
+		private _DSpreadEvents_ScriptOLEDragOverEventHandler scriptOLEDragOver;
+		private _DSpreadEvents_ScriptOLEGiveFeedbackEventHandler scriptOLEGiveFeedback;
 
 		public AxvaSpread() : base("f5ff8524-a033-4836-8370-5365e38fc516")
 		{
