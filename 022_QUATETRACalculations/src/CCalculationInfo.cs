@@ -229,7 +229,7 @@ namespace QUATETRA.Calculations
 
 	  	if(this.CylinderEnabled == true)
 			{
-				for(int c = 1; c<=16; c++)
+				for(int c = 1; c<=CCalculationInfoCollection.CYLINDER_SUPPORTED; c++)
 				{
 					tempString = "Cylinder" + c.ToString();
 					m_inputSignals.Add(tempString);
@@ -237,7 +237,7 @@ namespace QUATETRA.Calculations
 			}
 			if(this.IgnitionEnabled == true)
 			{	
-				for(int c = 1; c<=16; c++)
+				for(int c = 1; c<=CCalculationInfoCollection.IGNITORS_SUPPORTED; c++)
 				{
 					tempString = "Coil_" + c.ToString();
 					m_inputSignals.Add(tempString);
@@ -246,7 +246,7 @@ namespace QUATETRA.Calculations
 			}
 			if(this.InjectionEnabled == true)
 			{	
-				for(int c = 1; c<=16; c++)
+				for(int c = 1; c<=CCalculationInfoCollection.INJECTORS_SUPPORTED; c++)
 				{
 					tempString = "Injector" + c.ToString();
 					m_inputSignals.Add(tempString);
@@ -256,17 +256,17 @@ namespace QUATETRA.Calculations
 		
 			if(this.GeneralEnabled == true)
 			{	
-				for(int c = 1; c<=128; c++)
+				for(int c = 1; c<=CCalculationInfoCollection.GENERIC_TEST_OBJECTS_SUPPORTED; c++)
 				{
 					tempString = "Generic" + c.ToString();
 					m_inputSignals.Add(tempString);
 				}
-				for(int c = 1; c<=1; c++)
+				for(int c = 1; c<=CCalculationInfoCollection.INTAKE_MANIFOLDS_SUPPORTED; c++)
 				{
 					tempString = "IntakeManifold" + c.ToString();
 					m_inputSignals.Add(tempString);
 				}
-				for(int c = 1; c<=1; c++)
+				for(int c = 1; c<=CCalculationInfoCollection.EXHAUST_MANIFOLDS_SUPPORTED; c++)
 				{
 					tempString = "ExhaustManifold" + c.ToString();
 					m_inputSignals.Add(tempString);
@@ -275,7 +275,7 @@ namespace QUATETRA.Calculations
 		
 			if(this.CrankshaftEnabled == true)
 			{	
-				for(int c = 1; c<=1; c++)
+				for(int c = 1; c<=CCalculationInfoCollection.CRANKSHAFTS_SUPPORTED; c++)
 				{
 					tempString = "Crankshaft" + c.ToString();
 					m_inputSignals.Add(tempString);
@@ -284,7 +284,7 @@ namespace QUATETRA.Calculations
 		
 			if(this.EncoderEnabled == true)
 			{	
-				for(int c = 1; c<=1; c++)
+				for(int c = 1; c<=CCalculationInfoCollection.ENCODERS_SUPPORTED; c++)
 				{
 					tempString = "Encoder" + c.ToString();
 					m_inputSignals.Add(tempString);
@@ -293,7 +293,7 @@ namespace QUATETRA.Calculations
 			}
       if (this.EngineEnabled == true)
       {
-        for (int c = 1; c <= 1; c++)
+        for (int c = 1; c <= CCalculationInfoCollection.ENGINE_SUPPORTED; c++)
         {
           // The engine signal carries no number suffix, unlike every other family.
           tempString = "EA" ;
@@ -303,7 +303,7 @@ namespace QUATETRA.Calculations
 			
 			if(this.SlowAnalogEnabled == true)
 			{	
-				for(int c = 1; c<=8; c++)
+				for(int c = 1; c<=CCalculationInfoCollection.SLOW_ANALOG_SUPPORTED; c++)
 				{
 					tempString = "SlowInput" + c.ToString();
 					m_inputSignals.Add(tempString);
