@@ -60,7 +60,7 @@ namespace QuadaLio
         {
             bool bRet;
 
-            bRet = WriteCommand(string.Format("APPLY DCV {0}", Voltage));
+            bRet = WriteCommand(string.Format(System.Globalization.CultureInfo.InvariantCulture, "APPLY DCV {0}", Voltage));
 
             Thread.Sleep(1000);
             Thread.Sleep(AddtionalDelay);
