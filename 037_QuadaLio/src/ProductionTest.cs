@@ -1575,15 +1575,15 @@ namespace QuadaLio
 
             if (MyParent.BoardTestInterface.ReadEncoderDspRevision(out Revision))
             {
-                int iCurrentComp = DigitalCalibration.MinimumCompatibleEncoderRevison.Major * 1000 +
-                    DigitalCalibration.MinimumCompatibleEncoderRevison.Minor * 100 +
-                    DigitalCalibration.MinimumCompatibleEncoderRevison.Build * 10 +
+                long iCurrentComp = DigitalCalibration.MinimumCompatibleEncoderRevison.Major * 16777216L +
+                    DigitalCalibration.MinimumCompatibleEncoderRevison.Minor * 65536L +
+                    DigitalCalibration.MinimumCompatibleEncoderRevison.Build * 256L +
                     DigitalCalibration.MinimumCompatibleEncoderRevison.Development;
 
-                int iTestVersion = (int)Revision.Major * 1000 +
-                    (int)Revision.Minor * 100 +
-                    (int)Revision.Build * 10 +
-                    (int)Revision.Development;
+                long iTestVersion = (long)Revision.Major * 16777216L +
+                    (long)Revision.Minor * 65536L +
+                    (long)Revision.Build * 256L +
+                    (long)Revision.Development;
 
                 if (iTestVersion >= iCurrentComp)
                     Ret = true;
@@ -1614,15 +1614,15 @@ namespace QuadaLio
 
             if (MyParent.BoardTestInterface.ReadFPGARevision(out Revision))
             {
-                int iCurrentComp = DigitalCalibration.MinimumCompatibleFpgaRevison.Major * 1000 +
-                    DigitalCalibration.MinimumCompatibleFpgaRevison.Minor * 100 +
-                    DigitalCalibration.MinimumCompatibleFpgaRevison.Build * 10 +
+                long iCurrentComp = DigitalCalibration.MinimumCompatibleFpgaRevison.Major * 16777216L +
+                    DigitalCalibration.MinimumCompatibleFpgaRevison.Minor * 65536L +
+                    DigitalCalibration.MinimumCompatibleFpgaRevison.Build * 256L +
                     DigitalCalibration.MinimumCompatibleFpgaRevison.Development;
 
-                int iTestVersion = (int)Revision.Major * 1000 +
-                    (int)Revision.Minor * 100 +
-                    (int)Revision.Build * 10 +
-                    (int)Revision.Development;
+                long iTestVersion = (long)Revision.Major * 16777216L +
+                    (long)Revision.Minor * 65536L +
+                    (long)Revision.Build * 256L +
+                    (long)Revision.Development;
 
                 if (iTestVersion >= iCurrentComp)
                     Ret = true;
