@@ -181,13 +181,13 @@ namespace QuadaLio
 
 			if(this.BoardTestInterface.ReadMainDspRevision(out PhoenixDspVersion))
 			{
-				int CompatibleRevision = Calibration.MinimumCompatiblePhoenixRevison.Major*1000 +
-										 Calibration.MinimumCompatiblePhoenixRevison.Minor*100 +
-										 Calibration.MinimumCompatiblePhoenixRevison.Build *10 +
+				long CompatibleRevision = Calibration.MinimumCompatiblePhoenixRevison.Major*16777216L +
+										 Calibration.MinimumCompatiblePhoenixRevison.Minor*65536L +
+										 Calibration.MinimumCompatiblePhoenixRevison.Build *256L +
 										 Calibration.MinimumCompatiblePhoenixRevison.Development;
-				int BoardVersion = PhoenixDspVersion.Major*1000 +
-								   PhoenixDspVersion.Minor*100 +
-								   PhoenixDspVersion.Build *10 +
+				long BoardVersion = PhoenixDspVersion.Major*16777216L +
+								   PhoenixDspVersion.Minor*65536L +
+								   PhoenixDspVersion.Build *256L +
 								   PhoenixDspVersion.Development;
 	
 				// Is it compatible?
