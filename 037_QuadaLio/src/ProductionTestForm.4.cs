@@ -592,8 +592,8 @@ namespace QuadaLio
         private void FlashFPGAButton_Click(object sender, System.EventArgs e)
         {
             // Flashing runs on the background worker; the tabs are disabled below until it
-            // finishes. Starting the worker while it is still busy throws, which the disabled tabs
-            // prevent.
+            // finishes. A click while the worker is still busy, e.g. winding down continuous
+            // sampling, is ignored.
             BACK_GROUND_BOARD_TESTS_RUN_ARG sBackGroundBoardTestRunArgs = new BACK_GROUND_BOARD_TESTS_RUN_ARG();
             FLASH_MEMORY_ARGS sFlashFPGAArg = new FLASH_MEMORY_ARGS();
 
@@ -606,7 +606,7 @@ namespace QuadaLio
             if (theOpenFileDialog.ShowDialog() == DialogResult.OK)
             {
                 // Verify that the file name is a valid FPGA Hex Filename
-                if (VerifyHexFileName(theOpenFileDialog.FileName, "Phoenix.", "FPGA") == true)
+                if (!BoardTestBackgroundWorker.IsBusy && VerifyHexFileName(theOpenFileDialog.FileName, "Phoenix.", "FPGA") == true)
                 {
                     sFlashFPGAArg.FileName = theOpenFileDialog.FileName;
                     sFlashFPGAArg.bReboot = RebootAfterFpgaFlashCheckBox.Checked;
@@ -764,7 +764,7 @@ namespace QuadaLio
             if (theOpenFileDialog.ShowDialog() == DialogResult.OK)
             {
                 // Verify that the file name is a valid Main DSP Hex Filename
-                if (VerifyHexFileName(theOpenFileDialog.FileName, "main.", "Main DSP") == true)
+                if (!BoardTestBackgroundWorker.IsBusy && VerifyHexFileName(theOpenFileDialog.FileName, "main.", "Main DSP") == true)
                 {
                     sFlashMainDspArgs.FileName = theOpenFileDialog.FileName;
                     sFlashMainDspArgs.bReboot = RebootAfterMainDspFlashCheckBox.Checked;
