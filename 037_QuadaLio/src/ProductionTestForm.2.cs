@@ -554,7 +554,7 @@ namespace QuadaLio
                // Disconnect from Phoenix
 	            DisconnectPhoenix(true);
 
-               // LFAULT-704 - Flush the arp cache after every remote "soft" reboot
+               // Flush the arp cache after every remote "soft" reboot
                TheProductionTest.FlushARPCache(true);                    // Don't restore cached gateway entry
             }
             else
@@ -1009,7 +1009,7 @@ namespace QuadaLio
             // Disconnect from Phoenix
 	        DisconnectPhoenix(true);
 
-            // LFAULT-704 - Flush the arp cache after every remote "soft" reboot
+            // Flush the arp cache after every remote "soft" reboot
             TheProductionTest.FlushARPCache(true);                    // Don't restore cached gateway entry
          }
 
