@@ -16,7 +16,7 @@ namespace QuadaLio
             double sum = 0;
             for (int i = 0; i < data.Length; i++)
             {
-                sum += (double)data[i];
+                sum += data[i];
             }
             return sum / data.Length;
         }
