@@ -27,7 +27,7 @@ namespace QUATETRA.Engine
         }
 
         /// <summary>
-        /// The copy does not take the source's associated cylinder, which stays null.
+        /// The copy takes the source's associated cylinder.
         /// </summary>
         public CIntakeManifold(CIntakeManifold intakeManifold) : base(intakeManifold)
         {
@@ -35,6 +35,7 @@ namespace QUATETRA.Engine
             {
                 Type = TestObjectTypes.IntakeManifold;
                 XmlName = "IntakeManifold";
+                m_associatedCylinder = intakeManifold.m_associatedCylinder;
             }
             catch (Exception ex)
             {
