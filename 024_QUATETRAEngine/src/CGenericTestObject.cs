@@ -76,9 +76,8 @@ namespace QUATETRA.Engine
                 ActiveDetectionThreshold = testObject.ActiveDetectionThreshold;
                 InactiveDetectionThreshold = testObject.InactiveDetectionThreshold;
                 InactiveThreshold = testObject.InactiveThreshold;
-                // ThresholdInVolts and the cylinder are reset instead of being copied.
-                ThresholdInVolts = true;
-                AssociatedCylinder = null;
+                ThresholdInVolts = testObject.ThresholdInVolts;
+                AssociatedCylinder = testObject.AssociatedCylinder;
 
                 Type = TestObjectTypes.Generic;
                 XmlName = "Generic";
@@ -281,6 +280,7 @@ namespace QUATETRA.Engine
                 AddAttribute(doc, node, "InductiveActiveDetectionThreshold", ActiveDetectionThreshold);
                 AddAttribute(doc, node, "InductiveInactiveDetectionThreshold", InactiveDetectionThreshold);
                 AddAttribute(doc, node, "InductiveInactiveThreshold", InactiveThreshold);
+                AddAttribute(doc, node, "UnipolarThresholdInVolts", ThresholdInVolts);
 
                 if (AssociatedCylinder != null)
                 {
@@ -337,8 +337,6 @@ namespace QUATETRA.Engine
                 // If the newer attribute name is missing, the older "InactiveThreshold" attribute
                 // is used, and then 0.
                 InactiveThreshold = GetAttribute(node, "InductiveInactiveThreshold", GetAttribute(node, "InactiveThreshold", 0.0f));
-                // This attribute is read here, but WriteData never writes it, so a saved object
-                // always reads back as true.
                 ThresholdInVolts = GetAttribute(node, "UnipolarThresholdInVolts", true);
 
                 // A missing attribute defaults to cylinder 1, so after a read AssociatedCylinder
