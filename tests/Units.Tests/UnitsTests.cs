@@ -105,5 +105,16 @@ namespace Units.Tests
 			units.Refresh();
 			Assert.Null(units.DisplayUnits.Find("SPEED"));
 		}
+
+		[Fact]
+		public void DeltaFahrenheitPoundForcePerRadianAndJoulesPerRadianPerLitreConvertToSystemUnits()
+		{
+			CUnits units = new CUnits();
+			units.LoadDefaults();
+
+			Assert.Equal(5, units.ConvertUserToSystem(9, "del F"), 9);
+			Assert.Equal(4.448222, units.ConvertUserToSystem(1, "lbf/rad"), 9);
+			Assert.Equal(1000, units.ConvertUserToSystem(1, "J/rad/lit"), 6);
+		}
 	}
 }
