@@ -131,5 +131,18 @@ namespace Engine.Tests
 			Assert.Equal(0.08, cylinder.GetStroke(true), 6);
 			Assert.Equal(0.08031, cylinder.GetStroke(false), 5);
 		}
+
+		[Fact]
+		public void TimerWithoutClockAttributesKeepsTheDefaults()
+		{
+			File.WriteAllText(TempFile("Engine024.timer.xml"),
+				"<?xml version=\"1.0\"?><EngineConfiguration EngineName=\"E\" Strokes=\"4\" Ignition=\"Spark\">" +
+				"<EngineSettings><Timer Name=\"Timer\" /></EngineSettings></EngineConfiguration>");
+			CEngine engine = new CEngine();
+			Assert.True(engine.Load(TempFile("Engine024.timer.xml")));
+
+			Assert.Equal(0.000001, engine.Settings.Timer.ClockPeriod);
+			Assert.Equal(1.0, engine.Settings.Timer.IRPMSamplingInterval);
+		}
 	}
 }
