@@ -199,5 +199,18 @@ namespace Configuration.Tests
 			Assert.Equal(new[] { "Cyl2" }, settings.LogList.GetTraceSignals("PresTrace"));
 			Assert.Equal(PolytropicSources.Calculated, settings.CommonAttributes.BurnCommonAttributes.SourceOfPolyValue);
 		}
+
+		[Fact]
+		public void SliderCrankSettingIsSavedAndLoadedBack()
+		{
+			string strFile = TempFile("slider.CASConfiguration.xml");
+			CCASConfiguration config = MakeConfiguration();
+			config.CommonSettings.UsingSliderCrank = true;
+			Assert.True(config.Save(strFile));
+			CCASConfiguration loaded = new CCASConfiguration();
+			Assert.True(loaded.Load(strFile));
+
+			Assert.True(loaded.CommonSettings.UsingSliderCrank);
+		}
 	}
 }
