@@ -142,7 +142,7 @@ namespace QUATETRA.Engine
                     // reference to any cylinder held elsewhere, so callers that need the real
                     // object have to look it up by this name.
                     AssociatedCylinder = new CCylinder();
-                    AssociatedCylinder.Name = (string)String.Format("{0}{1}","Cylinder", sAssoc);
+                    AssociatedCylinder.Name = String.Format("{0}{1}","Cylinder", sAssoc);
                 }
             }
             catch (Exception ex)

@@ -345,7 +345,7 @@ namespace QUATETRA.Engine
                 // This creates a new CCylinder that carries only its Name, for example
                 // "Cylinder1"; it is not linked to any existing cylinder.
                 AssociatedCylinder = new CCylinder();
-                AssociatedCylinder.Name = (string)"Cylinder" + iAssociatedCylinder;
+                AssociatedCylinder.Name = "Cylinder" + iAssociatedCylinder;
             }
             catch (Exception ex)
             {
