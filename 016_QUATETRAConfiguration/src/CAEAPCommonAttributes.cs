@@ -126,12 +126,12 @@ namespace QUATETRA.Configuration
                 // LowerAngulatLimit is here to preserve data saved with the spelleing mistake
                 // in an earlier version.  Once we save the data in this version, the correct
                 // spelling shows from then on.
-                LowerAngularLimit = GetAttribute(node, "LowerAngulatLimit", (int)220);
+                LowerAngularLimit = GetAttribute(node, "LowerAngulatLimit", 220);
                 // Order matters: the misspelled key is read first, then the correct key overrides
                 // it, so new files win and old files still load. With neither present the result
                 // is 220.
                 LowerAngularLimit = GetAttribute(node, "LowerAngularLimit", LowerAngularLimit);
-                AngularLength = GetAttribute(node, "AngularLength", (int)100);
+                AngularLength = GetAttribute(node, "AngularLength", 100);
             }
             catch (Exception exc)
             {
