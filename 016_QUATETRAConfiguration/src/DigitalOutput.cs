@@ -114,8 +114,8 @@ namespace QUATETRA.Configuration
       {
          try
          {
-            CDigitalOutput dacOutput = new CDigitalOutput(this);
-            return dacOutput;
+            CDigitalOutput digitalOutput = new CDigitalOutput(this);
+            return digitalOutput;
          }
          catch ( Exception ex )
          {
@@ -264,8 +264,8 @@ namespace QUATETRA.Configuration
       {
          try
          {
-            CDigitalOutputCollection dacOutput = new CDigitalOutputCollection(this);
-            return dacOutput;
+            CDigitalOutputCollection digitalOutputCollection = new CDigitalOutputCollection(this);
+            return digitalOutputCollection;
          }
          catch ( Exception ex )
          {
@@ -482,8 +482,8 @@ namespace QUATETRA.Configuration
       {
          try
          {
-            CDigitalOutputParameter dacOutput = new CDigitalOutputParameter(this);
-            return dacOutput;
+            CDigitalOutputParameter digitalOutputParameter = new CDigitalOutputParameter(this);
+            return digitalOutputParameter;
          }
          catch ( Exception ex )
          {
@@ -739,8 +739,8 @@ namespace QUATETRA.Configuration
       {
          try
          {
-            CDigitalOutputParameterCollection dacOutput = new CDigitalOutputParameterCollection(this);
-            return dacOutput;
+            CDigitalOutputParameterCollection digitalOutputParameterCollection = new CDigitalOutputParameterCollection(this);
+            return digitalOutputParameterCollection;
          }
          catch ( Exception ex )
          {
