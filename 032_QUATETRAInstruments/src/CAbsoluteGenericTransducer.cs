@@ -48,6 +48,7 @@ namespace QUATETRA.Instruments
 				this.UnitType =	transducer.UnitType;
 				this.DisplayUnit = transducer.DisplayUnit;
 
+				this.XmlName = "Instrument";
 				this.Type = InstrumentTypes.AbsoluteGenericTransducer;
 			}
 			catch (Exception ex)
