@@ -41,6 +41,7 @@ namespace QUATETRA.Instruments
 				this.Offset = transducer.Offset;
 				this.DisplayUnit = transducer.DisplayUnit;
 
+				this.XmlName = "Instrument";
 				this.Type = InstrumentTypes.AbsolutePressureTransducer;
 			}
 			catch (Exception ex)
