@@ -65,6 +65,7 @@ namespace QUATETRA.Instruments
 	            DisplayUnit = transducer.DisplayUnit;
 	
 	            // set class member variables
+	            XmlName = "Instrument";
 	            Type = InstrumentTypes.NegativeSensitivityTransducer;
             }
             catch (Exception e)
