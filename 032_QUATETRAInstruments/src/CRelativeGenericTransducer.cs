@@ -57,6 +57,7 @@ namespace QUATETRA.Instruments
 	            DisplayUnit = transducer.DisplayUnit;
 	
 	            // set class member variables
+	            XmlName = "Instrument";
 	            Type = InstrumentTypes.RelativeGenericTransducer;
             }
             catch (Exception e)
