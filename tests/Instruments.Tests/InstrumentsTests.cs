@@ -45,6 +45,26 @@ namespace Instruments.Tests
 		}
 
 		[Fact]
+		public void CopiedInstrumentsSaveAndLoadBackTheirTransducers()
+		{
+			CInstruments instruments = new CInstruments();
+			CRelativePressureTransducer relPressure = new CRelativePressureTransducer();
+			relPressure.Name = "Cyl1";
+			instruments.RelativePressureTransducers.Add(relPressure);
+			CAbsoluteGenericTransducer absGeneric = new CAbsoluteGenericTransducer();
+			absGeneric.Name = "Temp";
+			instruments.AbsoluteGenericTransducers.Add(absGeneric);
+
+			string strFile = Path.GetTempPath() + "\\instruments-copy.xml";
+			Assert.True(new CInstruments(instruments).Save(strFile));
+			CInstruments loaded = new CInstruments();
+			Assert.True(loaded.Load(strFile));
+
+			Assert.NotNull(loaded.RelativePressureTransducers.Find("Cyl1"));
+			Assert.NotNull(loaded.AbsoluteGenericTransducers.Find("Temp"));
+		}
+
+		[Fact]
 		public void ReadSkipsNamelessAndUnknownInstruments()
 		{
 			XmlDocument doc = new XmlDocument();
