@@ -175,6 +175,27 @@ namespace Filters.Tests
 		}
 
 		[Fact]
+		public void EventEntryOnAnUnwiredSignalDoesNotStopTheLaterEntries()
+		{
+			CCalculations calculations = LoadWith(TempDir() + "\\QUATETRA.Calculations.xml",
+				"QUATETRA.Calculations.StartAndDuration.dll", typeof(TestPeak).Assembly.Location);
+			CCASConfiguration config = new CCASConfiguration();
+			config.Version = "CAS 5.2";
+			CLogEntry edc = new CLogEntry();
+			edc.Name = "edc1";
+			edc.Signal = "Injector1";
+			config.CommonSettings.LogList.Add(edc);
+			CLogEntry peak = new CLogEntry();
+			peak.Name = "TestPeak";
+			peak.Signal = "Cylinder1";
+			config.CommonSettings.LogList.Add(peak);
+
+			CFilter filter = null;
+			Assert.Equal(0, DismissingDialogs(delegate { filter = new CFilter(config, calculations); }));
+			Assert.Equal(new[] { "EDC", "TestPeak" }, Names(filter.Calculations));
+		}
+
+		[Fact]
 		public void LoadingSkipsUnnamedSetsAndUnknownCalculations()
 		{
 			string strDir = TempDir();
