@@ -690,7 +690,7 @@ namespace QUATETRA.Calculations
 
 		public bool Save() 
 		{
-			bool bReturn = true;
+			bool bReturn = false;
 			try
 			{
 				bReturn = Save(new CPPPSystem32Path().Path + "QUATETRA.Calculations.xml");
