@@ -646,7 +646,7 @@ namespace QUATETRA.Units
         //----------------------------
         public bool Save()
         {
-            bool bRet = true;
+            bool bRet = false;
             try
             {
                 bRet = Save(new CPPPSystem32Path().Path + "QUATETRA.Units.xml");
