@@ -321,7 +321,7 @@ namespace QUATETRA.Filters
 					CLogEntry logEntry = logList[ii];
 					CCalculation calc;
                     string strName = "";
-                    string strAliasName = "";
+                    string strCalcName = "";
                     // Parameter entries carry the calculation name in Parameter, not in Name. Reading
                     // Name for them would look up the trace text as if it were a calculation.
                     if (LogTypes.Parameter == logEntry.Type)
@@ -340,15 +340,15 @@ namespace QUATETRA.Filters
                     // entries share one calculation.
                     if (SomeBurnCalc(strTemp) || MsrCalc(strTemp) || MatlabCalc(strTemp) || EventNbrCalc(strTemp))
                     {
-                        string strA = config.GetFullAlias(strName);
-                        strAliasName = config.ConvertName(strName);
-                        calc = AddCalculation(strAliasName, strA, logEntry.Signal, calculationsComponent);
+                        string strFullAlias = config.GetFullAlias(strName);
+                        strCalcName = config.ConvertName(strName);
+                        calc = AddCalculation(strCalcName, strFullAlias, logEntry.Signal, calculationsComponent);
                     }
                     else
                     {
-                        strAliasName = config.ConvertName(strName);
+                        strCalcName = config.ConvertName(strName);
 
-					    calc = AddCalculation(strAliasName, logEntry.Signal, calculationsComponent);
+					    calc = AddCalculation(strCalcName, logEntry.Signal, calculationsComponent);
                     }
 
 					// If the calculation was added or already existed, set its properties
