@@ -1268,10 +1268,10 @@ namespace QUATETRA.FileIO
 					{
 						if ((index != null) && ValidAngleFile)
 						{
-							swOut.Write(index[j%index.Length].ToString());
+							swOut.Write(index[j%index.Length].ToString(System.Globalization.CultureInfo.InvariantCulture));
 							swOut.Write(",");
 						}
-						swOut.Write(DataBin[i][j].ToString() + "\n");
+						swOut.Write(DataBin[i][j].ToString(System.Globalization.CultureInfo.InvariantCulture) + "\n");
 					}
 				}
 
