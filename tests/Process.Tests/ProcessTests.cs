@@ -124,6 +124,49 @@ namespace Process.Tests
 		}
 
 		[Fact]
+		public void PromptAnsweredWithAnotherDestinationDeletesThereOnly()
+		{
+			string strSource = MakeSource(true, true);
+			Directory.CreateDirectory(strSource + "\\Post");
+			File.WriteAllText(strSource + "\\Post\\old.txt", "old");
+			Directory.CreateDirectory(strSource + "\\Other");
+			File.WriteAllText(strSource + "\\Other\\old.txt", "old");
+
+			Assert.Equal(0, Run(strSource, new ArrayList(), form =>
+			{
+				((TextBox)form.Controls.Find("txtDestination", true)[0]).Text = strSource + "\\Other\\";
+				((ComboBox)form.Controls.Find("cmbAction", true)[0]).SelectedItem = "Delete";
+				((Button)form.Controls.Find("btnOK", true)[0]).PerformClick();
+			}));
+			Assert.True(File.Exists(strSource + "\\Post\\old.txt"));
+			Assert.False(File.Exists(strSource + "\\Other\\old.txt"));
+		}
+
+		[Fact]
+		public void ReprocessingReplacesALongerOutputLog()
+		{
+			string strSource = MakeSource(true, true);
+			Directory.CreateDirectory(strSource + "\\Post");
+			File.WriteAllText(strSource + "\\Post\\PPPOutput.txt", string.Concat(System.Linq.Enumerable.Repeat("stale line\n", 10000)));
+
+			Assert.Equal(0, Run(strSource, new ArrayList(), form =>
+			{
+				((ComboBox)form.Controls.Find("cmbAction", true)[0]).SelectedItem = "Overwrite";
+				((Button)form.Controls.Find("btnOK", true)[0]).PerformClick();
+			}));
+			Assert.DoesNotContain("stale line", File.ReadAllText(strSource + "\\Post\\PPPOutput.txt"));
+		}
+
+		[Fact]
+		public void DestinationInTheParentFolderKeepsItsParentStep()
+		{
+			CProcessingNode node = new CProcessingNode("C:\\Run1");
+			node.Destination = ".\\..\\Out";
+
+			Assert.Equal("C:\\Run1\\..\\Out\\", node.GetFullDestination());
+		}
+
+		[Fact]
 		public void MissingConfigurationIsReportedAndEndsTheFolder()
 		{
 			string strSource = MakeSource(false, true);
