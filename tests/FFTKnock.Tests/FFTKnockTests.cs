@@ -165,6 +165,17 @@ namespace FFTKnock.Tests
 		}
 
 		[Fact]
+		public void BandMultiplierScalesItsSumAndTheTotal()
+		{
+			TestSink sink = new TestSink();
+			ArrayList messages = new ArrayList();
+
+			Assert.Equal(0, Run(sink, delegate(CCalculationPropertyCollection properties) { properties.Find("FFTKnock Bin1 Multiplier").Value = "2"; }, messages));
+			Assert.Equal(2 * 64 * Window.A / 63, Value(sink, "KnockEnergyBin1", 0), 0.01);
+			Assert.Equal(64 * (2 * Window.A + Window.B) / 63, Value(sink, "KnockEnergy", 0), 0.01);
+		}
+
+		[Fact]
 		public void MissingBandSettingCancelsTheEnergyAndItsBins()
 		{
 			TestSink sink = new TestSink();
