@@ -298,6 +298,40 @@ namespace Burn.Tests
 		}
 
 		[Fact]
+		public void BurnDurationTakesBothPercentagesOfTheFinalBurnedFraction()
+		{
+			CCalculations calculations = Load();
+			CCASConfiguration config;
+			CCylinder cylinder = Cylinder(out config);
+			CCalculation burn = Create(calculations, "Burn", "Start", "51", "End", "90");
+			TestProbe probe = Probe(calculations, burn.Alias);
+			ArrayList messages = new ArrayList();
+			int iErrors = 0;
+
+			DismissingDialogs(delegate { iErrors = Run(calculations, config, cylinder, messages, new string[0], burn, probe); });
+			Assert.True(iErrors == 0, string.Join("\n", (string[])messages.ToArray(typeof(string))));
+			// 51 % of the final 0.975 is passed at 20 degrees, 90 % of it at 36.
+			for (int c = 0; c < Trace.Cycles; c++)
+				Assert.Equal(Trace.Rad(16), probe.At(burn.Alias, c), 5);
+		}
+
+		[Fact]
+		public void PressureAtIgnitionOverADecimalAveragingWindow()
+		{
+			CCalculations calculations = Load();
+			CCASConfiguration config;
+			CCylinder cylinder = Cylinder(out config);
+			TestProbe probe = Probe(calculations, "PIGN");
+			ArrayList messages = new ArrayList();
+			int iErrors = 0;
+
+			DismissingDialogs(delegate { iErrors = Run(calculations, config, cylinder, messages, new string[0], calculations.Create("CA"),
+				Create(calculations, "PIGN", "Averaging Window", "2.5"), probe); });
+			Assert.True(iErrors == 0, string.Join("\n", (string[])messages.ToArray(typeof(string))));
+			Assert.Equal(10, probe.At("PIGN", 0), 5);
+		}
+
+		[Fact]
 		public void IgnitionTimingFromTheCoilSignalAndTheDelaysMeasuredFromIt()
 		{
 			CCalculations calculations = Load();
