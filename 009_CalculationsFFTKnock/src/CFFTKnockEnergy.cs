@@ -334,11 +334,11 @@ namespace Calculations.FFTKnock
 				// trace, so iCurrentCycle indexes all of them.
 				SetDataSize(m_knkwindowTrace);
 
-				int			iNumCecils	= m_knkwindowTrace.Data.Length;
+				int			iNumCycles	= m_knkwindowTrace.Data.Length;
 
-				m_pfSum1			= new float[iNumCecils];
-				m_pfSum2			= new float[iNumCecils];
-				m_pfSum3			= new float[iNumCecils];
+				m_pfSum1			= new float[iNumCycles];
+				m_pfSum2			= new float[iNumCycles];
+				m_pfSum3			= new float[iNumCycles];
 			}
 			catch(Exception e)
 			{
