@@ -288,7 +288,6 @@ namespace QUATETRA.Calculations.PeakAndRiseRate
                 int iStart = GetIndexOfCA(m_fStart, CrankAngle);
                 int iEnd = GetIndexOfCA(m_fEnd, CrankAngle);
 
-                // block added to fix bug 3834
                 iStart = iStart < 1 ? 1 : iStart;
                 float fStep = CrankAngle[iStart - 1];
                 float fDeltaAngle;
