@@ -26,8 +26,8 @@ namespace QUATETRA.Calculations.NVH
 		private float m_fFreqStep1;
 
 		/// <summary>
-		/// These are crank angle bounds from the FFT start and end angle properties, used to find
-		/// the time span that sets the bin width.
+		/// These are crank angle bounds from the FFT start and end angle properties, used to check
+		/// that the window ends after it starts.
 		/// </summary>
 		private int m_iStart;
 		private int m_iEnd;
@@ -687,7 +687,7 @@ namespace QUATETRA.Calculations.NVH
 				} // for
 
 				// If neither angle is found, fT1 and fT2 stay at the ends of the trace, so the
-				// whole cycle sets the step.
+				// check passes.
 				if(fT1 >= fT2)
 				{
 					display.Invoke("ERROR: Invalid time index", iIndentLevel + 1);
@@ -696,9 +696,10 @@ namespace QUATETRA.Calculations.NVH
 					return iRetValue;
 				} // if
 
-				// The bin width equals the inverse of the analysed time span. For example, 0.05 s
-				// gives 20 Hz.
-				m_fFreqStep = 1.0f / (fT2 - fT1);
+				// The FFT zero-pads the window over the whole cycle, so the bin width is 1 / cycle
+				// duration of its Length samples, as in CFFT.
+				float[] afCycleTime = m_trtime.Data[iCycle];
+				m_fFreqStep = (float)(afCycleTime.Length - 1) / ((afCycleTime[afCycleTime.Length - 1] - afCycleTime[0]) * afCycleTime.Length);
 			}
 			catch(Exception e)
 			{

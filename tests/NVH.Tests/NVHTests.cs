@@ -143,9 +143,9 @@ namespace NVH.Tests
 		[Fact]
 		public void NoiseLevelOfAOneKilohertzLine()
 		{
-			// 20 kHz over 0.05 s: 20 Hz bins, so bin 50 is 1 kHz, where A-weighting is 1 and the
-			// standard attenuation -97 dB.
-			MakeTraces(50e-6);
+			// 1001 samples at 20.02 kHz span 0.05 s: 20 Hz bins, so bin 50 is 1 kHz, where A-weighting
+			// is 1 and the standard attenuation -97 dB.
+			MakeTraces(1.0 / 20020);
 			CCalculations calculations = Load();
 			CCalculation cnl = calculations.Create("CNL");
 			cnl.GlobalProperties.Find("CNL Correction").Value = "1";
@@ -170,9 +170,9 @@ namespace NVH.Tests
 		[Fact]
 		public void TooSlowSamplingIsReportedForEachCycleAndTheLevelStillComputed()
 		{
-			// 5 kHz: 5 Hz bins, so the 1001 bins span 5 kHz, below the 10 kHz needed; bin 50 is 250 Hz,
-			// standard attenuation -124.9 dB; no A-weighting.
-			MakeTraces(200e-6);
+			// 5.005 kHz: 5 Hz bins, so the 1001 bins span 5 kHz, below the 10 kHz needed; bin 50 is
+			// 250 Hz, standard attenuation -124.9 dB; no A-weighting.
+			MakeTraces(1.0 / 5005);
 			CCalculations calculations = Load();
 			CCalculation cnl = calculations.Create("CNL");
 			string strDir = TempDir();
