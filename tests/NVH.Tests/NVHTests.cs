@@ -208,5 +208,22 @@ namespace NVH.Tests
 			for (int c = 0; c < 3; c++)
 				Assert.Equal(20 * (2 + c) + 91, level[c][0], 0.01);
 		}
+
+		[Fact]
+		public void FftWindowNarrowerThanTheCycleKeepsTheCycleBinWidth()
+		{
+			// The FFT zero-pads a 0 to 180 degree window over the whole 720 degree cycle, so the bins
+			// stay 20 Hz and bin 50 stays 1 kHz (not 4 kHz).
+			MakeTraces(1.0 / 20020);
+			CCalculations calculations = Load();
+			CCalculation trace = calculations.Create("CNLTrace");
+			trace.GlobalProperties.Find("FFT Start Angle").Value = "0";
+			trace.GlobalProperties.Find("FFT End Angle").Value = "180";
+			string strDir = TempDir();
+
+			Assert.Equal(0, Run(calculations, Cylinder(), strDir, new ArrayList(), trace));
+
+			Assert.Equal(1000 * Math.Pow(10, -97 / 20.0), Logged(strDir, "CNLTrace")[0][50], 1e-3);
+		}
 	}
 }
