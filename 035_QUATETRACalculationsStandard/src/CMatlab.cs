@@ -478,8 +478,8 @@ namespace QUATETRA.Calculations.Standard
 								return(iError);
 							}
 
-							// Raw torque is taken only from cycle 0 and sent as it is on every
-							// cycle, so its length is fixed at that row's length.
+							// The crank angles are row 0 of the angle table tqca, the same on every
+							// cycle, so their length is fixed at that row's length.
 							deltas[i] = this.m_tqca.Data[0].Length;
 
 							break;
@@ -665,8 +665,7 @@ namespace QUATETRA.Calculations.Standard
 					switch ( m_properties.Inputs[i] )
 					{
 						case CMatlabCommonAttributes.InputTypes.Angle :
-							// Raw torque sends row 0 on every cycle instead of the row for the
-							// current cycle.
+							// The angle table's row 0 holds the crank angles, sent on every cycle.
 							if ( SetMatlabInput(i, m_tqca.Data[0].Length, m_tqca.Data[0]) != 0 )
 							{
 								display("*** ERROR *** " + Marshal.PtrToStringAnsi(GetMatlabError()), iIndentLevel + 1);
