@@ -636,6 +636,10 @@ namespace QUATETRA.ActionSets
 					{
 						sValue = fpProperties.ActiveSheet.Cells[i, VALUE_COLUMN].Text;
 					}
+					if (ActionPropertyType.Form == Property.Type)
+					{
+						sValue = Property.Value;
+					}
 					if (Property.Validate(sValue))
 					{
 						Property.Value = sValue;
@@ -692,6 +696,10 @@ namespace QUATETRA.ActionSets
 					else
 					{
 						sValue = fpProperties.ActiveSheet.Cells[i, VALUE_COLUMN].Text;
+					}
+					if (ActionPropertyType.Form == Property.Type)
+					{
+						sValue = Property.Value;
 					}
 					if (Property.Validate(sValue))
 					{
