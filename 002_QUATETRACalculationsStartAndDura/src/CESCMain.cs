@@ -426,7 +426,7 @@ namespace QUATETRA.Calculations.StartAndDuration
           else //Active low...
           {
             bool bDone = true;
-            double dMaximumAmplitude = Math.Abs(fDataRaw[0]);
+            double dMaximumAmplitude = double.MaxValue;
             double dMaximumArea = 0;
             double dCurrentArea = 0;
             double dMaximumDuration = 0;
@@ -444,9 +444,9 @@ namespace QUATETRA.Calculations.StartAndDuration
 
                 if (m_eDetectionMethod == MainDetectionMethods.Amplitude)
                 {
-                  if (Math.Abs(fDataRaw[iIndex]) > dMaximumAmplitude)
+                  if (fDataRaw[iIndex] < dMaximumAmplitude)
                   {
-                    dMaximumAmplitude = Math.Abs(fDataRaw[iIndex]);
+                    dMaximumAmplitude = fDataRaw[iIndex];
                     bLastStop = true;
                   }
                 }
@@ -458,17 +458,16 @@ namespace QUATETRA.Calculations.StartAndDuration
                 switch (m_eDetectionMethod)
                 {
                   case MainDetectionMethods.Amplitude:
-                    if (Math.Abs(fDataRaw[iIndex]) > dMaximumAmplitude)
+                    if (fDataRaw[iIndex] < dMaximumAmplitude)
                     {
-                      dMaximumAmplitude = Math.Abs(fDataRaw[iIndex]);
+                      dMaximumAmplitude = fDataRaw[iIndex];
                       bLastStop = true;
                     }
                     break;
                   case MainDetectionMethods.Area:
-                    // Area sums the raw values, which are low during an active-low pulse. A lower
-                    // dip therefore gives a smaller area, and the maximum tends toward the
-                    // shallowest pulse.
-                    dCurrentArea += fDataRaw[iIndex] * (fDataTimes[iIndex] - fDataTimes[iIndex - 1]);
+                    // Area sums the depth of each sample below the low-to-high threshold, so a
+                    // deeper or longer dip gives a larger area.
+                    dCurrentArea += (fLowToHighThreshold - fDataRaw[iIndex]) * (fDataTimes[iIndex] - fDataTimes[iIndex - 1]);
                     if (dCurrentArea > dMaximumArea)
                     {
                       dMaximumArea = dCurrentArea;

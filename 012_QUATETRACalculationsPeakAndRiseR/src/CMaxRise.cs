@@ -183,9 +183,9 @@ namespace QUATETRA.Calculations.PeakAndRiseRate
                     switch (m_eEndAngleType)
                     {
                         case PeakAndRiseRateEndAngleType.Types.EndOfCycle:
-                            // With a cycle that begins at -180 the end is 540, otherwise 360. For
-                            // example, CycleBegin -180 gives 360 + 180 = 540.
-                            m_fEnd = Configuration.CommonSettings.LoggingSettings.CycleBegin == -180 ? 360 + 180 : 360;
+                            // End of cycle is one full 720 degree cycle after the cycle begin. For
+                            // example, CycleBegin -180 gives 540.
+                            m_fEnd = Configuration.CommonSettings.LoggingSettings.CycleBegin + 720;
                             break;
                         case PeakAndRiseRateEndAngleType.Types.Value:
                             // find the property
@@ -288,7 +288,6 @@ namespace QUATETRA.Calculations.PeakAndRiseRate
                 int iStart = GetIndexOfCA(m_fStart, CrankAngle);
                 int iEnd = GetIndexOfCA(m_fEnd, CrankAngle);
 
-                // block added to fix bug 3834
                 iStart = iStart < 1 ? 1 : iStart;
                 float fStep = CrankAngle[iStart - 1];
                 float fDeltaAngle;

@@ -114,8 +114,8 @@ namespace QUATETRA.Configuration
       {
          try
          {
-            CDigitalOutput dacOutput = new CDigitalOutput(this);
-            return dacOutput;
+            CDigitalOutput digitalOutput = new CDigitalOutput(this);
+            return digitalOutput;
          }
          catch ( Exception ex )
          {
@@ -240,9 +240,10 @@ namespace QUATETRA.Configuration
       {
          try
          {
-            // The copy constructor copies the items but never sets WatchdogChannel or
-            // LoggingIndicatorChannel, so a clone keeps the defaults of 0 rather than the source's
-            // values.
+            // The copy constructor copies the items along with WatchdogChannel and
+            // LoggingIndicatorChannel, so a clone keeps the source's values.
+            WatchdogChannel = collection.WatchdogChannel;
+            LoggingIndicatorChannel = collection.LoggingIndicatorChannel;
             for ( int index = 0; index < collection.Count; ++index )
             {
                Add( (CDigitalOutput)collection[index].Clone() );
@@ -263,8 +264,8 @@ namespace QUATETRA.Configuration
       {
          try
          {
-            CDigitalOutputCollection dacOutput = new CDigitalOutputCollection(this);
-            return dacOutput;
+            CDigitalOutputCollection digitalOutputCollection = new CDigitalOutputCollection(this);
+            return digitalOutputCollection;
          }
          catch ( Exception ex )
          {
@@ -481,8 +482,8 @@ namespace QUATETRA.Configuration
       {
          try
          {
-            CDigitalOutputParameter dacOutput = new CDigitalOutputParameter(this);
-            return dacOutput;
+            CDigitalOutputParameter digitalOutputParameter = new CDigitalOutputParameter(this);
+            return digitalOutputParameter;
          }
          catch ( Exception ex )
          {
@@ -738,8 +739,8 @@ namespace QUATETRA.Configuration
       {
          try
          {
-            CDigitalOutputParameterCollection dacOutput = new CDigitalOutputParameterCollection(this);
-            return dacOutput;
+            CDigitalOutputParameterCollection digitalOutputParameterCollection = new CDigitalOutputParameterCollection(this);
+            return digitalOutputParameterCollection;
          }
          catch ( Exception ex )
          {

@@ -1,386 +1,257 @@
 using System;
-using System.Windows.Forms;
-using QUATETRA.Common;
 
 namespace QUATETRA.Calculations
 {
-    /// <summary>
-    /// Summary statistics for one calculation on one signal in one directory. Find(directory, calc,
-    /// signal) on the collection picks an entry by those three keys.
-    /// </summary>
-    public  class CCalculationStatistics : CObject, ICloneable
-    {
-        private string m_strACAPName;                // ACAP Name, Example: "ACAP1: VIGTC"
-        private string m_strDirectory;               // Directory where it lives
-        private double m_dMean;                      // Mean
-        private double m_dMinimum;                   // Min Value
-        private double m_dMaximum;                   // Max Value
-        private double m_dStandardDeviation;         // Standard Deviation
-        private double m_dCOV;                       // COV
-        private double m_dLNV;                       // LNV
-        private double m_dMNV;                       // MNV
-        private double m_dLast;                      // Last
-        private string m_strSignal;                  // Signal Name
-        private string m_strUserUnits;               // User Input Units
+	/// <summary>
+	/// Summary description for Statistics.
+	/// </summary>
+	public class Statistics
+	{
+		#region Methods
 
-        /// <summary>
-        /// Every numeric statistic starts at zero and every string at empty, except Signal, which
-        /// stays null until it is assigned.
-        /// </summary>
-        public CCalculationStatistics() : base()
-        {
-            try
-            {
-                ACAPName = "";
-                Directory = "";
-                Mean = 0.0;
-                Minimum = 0.0;
-                Maximum = 0.0;                
-                StandardDeviation = 0;
-                COV = 0.0;
-                LNV = 0.0;
-                Last = 0.0;
-                MNV = 0.0;
-                UserUnits = "";
-                
-                // This XML element name is what the base class writes this object under.
-                XmlName = "Statistics";
-            }
-            catch (Exception e)
-            {
-                MessageBox.Show("Please copy this information and report this incident to Example Controls Ltd.\n\n" + e.ToString(),
-                    "Exception Caught!", MessageBoxButtons.OK, MessageBoxIcon.Error);
-            }
-        }
+		/// <summary>
+		/// Items that fail double.Parse are skipped and do not count; with no parsable item the
+		/// mean is 0.
+		/// </summary>
+		public static double CalculateMean(System.Collections.ArrayList data){
+			int iTemp = 0;
+			double dMean = 0;
+			for(int i=0; i<data.Count; i++)
+			{
+				double dData = 0;
+				try
+				{
+					dData = double.Parse(data[i].ToString());
+					dMean += dData;
+					iTemp++;
+				}
+				catch
+				{
+					continue;
+				}
+			}
+			if(iTemp>0)
+				return dMean/iTemp;
+			return 0;
+		}
 
-        /// <summary>
-        /// Copies every statistic and string from obj. This constructor does not chain to a base
-        /// copy constructor, so only the fields listed here are carried over.
-        /// </summary>
-        public CCalculationStatistics(CCalculationStatistics obj)
-        {
-            try
-            {
-                ACAPName = obj.ACAPName;
-                Directory = obj.Directory;
-                Mean = obj.Mean;
-                Minimum = obj.Minimum;
-                Maximum = obj.Maximum;                
-                StandardDeviation = obj.StandardDeviation;
-                COV = obj.COV;
-                LNV = obj.LNV;
-                MNV = obj.MNV;
-                Last = obj.Last;
-                UserUnits = obj.UserUnits;
-                Signal = obj.Signal;
-                XmlName = "Statistics";
-            }
-            catch (Exception e)
-            {
-                MessageBox.Show("Please copy this information and report this incident to Example Controls Ltd.\n\n" + e.ToString(),
-                    "Exception Caught!", MessageBoxButtons.OK, MessageBoxIcon.Error);
-            }
-        }
+		/// <summary>
+		/// Population deviation from E[x²] − mean². If no item parses, iTemp is 0 and 0/0 gives
+		/// NaN, which fails the &gt; 0 test, so 0 is returned. A zero or negative variance from
+		/// rounding also gives 0. Example: 2, 4 → 10 − 9 = 1, deviation 1.
+		/// </summary>
+		public static double CalculateStandardDeviation(System.Collections.ArrayList data){
+			int iTemp = 0;
+			double dMean = 0;
+			double dStandardDeviation = 0;
+			dMean = Statistics.CalculateMean(data);
+			for(int i=0; i<data.Count; i++)
+			{
+				double dData = 0;
+				try
+				{
+					dData = double.Parse(data[i].ToString());
+					dStandardDeviation += (dData*dData);
+					iTemp++;
+				}
+				catch
+				{
+					continue;
+				}
+			}
+			dStandardDeviation = dStandardDeviation/iTemp;
+			dStandardDeviation = dStandardDeviation - dMean*dMean;
+			if(dStandardDeviation > 0)
+				return Math.Sqrt(dStandardDeviation);
+			return 0;
+		}
 
-        /// <summary>
-        /// Returns a new object built by the copy constructor. If that throws, the error dialog is
-        /// shown and null is returned, so callers that cast the result must handle null.
-        /// </summary>
-        public object Clone()
-        {
-            object obj = null;
-            try
-            {
-                obj = new CCalculationStatistics(this);
-            }
-            catch (Exception e)
-            {
-                MessageBox.Show("Please copy this information and report this incident to Example Controls Ltd.\n\n" + e.ToString(),
-                    "Exception Caught!", MessageBoxButtons.OK, MessageBoxIcon.Error);
-            }
+		/// <summary>
+		/// With no parsable item this returns double.MinValue unchanged.
+		/// </summary>
+		public static double CalculateMaximum(System.Collections.ArrayList data){
+			double dMax = double.MinValue;
+			for(int i=0; i<data.Count; i++)
+			{
+				try
+				{
+					double dData = double.Parse(data[i].ToString());
+					if(dData>dMax)dMax=dData;
+				}
+				catch
+				{
+					continue;
+				}
+			}
+			return dMax;
+		}
 
-            return obj;
-        }
+		/// <summary>
+		/// With no parsable item this returns double.MaxValue unchanged.
+		/// </summary>
+		public static double CalculateMinimum(System.Collections.ArrayList data){
+			double dMin = double.MaxValue;
+			for(int i=0; i<data.Count; i++)
+			{
+				try
+				{
+					double dData = double.Parse(data[i].ToString());
+					if(dData<dMin)dMin=dData;
+				}
+				catch
+				{
+					continue;
+				}
+			}
+			return dMin;
+		}
 
-        public string ACAPName
-        {
-            get
-            {
-                return m_strACAPName;
-            }
-            set
-            {
-                m_strACAPName = value;
-            }
-        }
-        public string Directory
-        {
-            get
-            {
-                return m_strDirectory;
-            }
-            set
-            {
-                m_strDirectory = value;
-            }
-        }
-        public double Mean
-        {
-            get
-            {
-                return m_dMean;
-            }
-            set
-            {
-                m_dMean = value;
-            }
-        }
-        public double Minimum
-        {
-            get
-            {
-                return m_dMinimum;
-            }
-            set
-            {
-                m_dMinimum = value;
-            }
-        }
-        public double Maximum
-        {
-            get
-            {
-                return m_dMaximum;
-            }
-            set
-            {
-                m_dMaximum = value;
-            }
-        }
-         
-        public double StandardDeviation
-        {
-            get
-            {
-                return m_dStandardDeviation;
-            }
-            set
-            {
-                m_dStandardDeviation = value;
-            }
-        }
-        public double COV
-        {
-            get
-            {
-                return m_dCOV;
-            }
-            set
-            {
-                m_dCOV = value;
-            }
-        }
-        public double LNV
-        {
-            get
-            {
-                return m_dLNV;
-            }
-            set
-            {
-                m_dLNV = value;
-            }
-        }
-        public double MNV
-        {
-            get
-            {
-                return m_dMNV;
-            }
-            set
-            {
-                m_dMNV = value;
-            }
-        }
-        public double Last
-        {
-            get
-            {
-                return m_dLast;
-            }
-            set
-            {
-                m_dLast = value;
-            }
-        }
-        public string UserUnits
-        {
-            get
-            {
-                return m_strUserUnits;
-            }
-            set
-            {
-                m_strUserUnits = value;
-            }
-        }
-        public string Signal
-        {
-            get
-            {
-                return m_strSignal;
-            }
-            set
-            {
-                m_strSignal = value;
-            }
-        }
-    }
-    
-    /// <summary>
-    /// Holds CCalculationStatistics entries. Add and the indexer are hidden with typed versions so
-    /// callers get this type back without casting.
-    /// </summary>
-    public class CCalculationStatisticsCollection : CObjectCollection, ICloneable
-    {
-        public CCalculationStatisticsCollection() : base()
-        {
-            try
-            {
-                XmlName = "StatisticsCollection";
-            }
-            catch (Exception e)
-            {
-                MessageBox.Show("Please copy this information and report this incident to Example Controls Ltd.\n\n" + e.ToString(),
-                    "Exception Caught!", MessageBoxButtons.OK, MessageBoxIcon.Error);
-            }
-        }
+		/// <summary>
+		/// Coefficient of variation as a percentage of the mean; 0 when the mean is 0. Example:
+		/// deviation 1, mean 3 → 33.3.
+		/// </summary>
+		public static double CalculateCOV(System.Collections.ArrayList data){
+			double dSTD = Statistics.CalculateStandardDeviation(data);
+			double dMean = Statistics.CalculateMean(data);
+			if(dMean != 0){
+				return (dSTD/dMean*100);
+			}
+			return 0;
+		}
 
-        /// <summary>
-        /// Each entry is cloned, so changing a statistic in the copy leaves the source collection
-        /// untouched.
-        /// </summary>
-        public CCalculationStatisticsCollection(CCalculationStatisticsCollection collection)
-            : base()
-        {
-            try
-            {
-                for (int i = 0; i < collection.Count; i++)
-                {
-                    // The cast relies on Clone returning a CCalculationStatistics. A null from a
-                    // failed clone is added as null.
-                    Add((CCalculationStatistics )collection[i].Clone());
-                }
-                XmlName = "StaticticsCollection";
-            }
-            catch (Exception e)
-            {
-                MessageBox.Show("Please copy this information and report this incident to Example Controls Ltd.\n\n" + e.ToString(),
-                    "Exception Caught!", MessageBoxButtons.OK, MessageBoxIcon.Error);
+		/// <summary>
+		/// Minimum as a percentage of the mean; example: min 2, mean 4 → 50.
+		/// </summary>
+		public static double CalculateLNV(System.Collections.ArrayList data){
+			double dMin = Statistics.CalculateMinimum(data);
+			double dMean = Statistics.CalculateMean(data);
+			if(dMean != 0){
+				return (dMin/dMean*100);
+			}
+			return 0;
+		}
 
+		/// <summary>
+		/// An empty list or an unparsable last item returns 0.
+		/// </summary>
+		public static double CalculateLast(System.Collections.ArrayList data){
+			try{
+				return double.Parse(data[data.Count-1].ToString());
+			}
+			catch{
+				return 0;
+			}
+		}
+
+		/// <summary>
+		/// Single pass over all values; on empty input max and min stay at double.MinValue and
+		/// double.MaxValue and the rest stay 0.
+		/// </summary>
+		public static void GetStatistics(float[] data, out double dMean, out double dMaximum, out double dMinimum, out double dStandardDeviation, out double dCOV, out double dLNV, out double dLast){
+			dMean = 0;
+			dMaximum = double.MinValue;
+			dMinimum = double.MaxValue;
+			dStandardDeviation = 0;
+			dCOV = 0;
+			dLNV = 0;
+			dLast = 0;
+			int count = 0;
+
+			for (int i=0; i<data.Length; i++) {
+				float fData	= data[i];
+				dMean							+= fData;
+				dStandardDeviation				+= fData*fData;
+				count++;
+				if(fData > dMaximum){
+					dMaximum=fData;
+				}
+				if(fData < dMinimum){
+					dMinimum=fData;
+				}
+				dLast = fData;
+			}
+			if(count != 0){
+				dMean /= count;
+				dStandardDeviation /= count;
+				dStandardDeviation -= dMean*dMean;
+				// Math.Abs keeps small negative variances from rounding out of Math.Sqrt, which
+				// would give NaN.
+				dStandardDeviation = Math.Sqrt(Math.Abs(dStandardDeviation));
+			}
+			if(dMean != 0){
+				dCOV = dStandardDeviation/dMean*100;
+				dLNV = dMinimum/dMean*100;
+			}
+		}
+
+    public static void GetStatistics(float[][] data, out double dMean, out double dMaximum, out double dMinimum, out double dStandardDeviation, out double dCOV, out double dLNV, out double dLast){
+      dMean = 0;
+      dMaximum = double.MinValue;
+      dMinimum = double.MaxValue;
+      dStandardDeviation = 0;
+      dCOV = 0;
+      dLNV = 0;
+      dLast = 0;
+
+      try {
+        int count = 0;
+        float fData = 0.0f;
+        for( int i=0; i<data.Length; i++ ) {
+          // A null inner array throws inside the try; the dialog is shown and the out values keep
+          // whatever was accumulated so far.
+          for( int k=0; k<data[i].Length; k++ ) {
+            fData			         = data[i][k];
+            dMean							+= fData;
+            dStandardDeviation += fData * fData;
+            count++;
+            if( fData > dMaximum ) {
+              dMaximum = fData;
             }
+            if( fData < dMinimum ) {
+              dMinimum = fData;
+            }
+            dLast = fData;
+          }
         }
-
-        public object Clone()
-        {
-            object obj = null;
-            try
-            {
-                obj = new CCalculationStatisticsCollection(this);
-            }
-            catch (Exception e)
-            {
-                MessageBox.Show("Please copy this information and report this incident to Example Controls Ltd.\n\n" + e.ToString(),
-                    "Exception Caught!", MessageBoxButtons.OK, MessageBoxIcon.Error);
-            }
-
-            return obj;
+        if( count != 0 ) {
+          dMean /= count;
+          dStandardDeviation /= count;
+          dStandardDeviation -= dMean*dMean;
+          dStandardDeviation = Math.Sqrt( Math.Abs( dStandardDeviation ) );
         }
-
-        /// <summary>
-        /// Only accepts CCalculationStatistics, so every base element can be cast back in the
-        /// indexer.
-        /// </summary>
-        public new void Add(CCalculationStatistics stats)
-        {
-            try
-            {
-                base.Add(stats);
-            }
-            catch (Exception e)
-            {
-                MessageBox.Show("Please copy this information and report this incident to Example Controls Ltd.\n\n" + e.ToString(),
-                    "Exception Caught!", MessageBoxButtons.OK, MessageBoxIcon.Error);
-            }
+        if( dMean != 0 ) {
+          dCOV = dStandardDeviation / dMean * 100;
+          dLNV = dMinimum / dMean * 100;
         }
-
-        /// <summary>
-        /// Looks up by Name only. When several entries share a calculation name across directories
-        /// or signals, use the three-key overload.
-        /// </summary>
-        public CCalculationStatistics Find(string strName)
-        {
-            try
-            {
-                return (CCalculationStatistics)base.Find(strName);
-            }
-            catch (Exception e)
-            {
-                MessageBox.Show("Please copy this information and report this incident to Example Controls Ltd.\n\n" + e.ToString(),
-                    "Exception Caught!", MessageBoxButtons.OK, MessageBoxIcon.Error);
-            }
-
-            return null;
-        }
-        /// <summary>
-        /// Returns the first entry whose Name, Directory and Signal all match exactly
-        /// (case-sensitive), or null when none do.
-        /// </summary>
-        public CCalculationStatistics Find(string strDirectory, string strCalc, string strSignal)
-        {
-            try
-            {
-                
-                for (int iStat = 0; iStat < Count; iStat++)
-                {
-                    // The non-short-circuit & evaluates all three comparisons on every entry. The
-                    // result is the same as with &&.
-                    if (this[iStat].Name == strCalc & this[iStat].Directory == strDirectory & this[iStat].Signal == strSignal)
-                    {
-                        return this[iStat];
-                    }
-                }
-            }
-            catch (Exception e)
-            {
-                MessageBox.Show("Please copy this information and report this incident to Example Controls Ltd.\n\n" + e.ToString(),
-                    "Exception Caught!", MessageBoxButtons.OK, MessageBoxIcon.Error);
-            }
-
-            return null;
-        }
-
-        /// <summary>
-        /// Out-of-range indexes or a failed cast show the error dialog and return null instead of
-        /// throwing.
-        /// </summary>
-        public new CCalculationStatistics this[int index]
-        {
-            get
-            {
-                try
-                {
-                    return (CCalculationStatistics)base[index];
-                }
-                catch (Exception e)
-                {
-                    MessageBox.Show("Please copy this information and report this incident to Example Controls Ltd.\n\n" + e.ToString(),
-                        "Exception Caught!", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                }
-
-                return null;
-            }
-        }
+      } catch (Exception e) {
+        System.Windows.Forms.MessageBox.Show( "Please copy this information and report this incident to Example Test Systems, Inc.\n\n" + e.ToString(), "Exception Caught!", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Stop );
+      }
     }
 
+    /// <summary>
+    /// Same as the overload above plus dMNV, the maximum as a percentage of the mean; dMNV stays 0
+    /// when the mean is 0.
+    /// </summary>
+    public static void GetStatistics(float[][] data, out double dMean, out double dMaximum, out double dMinimum, out double dStandardDeviation, out double dCOV, out double dLNV, out double dMNV, out double dLast){
+      dMean = 0;
+      dMaximum = double.MinValue;
+      dMinimum = double.MaxValue;
+      dStandardDeviation = 0;
+      dCOV = 0;
+      dLNV = 0;
+      dMNV = 0;
+      dLast = 0;
+
+      try {
+				GetStatistics(data, out dMean, out dMaximum, out dMinimum, out dStandardDeviation, out dCOV, out dLNV, out dLast);
+
+				if ( dMean != 0 ) {
+					dMNV = dMaximum / dMean * 100;
+				}
+			} catch (Exception e) {
+				System.Windows.Forms.MessageBox.Show( "Please copy this information and report this incident to Example Test Systems, Inc.\n\n" + e.ToString(), "Exception Caught!", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Stop );
+			}
+		}
+		#endregion
+  }
 }

@@ -51,6 +51,7 @@ namespace QUATETRA.Engine
                 // type and XML element name, whatever the base constructor assigned.
                 Type = TestObjectTypes.ExhaustManifold;
                 XmlName = "ExhaustManifold";
+                m_associatedCylinder = exhaustManifold.m_associatedCylinder;
             }
             catch (Exception ex)
             {
@@ -141,7 +142,7 @@ namespace QUATETRA.Engine
                     // reference to any cylinder held elsewhere, so callers that need the real
                     // object have to look it up by this name.
                     AssociatedCylinder = new CCylinder();
-                    AssociatedCylinder.Name = (string)String.Format("{0}{1}","Cylinder", sAssoc);
+                    AssociatedCylinder.Name = String.Format("{0}{1}","Cylinder", sAssoc);
                 }
             }
             catch (Exception ex)

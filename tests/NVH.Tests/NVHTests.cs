@@ -143,9 +143,9 @@ namespace NVH.Tests
 		[Fact]
 		public void NoiseLevelOfAOneKilohertzLine()
 		{
-			// 20 kHz over 0.05 s: 20 Hz bins, so bin 50 is 1 kHz, where A-weighting is 1 and the
-			// standard attenuation -97 dB.
-			MakeTraces(50e-6);
+			// 1001 samples at 20.02 kHz span 0.05 s: 20 Hz bins, so bin 50 is 1 kHz, where A-weighting
+			// is 1 and the standard attenuation -97 dB.
+			MakeTraces(1.0 / 20020);
 			CCalculations calculations = Load();
 			CCalculation cnl = calculations.Create("CNL");
 			cnl.GlobalProperties.Find("CNL Correction").Value = "1";
@@ -170,9 +170,9 @@ namespace NVH.Tests
 		[Fact]
 		public void TooSlowSamplingIsReportedForEachCycleAndTheLevelStillComputed()
 		{
-			// 5 kHz: 5 Hz bins, so the 1001 bins span 5 kHz, below the 10 kHz needed; bin 50 is 250 Hz,
-			// standard attenuation -124.9 dB; no A-weighting.
-			MakeTraces(200e-6);
+			// 5.005 kHz: 5 Hz bins, so the 1001 bins span 5 kHz, below the 10 kHz needed; bin 50 is
+			// 250 Hz, standard attenuation -124.9 dB; no A-weighting.
+			MakeTraces(1.0 / 5005);
 			CCalculations calculations = Load();
 			CCalculation cnl = calculations.Create("CNL");
 			string strDir = TempDir();
@@ -207,6 +207,23 @@ namespace NVH.Tests
 			float[][] level = Logged(strDir, "CNL");
 			for (int c = 0; c < 3; c++)
 				Assert.Equal(20 * (2 + c) + 91, level[c][0], 0.01);
+		}
+
+		[Fact]
+		public void FftWindowNarrowerThanTheCycleKeepsTheCycleBinWidth()
+		{
+			// The FFT zero-pads a 0 to 180 degree window over the whole 720 degree cycle, so the bins
+			// stay 20 Hz and bin 50 stays 1 kHz (not 4 kHz).
+			MakeTraces(1.0 / 20020);
+			CCalculations calculations = Load();
+			CCalculation trace = calculations.Create("CNLTrace");
+			trace.GlobalProperties.Find("FFT Start Angle").Value = "0";
+			trace.GlobalProperties.Find("FFT End Angle").Value = "180";
+			string strDir = TempDir();
+
+			Assert.Equal(0, Run(calculations, Cylinder(), strDir, new ArrayList(), trace));
+
+			Assert.Equal(1000 * Math.Pow(10, -97 / 20.0), Logged(strDir, "CNLTrace")[0][50], 1e-3);
 		}
 	}
 }

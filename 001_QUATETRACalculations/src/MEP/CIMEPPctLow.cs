@@ -16,7 +16,7 @@ namespace QUATETRA.Calculations.MEP
 	{
 		private CCalculation m_imep;
 		/// <summary>
-		/// Running count of low cycles; it is never reset, so it keeps growing across runs of the
+		/// Running count of low cycles; it is reset at the start of each run of the
 		/// same instance.
 		/// </summary>
 		private int m_iTotLow;
@@ -83,6 +83,8 @@ namespace QUATETRA.Calculations.MEP
 
             try
             {
+                m_iTotLow = 0;
+
                 // Get the IMEP calculation (will already be calculated due to dependencies).
                 m_imep = Parents.Find("IMEP", testObj);
                 if(null == m_imep)
@@ -95,8 +97,8 @@ namespace QUATETRA.Calculations.MEP
 
 				// Retrieve the threshold property (lower).                
                 m_fLowerThreshold = 0;
-                CCalculationProperty lower = GlobalProperties.Find("IMEP Low Lower Threshold");
-                if(null == lower)
+                CCalculationProperty property = GlobalProperties.Find("IMEP Low Lower Threshold");
+                if(null == property)
                 {
                     display("*** ERROR *** Unable to find lower threshold property.", iIndentLevel + 1);
                     iErrors++;
@@ -105,19 +107,19 @@ namespace QUATETRA.Calculations.MEP
                 }
                 // float.Parse uses the current culture and throws on bad text, which the catch
                 // counts as an error.
-                m_fLowerThreshold = float.Parse(lower.Calculate());
+                m_fLowerThreshold = float.Parse(property.Calculate());
 
                 // Retrieve the threshold property (upper).                
                 m_fUpperThreshold = 50000;
-                lower = GlobalProperties.Find("IMEP Low Upper Threshold");
-                if(null == lower)
+                property = GlobalProperties.Find("IMEP Low Upper Threshold");
+                if(null == property)
                 {
                     display("Unable to find upper threshold property.", iIndentLevel + 1);
                     iErrors++;
                     CancelProcessing(display,iIndentLevel);
                     return iErrors;
                 }
-                m_fUpperThreshold = float.Parse(lower.Calculate());
+                m_fUpperThreshold = float.Parse(property.Calculate());
 
                 SetDataSize(m_imep);
             }

@@ -554,7 +554,7 @@ namespace QuadaLio
                // Disconnect from Phoenix
 	            DisconnectPhoenix(true);
 
-               // LFAULT-704 - Flush the arp cache after every remote "soft" reboot
+               // Flush the arp cache after every remote "soft" reboot
                TheProductionTest.FlushARPCache(true);                    // Don't restore cached gateway entry
             }
             else
@@ -957,7 +957,7 @@ namespace QuadaLio
          bool RebootStateMachine = false;  
 
          // Did we have a valid result
-         if(e.Result != null)
+         if(e.Error == null && !e.Cancelled && e.Result != null)
          {
              // The result struct unwrapped
              BACK_GROUND_BOARD_TEST_RESULTS_ARG WorkerResult = (BACK_GROUND_BOARD_TEST_RESULTS_ARG)e.Result;
@@ -1009,7 +1009,7 @@ namespace QuadaLio
             // Disconnect from Phoenix
 	        DisconnectPhoenix(true);
 
-            // LFAULT-704 - Flush the arp cache after every remote "soft" reboot
+            // Flush the arp cache after every remote "soft" reboot
             TheProductionTest.FlushARPCache(true);                    // Don't restore cached gateway entry
          }
 
