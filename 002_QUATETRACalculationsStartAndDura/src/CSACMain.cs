@@ -473,10 +473,10 @@ namespace QUATETRA.Calculations.StartAndDuration
                 float value = 0;
 
                 // The unipolar overload takes the two transition thresholds; the bipolar overload
-                // takes the four active and inactive thresholds and the percentage flag.
+                // takes the four active and inactive thresholds. Both take the percentage flag.
                 if (m_bUnipolar)
                 {
-                    value = CStartAndDuration.CalculateSAC(iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bActiveHigh, m_fHighToLowThreshold, m_fLowToHighThreshold);
+                    value = CStartAndDuration.CalculateSAC(iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bActiveHigh, m_bUsePercentage, m_fHighToLowThreshold, m_fLowToHighThreshold);
                 }
                 else
                 {

@@ -528,7 +528,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 
 				if (true == m_bUnipolar)
 				{
-					fValue = CStartAndDuration.CalculateSAC(iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bActiveHigh, m_fHighToLowThreshold, m_fLowToHighThreshold);
+					fValue = CStartAndDuration.CalculateSAC(iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bActiveHigh, m_bUsePercentage, m_fHighToLowThreshold, m_fLowToHighThreshold);
 				}
 				else
 				{

@@ -509,7 +509,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                 if (m_bUnipolar)
                 {
                     fSAC = CStartAndDuration.CalculateSAC(
-                        iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bActiveHigh,
+                        iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bActiveHigh, m_bUsePercentage,
                         m_fHighToLowThreshold,
                         m_fLowToHighThreshold);
                 }

@@ -581,15 +581,15 @@ namespace QUATETRA.Calculations.StartAndDuration
 				float fSAC = 0.0f;
 
 				// Unipolar signals use one rising and one falling threshold together with the
-				// active level. Bipolar signals use four thresholds plus the percentage flag, and
-				// the active level is not passed on that path.
+				// active level and the percentage flag. Bipolar signals use four thresholds plus
+				// the percentage flag, and the active level is not passed on that path.
 				if( m_bUnipolar)
 					fSAC = CStartAndDuration.CalculateSAC( iCurrentCycle,
 					                                       m_raw,
 					                                       m_tqca,
 					                                       m_fStart,
 					                                       m_fEnd,
-					                                       m_bActiveHigh,
+					                                       m_bActiveHigh, m_bUsePercentage,
 					                                       m_fHighToLowThreshold,
 					                                       m_fLowToHighThreshold);
 				else fSAC = CStartAndDuration.CalculateSAC( iCurrentCycle,

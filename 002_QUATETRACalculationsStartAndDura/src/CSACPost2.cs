@@ -450,7 +450,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 					fTemp = CStartAndDuration.CalculateSAC(
 								  iCurrentCycle, m_raw, m_tqca,
 								  m_fStart, m_fEnd,
-								  m_bActiveHigh,
+								  m_bActiveHigh, m_bUsePercentage,
 								  m_fHighToLowThreshold, m_fLowToHighThreshold);
 				}
 				else

@@ -476,10 +476,10 @@ namespace QUATETRA.Calculations.StartAndDuration
 
 				if (true == m_bUnipolar)
 				{
-					// Unipolar overload: it takes the active level and the two transition
-					// thresholds.
+					// Unipolar overload: it takes the active level, the percentage flag and the
+					// two transition thresholds.
 					fResult = CStartAndDuration.CalculateSAT(iCurrentCycle, m_raw, m_tqca, m_trtime, m_fStart, m_fEnd,
-						m_bActiveHigh, m_fHighToLowThreshold, m_fLowToHighThreshold);
+						m_bActiveHigh, m_bUsePercentage, m_fHighToLowThreshold, m_fLowToHighThreshold);
 				}
 				else
 				{

@@ -500,12 +500,12 @@ namespace QUATETRA.Calculations.StartAndDuration
 
                 // The two CalculateSAT overloads take different threshold sets. The unipolar path
                 // uses the two transition thresholds and the active level. The bipolar path uses
-                // the four active and inactive thresholds and the percentage flag. Ignition
+                // the four active and inactive thresholds. Both take the percentage flag. Ignition
                 // objects always take the unipolar path, because PreCalculate forces m_bUnipolar
                 // to true for them.
                 if (m_bUnipolar)
                 {
-                    fSAT = CStartAndDuration.CalculateSAT(iCurrentCycle, m_raw, m_tqca, m_trtime, m_fStart, m_fEnd, m_bActiveHigh, m_fHighToLowThreshold, m_fLowToHighThreshold);
+                    fSAT = CStartAndDuration.CalculateSAT(iCurrentCycle, m_raw, m_tqca, m_trtime, m_fStart, m_fEnd, m_bActiveHigh, m_bUsePercentage, m_fHighToLowThreshold, m_fLowToHighThreshold);
                 }
                 else
                 {

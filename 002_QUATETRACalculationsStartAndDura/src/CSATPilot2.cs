@@ -577,13 +577,13 @@ namespace QUATETRA.Calculations.StartAndDuration
 
                 if (m_bUnipolar)
                 {
-                    // The unipolar overload takes the active level and the two transition
-                    // thresholds.
+                    // The unipolar overload takes the active level, the percentage flag and the
+                    // two transition thresholds.
                     sat = CStartAndDuration.CalculateSAT(
                             iCurrentCycle,
                             m_raw, m_tqca, m_trtime,
                             m_fStart, m_fEnd,
-                            m_bActiveHigh,
+                            m_bActiveHigh, m_bUsePercentage,
                             m_fHighToLowThreshold,
                             m_fLowToHighThreshold);
                 }

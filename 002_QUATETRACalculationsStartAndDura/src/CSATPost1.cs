@@ -479,7 +479,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 	                // The unipolar overload takes the high-to-low threshold before the low-to-high
 	                // one, the reverse of the field order. Swapping them changes which edge is
 	                // detected.
-	                fResult = CStartAndDuration.CalculateSAT(iCurrentCycle, m_raw, m_tqca, m_trtime, m_fStart, m_fEnd, m_bActiveHigh, m_fHighToLowThreshold, m_fLowToHighThreshold);
+	                fResult = CStartAndDuration.CalculateSAT(iCurrentCycle, m_raw, m_tqca, m_trtime, m_fStart, m_fEnd, m_bActiveHigh, m_bUsePercentage, m_fHighToLowThreshold, m_fLowToHighThreshold);
 	            }
 	            else
 	            {

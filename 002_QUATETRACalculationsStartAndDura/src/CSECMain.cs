@@ -501,7 +501,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                 if (m_bUnipolar)
                 {
                     fValue = CStartAndDuration.CalculateSEC(iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, 
-                        m_bActiveHigh, m_fHighToLowThreshold, m_fLowToHighThreshold);
+                        m_bActiveHigh, m_bUsePercentage, m_fHighToLowThreshold, m_fLowToHighThreshold);
                 }
                 else
                 {

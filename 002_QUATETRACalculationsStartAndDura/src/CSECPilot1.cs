@@ -555,9 +555,9 @@ namespace QUATETRA.Calculations.StartAndDuration
                 //
                 if ( m_bUnipolar) 
                 {
-                    // The unipolar overload takes the active level and two crossing thresholds,
-                    // and does not take the percentage flag.
-                    fAngle = CStartAndDuration.CalculateSEC ( iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bActiveHigh, m_fHighToLowThreshold, m_fLowToHighThreshold ) ;
+                    // The unipolar overload takes the active level, the percentage flag and two
+                    // crossing thresholds.
+                    fAngle = CStartAndDuration.CalculateSEC ( iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bActiveHigh, m_bUsePercentage, m_fHighToLowThreshold, m_fLowToHighThreshold ) ;
                 }
                 // Bipolar
                 //

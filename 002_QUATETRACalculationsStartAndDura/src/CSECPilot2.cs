@@ -607,7 +607,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                         m_tqca,
                         m_fStart,
                         m_fEnd,
-                        m_bActiveHigh,
+                        m_bActiveHigh, m_bUsePercentage,
                         m_fHighToLowThreshold,
                         m_fLowToHighThreshold
                         );

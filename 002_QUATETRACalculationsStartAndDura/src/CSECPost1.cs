@@ -547,12 +547,12 @@ namespace QUATETRA.Calculations.StartAndDuration
                 float fOutput = 0.0f;
 
                 // The polarity read in PreCalculate chooses the overload. Unipolar signals use one
-                // threshold per edge direction. Bipolar signals use four thresholds plus the
-                // percentage flag, and the active level is not passed to them.
+                // threshold per edge direction. Bipolar signals use four thresholds, and the
+                // active level is not passed to them. Both take the percentage flag.
                 if (m_bUnipolar)
                 {
                     fOutput = CStartAndDuration.CalculateSEC(iCurrentCycle, m_raw, m_tqca,
-                                                             m_fStart, m_fEnd, m_bActiveHigh,
+                                                             m_fStart, m_fEnd, m_bActiveHigh, m_bUsePercentage,
                                                              m_fHighToLowThreshold, m_fLowToHighThreshold);
                 }
                 else

@@ -479,10 +479,10 @@ namespace QUATETRA.Calculations.StartAndDuration {
 
 				// Calculate
 				if (m_bUnipolar) {
-					// Unipolar form: it uses only the active level and the two transition
-					// thresholds.
+					// Unipolar form: it uses only the active level, the percentage flag and the
+					// two transition thresholds.
 					fReturnValue = CStartAndDuration.CalculateSEC(iCurrentCycle, m_raw, m_tqca, this.m_fStart, this.m_fEnd,
-					this.m_bActiveHigh, this.m_fHighToLowThreshold, this.m_fLowToHighThreshold);
+					this.m_bActiveHigh, this.m_bUsePercentage, this.m_fHighToLowThreshold, this.m_fLowToHighThreshold);
 				} else {
 					fReturnValue = CStartAndDuration.CalculateSEC(iCurrentCycle, m_raw, m_tqca, this.m_fStart, this.m_fEnd,
 					this.m_bUsePercentage, m_fActiveStartThreshold, m_fActiveDetectionThreshold, m_fInactiveDetectionThreshold, m_fInactiveThreshold);

@@ -425,7 +425,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                 {
                     // The unipolar overload takes the high-to-low threshold before the low-to-high
                     // one. Keep this order if the arguments are edited.
-                    fTemp = CStartAndDuration.CalculateSSC(iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bActiveHigh, m_fHighToLowThreshold, m_fLowToHighThreshold);
+                    fTemp = CStartAndDuration.CalculateSSC(iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bActiveHigh, m_bUsePercentage, m_fHighToLowThreshold, m_fLowToHighThreshold);
                 }
                 else
                 {

@@ -513,9 +513,9 @@ namespace QUATETRA.Calculations.StartAndDuration
 
                 if (m_bUnipolar)
                 {
-                    // Unipolar signals use a single hysteresis pair; m_bUsePercentage is not
-                    // passed here, so percentage mode only affects the bipolar overload below.
-                    fSSC = CStartAndDuration.CalculateSSC(iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bActiveHigh, m_fHighToLowThreshold, m_fLowToHighThreshold);
+                    // Unipolar signals use a single hysteresis pair; m_bUsePercentage tells the
+                    // overload whether it is in percent of the cycle's range.
+                    fSSC = CStartAndDuration.CalculateSSC(iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bActiveHigh, m_bUsePercentage, m_fHighToLowThreshold, m_fLowToHighThreshold);
                 }
                 else
                 {

@@ -542,7 +542,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                     // Unipolar path: the start is found from the active level and the two
                     // transition thresholds. The ignition branch of PreCalculate always sets
                     // unipolar, so coil and cylinder objects always take this path.
-                    value = CStartAndDuration.CalculateSSC(iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bActiveHigh, m_fHighToLowThreshold, m_fLowToHighThreshold);
+                    value = CStartAndDuration.CalculateSSC(iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bActiveHigh, m_bUsePercentage, m_fHighToLowThreshold, m_fLowToHighThreshold);
                 }
                 else
                 {

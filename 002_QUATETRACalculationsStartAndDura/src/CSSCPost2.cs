@@ -569,13 +569,13 @@ namespace QUATETRA.Calculations.StartAndDuration
                 // Use the appropriate [SSC] function according to the input signal's properties.
                 float fSSC = 0.0f;
 
-                // Unipolar signals use the two hysteresis thresholds. Bipolar signals use the four
-                // active/inactive thresholds and pass the percentage flag on, because those
+                // Unipolar signals use the two hysteresis thresholds, bipolar signals the four
+                // active/inactive thresholds; both pass the percentage flag on, because those
                 // thresholds may still be in percent. The ignition path always forces unipolar, so
                 // only injection input signals can reach the bipolar branch.
                 if (m_bUnipolar)
                 {
-                    fSSC = CStartAndDuration.CalculateSSC(iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bActiveHigh, m_fHighToLowThreshold, m_fLowToHighThreshold);
+                    fSSC = CStartAndDuration.CalculateSSC(iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bActiveHigh, m_bUsePercentage, m_fHighToLowThreshold, m_fLowToHighThreshold);
                 }
                 else
                 {

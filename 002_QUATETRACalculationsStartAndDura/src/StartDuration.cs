@@ -499,15 +499,36 @@ namespace QUATETRA.Calculations.StartAndDuration
             return fSAC;
         }
         /// <summary>
+        /// Turns the two thresholds, given in percent of the cycle's range, into signal levels:
+        /// min + (max − min) × percent / 100. For example, 5 % of a cycle from 20 to 100 is 24.
+        /// </summary>
+        private static void PercentageToLevels(float[] aRaw, ref float fHighToLowThreshold, ref float fLowToHighThreshold)
+        {
+            float fMin = aRaw[0];
+            float fMax = aRaw[0];
+            for (int i = 1; i < aRaw.Length; i++)
+            {
+                if (aRaw[i] < fMin)
+                    fMin = aRaw[i];
+                if (aRaw[i] > fMax)
+                    fMax = aRaw[i];
+            }
+            fHighToLowThreshold = fMin + (fMax - fMin) * fHighToLowThreshold / 100;
+            fLowToHighThreshold = fMin + (fMax - fMin) * fLowToHighThreshold / 100;
+        }
+        /// <summary>
         /// Active duration of one cycle, in crank angle, within the window [fCAStart, fCAEnd], both
         /// ends inclusive. The result is returned in radians. raw holds one array per cycle.
         /// tqca.Data[0] is one angle axis shared by all cycles, and samples are matched by index.
-        /// The scan assumes the angles rise along the array.
+        /// The scan assumes the angles rise along the array. With bUsePercentage the thresholds are
+        /// percent of the cycle's range, as in PercentageToLevels.
         /// </summary>
-        public static float CalculateSAC(int iCurrentCycle, CCalculation raw, CCalculation tqca, float fCAStart, float fCAEnd, bool bActiveHigh, float fHighToLowThreshold, float fLowToHighThreshold)
+        public static float CalculateSAC(int iCurrentCycle, CCalculation raw, CCalculation tqca, float fCAStart, float fCAEnd, bool bActiveHigh, bool bUsePercentage, float fHighToLowThreshold, float fLowToHighThreshold)
         {
             float[] aRaw = raw.Data[iCurrentCycle];
             float[] aTQCA = tqca.Data[0];
+            if (bUsePercentage)
+                CStartAndDuration.PercentageToLevels(aRaw, ref fHighToLowThreshold, ref fLowToHighThreshold);
 
             int iCA = 0;
             // Skips to the first sample at or past the window start. If none is found, iCA ends at
@@ -599,11 +620,13 @@ namespace QUATETRA.Calculations.StartAndDuration
         /// cycle's time axis trtime.Data[iCurrentCycle], matched by sample index. The window is still
         /// chosen by crank angle, and the result is returned in the units of trtime with no conversion.
         /// </summary>
-        public static float CalculateSAT(int iCurrentCycle, CCalculation raw, CCalculation tqca, CCalculation trtime, float fCAStart, float fCAEnd, bool bActiveHigh, float fHighToLowThreshold, float fLowToHighThreshold)
+        public static float CalculateSAT(int iCurrentCycle, CCalculation raw, CCalculation tqca, CCalculation trtime, float fCAStart, float fCAEnd, bool bActiveHigh, bool bUsePercentage, float fHighToLowThreshold, float fLowToHighThreshold)
         {
             float[] aRaw = raw.Data[iCurrentCycle];
             float[] aTQCA = tqca.Data[0];
             float[] aTRTIME = trtime.Data[iCurrentCycle];
+            if (bUsePercentage)
+                CStartAndDuration.PercentageToLevels(aRaw, ref fHighToLowThreshold, ref fLowToHighThreshold);
 
             int iCA = 0;
             while (iCA < aTQCA.Length)
@@ -682,14 +705,17 @@ namespace QUATETRA.Calculations.StartAndDuration
         /// <summary>
         /// Crank angle, in radians, of the first sample where the signal leaves its active state
         /// inside the window. If no such edge is found, the result is −360° converted to radians,
-        /// about −6.2832. Callers can tell a missing event by that value.
+        /// about −6.2832. Callers can tell a missing event by that value. With bUsePercentage the
+        /// thresholds are percent of the cycle's range, as in PercentageToLevels.
         /// </summary>
-        public static float CalculateSEC(int iCurrentCycle, CCalculation raw, CCalculation tqca, float fCAStart, float fCAEnd, bool bActiveHigh, float fHighToLowThreshold, float fLowToHighThreshold)
+        public static float CalculateSEC(int iCurrentCycle, CCalculation raw, CCalculation tqca, float fCAStart, float fCAEnd, bool bActiveHigh, bool bUsePercentage, float fHighToLowThreshold, float fLowToHighThreshold)
         {
             float fSEC = -360;
 
             float[] aRaw = raw.Data[iCurrentCycle];
             float[] aTQCA = tqca.Data[0];
+            if (bUsePercentage)
+                CStartAndDuration.PercentageToLevels(aRaw, ref fHighToLowThreshold, ref fLowToHighThreshold);
 
             int iCA = 0;
             while (iCA < aTQCA.Length)
@@ -745,14 +771,17 @@ namespace QUATETRA.Calculations.StartAndDuration
         /// Crank angle, in radians, of the first sample where the signal enters its active state
         /// inside the window. It returns −360° in radians (about −6.2832) when no such edge is
         /// found. An edge counts only after the signal has been seen inactive in the window, so a
-        /// signal already active at fCAStart is reported at its next rise.
+        /// signal already active at fCAStart is reported at its next rise. With bUsePercentage the
+        /// thresholds are percent of the cycle's range, as in PercentageToLevels.
         /// </summary>
-        public static float CalculateSSC(int iCurrentCycle, CCalculation raw, CCalculation tqca, float fCAStart, float fCAEnd, bool bActiveHigh, float fHighToLowThreshold, float fLowToHighThreshold)
+        public static float CalculateSSC(int iCurrentCycle, CCalculation raw, CCalculation tqca, float fCAStart, float fCAEnd, bool bActiveHigh, bool bUsePercentage, float fHighToLowThreshold, float fLowToHighThreshold)
         {
             float fSSC = -360;
 
             float[] aRaw = raw.Data[iCurrentCycle];
             float[] aTQCA = tqca.Data[0];
+            if (bUsePercentage)
+                CStartAndDuration.PercentageToLevels(aRaw, ref fHighToLowThreshold, ref fLowToHighThreshold);
 
             int iCA = 0;
             while (iCA < aTQCA.Length)

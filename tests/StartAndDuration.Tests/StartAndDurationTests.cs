@@ -209,6 +209,34 @@ namespace StartAndDuration.Tests
 		}
 
 		[Fact]
+		public void UnipolarPercentageThresholdsAreLevelsOfTheCyclesRange()
+		{
+			// A pulse to 100 from a rest at 20, every window of the injector on it: the default 5 %
+			// thresholds lie at 24, where 5 read as a level lies below the whole signal.
+			string[] astrWindows = { "Pilot1", "Pilot2", "Main", "Post1", "Post2" };
+			ArrayList names = new ArrayList();
+			foreach (string strKind in new string[] { "SSC", "SEC", "SAC", "SAT" })
+				foreach (string strWindow in astrWindows)
+					names.Add(strKind + strWindow);
+			Hashtable results = RunOn(delegate(int iDegree) { return iDegree >= -135 && iDegree <= -125 ? 100 : 20; }, new ArrayList(), delegate(CCalculation calc)
+			{
+				foreach (string strWindow in astrWindows)
+				{
+					calc.GlobalProperties.Find("Injection " + strWindow + " Start Angle").Value = "-140";
+					calc.GlobalProperties.Find("Injection " + strWindow + " End Angle").Value = "-120";
+				}
+			}, (string[])names.ToArray(typeof(string)));
+
+			foreach (string strWindow in astrWindows)
+			{
+				AssertCycles(results, "SSC" + strWindow, Rad(-135), Rad(-135));
+				AssertCycles(results, "SEC" + strWindow, Rad(-124), Rad(-124));
+				AssertCycles(results, "SAC" + strWindow, Rad(10), Rad(10));
+				AssertCycles(results, "SAT" + strWindow, 0.001, 0.002);
+			}
+		}
+
+		[Fact]
 		public void AnActiveLowBipolarInjectorsEventsAreItsDips()
 		{
 			Hashtable results = RunOn(ActiveLowSignal, new ArrayList(), delegate(CCalculation calc)
