@@ -28,7 +28,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 				Name     = "SSCThreshold";
 				Type     = CalculationPropertyTypes.Float;
 				Value    = "50";
-				// Default is 50 percent of the signal's range, with ATDC as its unit type.
+				// Default is 50 percent of the signal's range, with percentage as its unit type.
 				UnitType = ThresholdMethods.Percentage.ToString();
 
 				DisplayColor = Color.CornflowerBlue;
