@@ -383,8 +383,8 @@ namespace QUATETRA.Calculations.UnitInjection
 
 						//Find Point2 as average of the points before tangent line crosses x axis
 						fPoint2 = fLowest;
-						iIndex2 = 0;
-						for (int iPosition = iMin; iPosition < iIndex1; iPosition++)
+						iIndex2 = 1;
+						for (int iPosition = iMin + 1; iPosition < iIndex1; iPosition++)
 						{
 							if (needleAngle[iPosition] > fPoint1)
 							{

@@ -18,10 +18,14 @@ namespace UnitInjection.Tests
 	/// line pressure: 2 up to 65, then rising by 0.5 a degree. Needle lift (P = 2^-13): 2.5 P at
 	/// the first two samples, 0 until 10, a pilot rising by P a degree to 3 P at 13, held to 20,
 	/// back to 0 at 21, then the main lift rising by P/2 a degree from 30 to 5 P at 40, held.
+	/// With Seated, the needle rests on P before each rise: 2 P, P from 5, the pilot rising by P a
+	/// degree from 10 to 4 P at 13, held to 20, 2 P from 21, P from 25, then the main lift rising
+	/// by P/2 a degree from 30 to 6 P at 40, held.
 	/// </summary>
 	public class TestRaw : CCalculation
 	{
 		public const float P = 1f / 8192;
+		public static bool Seated;
 		public TestRaw() { Name = "RAW"; Settings.Type = CalculationTypes.Trace; Settings.Group = "Test"; }
 		public override int AddDependencies(CTestObject testObj, CCalculationCollection calcList, CCalculations calculations,
 			CCalculationPropertyCollection globalProperties, MessageDisplayer2 display, int iIndentLevel) { return 0; }
@@ -36,6 +40,9 @@ namespace UnitInjection.Tests
 					float a = i - 180 - c;
 					if (testObj is CInjector)
 						Data[c][i] = a <= 65 ? 2 : 2 + 0.5f * (a - 65);
+					else if (Seated)
+						Data[c][i] = a < 5 ? 2 * P : a <= 10 ? P : a <= 13 ? P * (a - 9) : a <= 20 ? 4 * P
+							: a < 25 ? 2 * P : a <= 30 ? P : a <= 40 ? P + P / 2 * (a - 30) : 6 * P;
 					else
 						Data[c][i] = i < 2 ? 2.5f * P : a <= 10 ? 0 : a <= 13 ? P * (a - 10) : a <= 20 ? 3 * P
 							: a <= 30 ? 0 : a <= 40 ? P / 2 * (a - 30) : 5 * P;
@@ -181,6 +188,23 @@ namespace UnitInjection.Tests
 			AssertDegrees(sink, "BOI2", 30);
 			// The window -60..60 averages 2; 3 is first passed at 68, less the 2 degree BDC offset.
 			AssertDegrees(sink, "BOP", 66);
+		}
+
+		[Fact]
+		public void TangentAveragesEachSeatedSampleOnce()
+		{
+			Sink sink = Sink("BOI", "BOI2", "EOI");
+			TestRaw.Seated = true;
+			try
+			{
+				Assert.Equal(0, Run(Load(), true, true, "True", sink, new ArrayList()));
+			}
+			finally
+			{
+				TestRaw.Seated = false;
+			}
+			// The seated level averages to P, where each tangent meets it.
+			AssertDegrees(sink, "EOI", 10);
 		}
 
 		[Fact]
