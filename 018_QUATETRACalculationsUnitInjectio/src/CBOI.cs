@@ -366,17 +366,16 @@ namespace QUATETRA.Calculations.UnitInjection
 						// up to that angle are averaged into the seating level.
 						float fTangentIntersection = needleQca[iSlope] - (needleLift[iSlope] - needleLift[iMinLift]) / fSlope;
 						float fValveSeatingPressure = fMinLift;
-						int iValveSeatingPressureCount = 0;
-						for (int i = iMinLift; i < iSlope; i++)
+						int iValveSeatingPressureCount = 1;
+						for (int i = iMinLift + 1; i < iSlope; i++)
 						{
 							if (needleQca[i] > fTangentIntersection)
 							{
 								break;
 							}
 
-							// The sum starts from fMinLift but the count does not include it, so
-							// the minimum is weighted as one extra sample. Example: min 1, samples
-							// 1 and 2 give (1+1+2)/2 = 2.
+							// The sum starts from fMinLift and the count includes it, so each
+							// sample counts once. Example: min 1, then 2 give (1+2)/2 = 1.5.
 							fValveSeatingPressure += needleLift[i];
 							iValveSeatingPressureCount++;
 						}

@@ -205,6 +205,7 @@ namespace UnitInjection.Tests
 			}
 			// The seated level averages to P, where each tangent meets it.
 			AssertDegrees(sink, "EOI", 10);
+			AssertDegrees(sink, "BOI", 10);
 		}
 
 		[Fact]
