@@ -338,9 +338,9 @@ namespace QUATETRA.Calculations.UnitInjection
 
 						float fTangentIntersection = needleQca[iSlope] - (needleLift[iSlope] - needleLift[iMinLift]) / fSlope;
 						float fValveSeatingPressure = fMinLift;
-						int iValveSeatingPressureCount = 0;
+						int iValveSeatingPressureCount = 1;
 						// Starts after iMinLift, so the sum is the minimum plus the following
-						// samples. The count excludes the minimum, and the result is divided by
+						// samples. The count includes the minimum, and the result is divided by
 						// that count.
 						for (int i = iMinLift + 1; i < iSlope; i++)
 						{

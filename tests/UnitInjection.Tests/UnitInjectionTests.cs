@@ -206,6 +206,7 @@ namespace UnitInjection.Tests
 			// The seated level averages to P, where each tangent meets it.
 			AssertDegrees(sink, "EOI", 10);
 			AssertDegrees(sink, "BOI", 10);
+			AssertDegrees(sink, "BOI2", 30);
 		}
 
 		[Fact]
