@@ -473,14 +473,15 @@ namespace QUATETRA.Calculations.StartAndDuration
                 float value = 0;
 
                 // The unipolar overload takes the two transition thresholds; the bipolar overload
-                // takes the four active and inactive thresholds. Both take the percentage flag.
+                // takes the four active and inactive thresholds. Both take the active level and the
+                // percentage flag.
                 if (m_bUnipolar)
                 {
                     value = CStartAndDuration.CalculateSAC(iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bActiveHigh, m_bUsePercentage, m_fHighToLowThreshold, m_fLowToHighThreshold);
                 }
                 else
                 {
-                    value = CStartAndDuration.CalculateSAC(iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bUsePercentage, m_fActiveStartThreshold, m_fActiveDetectionThreshold, m_fInactiveDetectionThreshold, m_fInactiveThreshold);
+                    value = CStartAndDuration.CalculateSAC(iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bActiveHigh, m_bUsePercentage, m_fActiveStartThreshold, m_fActiveDetectionThreshold, m_fInactiveDetectionThreshold, m_fInactiveThreshold);
                 }
 
                 // A single-value calculation keeps its result in slot 0 of each cycle's row.

@@ -516,7 +516,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                 else
                 {
                     fSAC = CStartAndDuration.CalculateSAC(
-                        iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bUsePercentage,
+                        iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bActiveHigh, m_bUsePercentage,
                         m_fActiveStartThreshold,
                         m_fActiveDetectionThreshold,
                         m_fInactiveDetectionThreshold,

@@ -582,7 +582,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 
 				// Unipolar signals use one rising and one falling threshold together with the
 				// active level and the percentage flag. Bipolar signals use four thresholds plus
-				// the percentage flag, and the active level is not passed on that path.
+				// the active level and the percentage flag.
 				if( m_bUnipolar)
 					fSAC = CStartAndDuration.CalculateSAC( iCurrentCycle,
 					                                       m_raw,
@@ -597,7 +597,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 				                                            m_tqca,
 				                                            m_fStart,
 				                                            m_fEnd,
-				                                            m_bUsePercentage,
+				                                            m_bActiveHigh, m_bUsePercentage,
 				                                            m_fActiveStartThreshold,
 				                                            m_fActiveDetectionThreshold,
 				                                            m_fInactiveDetectionThreshold,

@@ -458,7 +458,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 					fTemp = CStartAndDuration.CalculateSAC(
 								  iCurrentCycle, m_raw, m_tqca,
 								  m_fStart, m_fEnd,
-								  m_bUsePercentage,
+								  m_bActiveHigh, m_bUsePercentage,
 								  m_fActiveStartThreshold, m_fActiveDetectionThreshold,
 								  m_fInactiveDetectionThreshold, m_fInactiveThreshold);
 				}

@@ -483,10 +483,10 @@ namespace QUATETRA.Calculations.StartAndDuration
 				}
 				else
 				{
-					// Bipolar overload: it takes the percentage flag and the four thresholds. The
-					// active level is not passed.
+					// Bipolar overload: it takes the active level, the percentage flag and the four
+					// thresholds.
 					fResult = CStartAndDuration.CalculateSAT(iCurrentCycle, m_raw, m_tqca, m_trtime, m_fStart, m_fEnd,
-						m_bUsePercentage,
+						m_bActiveHigh, m_bUsePercentage,
 						m_fActiveStartThreshold, m_fActiveDetectionThreshold,
 						m_fInactiveDetectionThreshold, m_fInactiveThreshold);
 				}

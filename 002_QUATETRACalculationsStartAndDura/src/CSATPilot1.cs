@@ -499,8 +499,8 @@ namespace QUATETRA.Calculations.StartAndDuration
                 float fSAT = 0.0f;
 
                 // The two CalculateSAT overloads take different threshold sets. The unipolar path
-                // uses the two transition thresholds and the active level. The bipolar path uses
-                // the four active and inactive thresholds. Both take the percentage flag. Ignition
+                // uses the two transition thresholds. The bipolar path uses the four active and
+                // inactive thresholds. Both take the active level and the percentage flag. Ignition
                 // objects always take the unipolar path, because PreCalculate forces m_bUnipolar
                 // to true for them.
                 if (m_bUnipolar)
@@ -509,7 +509,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                 }
                 else
                 {
-                    fSAT = CStartAndDuration.CalculateSAT(iCurrentCycle, m_raw, m_tqca, m_trtime, m_fStart, m_fEnd, m_bUsePercentage, m_fActiveStartThreshold, m_fActiveDetectionThreshold, m_fInactiveDetectionThreshold, m_fInactiveThreshold);
+                    fSAT = CStartAndDuration.CalculateSAT(iCurrentCycle, m_raw, m_tqca, m_trtime, m_fStart, m_fEnd, m_bActiveHigh, m_bUsePercentage, m_fActiveStartThreshold, m_fActiveDetectionThreshold, m_fInactiveDetectionThreshold, m_fInactiveThreshold);
                 }
 
                 Data[iCurrentCycle][0] = fSAT;

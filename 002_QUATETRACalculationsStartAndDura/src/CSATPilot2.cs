@@ -589,13 +589,13 @@ namespace QUATETRA.Calculations.StartAndDuration
                 }
                 else
                 {
-                    // The bipolar overload takes the percentage flag in place of the active level,
-                    // so the active level has no effect on bipolar signals.
+                    // The bipolar overload takes the active level, the percentage flag and the four
+                    // active and inactive thresholds.
                     sat = CStartAndDuration.CalculateSAT(
                                         iCurrentCycle,
                                         m_raw, m_tqca, m_trtime,
                                         m_fStart, m_fEnd,
-                                        m_bUsePercentage,
+                                        m_bActiveHigh, m_bUsePercentage,
                                         m_fActiveStartThreshold,
                                         m_fActiveDetectionThreshold,
                                         m_fInactiveDetectionThreshold,

@@ -486,7 +486,7 @@ namespace QUATETRA.Calculations.StartAndDuration
 	                // The bipolar overload receives the percentage flag so it can read the four
 	                // thresholds as either percentages or system units. These are the same units
 	                // PreCalculate left them in.
-	                fResult = CStartAndDuration.CalculateSAT(iCurrentCycle, m_raw, m_tqca, m_trtime, m_fStart, m_fEnd, m_bUsePercentage, m_fActiveStartThreshold, m_fActiveDetectionThreshold, m_fInactiveDetectionThreshold, m_fInactiveThreshold);
+	                fResult = CStartAndDuration.CalculateSAT(iCurrentCycle, m_raw, m_tqca, m_trtime, m_fStart, m_fEnd, m_bActiveHigh, m_bUsePercentage, m_fActiveStartThreshold, m_fActiveDetectionThreshold, m_fInactiveDetectionThreshold, m_fInactiveThreshold);
 	            }
 				
 				Data[iCurrentCycle][0] = fResult;

@@ -460,7 +460,8 @@ namespace QUATETRA.Calculations.StartAndDuration
 
                 // The chosen overload depends on the polarity read in PreCalculate: unipolar
                 // detection uses the two transition thresholds, and bipolar detection uses the
-                // four active and inactive thresholds. Both take the percentage flag.
+                // four active and inactive thresholds. Both take the active level and the
+                // percentage flag.
                 if (m_bUnipolar)
                 {
                     fValue = CStartAndDuration.CalculateSAT(
@@ -483,7 +484,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                         m_trtime,
                         m_fStart,
                         m_fEnd,
-                        m_bUsePercentage,
+                        m_bActiveHigh, m_bUsePercentage,
                         m_fActiveStartThreshold,
                         m_fActiveDetectionThreshold,
                         m_fInactiveDetectionThreshold,

@@ -506,7 +506,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                 else
                 {
                     fValue = CStartAndDuration.CalculateSEC(iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, 
-                        m_bUsePercentage, m_fActiveStartThreshold, m_fActiveDetectionThreshold, 
+                        m_bActiveHigh, m_bUsePercentage, m_fActiveStartThreshold, m_fActiveDetectionThreshold, 
                         m_fInactiveDetectionThreshold, m_fInactiveThreshold);                        
                 }
 

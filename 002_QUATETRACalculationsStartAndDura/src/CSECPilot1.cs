@@ -563,9 +563,10 @@ namespace QUATETRA.Calculations.StartAndDuration
                 //
                 else
                 {
-                    // The bipolar overload takes the percentage flag and the four thresholds in
-                    // this order: active start, active detection, inactive detection, inactive.
-                    fAngle = CStartAndDuration.CalculateSEC ( iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd,  m_bUsePercentage, m_fActiveStartThreshold, m_fActiveDetectionThreshold, m_fInactiveDetectionThreshold, m_fInactiveThreshold ) ;
+                    // The bipolar overload takes the active level, the percentage flag and the four
+                    // thresholds in this order: active start, active detection, inactive detection,
+                    // inactive.
+                    fAngle = CStartAndDuration.CalculateSEC ( iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd,  m_bActiveHigh, m_bUsePercentage, m_fActiveStartThreshold, m_fActiveDetectionThreshold, m_fInactiveDetectionThreshold, m_fInactiveThreshold ) ;
                 }
                 
                 // One value is stored per cycle, in column 0. An exception leaves that cycle's

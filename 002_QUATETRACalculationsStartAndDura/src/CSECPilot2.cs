@@ -620,7 +620,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                         m_tqca,
                         m_fStart,
                         m_fEnd,
-                        m_bUsePercentage,
+                        m_bActiveHigh, m_bUsePercentage,
                         m_fActiveStartThreshold,
                         m_fActiveDetectionThreshold,
                         m_fInactiveDetectionThreshold,

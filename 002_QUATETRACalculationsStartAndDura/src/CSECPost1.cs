@@ -547,8 +547,8 @@ namespace QUATETRA.Calculations.StartAndDuration
                 float fOutput = 0.0f;
 
                 // The polarity read in PreCalculate chooses the overload. Unipolar signals use one
-                // threshold per edge direction. Bipolar signals use four thresholds, and the
-                // active level is not passed to them. Both take the percentage flag.
+                // threshold per edge direction. Bipolar signals use four thresholds. Both take the
+                // active level and the percentage flag.
                 if (m_bUnipolar)
                 {
                     fOutput = CStartAndDuration.CalculateSEC(iCurrentCycle, m_raw, m_tqca,
@@ -558,7 +558,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                 else
                 {
                     fOutput = CStartAndDuration.CalculateSEC(iCurrentCycle, m_raw, m_tqca,
-                                                             m_fStart, m_fEnd, m_bUsePercentage,
+                                                             m_fStart, m_fEnd, m_bActiveHigh, m_bUsePercentage,
                                                              m_fActiveStartThreshold,
                                                              m_fActiveDetectionThreshold,
                                                              m_fInactiveDetectionThreshold,

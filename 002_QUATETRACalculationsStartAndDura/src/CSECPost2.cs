@@ -485,7 +485,7 @@ namespace QUATETRA.Calculations.StartAndDuration {
 					this.m_bActiveHigh, this.m_bUsePercentage, this.m_fHighToLowThreshold, this.m_fLowToHighThreshold);
 				} else {
 					fReturnValue = CStartAndDuration.CalculateSEC(iCurrentCycle, m_raw, m_tqca, this.m_fStart, this.m_fEnd,
-					this.m_bUsePercentage, m_fActiveStartThreshold, m_fActiveDetectionThreshold, m_fInactiveDetectionThreshold, m_fInactiveThreshold);
+					this.m_bActiveHigh, this.m_bUsePercentage, m_fActiveStartThreshold, m_fActiveDetectionThreshold, m_fInactiveDetectionThreshold, m_fInactiveThreshold);
 				}
 
 				// Store Value

@@ -432,7 +432,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                     // The bipolar overload takes the percentage flag along with all four
                     // thresholds. Those thresholds are in percent or in system units, depending on
                     // m_bUsePercentage.
-                    fTemp = CStartAndDuration.CalculateSSC(iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bUsePercentage, m_fActiveStartThreshold, m_fActiveDetectionThreshold, m_fInactiveDetectionThreshold, m_fInactiveThreshold);
+                    fTemp = CStartAndDuration.CalculateSSC(iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bActiveHigh, m_bUsePercentage, m_fActiveStartThreshold, m_fActiveDetectionThreshold, m_fInactiveDetectionThreshold, m_fInactiveThreshold);
                 }
                 // This calculation produces one value per cycle, stored in column 0.
                 Data[iCurrentCycle][0] = fTemp;

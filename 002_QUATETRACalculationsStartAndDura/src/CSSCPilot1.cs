@@ -522,7 +522,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                     // Bipolar signals use four thresholds; these fields are only read from
                     // settings when the polarity is not "unipolar", so this overload must not run
                     // after a unipolar PreCalculate.
-                    fSSC = CStartAndDuration.CalculateSSC(iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bUsePercentage, m_fActiveStartThreshold, m_fActiveDetectionThreshold, m_fInactiveDetectionThreshold, m_fInactiveThreshold);
+                    fSSC = CStartAndDuration.CalculateSSC(iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bActiveHigh, m_bUsePercentage, m_fActiveStartThreshold, m_fActiveDetectionThreshold, m_fInactiveDetectionThreshold, m_fInactiveThreshold);
                 }
 
                 // Column 0 holds the start angle for this cycle; iCurrentCycle must be within the

@@ -549,7 +549,7 @@ namespace QUATETRA.Calculations.StartAndDuration
                     // Bipolar path, only reachable for injectors: it uses the four active/inactive
                     // thresholds, and m_bUsePercentage tells the helper whether they are
                     // percentages or system-unit values.
-                    value = CStartAndDuration.CalculateSSC(iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bUsePercentage, 
+                    value = CStartAndDuration.CalculateSSC(iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bActiveHigh, m_bUsePercentage, 
                         m_fActiveStartThreshold, m_fActiveDetectionThreshold, m_fInactiveDetectionThreshold, m_fInactiveThreshold);
                 }
 

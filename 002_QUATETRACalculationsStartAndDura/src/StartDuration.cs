@@ -517,6 +517,75 @@ namespace QUATETRA.Calculations.StartAndDuration
             fLowToHighThreshold = fMin + (fMax - fMin) * fLowToHighThreshold / 100;
         }
         /// <summary>
+        /// Finds the first bipolar event in the window [fCAStart, fCAEnd], scanned as in the
+        /// unipolar detectors, and gives the sample indices of its start and end, or −1 for one not
+        /// found in the window. As in CESC and CEDC, the start is the last sample at or below the
+        /// active start level (the window's first sample if there is none) before the signal rises
+        /// above the active detection level. The end is the first sample back above the inactive
+        /// level once the signal has fallen to the inactive detection level. Active low turns the
+        /// signal and the levels upside down. With bUsePercentage the active levels are percent of
+        /// the rise from the baseline, the mean of the cycle's first 10°, to its max, and the
+        /// inactive levels percent of the fall from the baseline to its min.
+        /// </summary>
+        private static void FindBipolarEvent(float[] aRaw, float[] aTQCA, float fCAStart, float fCAEnd, bool bActiveHigh, bool bUsePercentage, float fActiveStartThreshold, float fActiveDetectionThreshold, float fInactiveDetectionThreshold, float fInactiveThreshold, out int iStart, out int iEnd)
+        {
+            float fSign = bActiveHigh ? 1 : -1;
+            if (bUsePercentage)
+            {
+                float fBaseline = 0;
+                int iPoints = 0;
+                while (iPoints < aRaw.Length && aTQCA[iPoints] <= aTQCA[0] + 10)
+                    fBaseline += fSign * aRaw[iPoints++];
+                if (iPoints != 0)
+                    fBaseline /= iPoints;
+                float fMin = fSign * aRaw[0];
+                float fMax = fSign * aRaw[0];
+                for (int i = 1; i < aRaw.Length; i++)
+                {
+                    fMin = Math.Min(fMin, fSign * aRaw[i]);
+                    fMax = Math.Max(fMax, fSign * aRaw[i]);
+                }
+                fActiveStartThreshold = fBaseline + (fMax - fBaseline) * fActiveStartThreshold / 100;
+                fActiveDetectionThreshold = fBaseline + (fMax - fBaseline) * fActiveDetectionThreshold / 100;
+                fInactiveDetectionThreshold = fBaseline - (fBaseline - fMin) * fInactiveDetectionThreshold / 100;
+                fInactiveThreshold = fBaseline - (fBaseline - fMin) * fInactiveThreshold / 100;
+            }
+            else
+            {
+                fActiveStartThreshold *= fSign;
+                fActiveDetectionThreshold *= fSign;
+                fInactiveDetectionThreshold *= fSign;
+                fInactiveThreshold *= fSign;
+            }
+
+            iStart = -1;
+            iEnd = -1;
+            int iCA = 0;
+            while (iCA < aTQCA.Length && aTQCA[iCA] < fCAStart)
+                iCA++;
+
+            int iQuiet = iCA;
+            bool bFellToInactive = false;
+            for (; iCA < aTQCA.Length && aTQCA[iCA] <= fCAEnd; iCA++)
+            {
+                float fValue = fSign * aRaw[iCA];
+                if (iStart < 0)
+                {
+                    if (fValue <= fActiveStartThreshold)
+                        iQuiet = iCA;
+                    else if (fValue > fActiveDetectionThreshold)
+                        iStart = iQuiet;
+                }
+                else if (!bFellToInactive)
+                    bFellToInactive = fValue <= fInactiveDetectionThreshold;
+                if (bFellToInactive && fValue > fInactiveThreshold)
+                {
+                    iEnd = iCA;
+                    break;
+                }
+            }
+        }
+        /// <summary>
         /// Active duration of one cycle, in crank angle, within the window [fCAStart, fCAEnd], both
         /// ends inclusive. The result is returned in radians. raw holds one array per cycle.
         /// tqca.Data[0] is one angle axis shared by all cycles, and samples are matched by index.
@@ -610,9 +679,19 @@ namespace QUATETRA.Calculations.StartAndDuration
             // Converts degrees to radians. For example, a total of 30° returns about 0.5236.
             return (float)(fSAC * Math.PI / 180);
         }
-        public static float CalculateSAC(int iCurrentCycle, CCalculation raw, CCalculation tqca, float fCAStart, float fCAEnd, bool bUsePercentage, float fActiveStartThreshold, float fActiveDetectionThreshold, float fInactiveDetectionThreshold, float fInactiveThreshold)
+        /// <summary>
+        /// Duration in crank angle, in radians, of the first bipolar event in the window, from its
+        /// start to its end as FindBipolarEvent finds them, as CEDC measures an event. An event
+        /// without an end in the window, or no event, gives 0.
+        /// </summary>
+        public static float CalculateSAC(int iCurrentCycle, CCalculation raw, CCalculation tqca, float fCAStart, float fCAEnd, bool bActiveHigh, bool bUsePercentage, float fActiveStartThreshold, float fActiveDetectionThreshold, float fInactiveDetectionThreshold, float fInactiveThreshold)
         {
-            return 0f;
+            float[] aTQCA = tqca.Data[0];
+            int iStart, iEnd;
+            CStartAndDuration.FindBipolarEvent(raw.Data[iCurrentCycle], aTQCA, fCAStart, fCAEnd, bActiveHigh, bUsePercentage, fActiveStartThreshold, fActiveDetectionThreshold, fInactiveDetectionThreshold, fInactiveThreshold, out iStart, out iEnd);
+            if (iEnd < 0)
+                return 0;
+            return (float)((aTQCA[iEnd] - aTQCA[iStart]) * Math.PI / 180);
         }
 
         /// <summary>
@@ -697,9 +776,19 @@ namespace QUATETRA.Calculations.StartAndDuration
             fSAT += (fEndTime - fStartTime);
             return fSAT;
         }
-        public static float CalculateSAT(int iCurrentCycle, CCalculation raw, CCalculation tqca, CCalculation trtime, float fCAStart, float fCAEnd, bool bUsePercentage, float fActiveStartThreshold, float fActiveDetectionThreshold, float fInactiveDetectionThreshold, float fInactiveThreshold)
+        /// <summary>
+        /// Same event as the bipolar CalculateSAC, measured on the cycle's time axis
+        /// trtime.Data[iCurrentCycle] as CEDT does, in the units of trtime. An event without an end
+        /// in the window, or no event, gives 0.
+        /// </summary>
+        public static float CalculateSAT(int iCurrentCycle, CCalculation raw, CCalculation tqca, CCalculation trtime, float fCAStart, float fCAEnd, bool bActiveHigh, bool bUsePercentage, float fActiveStartThreshold, float fActiveDetectionThreshold, float fInactiveDetectionThreshold, float fInactiveThreshold)
         {
-            return 0f;
+            float[] aTRTIME = trtime.Data[iCurrentCycle];
+            int iStart, iEnd;
+            CStartAndDuration.FindBipolarEvent(raw.Data[iCurrentCycle], tqca.Data[0], fCAStart, fCAEnd, bActiveHigh, bUsePercentage, fActiveStartThreshold, fActiveDetectionThreshold, fInactiveDetectionThreshold, fInactiveThreshold, out iStart, out iEnd);
+            if (iEnd < 0)
+                return 0;
+            return aTRTIME[iEnd] - aTRTIME[iStart];
         }
 
         /// <summary>
@@ -762,9 +851,17 @@ namespace QUATETRA.Calculations.StartAndDuration
             }
             return (float)(fSEC * Math.PI / 180);
         }
-        public static float CalculateSEC(int iCurrentCycle, CCalculation raw, CCalculation tqca, float fCAStart, float fCAEnd, bool bUsePercentage, float fActiveStartThreshold, float fActiveDetectionThreshold, float fInactiveDetectionThreshold, float fInactiveThreshold)
+        /// <summary>
+        /// Crank angle, in radians, of the end of the first bipolar event in the window, as
+        /// FindBipolarEvent finds it (the sample where CEEC ends an event). As in the unipolar
+        /// overload, a missing end gives −360° in radians.
+        /// </summary>
+        public static float CalculateSEC(int iCurrentCycle, CCalculation raw, CCalculation tqca, float fCAStart, float fCAEnd, bool bActiveHigh, bool bUsePercentage, float fActiveStartThreshold, float fActiveDetectionThreshold, float fInactiveDetectionThreshold, float fInactiveThreshold)
         {
-            return 0f;
+            float[] aTQCA = tqca.Data[0];
+            int iStart, iEnd;
+            CStartAndDuration.FindBipolarEvent(raw.Data[iCurrentCycle], aTQCA, fCAStart, fCAEnd, bActiveHigh, bUsePercentage, fActiveStartThreshold, fActiveDetectionThreshold, fInactiveDetectionThreshold, fInactiveThreshold, out iStart, out iEnd);
+            return (float)((iEnd < 0 ? -360 : aTQCA[iEnd]) * Math.PI / 180);
         }
 
         /// <summary>
@@ -827,9 +924,17 @@ namespace QUATETRA.Calculations.StartAndDuration
             }
             return (float)(fSSC * Math.PI / 180);
         }
-        public static float CalculateSSC(int iCurrentCycle, CCalculation raw, CCalculation tqca, float fCAStart, float fCAEnd, bool bUsePercentage, float fActiveStartThreshold, float fActiveDetectionThreshold, float fInactiveDetectionThreshold, float fInactiveThreshold)
+        /// <summary>
+        /// Crank angle, in radians, of the start of the first bipolar event in the window, as
+        /// FindBipolarEvent finds it (the sample where CESC starts an event). As in the unipolar
+        /// overload, a missing start gives −360° in radians.
+        /// </summary>
+        public static float CalculateSSC(int iCurrentCycle, CCalculation raw, CCalculation tqca, float fCAStart, float fCAEnd, bool bActiveHigh, bool bUsePercentage, float fActiveStartThreshold, float fActiveDetectionThreshold, float fInactiveDetectionThreshold, float fInactiveThreshold)
         {
-            return 0f;
+            float[] aTQCA = tqca.Data[0];
+            int iStart, iEnd;
+            CStartAndDuration.FindBipolarEvent(raw.Data[iCurrentCycle], aTQCA, fCAStart, fCAEnd, bActiveHigh, bUsePercentage, fActiveStartThreshold, fActiveDetectionThreshold, fInactiveDetectionThreshold, fInactiveThreshold, out iStart, out iEnd);
+            return (float)((iStart < 0 ? -360 : aTQCA[iStart]) * Math.PI / 180);
         }
         #endregion
     }

@@ -237,6 +237,41 @@ namespace StartAndDuration.Tests
 		}
 
 		[Fact]
+		public void BipolarDetectorsFindTheEventByTheFourLevelsAndTheActiveLevel()
+		{
+			// A rise to 100 from -135 to -128, an undershoot to -20 to -125, 0 elsewhere, and the same
+			// upside down for an active-low injector. Default levels 5, 80, 80 and 5 % lie at 5, 80,
+			// -16 and -1: the start is the last quiet sample, the end the first back above -1.
+			string[] astrWindows = { "Pilot1", "Pilot2", "Main", "Post1", "Post2" };
+			ArrayList names = new ArrayList();
+			foreach (string strKind in new string[] { "SSC", "SEC", "SAC", "SAT" })
+				foreach (string strWindow in astrWindows)
+					names.Add(strKind + strWindow);
+			foreach (string strLevel in new string[] { "High", "Low" })
+			{
+				float fSign = strLevel == "High" ? 1 : -1;
+				Hashtable results = RunOn(delegate(int iDegree) { return fSign * (iDegree >= -135 && iDegree <= -128 ? 100 : iDegree >= -127 && iDegree <= -125 ? -20 : 0); }, new ArrayList(), delegate(CCalculation calc)
+				{
+					calc.GlobalProperties.Find("Injector1 Active Level").Value = strLevel;
+					calc.GlobalProperties.Find("Injector1 Polarity").Value = "Bipolar";
+					foreach (string strWindow in astrWindows)
+					{
+						calc.GlobalProperties.Find("Injection " + strWindow + " Start Angle").Value = "-140";
+						calc.GlobalProperties.Find("Injection " + strWindow + " End Angle").Value = "-120";
+					}
+				}, (string[])names.ToArray(typeof(string)));
+
+				foreach (string strWindow in astrWindows)
+				{
+					AssertCycles(results, "SSC" + strWindow, Rad(-136), Rad(-136));
+					AssertCycles(results, "SEC" + strWindow, Rad(-124), Rad(-124));
+					AssertCycles(results, "SAC" + strWindow, Rad(12), Rad(12));
+					AssertCycles(results, "SAT" + strWindow, 0.0012, 0.0024);
+				}
+			}
+		}
+
+		[Fact]
 		public void AnActiveLowBipolarInjectorsEventsAreItsDips()
 		{
 			Hashtable results = RunOn(ActiveLowSignal, new ArrayList(), delegate(CCalculation calc)
