@@ -202,9 +202,8 @@ namespace QUATETRA.Configuration
 		#region XML serialization
 
 		/// <summary>
-		/// Injector, HeatRelease and Raw all fall through to "RawData", so Injector and HeatRelease
-		/// read back as Raw after a save and load. Any input number other than 1 to 4 is written as
-		/// Input5Type.
+		/// Each type is written under the name ReadInputType reads back. Any input number other
+		/// than 1 to 4 is written as Input5Type.
 		/// </summary>
 		private void WriteInputType(XmlDocument doc, XmlNode node, int iNum, InputTypes type)
 		{
@@ -217,6 +216,10 @@ namespace QUATETRA.Configuration
 				text = "VolumeData";
 			else if(type == InputTypes.Angle)
 				text = "AngleData";
+			else if(type == InputTypes.Injector)
+				text = "InjectorData";
+			else if(type == InputTypes.HeatRelease)
+				text = "HeatReleaseData";
 			else 
 				text = "RawData";
 
@@ -281,8 +284,7 @@ namespace QUATETRA.Configuration
 
 
 		/// <summary>
-		/// A missing or unrecognised attribute becomes Raw. This method also accepts InjectorData
-		/// and HeatReleaseData, which the writer never produces.
+		/// A missing or unrecognised attribute becomes Raw.
 		/// </summary>
 		private InputTypes ReadInputType(XmlNode node, int iNum)
 		{

@@ -200,6 +200,32 @@ namespace Configuration.Tests
 			Assert.Equal(PolytropicSources.Calculated, settings.CommonAttributes.BurnCommonAttributes.SourceOfPolyValue);
 		}
 
+		/// <summary>
+		/// Copies of the Matlab and IRPM attributes written and read back into default common
+		/// attributes: the Matlab input types and the IRPM averaging window are kept.
+		/// </summary>
+		[Fact]
+		public void CopiedMatlabAndIrpmAttributesAreSavedAndLoadedBack()
+		{
+			CMatlabCommonAttributes matlab = new CMatlabCommonAttributes();
+			matlab.NumberOfInputs = 3;
+			matlab.Inputs[0] = CMatlabCommonAttributes.InputTypes.Injector;
+			matlab.Inputs[1] = CMatlabCommonAttributes.InputTypes.HeatRelease;
+			matlab.Inputs[2] = CMatlabCommonAttributes.InputTypes.Raw;
+			CIRPMCommonAttributes irpm = new CIRPMCommonAttributes();
+			irpm.AveragingWindow = 50;
+			XmlDocument doc = new XmlDocument();
+			XmlNode root = doc.AppendChild(doc.CreateElement("CommonAttributes"));
+			Assert.True(((CMatlabCommonAttributes)matlab.Clone()).Write(doc, root));
+			Assert.True(((CIRPMCommonAttributes)irpm.Clone()).Write(doc, root));
+
+			CCommonAttributes loaded = new CCommonAttributes();
+			Assert.True(loaded.Read(root));
+			Assert.Equal(new[] { CMatlabCommonAttributes.InputTypes.Injector, CMatlabCommonAttributes.InputTypes.HeatRelease, CMatlabCommonAttributes.InputTypes.Raw },
+				new[] { loaded.MatlabCommonAttributes.Inputs[0], loaded.MatlabCommonAttributes.Inputs[1], loaded.MatlabCommonAttributes.Inputs[2] });
+			Assert.Equal(50, loaded.IRPMCommonAttributes.AveragingWindow);
+		}
+
 		[Fact]
 		public void SliderCrankSettingIsSavedAndLoadedBack()
 		{
