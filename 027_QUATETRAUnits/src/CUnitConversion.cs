@@ -204,8 +204,7 @@ namespace QUATETRA.Units
         }
 
         /// <summary>
-        /// UserDefined is not written, so after a save and reload every conversion gets the default
-        /// of the parameterless constructor, true.
+        /// UserDefined is written too, so a system conversion reads back as a system conversion.
         /// </summary>
         protected override bool WriteData(XmlDocument doc, XmlNode node)
         {
@@ -222,6 +221,7 @@ namespace QUATETRA.Units
                 AddAttribute(doc, node, "MetricUnit", MetricUnit);
                 AddAttribute(doc, node, "USUKUnit", USUKUnit);
                 AddAttribute(doc, node, "Comment", Comment);
+                AddAttribute(doc, node, "UserDefined", UserDefined);
             }
             // Catch any exceptions that may have been thrown.
             catch (Exception exception)
@@ -257,6 +257,8 @@ namespace QUATETRA.Units
                 MetricUnit = GetAttribute(node, "MetricUnit", "");
                 USUKUnit = GetAttribute(node, "USUKUnit", "");
                 Comment = GetAttribute(node, "Comment", "");
+                // A file saved without it reads as user defined, the constructor's default.
+                UserDefined = GetAttribute(node, "UserDefined", true);
             }
             // Catch any exceptions that may have been thrown.
             catch (Exception exception)

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Xml;
 using QUATETRA.Units;
 using Xunit;
 
@@ -73,6 +74,28 @@ namespace Units.Tests
 			Assert.Equal(100000, units.Conversions.Find("bar").Scale);
 			Assert.False(units.Conversions.Find("bar").UserDefined);
 			Assert.Equal("psi", units.DisplayUnits.Find("PRESSURE").DisplayUnit);
+		}
+
+		/// <summary>
+		/// The saved units read back from their XML: system conversions stay system ones and a
+		/// user's conversion stays user defined.
+		/// </summary>
+		[Fact]
+		public void SavedConversionsReadBackAsSystemOrUserDefined()
+		{
+			string strFile = TempFile("QUATETRA.Units.xml");
+			CUnits units = new CUnits();
+			units.LoadDefaults();
+			units.Conversions.Add(UserConversion("furlong", 201.168, "LENGTH", "m"));
+			Assert.True(units.Save(strFile));
+
+			XmlDocument doc = new XmlDocument();
+			doc.Load(strFile);
+			CUnits read = new CUnits();
+			Assert.True(read.Read(doc.DocumentElement));
+			Assert.False(read.Conversions.Find("bar").UserDefined);
+			Assert.False(read.Conversions.Find("deg F").UserDefined);
+			Assert.True(read.Conversions.Find("furlong").UserDefined);
 		}
 
 		[Fact]
