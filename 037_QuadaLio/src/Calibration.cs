@@ -1798,9 +1798,12 @@ namespace QuadaLio
 
                             if (Args.bCheckLinearization)
                             {
-                                // The linearity result is not used. It only logs and can end early
-                                // on cancel or a stop-on-warning.
-                                CheckLinearization(Worker, Args, maxRetriesReached, channelArray, rangeArray, ref linSamples, eCalType.ePhoenixAM);
+                                // A cancel, a range or read error, or outliers with stop-on-warning
+                                // end the run; the check has already put the hardware to standby.
+                                if (!CheckLinearization(Worker, Args, maxRetriesReached, channelArray, rangeArray, ref linSamples, eCalType.ePhoenixAM))
+                                {
+                                    return false;
+                                }
                             }
 
                             if (VerifyCalibration(Worker, Args, maxRetriesReached, channelArray, rangeArray, ref calSamples, ref coefficientsverified, ref VSDiagMatrix, ref results, eCalType.ePhoenixAM))
@@ -2352,7 +2355,10 @@ namespace QuadaLio
                         {
                             // The linearity check always uses Leia set points, even on Falcon
                             // main.
-                            CheckLinearization(Worker, Args, !Args.bVerifyOnly, channelArray, rangeArray, ref linSamples, eCalType.eFalconLeia);
+                            if (!CheckLinearization(Worker, Args, !Args.bVerifyOnly, channelArray, rangeArray, ref linSamples, eCalType.eFalconLeia))
+                            {
+                                return false;
+                            }
                         }
 
                         eCalType calType = Args.bFalconMain ? eCalType.eFalconMain : eCalType.eFalconLeia;
