@@ -509,14 +509,14 @@ namespace QUATETRA.Calculations.StartAndDuration
                 if (m_bUnipolar)
                 {
                     fSAC = CStartAndDuration.CalculateSAC(
-                        iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bActiveHigh,
+                        iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bActiveHigh, m_bUsePercentage,
                         m_fHighToLowThreshold,
                         m_fLowToHighThreshold);
                 }
                 else
                 {
                     fSAC = CStartAndDuration.CalculateSAC(
-                        iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bUsePercentage,
+                        iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bActiveHigh, m_bUsePercentage,
                         m_fActiveStartThreshold,
                         m_fActiveDetectionThreshold,
                         m_fInactiveDetectionThreshold,

@@ -501,12 +501,12 @@ namespace QUATETRA.Calculations.StartAndDuration
                 if (m_bUnipolar)
                 {
                     fValue = CStartAndDuration.CalculateSEC(iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, 
-                        m_bActiveHigh, m_fHighToLowThreshold, m_fLowToHighThreshold);
+                        m_bActiveHigh, m_bUsePercentage, m_fHighToLowThreshold, m_fLowToHighThreshold);
                 }
                 else
                 {
                     fValue = CStartAndDuration.CalculateSEC(iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, 
-                        m_bUsePercentage, m_fActiveStartThreshold, m_fActiveDetectionThreshold, 
+                        m_bActiveHigh, m_bUsePercentage, m_fActiveStartThreshold, m_fActiveDetectionThreshold, 
                         m_fInactiveDetectionThreshold, m_fInactiveThreshold);                        
                 }
 

@@ -555,17 +555,18 @@ namespace QUATETRA.Calculations.StartAndDuration
                 //
                 if ( m_bUnipolar) 
                 {
-                    // The unipolar overload takes the active level and two crossing thresholds,
-                    // and does not take the percentage flag.
-                    fAngle = CStartAndDuration.CalculateSEC ( iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bActiveHigh, m_fHighToLowThreshold, m_fLowToHighThreshold ) ;
+                    // The unipolar overload takes the active level, the percentage flag and two
+                    // crossing thresholds.
+                    fAngle = CStartAndDuration.CalculateSEC ( iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd, m_bActiveHigh, m_bUsePercentage, m_fHighToLowThreshold, m_fLowToHighThreshold ) ;
                 }
                 // Bipolar
                 //
                 else
                 {
-                    // The bipolar overload takes the percentage flag and the four thresholds in
-                    // this order: active start, active detection, inactive detection, inactive.
-                    fAngle = CStartAndDuration.CalculateSEC ( iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd,  m_bUsePercentage, m_fActiveStartThreshold, m_fActiveDetectionThreshold, m_fInactiveDetectionThreshold, m_fInactiveThreshold ) ;
+                    // The bipolar overload takes the active level, the percentage flag and the four
+                    // thresholds in this order: active start, active detection, inactive detection,
+                    // inactive.
+                    fAngle = CStartAndDuration.CalculateSEC ( iCurrentCycle, m_raw, m_tqca, m_fStart, m_fEnd,  m_bActiveHigh, m_bUsePercentage, m_fActiveStartThreshold, m_fActiveDetectionThreshold, m_fInactiveDetectionThreshold, m_fInactiveThreshold ) ;
                 }
                 
                 // One value is stored per cycle, in column 0. An exception leaves that cycle's
