@@ -187,6 +187,37 @@ namespace StartAndDuration.Tests
 			}
 			finally { TestRaw.Signal = null; }
 		}
+
+		/// <summary>
+		/// Runs all 20 S calculations on the given RAW signal, every injection window set to -140 to
+		/// -120, and checks each window's SSC, SEC and SAC (degrees, the same in both cycles) and SAT
+		/// (cycle 0 and cycle 1).
+		/// </summary>
+		private static void AssertEveryInjectionWindow(Func<int, float> signal, Action<CCalculation> setUp, float fSSC, float fSEC, float fSAC, double dSATFirst, double dSATLast)
+		{
+			string[] astrWindows = { "Pilot1", "Pilot2", "Main", "Post1", "Post2" };
+			ArrayList names = new ArrayList();
+			foreach (string strKind in new string[] { "SSC", "SEC", "SAC", "SAT" })
+				foreach (string strWindow in astrWindows)
+					names.Add(strKind + strWindow);
+			Hashtable results = RunOn(signal, new ArrayList(), delegate(CCalculation calc)
+			{
+				setUp(calc);
+				foreach (string strWindow in astrWindows)
+				{
+					calc.GlobalProperties.Find("Injection " + strWindow + " Start Angle").Value = "-140";
+					calc.GlobalProperties.Find("Injection " + strWindow + " End Angle").Value = "-120";
+				}
+			}, (string[])names.ToArray(typeof(string)));
+
+			foreach (string strWindow in astrWindows)
+			{
+				AssertCycles(results, "SSC" + strWindow, Rad(fSSC), Rad(fSSC));
+				AssertCycles(results, "SEC" + strWindow, Rad(fSEC), Rad(fSEC));
+				AssertCycles(results, "SAC" + strWindow, Rad(fSAC), Rad(fSAC));
+				AssertCycles(results, "SAT" + strWindow, dSATFirst, dSATLast);
+			}
+		}
 		#endregion
 
 		[Fact]
@@ -213,27 +244,8 @@ namespace StartAndDuration.Tests
 		{
 			// A pulse to 100 from a rest at 20, every window of the injector on it: the default 5 %
 			// thresholds lie at 24, where 5 read as a level lies below the whole signal.
-			string[] astrWindows = { "Pilot1", "Pilot2", "Main", "Post1", "Post2" };
-			ArrayList names = new ArrayList();
-			foreach (string strKind in new string[] { "SSC", "SEC", "SAC", "SAT" })
-				foreach (string strWindow in astrWindows)
-					names.Add(strKind + strWindow);
-			Hashtable results = RunOn(delegate(int iDegree) { return iDegree >= -135 && iDegree <= -125 ? 100 : 20; }, new ArrayList(), delegate(CCalculation calc)
-			{
-				foreach (string strWindow in astrWindows)
-				{
-					calc.GlobalProperties.Find("Injection " + strWindow + " Start Angle").Value = "-140";
-					calc.GlobalProperties.Find("Injection " + strWindow + " End Angle").Value = "-120";
-				}
-			}, (string[])names.ToArray(typeof(string)));
-
-			foreach (string strWindow in astrWindows)
-			{
-				AssertCycles(results, "SSC" + strWindow, Rad(-135), Rad(-135));
-				AssertCycles(results, "SEC" + strWindow, Rad(-124), Rad(-124));
-				AssertCycles(results, "SAC" + strWindow, Rad(10), Rad(10));
-				AssertCycles(results, "SAT" + strWindow, 0.001, 0.002);
-			}
+			AssertEveryInjectionWindow(delegate(int iDegree) { return iDegree >= -135 && iDegree <= -125 ? 100 : 20; },
+				delegate(CCalculation calc) { }, -135, -124, 10, 0.001, 0.002);
 		}
 
 		[Fact]
@@ -242,32 +254,15 @@ namespace StartAndDuration.Tests
 			// A rise to 100 from -135 to -128, an undershoot to -20 to -125, 0 elsewhere, and the same
 			// upside down for an active-low injector. Default levels 5, 80, 80 and 5 % lie at 5, 80,
 			// -16 and -1: the start is the last quiet sample, the end the first back above -1.
-			string[] astrWindows = { "Pilot1", "Pilot2", "Main", "Post1", "Post2" };
-			ArrayList names = new ArrayList();
-			foreach (string strKind in new string[] { "SSC", "SEC", "SAC", "SAT" })
-				foreach (string strWindow in astrWindows)
-					names.Add(strKind + strWindow);
 			foreach (string strLevel in new string[] { "High", "Low" })
 			{
 				float fSign = strLevel == "High" ? 1 : -1;
-				Hashtable results = RunOn(delegate(int iDegree) { return fSign * (iDegree >= -135 && iDegree <= -128 ? 100 : iDegree >= -127 && iDegree <= -125 ? -20 : 0); }, new ArrayList(), delegate(CCalculation calc)
-				{
-					calc.GlobalProperties.Find("Injector1 Active Level").Value = strLevel;
-					calc.GlobalProperties.Find("Injector1 Polarity").Value = "Bipolar";
-					foreach (string strWindow in astrWindows)
+				AssertEveryInjectionWindow(delegate(int iDegree) { return fSign * (iDegree >= -135 && iDegree <= -128 ? 100 : iDegree >= -127 && iDegree <= -125 ? -20 : 0); },
+					delegate(CCalculation calc)
 					{
-						calc.GlobalProperties.Find("Injection " + strWindow + " Start Angle").Value = "-140";
-						calc.GlobalProperties.Find("Injection " + strWindow + " End Angle").Value = "-120";
-					}
-				}, (string[])names.ToArray(typeof(string)));
-
-				foreach (string strWindow in astrWindows)
-				{
-					AssertCycles(results, "SSC" + strWindow, Rad(-136), Rad(-136));
-					AssertCycles(results, "SEC" + strWindow, Rad(-124), Rad(-124));
-					AssertCycles(results, "SAC" + strWindow, Rad(12), Rad(12));
-					AssertCycles(results, "SAT" + strWindow, 0.0012, 0.0024);
-				}
+						calc.GlobalProperties.Find("Injector1 Active Level").Value = strLevel;
+						calc.GlobalProperties.Find("Injector1 Polarity").Value = "Bipolar";
+					}, -136, -124, 12, 0.0012, 0.0024);
 			}
 		}
 
