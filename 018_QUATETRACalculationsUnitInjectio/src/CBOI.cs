@@ -417,10 +417,10 @@ namespace QUATETRA.Calculations.UnitInjection
 					float fSoundVelocity = m_fSoundVelocity;
 					if (fRpm > 0)
 					{
-						// fRpm is treated as cycles per time unit, so 1/fRpm is the cycle time. A
-						// zero or negative RPM disables the correction and the search, leaving the
-						// default angle.
-						fCycleTime = 1f / fRpm;
+						// fRpm is in revolutions per minute, so 60/fRpm is the time of one
+						// revolution in seconds. A zero or negative RPM disables the correction and
+						// the search, leaving the default angle.
+						fCycleTime = 60f / fRpm;
 					}
 					else
 					{
@@ -431,10 +431,10 @@ namespace QUATETRA.Calculations.UnitInjection
 					float fBoiCorrection = 0f;
 					if (fSoundVelocity != 0)
 					{
-						// Travel time over the distance divided by cycle time, giving the fraction
-						// of a cycle the pressure wave takes to arrive; this is subtracted from
-						// the tqca angle.
-						fBoiCorrection = m_injector.DistanceToTransducer / (fCycleTime * fSoundVelocity);
+						// Travel time over the distance (m at m/s) divided by the revolution time
+						// gives the fraction of a revolution the pressure wave takes to arrive;
+						// times 360 degrees, this is subtracted from the tqca angle.
+						fBoiCorrection = 360f * m_injector.DistanceToTransducer / (fCycleTime * fSoundVelocity);
 
 						for (int i = 0; i < raw.Length; i++)
 						{

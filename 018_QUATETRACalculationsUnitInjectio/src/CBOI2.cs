@@ -387,10 +387,11 @@ namespace QUATETRA.Calculations.UnitInjection
 					float fCycleTime;
 					float fSoundVelocity = m_fSoundVelocity;
 					// A non-positive RPM zeroes the sound velocity, so the block below is skipped
-					// and the default angle is kept.
+					// and the default angle is kept. Otherwise 60/fRPM is the time of one
+					// revolution in seconds.
 					if (fRPM > 0)
 					{
-						fCycleTime = 1f / fRPM;
+						fCycleTime = 60f / fRPM;
 					}
 					else
 					{
@@ -401,9 +402,9 @@ namespace QUATETRA.Calculations.UnitInjection
 					float fBoiCorrection = 0f;
 					if (fSoundVelocity != 0)
 					{
-						// Wave travel time as a fraction of cycle time, subtracted from the
-						// crossing angle.
-						fBoiCorrection = m_injector.DistanceToTransducer / (fCycleTime * fSoundVelocity);
+						// Wave travel time (m at m/s) as a fraction of the revolution time, times
+						// 360 degrees, subtracted from the crossing angle.
+						fBoiCorrection = 360f * m_injector.DistanceToTransducer / (fCycleTime * fSoundVelocity);
 
 						for (int i = 0; i < raw.Length; i++)
 						{

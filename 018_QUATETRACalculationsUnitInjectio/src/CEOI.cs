@@ -435,10 +435,10 @@ namespace QUATETRA.Calculations.UnitInjection
 					float vs = m_fSoundVelocity;
 					if (rpm > 0)
 					{
-						// rpm appears to be in revolutions per second, since period * vs is
-						// divided into a distance to give an angle. Zero or negative rpm turns the
-						// correction off entirely.
-						period = 1/rpm;
+						// rpm is in revolutions per minute, so period is the time of one
+						// revolution in seconds. Zero or negative rpm turns the correction off
+						// entirely.
+						period = 60/rpm;
 					}
 					else
 					{
@@ -450,7 +450,8 @@ namespace QUATETRA.Calculations.UnitInjection
 					// value.
 					if (vs != 0)
 					{
-						parallaxAngle = m_injector.DistanceToTransducer / (period * vs);
+						// The wave's travel time (m at m/s) over the revolution time, in degrees.
+						parallaxAngle = 360 * m_injector.DistanceToTransducer / (period * vs);
 
 						for (int i = 0; i < raw.Length; i++)
 						{

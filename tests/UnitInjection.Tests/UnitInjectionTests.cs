@@ -71,6 +71,21 @@ namespace UnitInjection.Tests
 		}
 	}
 
+	/// <summary> Engine speed, 2000 rev/min in each cycle. </summary>
+	public class TestRpm : CCalculation
+	{
+		public TestRpm() { Name = "RPM"; Settings.Type = CalculationTypes.Parameter; Settings.Group = "Test"; }
+		public override int AddDependencies(CTestObject testObj, CCalculationCollection calcList, CCalculations calculations,
+			CCalculationPropertyCollection globalProperties, MessageDisplayer2 display, int iIndentLevel) { return 0; }
+		protected override int PreCalculate(CTestObject testObj, MessageDisplayer2 display, int iIndentLevel)
+		{
+			Data = new float[4][];
+			for (int c = 0; c < Data.Length; c++)
+				Data[c] = new float[] { 2000 };
+			return 0;
+		}
+	}
+
 	/// <summary> Keeps the data of the results it depends on. </summary>
 	public class Sink : CCalculation
 	{
@@ -103,11 +118,12 @@ namespace UnitInjection.Tests
 		}
 
 		/// <summary>
-		/// A unit injector wired to a pressure transducer, with a needle and an associated cylinder
-		/// whose BDC offset is 2 degrees; the whole run, with its sink, in one list.
+		/// A unit injector wired to a pressure transducer, with a needle, an associated cylinder
+		/// whose BDC offset is 2 degrees and a nozzle limit pressure of 3; the whole run, with its
+		/// sink, in one list, the needle lift used and the given global name / value pairs set.
 		/// </summary>
 		private static int Run(CCalculations calculations, bool bDualSpring, bool bUnitInjection, string strUseTangent,
-			Sink sink, ArrayList messages)
+			Sink sink, ArrayList messages, params string[] globals)
 		{
 			CCASConfiguration config = new CCASConfiguration();
 			config.CommonSettings.CommonAttributes.InjectorCommonAttributes.DualSpring = bDualSpring;
@@ -116,6 +132,7 @@ namespace UnitInjection.Tests
 			injector.Name = "Injector1";
 			injector.Alias = "Inj1";
 			injector.MaximumNeedleLift = 4 * TestRaw.P;
+			injector.NozzleLimitPressure = 3;
 			injector.Needle = new CNeedleLift();
 			injector.Needle.Name = "Needle1";
 			injector.AssociatedCylinder = new CCylinder();
@@ -131,6 +148,8 @@ namespace UnitInjection.Tests
 				calcList.GlobalProperties.Add(boi.GlobalProperties[i]);
 			calcList.GlobalProperties.Find("Use Needle Lift").Value = "True";
 			calcList.GlobalProperties.Find("Use Tangent").Value = strUseTangent;
+			for (int i = 0; i < globals.Length; i += 2)
+				calcList.GlobalProperties.Find(globals[i]).Value = globals[i + 1];
 			sink.InputSignals.Add(injector);
 			sink.Configuration = config;
 			calcList.Add(sink);
@@ -217,6 +236,19 @@ namespace UnitInjection.Tests
 			Assert.Equal(0, Run(Load(), false, true, "False", sink, new ArrayList()));
 			// 50 % of 4 P is first passed at 13, not at the lifted start of the trace.
 			AssertDegrees(sink, "BOI", 13);
+		}
+
+		[Fact]
+		public void PressureMethodMovesTheCrossingEarlierByTheWaveTravelInDegrees()
+		{
+			Sink sink = Sink("BOI", "BOI2", "EOI");
+
+			Assert.Equal(0, Run(Load(), true, true, "True", sink, new ArrayList(), "Use Needle Lift", "False", "Fuel Sound Velocity", "1200"));
+			// The line pressure passes 3 at 68. Over 0.4 m at 1200 m/s the wave takes 1/3000 s, in
+			// which the crank turns 2000 / 60 * 360 / 3000 = 4 degrees.
+			AssertDegrees(sink, "BOI", 64);
+			AssertDegrees(sink, "BOI2", 64);
+			AssertDegrees(sink, "EOI", 64);
 		}
 
 		[Fact]
