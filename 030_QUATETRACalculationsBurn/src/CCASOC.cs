@@ -21,7 +21,7 @@ namespace QUATETRA.Calculations.Burn
 		private CCalculation m_vol;
 		private CCalculation m_caign;
 
-		private int m_iWindow;
+		private float m_fWindow;
 		private int m_iStart;
 		private int m_iEnd;
 		private float m_fThreshold;
@@ -262,7 +262,7 @@ namespace QUATETRA.Calculations.Burn
 						this.CancelProcessing(display, iIndentLevel + 1);
 						return iErrors;
 					}
-					m_iWindow = int.Parse(prop.Calculate());
+					m_fWindow = float.Parse(prop.Calculate());
 
 					prop = this.SpecificProperties.Find("End Search At");
 					if (prop == null)
@@ -336,7 +336,7 @@ namespace QUATETRA.Calculations.Burn
 				// The start comes from CAIGN of the current cycle or from the fixed value, as
 				// PreCalculate selected.
 				float fStart = this.GetCAStart(iCurrentCycle);
-				float fWindow = this.GetAdjustedWindowLength(m_iWindow);
+				float fWindow = this.GetAdjustedWindowLength(m_fWindow);
 
 				float fCompressionPoly = 0;
 				float fExpansionPoly = 0;

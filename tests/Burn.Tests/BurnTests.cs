@@ -316,19 +316,21 @@ namespace Burn.Tests
 		}
 
 		[Fact]
-		public void PressureAtIgnitionOverADecimalAveragingWindow()
+		public void PressureAtIgnitionAndStartOfCombustionOverDecimalWindows()
 		{
 			CCalculations calculations = Load();
 			CCASConfiguration config;
 			CCylinder cylinder = Cylinder(out config);
-			TestProbe probe = Probe(calculations, "PIGN");
+			TestProbe probe = Probe(calculations, "PIGN", "CASOC");
 			ArrayList messages = new ArrayList();
 			int iErrors = 0;
 
 			DismissingDialogs(delegate { iErrors = Run(calculations, config, cylinder, messages, new string[0], calculations.Create("CA"),
-				Create(calculations, "PIGN", "Averaging Window", "2.5"), probe); });
+				Create(calculations, "PIGN", "Averaging Window", "2.5"), Create(calculations, "CASOC", "Smoothing Window", "2.5"), probe); });
 			Assert.True(iErrors == 0, string.Join("\n", (string[])messages.ToArray(typeof(string))));
 			Assert.Equal(10, probe.At("PIGN", 0), 5);
+			// 2.5 degrees takes in the whole encoder degree 3, so the release is last zero at -3.
+			Assert.Equal(Trace.Rad(-3), probe.At("CASOC", 0), 5);
 		}
 
 		[Fact]
