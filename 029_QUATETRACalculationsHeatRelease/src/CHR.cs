@@ -41,6 +41,8 @@ namespace QUATETRA.Calculations.HeatRelease
 
         private CCalculation m_casoc;			// Start of combustion
         private CCalculation m_caign;			// Ignition point
+        private CCalculation m_caeoc;			// End of combustion
+        private CCalculation m_cazero;			// Zero offset angle
         private bool m_bMethod2;
         private HREndAngleProperty.EndAngles m_eEndAngle;
 
@@ -310,6 +312,17 @@ namespace QUATETRA.Calculations.HeatRelease
                             m_fFixedEndAngle = float.Parse(property.Calculate());
                         }
                     }
+                    else if (m_eEndAngle == HREndAngleProperty.EndAngles.Calculated)
+                    {
+                        m_caeoc = Parents.Find("CAEOC", testObj);
+                        if (m_caeoc == null)
+                        {
+                            display("*** ERROR *** Unable to find calculation: " + testObj.Alias + "CAEOC", iIndentLevel + 1);
+                            errors++;
+                            CancelProcessing(display, iIndentLevel);
+                            return errors;
+                        }
+                    }
 
                     if (m_eZeroOffsetAngle == HRZeroOffsetAngleProperty.ZeroOffsetAngles.Fixed)
                     {
@@ -320,6 +333,21 @@ namespace QUATETRA.Calculations.HeatRelease
                         if (property != null)
                         {
                             m_fFixedZeroOffsetAngle = float.Parse(property.Calculate());
+                        }
+                    }
+                    else if (m_eZeroOffsetAngle != HRZeroOffsetAngleProperty.ZeroOffsetAngles.None)
+                    {
+                        // Calculated zeroes at this cylinder's CASOC, Signal at its CAIGN and
+                        // Cylinder1Signal at Cylinder1's CAIGN, as AddDependencies added them.
+                        CTestObject source = m_eZeroOffsetAngle == HRZeroOffsetAngleProperty.ZeroOffsetAngles.Cylinder1Signal ? Configuration.Engine.Cylinders.Find("Cylinder1") : testObj;
+                        String calcName = m_eZeroOffsetAngle == HRZeroOffsetAngleProperty.ZeroOffsetAngles.Calculated ? "CASOC" : "CAIGN";
+                        m_cazero = Parents.Find(calcName, source);
+                        if (m_cazero == null)
+                        {
+                            display("*** ERROR *** Unable to find calculation: " + source.Alias + calcName, iIndentLevel + 1);
+                            errors++;
+                            CancelProcessing(display, iIndentLevel);
+                            return errors;
                         }
                     }
                 }
@@ -502,7 +530,7 @@ namespace QUATETRA.Calculations.HeatRelease
             }
 
             float start = GetStartAngle(iCurrentCycle);
-            float end = GetEndAngle();
+            float end = GetEndAngle(iCurrentCycle);
             float[] compHR = new float[rawHR.Length];
             for (int i = 1; i < rawHR.Length; i++)
             {
@@ -522,7 +550,7 @@ namespace QUATETRA.Calculations.HeatRelease
                 // The cumulative value at the zero-offset angle is subtracted from every sample,
                 // so the curve reads zero at that angle. Example: a value of 12 at -20 degrees
                 // turns 50 into 38.
-                float zero = CCalculation.GetAtCA(GetZeroOffsetAngle(), compHR, m_tqca.Data[0]);
+                float zero = CCalculation.GetAtCA(GetZeroOffsetAngle(iCurrentCycle), compHR, m_tqca.Data[0]);
                 for (int i = 0; i < compHR.Length; i++)
                 {
                     compHR[i] -= zero;
@@ -554,21 +582,29 @@ namespace QUATETRA.Calculations.HeatRelease
             }
         }
 
-        private float GetEndAngle()
+        private float GetEndAngle(int iCurrentCycle)
         {
             switch (m_eEndAngle)
             {
                 case HREndAngleProperty.EndAngles.Fixed:
                     return GetAdjustedCA(m_fFixedEndAngle, m_tqca);
                 case HREndAngleProperty.EndAngles.Calculated:
+                    // Calculated ends at the CAEOC value of the current cycle, stored in radians.
+                    return (float)(m_caeoc.Data[iCurrentCycle][0] * 180 / Math.PI);
                 default:
                     return m_tqca.Data[0][m_tqca.Data[0].Length - 1];
             }
         }
 
-        private float GetZeroOffsetAngle()
+        private float GetZeroOffsetAngle(int iCurrentCycle)
         {
-            return GetAdjustedCA(m_fFixedZeroOffsetAngle, m_tqca);
+            // Fixed zeroes at the set angle; the others at the CASOC or CAIGN value of the current
+            // cycle looked up in PreCalculate, stored in radians.
+            if (m_eZeroOffsetAngle == HRZeroOffsetAngleProperty.ZeroOffsetAngles.Fixed)
+            {
+                return GetAdjustedCA(m_fFixedZeroOffsetAngle, m_tqca);
+            }
+            return (float)(m_cazero.Data[iCurrentCycle][0] * 180 / Math.PI);
         }
 
         // Remove any precalculated data stored for the calculation
@@ -585,6 +621,8 @@ namespace QUATETRA.Calculations.HeatRelease
 
                 m_casoc = null;
                 m_caign = null;
+                m_caeoc = null;
+                m_cazero = null;
             }
             catch (Exception e)
             {

@@ -78,13 +78,29 @@ namespace HeatRelease.Tests
 	public class TestCaign : CCalculation
 	{
 		public TestCaign() { Name = "CAIGN"; Settings.Type = CalculationTypes.Parameter; Settings.Group = "Test"; }
-		protected override int PreCalculate(CTestObject testObj, MessageDisplayer2 display, int iIndentLevel)
+		protected override int PreCalculate(CTestObject testObj, MessageDisplayer2 display, int iIndentLevel) { Data = Angles(10.5); return 0; }
+		/// <summary> An angle a cycle in radians: dFirst degrees in the first cycle, 10 more in the second. </summary>
+		public static float[][] Angles(double dFirst)
 		{
-			Data = new float[Trace.Cycles][];
-			for (int c = 0; c < Data.Length; c++)
-				Data[c] = new float[] { (float)((10.5 + 10 * c) * Math.PI / 180) };
-			return 0;
+			float[][] data = new float[Trace.Cycles][];
+			for (int c = 0; c < data.Length; c++)
+				data[c] = new float[] { (float)((dFirst + 10 * c) * Math.PI / 180) };
+			return data;
 		}
+	}
+
+	/// <summary> Start of combustion at 5.5 degrees in the first cycle and 15.5 in the second. </summary>
+	public class TestCasoc : CCalculation
+	{
+		public TestCasoc() { Name = "CASOC"; Settings.Type = CalculationTypes.Parameter; Settings.Group = "Test"; }
+		protected override int PreCalculate(CTestObject testObj, MessageDisplayer2 display, int iIndentLevel) { Data = TestCaign.Angles(5.5); return 0; }
+	}
+
+	/// <summary> End of combustion at 30.5 degrees in the first cycle and 40.5 in the second. </summary>
+	public class TestCaeoc : CCalculation
+	{
+		public TestCaeoc() { Name = "CAEOC"; Settings.Type = CalculationTypes.Parameter; Settings.Group = "Test"; }
+		protected override int PreCalculate(CTestObject testObj, MessageDisplayer2 display, int iIndentLevel) { Data = TestCaign.Angles(30.5); return 0; }
 	}
 
 	/// <summary> Keeps the data of the calculations it depends on, named by alias. </summary>
@@ -344,6 +360,28 @@ namespace HeatRelease.Tests
 			for (int c = 0; c < Trace.Cycles; c++)
 				for (int i = 0; i < Trace.CA.Length; i++)
 					Assert.Equal(Trace.HR(c, Math.Max(Trace.CA[i], 10 + 10 * c)) - Trace.HR(c, 10 + 10 * c), ((float[][])probe.Results["HR"])[c][i], 4);
+		}
+
+		[Fact]
+		public void Method2EndsAtTheEndOfCombustionAndZeroesAtTheSelectedAngleOfEachCycle()
+		{
+			// Zeroed at the start of combustion (5.5 and 15.5 degrees) or at the ignition signal
+			// (10.5 and 20.5): the value of the sample before each.
+			foreach (string strZero in new[] { "Calculated", "Signal" })
+			{
+				CCalculations calculations = Load();
+				CCalculation hr = calculations.Create("HR");
+				hr.SpecificProperties.Find("Calculation Method").Value = "Method2";
+				hr.SpecificProperties.Find("End Angle").Value = "Calculated";
+				hr.SpecificProperties.Find("Zero Offset Angle").Value = strZero;
+				TestProbe probe = Probe(calculations, "HR");
+
+				Assert.Equal(0, Run(calculations, Cylinder("Cylinder1"), new ArrayList(), hr, probe));
+				// Summed from -20 up to the end of combustion: 30 in the first cycle, 40 in the second.
+				for (int c = 0; c < Trace.Cycles; c++)
+					for (int i = 0; i < Trace.CA.Length; i++)
+						Assert.Equal(Trace.HR(c, Math.Min(Trace.CA[i], 30 + 10 * c)) - Trace.HR(c, (strZero == "Signal" ? 10 : 5) + 10 * c), ((float[][])probe.Results["HR"])[c][i], 4);
+			}
 		}
 	}
 }
