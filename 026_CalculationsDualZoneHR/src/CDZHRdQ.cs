@@ -2117,10 +2117,11 @@ namespace Calculations.DualZoneHR
 
                 for (int ii = 0; ii < N_Trace; ii++)
                 {
-                    // The output rate is dQ multiplied by 180/π (≈ 57.296). m_RoHR is then rebuilt
-                    // from this scaled value, replacing the per-degree values computed above.
-                    base.Data[iCurrentCycle][ii] = (float)(m_dQ[iCurrentCycle][ii] * 180.0 / Math.PI);
-                    m_RoHR[iCurrentCycle][ii] = (float)(Data[iCurrentCycle][ii] / m_EncRes); //Rate of Heat Release
+                    // The output rate is dQ per crank degree (dQ / m_EncRes) multiplied by 180/π
+                    // (≈ 57.296), in J/rad. m_RoHR is then set to it, replacing the per-degree
+                    // values computed above.
+                    base.Data[iCurrentCycle][ii] = (float)(m_dQ[iCurrentCycle][ii] / m_EncRes * 180.0 / Math.PI);
+                    m_RoHR[iCurrentCycle][ii] = Data[iCurrentCycle][ii]; //Rate of Heat Release
                 }
 
             }

@@ -12,7 +12,8 @@ namespace DualZoneHR.Tests
 {
 	#region Test-only traces (picked up as plug-ins from this assembly)
 	/// <summary>
-	/// Two cycles of 720 samples, one a crank degree from -360. The volume is V0 up to TDC, grows
+	/// Two cycles of 720 samples, one a crank degree from -360 (PerDegree samples a degree where
+	/// a test sets it). The volume is V0 up to TDC, grows
 	/// smoothly to 2 V0 by 100 degrees and then stays; the cylinder pressure keeps P V = C with
 	/// C = P0 V0 in cycle 0 and 1.5 P0 V0 in cycle 1 (an isothermal expansion doing the work C ln 2).
 	/// Any other test object reads the sample number as its signal.
@@ -20,7 +21,8 @@ namespace DualZoneHR.Tests
 	public static class Trace
 	{
 		public const float P0 = 1.0e6f, V0 = 5.0e-4f;
-		public static float CA(int i) { return -360 + i; }
+		public static int PerDegree = 1;
+		public static float CA(int i) { return -360 + (float)i / PerDegree; }
 		public static float V(int i) { return (float)(V0 * (1.5 - 0.5 * Math.Cos(Math.PI * Math.Min(Math.Max(CA(i), 0), 100) / 100))); }
 		public static double C(int c) { return (1 + c / 2.0) * P0 * V0; }
 		public static float[][] Of(Func<int, int, float> f)
@@ -28,7 +30,7 @@ namespace DualZoneHR.Tests
 			float[][] a = new float[2][];
 			for (int c = 0; c < a.Length; c++)
 			{
-				a[c] = new float[720];
+				a[c] = new float[720 * PerDegree];
 				for (int i = 0; i < a[c].Length; i++)
 					a[c][i] = f(c, i);
 			}
@@ -65,7 +67,7 @@ namespace DualZoneHR.Tests
 	public class TestTrtime : CCalculation
 	{
 		public TestTrtime() { Name = "trtime"; Settings.Type = CalculationTypes.Trace; Settings.Group = "Test"; }
-		protected override int PreCalculate(CTestObject testObj, MessageDisplayer2 display, int iIndentLevel) { Data = Trace.Of((c, i) => i * 0.12f / 720); return 0; }
+		protected override int PreCalculate(CTestObject testObj, MessageDisplayer2 display, int iIndentLevel) { Data = Trace.Of((c, i) => i * 0.12f / 720 / Trace.PerDegree); return 0; }
 	}
 
 	/// <summary> Depends on the named calculations and keeps their data. </summary>
@@ -185,6 +187,34 @@ namespace DualZoneHR.Tests
 				Assert.Equal((Trace.CA(i10) + 20) * Math.PI / 180, sink.At("DZBURN", c, 0), 5);
 			}
 			Assert.NotEqual(sink.At("DZHRTOT", 0, 0), sink.At("DZHRTOT", 1, 0));
+		}
+
+		[Fact]
+		public void RatesAreInJoulesPerRadianAtHalfADegreeASample()
+		{
+			ArrayList messages = new ArrayList();
+			int iErrors = 0;
+			Trace.PerDegree = 2;
+			try
+			{
+				TestSink sink = Run(new CCASConfiguration(), messages, ref iErrors,
+					DZHR_PropertyNames.DZHRRelativeHumidityValue, "0", DZHR_PropertyNames.DZHREGRValue, "0");
+
+				Assert.Equal(0, iErrors);
+				for (int c = 0; c < 2; c++)
+				{
+					// The heat at EVO is the sum of the rate over the half degrees (in radians) before it.
+					double dDQ = 0, dRoHR = 0;
+					for (int i = 0; i < 2 * EVO; i++)
+					{
+						dDQ += sink.At("DZDQ", c, i) * Math.PI / 360;
+						dRoHR += sink.At("RoDZHR", c, i) * Math.PI / 360;
+					}
+					Assert.Equal(sink.At("DZHR", c, 2 * EVO), dDQ, 0.001 * dDQ);
+					Assert.Equal(sink.At("DZHR", c, 2 * EVO), dRoHR, 0.001 * dRoHR);
+				}
+			}
+			finally { Trace.PerDegree = 1; }
 		}
 
 		[Fact]
