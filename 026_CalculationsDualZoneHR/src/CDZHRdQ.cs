@@ -2077,7 +2077,7 @@ namespace Calculations.DualZoneHR
                         m_Idx_LMRoHR = ii;
                     }
                 }
-                m_LMRoHR = m_tqca.Data[0][m_Idx_LMRoHR];
+                m_LMRoHR = m_tqca.Data[0][m_Idx_LMRoHR] * (float)(Math.PI / 180.0);
 
                 // Calculate total heat released
                 m_HRTOT = m_HR[iCurrentCycle][0];
@@ -2112,7 +2112,8 @@ namespace Calculations.DualZoneHR
                 }
                 m_aCASOC[iCurrentCycle] = m_CASOC;
                 m_aLMRoHR[iCurrentCycle] = m_LMRoHR;
-                m_aMRoHR[iCurrentCycle] = m_MRoHR;
+                // The peak was found on the per-degree rate; it is kept in J/rad like the output rate.
+                m_aMRoHR[iCurrentCycle] = m_MRoHR * (float)(180.0 / Math.PI);
                 m_aHRTOT[iCurrentCycle] = m_HRTOT;
 
                 for (int ii = 0; ii < N_Trace; ii++)

@@ -205,13 +205,18 @@ namespace DualZoneHR.Tests
 				{
 					// The heat at EVO is the sum of the rate over the half degrees (in radians) before it.
 					double dDQ = 0, dRoHR = 0;
+					int iPeak = 0;
 					for (int i = 0; i < 2 * EVO; i++)
 					{
 						dDQ += sink.At("DZDQ", c, i) * Math.PI / 360;
 						dRoHR += sink.At("RoDZHR", c, i) * Math.PI / 360;
+						iPeak = sink.At("RoDZHR", c, i) > sink.At("RoDZHR", c, iPeak) ? i : iPeak;
 					}
 					Assert.Equal(sink.At("DZHR", c, 2 * EVO), dDQ, 0.001 * dDQ);
 					Assert.Equal(sink.At("DZHR", c, 2 * EVO), dRoHR, 0.001 * dRoHR);
+					// The peak rate and its angle likewise in J/rad and radians.
+					Assert.Equal(sink.At("RoDZHR", c, iPeak), sink.At("MRoDZHR", c, 0), 0.0001 * sink.At("RoDZHR", c, iPeak));
+					Assert.Equal(Trace.CA(iPeak) * Math.PI / 180, sink.At("LMRoDZHR", c, 0), 5);
 				}
 			}
 			finally { Trace.PerDegree = 1; }
