@@ -1824,14 +1824,15 @@ namespace QuadaLio
                             }
                             else if (!Args.bVerifyOnly)
                             {
-                                // After the third failed pass, the run fails without standby here.
-                                // The source is left at the last verification voltage.
+                                // After the third failed pass, the run fails with the hardware
+                                // put to standby.
                                 if (iLoop == 2)
                                 {
                                     UpdateProgress(string.Format("Output voltage verification of Channel {0} Range {1} out of range... maximum iterations exceeded. Calibration has failed!!!",
                                         channelArray + 1,
                                         FullScaleVoltages[rangeArray]),
                                         ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
+                                    StandbyHardware();
                                     return false;
                                 }
                                 UpdateProgress(string.Format("Output voltage verification out of range... trying another iteration"),
@@ -2397,6 +2398,7 @@ namespace QuadaLio
 
                             if (Args.bStopOnError)
                             {
+                                StandbyHardware();
                                 return false;
                             }
                             bError = true;
