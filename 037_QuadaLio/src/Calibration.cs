@@ -1968,6 +1968,7 @@ namespace QuadaLio
                                         , MyParent.CalibrationInterface.LastParseErrorCode
                                         , MyParent.CalibrationInterface.LastParseErrorMessage),
                                     "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
+                                    bSuccessful = false;
                                 }
                             }
                             else
@@ -2504,6 +2505,7 @@ namespace QuadaLio
                                         , MyParent.CalibrationInterface.LastParseErrorMessage),
                                     "Failed"
                                     , ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
+                                    bSuccessful = false;
                                 }
                             }
                             else
