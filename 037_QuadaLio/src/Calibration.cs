@@ -2399,7 +2399,6 @@ namespace QuadaLio
 
                             if (Args.bStopOnError)
                             {
-                                StandbyHardware();
                                 return false;
                             }
                             bError = true;
