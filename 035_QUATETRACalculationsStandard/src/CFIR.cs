@@ -192,7 +192,12 @@ namespace QUATETRA.Calculations.Standard
 			// that width is above zero.
 			FilterOrder = (int)(((Attenuation - 8.0) / (14.36 * transWidth)));
 			// All four shapes are designed as symmetric filters, and numtaps is the order plus
-			// one.
+			// one. An even tap count has a zero at half the sample rate, so high pass and notch
+			// filters, which pass it, round an odd order up to the next even one.
+			if ((FilterType == "High Pass" || FilterType == "Notch") && FilterOrder % 2 != 0)
+			{
+				FilterOrder++;
+			}
 			double[] kCoeffs = remez(FilterOrder + 1, numBands, bands, desired, weights, FilteredFIRFilterType.BandPass);
 			return kCoeffs;
 

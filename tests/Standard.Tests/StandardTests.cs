@@ -159,6 +159,27 @@ namespace Standard.Tests
 			Assert.Null(Logged(strOut, "FFT.Cyl1.001"));
 		}
 
+		[Theory]
+		[InlineData("High Pass", 0, 0)]
+		[InlineData("Notch", 80, 60)]
+		public void FIRWithAnOddEstimatedOrderPassesTheTopOfTheBand(string strType, int iCutoff2, int iRejection2)
+		{
+			// 3000 rpm and CDM 4 give FMax 200 Hz; 56 dB over a 20 Hz transition
+			// estimates order 33.
+			CFIR fir = new CFIR();
+			fir.RPM = 3000;
+			fir.CDM = 4;
+			fir.Attenuation = 56;
+			fir.FilterType = strType;
+			fir.Rejection = strType == "Notch" ? 40 : 20;
+			fir.Cutoff = strType == "Notch" ? 20 : 40;
+			fir.Rejection2 = iRejection2;
+			fir.Cutoff2 = iCutoff2;
+			double[] adResponse = fir.CalculateFIRFreqResp();
+			// The last of the 1000 points is half the sample rate, in the pass band.
+			Assert.Equal(0, adResponse[999], 0.1);
+		}
+
 		[Fact]
 		public void MatlabPropertiesFormWritesTheFunctionAndItsInputsBack()
 		{
