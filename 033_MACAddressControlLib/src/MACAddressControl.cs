@@ -307,22 +307,22 @@ namespace MACAddressControlLib
                     // The fields are parsed with the current display base, so the text must match
                     // m_NumericBase. For example, "10" reads as 16 in hexadecimal and as 10 in
                     // decimal.
-                    outb[0] = Convert.ToInt16(Byte1.Text, 16);
-                    outb[1] = Convert.ToInt16(Byte2.Text, 16);
-                    outb[2] = Convert.ToInt16(Byte3.Text, 16);
+                    outb[0] = Convert.ToInt16(Byte1.Text.PadLeft(1, '0'), 16);
+                    outb[1] = Convert.ToInt16(Byte2.Text.PadLeft(1, '0'), 16);
+                    outb[2] = Convert.ToInt16(Byte3.Text.PadLeft(1, '0'), 16);
 
                 }
                 else
                 {
-                    outb[0] = Convert.ToInt16(Byte1.Text, 10);
-                    outb[1] = Convert.ToInt16(Byte2.Text, 10);
-                    outb[2] = Convert.ToInt16(Byte3.Text, 10);
+                    outb[0] = Convert.ToInt16(Byte1.Text.PadLeft(1, '0'), 10);
+                    outb[1] = Convert.ToInt16(Byte2.Text.PadLeft(1, '0'), 10);
+                    outb[2] = Convert.ToInt16(Byte3.Text.PadLeft(1, '0'), 10);
 
                 }
                 // Convert.ToInt16 accepts values above 255, for example decimal "300", which fits
                 // in three digits. Only the low byte of the little-endian short is kept, so 300
-                // (0x012C) comes back as 0x2C. An empty field or non-numeric text makes
-                // Convert.ToInt16 throw, so this getter fails if any field is blank.
+                // (0x012C) comes back as 0x2C. A cleared field is padded to "0" and reads as 0,
+                // here and in the other byte getters. Non-numeric text makes Convert.ToInt16 throw.
                 outbyte[0] = BitConverter.GetBytes(outb[0])[0];
                 outbyte[1] = BitConverter.GetBytes(outb[1])[0];
                 outbyte[2] = BitConverter.GetBytes(outb[2])[0];
@@ -369,16 +369,16 @@ namespace MACAddressControlLib
                 short[] outb = new short[3];
                 if (m_NumericBase == NumericBases.HEXADECIMAL_BASE)
                 {
-                    outb[0] = Convert.ToInt16(Byte4.Text, 16);
-                    outb[1] = Convert.ToInt16(Byte5.Text, 16);
-                    outb[2] = Convert.ToInt16(Byte6.Text, 16);
+                    outb[0] = Convert.ToInt16(Byte4.Text.PadLeft(1, '0'), 16);
+                    outb[1] = Convert.ToInt16(Byte5.Text.PadLeft(1, '0'), 16);
+                    outb[2] = Convert.ToInt16(Byte6.Text.PadLeft(1, '0'), 16);
 
                 }
                 else
                 {
-                    outb[0] = Convert.ToInt16(Byte4.Text, 10);
-                    outb[1] = Convert.ToInt16(Byte5.Text, 10); ;
-                    outb[2] = Convert.ToInt16(Byte6.Text, 10);
+                    outb[0] = Convert.ToInt16(Byte4.Text.PadLeft(1, '0'), 10);
+                    outb[1] = Convert.ToInt16(Byte5.Text.PadLeft(1, '0'), 10); ;
+                    outb[2] = Convert.ToInt16(Byte6.Text.PadLeft(1, '0'), 10);
 
                 }
                 // Only the low byte of each parsed short is kept. An out-of-range decimal entry
@@ -425,21 +425,21 @@ namespace MACAddressControlLib
                 short[] outb = new short[6];
                 if (m_NumericBase == NumericBases.HEXADECIMAL_BASE)
                 {
-                    outb[0] = Convert.ToInt16(Byte1.Text, 16);
-                    outb[1] = Convert.ToInt16(Byte2.Text, 16);
-                    outb[2] = Convert.ToInt16(Byte3.Text, 16);
-                    outb[3] = Convert.ToInt16(Byte4.Text, 16);
-                    outb[4] = Convert.ToInt16(Byte5.Text, 16);
-                    outb[5] = Convert.ToInt16(Byte6.Text, 16);
+                    outb[0] = Convert.ToInt16(Byte1.Text.PadLeft(1, '0'), 16);
+                    outb[1] = Convert.ToInt16(Byte2.Text.PadLeft(1, '0'), 16);
+                    outb[2] = Convert.ToInt16(Byte3.Text.PadLeft(1, '0'), 16);
+                    outb[3] = Convert.ToInt16(Byte4.Text.PadLeft(1, '0'), 16);
+                    outb[4] = Convert.ToInt16(Byte5.Text.PadLeft(1, '0'), 16);
+                    outb[5] = Convert.ToInt16(Byte6.Text.PadLeft(1, '0'), 16);
                 }
                 else
                 {
-                    outb[0] = Convert.ToInt16(Byte1.Text, 10);
-                    outb[1] = Convert.ToInt16(Byte2.Text, 10);
-                    outb[2] = Convert.ToInt16(Byte3.Text, 10);
-                    outb[3] = Convert.ToInt16(Byte4.Text, 10);
-                    outb[4] = Convert.ToInt16(Byte5.Text, 10);
-                    outb[5] = Convert.ToInt16(Byte6.Text, 10);
+                    outb[0] = Convert.ToInt16(Byte1.Text.PadLeft(1, '0'), 10);
+                    outb[1] = Convert.ToInt16(Byte2.Text.PadLeft(1, '0'), 10);
+                    outb[2] = Convert.ToInt16(Byte3.Text.PadLeft(1, '0'), 10);
+                    outb[3] = Convert.ToInt16(Byte4.Text.PadLeft(1, '0'), 10);
+                    outb[4] = Convert.ToInt16(Byte5.Text.PadLeft(1, '0'), 10);
+                    outb[5] = Convert.ToInt16(Byte6.Text.PadLeft(1, '0'), 10);
                 }
                 // Index 0 of GetBytes is the low-order byte on little-endian platforms, which the
                 // .NET Framework on Windows always is. That makes this equal to (byte)outb[i].
