@@ -661,8 +661,9 @@ namespace QUATETRA.ActionSets
 		}
 
 		/// <summary>
-		/// Validates only the action shown in the grid, not every action in the copy. Returns true
-		/// when nothing is selected or an exception was caught.
+		/// Validates the action shown in the grid, then each value of the other actions that differs
+		/// from Actions, and shows the first of those that fails. Returns true when nothing is
+		/// selected or an exception was caught.
 		/// </summary>
 		private bool ValidateActions()
 		{
@@ -711,6 +712,27 @@ namespace QUATETRA.ActionSets
 						bValid = false;
 					}
 				}		
+				// Edits to the other actions reach the copy through the change handler unchecked.
+				for (int j = 0; bValid && j < ActionsCopy.Count; j++)
+				{
+					if (j == lstActions.SelectedIndex)
+					{
+						continue;
+					}
+					for (int i = 0; i < ActionsCopy[j].Properties.Count; i++)
+					{
+						CActionProperty Property = ActionsCopy[j].Properties[i];
+						CActionProperty Original = Actions[j].Properties.Find(Property.Name);
+						if ((Original == null || Original.Value != Property.Value) && !Property.Validate(Property.Value))
+						{
+							// The grid rows follow the property order, so row i shows this value.
+							lstActions.SelectedIndex = j;
+							fpProperties.ActiveSheet.SetActiveCell(i, VALUE_COLUMN);
+							bValid = false;
+							break;
+						}
+					}
+				}
 			}
 			catch (Exception ex)
 			{

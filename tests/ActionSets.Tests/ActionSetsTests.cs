@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using QUATETRA.ActionSets;
 using Xunit;
 using static Tests.Shared.CalculationTestSupport;
@@ -134,6 +136,37 @@ namespace ActionSets.Tests
 			}
 			Assert.True(export.Properties.Find("Start Sequence").Validate("100"));
 			Assert.True(export.Properties.Find("Cycle Type").Validate("Variable"));
+		}
+
+		/// <summary>
+		/// A start sequence edited out of range, then the other action selected: OK warns, shows the
+		/// edited action again and keeps the form open; the untouched "Browse..." is not asked for.
+		/// The form's Refresh finds no library beside the test host, so the working copy and the
+		/// list are put in as its constructor makes them.
+		/// </summary>
+		[Fact]
+		public void OKChecksTheEditedActionThatIsNotShown()
+		{
+			CActionCollection actions = new CActionCollection();
+			actions.Add(References().CreateAction("Test Export"));
+			actions.Add(References().CreateAction("Test Program"));
+			CActionPropertiesForm form = new CActionPropertiesForm(null, new CActionCollection(), new CActionReferenceCollection(), -1,
+				new QUATETRA.Filters.CFilterCollection(), new QUATETRA.Calculations.CCalculations(), new QUATETRA.Units.CUnits());
+			form.Actions = actions;
+			CActionCollection copy = new CActionCollection(actions, References());
+			typeof(CActionPropertiesForm).GetField("m_actionsCopy", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, copy);
+			typeof(CActionPropertiesForm).GetMethod("UpdateActions", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null);
+			form.Show();
+			ListBox list = (ListBox)form.Controls.Find("lstActions", true)[0];
+
+			// The grid's change handler writes the edit into the copy as it is.
+			copy[0].Properties.Find("Start Sequence").Value = "500";
+			list.SelectedIndex = 1;
+			Assert.Equal(1, DismissingDialogs(((Button)form.Controls.Find("btnOK", true)[0]).PerformClick));
+			Assert.NotEqual(DialogResult.OK, form.DialogResult);
+			Assert.Same(actions, form.Actions);
+			Assert.Equal(0, list.SelectedIndex);
+			DismissingDialogs(form.Dispose);
 		}
 	}
 }
