@@ -65,8 +65,8 @@ namespace QUATETRA.Configuration
 			#endregion
 		}
 		/// <summary>
-		/// The inputs array is shared with the source rather than copied, so changing an element
-		/// through one object changes it in the other.
+		/// The inputs array is copied, so changing an element through one object leaves the other
+		/// as it was.
 		/// </summary>
 		public CMatlabCommonAttributes(CMatlabCommonAttributes attributes)
 		{
@@ -75,7 +75,7 @@ namespace QUATETRA.Configuration
 				m_strClassName      = attributes.m_strClassName;
 		
 				m_strFunctionName   = attributes.m_strFunctionName;
-				m_aeInputs          = attributes.m_aeInputs;
+				m_aeInputs          = (InputTypes[])attributes.m_aeInputs.Clone();
 				m_iNumberOfInputs   = attributes.m_iNumberOfInputs;
 				m_iNumberOfOutputs  = attributes.m_iNumberOfOutputs;
 				m_strUnitType       = attributes.m_strUnitType;

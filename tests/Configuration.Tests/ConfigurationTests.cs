@@ -202,7 +202,8 @@ namespace Configuration.Tests
 
 		/// <summary>
 		/// Copies of the Matlab and IRPM attributes written and read back into default common
-		/// attributes: the Matlab input types and the IRPM averaging window are kept.
+		/// attributes: the Matlab input types and the IRPM averaging window are kept, and an input
+		/// type changed on the original afterwards leaves the copy as it was.
 		/// </summary>
 		[Fact]
 		public void CopiedMatlabAndIrpmAttributesAreSavedAndLoadedBack()
@@ -216,7 +217,9 @@ namespace Configuration.Tests
 			irpm.AveragingWindow = 50;
 			XmlDocument doc = new XmlDocument();
 			XmlNode root = doc.AppendChild(doc.CreateElement("CommonAttributes"));
-			Assert.True(((CMatlabCommonAttributes)matlab.Clone()).Write(doc, root));
+			CMatlabCommonAttributes copy = (CMatlabCommonAttributes)matlab.Clone();
+			matlab.Inputs[2] = CMatlabCommonAttributes.InputTypes.Volume;
+			Assert.True(copy.Write(doc, root));
 			Assert.True(((CIRPMCommonAttributes)irpm.Clone()).Write(doc, root));
 
 			CCommonAttributes loaded = new CCommonAttributes();
