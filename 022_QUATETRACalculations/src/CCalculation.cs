@@ -104,7 +104,7 @@ namespace QUATETRA.Calculations
 
                 // For some reason assigning, maybe miss matching pointer, so created based on copy
                 // source, but values overwritten with destination values.
-                SpecificProperties = new CCalculationPropertyCollection();
+                SpecificProperties = new CCalculationPropertyCollection(calculation.SpecificProperties);
                 for (int i = 0; i < calculation.SpecificProperties.Count; i++)
                 {
                     CCalculationProperty p;
@@ -119,7 +119,7 @@ namespace QUATETRA.Calculations
                     }
                 }
 
-                GlobalProperties = new CCalculationPropertyCollection();
+                GlobalProperties = new CCalculationPropertyCollection(calculation.GlobalProperties);
                 for (int i = 0; i < calculation.GlobalProperties.Count; i++)
                 {
                     CCalculationProperty p;

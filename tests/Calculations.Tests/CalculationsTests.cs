@@ -171,6 +171,21 @@ namespace Calculations.Tests
 		}
 
 		[Fact]
+		public void CopyOfACalculationKeepsItsPropertyValues()
+		{
+			TestDouble dbl = new TestDouble();
+			dbl.SpecificProperties.Find("Polytropic Type").Value = "Calculated";
+			CCalculationProperty speed = new CCalculationProperty();
+			speed.Name = "Speed";
+			speed.Value = "1500";
+			dbl.GlobalProperties.Add(speed);
+
+			CCalculation copy = new CCalculation(dbl);
+			Assert.Equal("Calculated", copy.SpecificProperties.Find("Polytropic Type").Value);
+			Assert.Equal("1500", copy.GlobalProperties.Find("Speed").Value);
+		}
+
+		[Fact]
 		public void ValueOutsideTheChoicesIsRejected()
 		{
 			CCalculationProperty property = new CCalculationProperty();
