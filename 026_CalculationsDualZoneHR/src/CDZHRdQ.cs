@@ -2077,7 +2077,7 @@ namespace Calculations.DualZoneHR
                         m_Idx_LMRoHR = ii;
                     }
                 }
-                m_LMRoHR = m_tqca.Data[0][m_Idx_LMRoHR];
+                m_LMRoHR = m_tqca.Data[0][m_Idx_LMRoHR] * (float)(Math.PI / 180.0);
 
                 // Calculate total heat released
                 m_HRTOT = m_HR[iCurrentCycle][0];
@@ -2112,15 +2112,17 @@ namespace Calculations.DualZoneHR
                 }
                 m_aCASOC[iCurrentCycle] = m_CASOC;
                 m_aLMRoHR[iCurrentCycle] = m_LMRoHR;
-                m_aMRoHR[iCurrentCycle] = m_MRoHR;
+                // The peak was found on the per-degree rate; it is kept in J/rad like the output rate.
+                m_aMRoHR[iCurrentCycle] = m_MRoHR * (float)(180.0 / Math.PI);
                 m_aHRTOT[iCurrentCycle] = m_HRTOT;
 
                 for (int ii = 0; ii < N_Trace; ii++)
                 {
-                    // The output rate is dQ multiplied by 180/π (≈ 57.296). m_RoHR is then rebuilt
-                    // from this scaled value, replacing the per-degree values computed above.
-                    base.Data[iCurrentCycle][ii] = (float)(m_dQ[iCurrentCycle][ii] * 180.0 / Math.PI);
-                    m_RoHR[iCurrentCycle][ii] = (float)(Data[iCurrentCycle][ii] / m_EncRes); //Rate of Heat Release
+                    // The output rate is dQ per crank degree (dQ / m_EncRes) multiplied by 180/π
+                    // (≈ 57.296), in J/rad. m_RoHR is then set to it, replacing the per-degree
+                    // values computed above.
+                    base.Data[iCurrentCycle][ii] = (float)(m_dQ[iCurrentCycle][ii] / m_EncRes * 180.0 / Math.PI);
+                    m_RoHR[iCurrentCycle][ii] = Data[iCurrentCycle][ii]; //Rate of Heat Release
                 }
 
             }

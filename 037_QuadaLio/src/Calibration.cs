@@ -1824,14 +1824,15 @@ namespace QuadaLio
                             }
                             else if (!Args.bVerifyOnly)
                             {
-                                // After the third failed pass, the run fails without standby here.
-                                // The source is left at the last verification voltage.
+                                // After the third failed pass, the run fails with the hardware
+                                // put to standby.
                                 if (iLoop == 2)
                                 {
                                     UpdateProgress(string.Format("Output voltage verification of Channel {0} Range {1} out of range... maximum iterations exceeded. Calibration has failed!!!",
                                         channelArray + 1,
                                         FullScaleVoltages[rangeArray]),
                                         ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
+                                    StandbyHardware();
                                     return false;
                                 }
                                 UpdateProgress(string.Format("Output voltage verification out of range... trying another iteration"),
@@ -1967,6 +1968,7 @@ namespace QuadaLio
                                         , MyParent.CalibrationInterface.LastParseErrorCode
                                         , MyParent.CalibrationInterface.LastParseErrorMessage),
                                     "Failed", ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
+                                    bSuccessful = false;
                                 }
                             }
                             else
@@ -2502,6 +2504,7 @@ namespace QuadaLio
                                         , MyParent.CalibrationInterface.LastParseErrorMessage),
                                     "Failed"
                                     , ProductionTestControlsLib.e_OUTPUT_HIGHLIGHT_LEVEL.ERROR);
+                                    bSuccessful = false;
                                 }
                             }
                             else
